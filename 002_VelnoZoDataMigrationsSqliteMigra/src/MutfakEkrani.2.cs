@@ -1,0 +1,29 @@
+#region
+
+using VelnoZo.Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#endregion
+
+#nullable disable
+
+namespace VelnoZo.Data.Migrations.Sqlite.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(PosDbContext))]
+    [Migration("20261130132014_MutfakEkrani")]
+    public partial class MutfakEkrani : Migration
+    {
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            // Drops the line-item table first, as its rows belong to tickets in MutfakFisleri;
+            // reversing the order could fail a foreign key reference.
+            migrationBuilder.DropTable("MutfakFisiKalemleri");
+
+            migrationBuilder.DropTable("MutfakFisleri");
+        }
+    }
+}

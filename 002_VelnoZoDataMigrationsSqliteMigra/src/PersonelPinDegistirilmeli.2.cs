@@ -1,0 +1,15 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using VelnoZo.Data;
+
+#nullable disable
+
+namespace VelnoZo.Data.Migrations.Sqlite.Migrations
+{
+    [DbContext(typeof(PosDbContext))]
+    [Migration("20261130032522_PersonelPinDegistirilmeli")]
+    public partial class PersonelPinDegistirilmeli : Migration
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace VelnoZo.Data.Migrations.Sqlite.Migrations
+{
+    public partial class PlatformEntegrasyonu : Migration
+    {
+    }
+}

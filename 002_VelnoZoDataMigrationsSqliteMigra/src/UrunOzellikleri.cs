@@ -1,0 +1,2770 @@
+using System;
+using VelnoZo.Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace VelnoZo.Data.Migrations.Sqlite.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(PosDbContext))]
+    [Migration("20261116013639_UrunOzellikleri")]
+    public class UrunOzellikleri : Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // Existing product rows get 0 here, so after upgrade every product starts with options
+            // off until it is switched on.
+            migrationBuilder.AddColumn<bool>(
+                name: "OzellikAktifMi",
+                table: "Urunler",
+                type: "INTEGER",
+                nullable: false,
+                defaultValue: false);
+
+            // Existing rows get 0, so no product requires an option choice right after upgrade.
+            // Nothing here stops this flag being 1 while OzellikAktifMi is 0. Any rule that ties
+            // the two flags together has to live outside the schema.
+            migrationBuilder.AddColumn<bool>(
+                name: "OzellikZorunluMu",
+                table: "Urunler",
+                type: "INTEGER",
+                nullable: false,
+                defaultValue: false);
+
+            // The chosen options are kept as text on the sale line, with no foreign key to
+            // UrunOzellikleri. Editing, soft-deleting or cascade-deleting option rows later never
+            // changes this text, so past receipts keep what was sold. Sale lines that already
+            // exist get NULL. Readers must treat NULL as "no options recorded", not as an error.
+            // SQLite does not enforce declared TEXT lengths, so the 4000 limit holds only where
+            // the application checks it.
+            migrationBuilder.AddColumn<string>(
+                name: "OzelliklerJson",
+                table: "SatisSatirlari",
+                type: "TEXT",
+                maxLength: 4000,
+                nullable: true);
+
+            // This mirrors the sale-line column for table-order items and uses the same NULL and
+            // length rules. Keep the two formats identical if option text is carried from a table
+            // order into a sale.
+            migrationBuilder.AddColumn<string>(
+                name: "OzelliklerJson",
+                table: "AdisyonKalemleri",
+                type: "TEXT",
+                maxLength: 4000,
+                nullable: true);
+
+            // Each template holds a named, reusable set of options. Its rows hang off it through
+            // UrunOzellikleri.SablonId. The bookkeeping columns follow the same pattern as the
+            // other tables: Silindi for soft delete, Surum as a concurrency token, and
+            // GuncellemeZamani indexed for change scans.
+            migrationBuilder.CreateTable(
+                name: "OzellikSablonlari",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(type: "TEXT", nullable: false),
+                    Ad = table.Column<string>(type: "TEXT", maxLength: 100, nullable: false),
+                    Aktif = table.Column<bool>(type: "INTEGER", nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_OzellikSablonlari", x => x.Id);
+                });
+
+            // Each row is one selectable option. It belongs to a product through UrunId, to a
+            // template through SablonId, or to neither, because both keys are nullable. The schema
+            // does not require exactly one of them to be set.
+            migrationBuilder.CreateTable(
+                name: "UrunOzellikleri",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(type: "TEXT", nullable: false),
+                    UrunId = table.Column<Guid>(type: "TEXT", nullable: true),
+                    SablonId = table.Column<Guid>(type: "TEXT", nullable: true),
+                    GrupAdi = table.Column<string>(type: "TEXT", maxLength: 60, nullable: false),
+                    Ad = table.Column<string>(type: "TEXT", maxLength: 80, nullable: false),
+                    EkFiyat = table.Column<long>(type: "INTEGER", nullable: false),
+                    SiraNo = table.Column<int>(type: "INTEGER", nullable: false),
+                    Aktif = table.Column<bool>(type: "INTEGER", nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    // The key is a Guid stored as TEXT. Values come from the application, because
+                    // SQLite does not generate them for this column.
+                    table.PrimaryKey("PK_UrunOzellikleri", x => x.Id);
+                    // Deleting a template row removes its options in the database. A soft delete,
+                    // which only sets Silindi, does not, so soft-deleted templates keep their
+                    // option rows.
+                    table.ForeignKey(
+                        name: "FK_UrunOzellikleri_OzellikSablonlari_SablonId",
+                        column: x => x.SablonId,
+                        principalTable: "OzellikSablonlari",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                    // A hard delete of a product removes its option rows. Sale lines and
+                    // table-order items still reference the product with Restrict, so such a
+                    // delete fails while any of those exist.
+                    table.ForeignKey(
+                        name: "FK_UrunOzellikleri_Urunler_UrunId",
+                        column: x => x.UrunId,
+                        principalTable: "Urunler",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            // This creates a SQLite partial index, so names must be unique only among rows where
+            // Silindi is 0. A soft-deleted template frees its name for reuse, while a duplicate
+            // name among live rows fails on insert or update.
+            migrationBuilder.CreateIndex(
+                name: "IX_OzellikSablonlari_Ad",
+                table: "OzellikSablonlari",
+                column: "Ad",
+                unique: true,
+                filter: "NOT \"Silindi\"");
+
+            // This index serves range scans on update time, like the GuncellemeZamani indexes on
+            // the other tables. DateTime values are stored as TEXT, so ordering is textual and
+            // matches time order only when every value is written in the same format and kind.
+            migrationBuilder.CreateIndex(
+                name: "IX_OzellikSablonlari_GuncellemeZamani",
+                table: "OzellikSablonlari",
+                column: "GuncellemeZamani");
+
+            // This index serves the same change scan for option rows.
+            migrationBuilder.CreateIndex(
+                name: "IX_UrunOzellikleri_GuncellemeZamani",
+                table: "UrunOzellikleri",
+                column: "GuncellemeZamani");
+
+            // The leading SablonId lets a template's options be read already sorted by SiraNo.
+            // Rows with a NULL SablonId all fall into one bucket.
+            migrationBuilder.CreateIndex(
+                name: "IX_UrunOzellikleri_SablonId_SiraNo",
+                table: "UrunOzellikleri",
+                columns: new[] { "SablonId", "SiraNo" });
+
+            // The leading UrunId lets a product's options be read already sorted by SiraNo.
+            migrationBuilder.CreateIndex(
+                name: "IX_UrunOzellikleri_UrunId_SiraNo",
+                table: "UrunOzellikleri",
+                columns: new[] { "UrunId", "SiraNo" });
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            // Dropped before OzellikSablonlari because its foreign key points there. Reversing the
+            // order would drop a referenced table first. All option definitions are lost here.
+            migrationBuilder.DropTable(
+                name: "UrunOzellikleri");
+
+            migrationBuilder.DropTable(
+                name: "OzellikSablonlari");
+
+            // SQLite's limited ALTER TABLE means EF Core rebuilds the table to drop a column. Each
+            // DropColumn copies the whole table, so on large tables this step is slow.
+            migrationBuilder.DropColumn(
+                name: "OzellikAktifMi",
+                table: "Urunler");
+
+            migrationBuilder.DropColumn(
+                name: "OzellikZorunluMu",
+                table: "Urunler");
+
+            // Dropping this column discards the option text stored on past sale lines, and Up
+            // cannot bring it back.
+            migrationBuilder.DropColumn(
+                name: "OzelliklerJson",
+                table: "SatisSatirlari");
+
+            // This discards the option text stored on table-order items as well.
+            migrationBuilder.DropColumn(
+                name: "OzelliklerJson",
+                table: "AdisyonKalemleri");
+        }
+
+        /// <inheritdoc />
+        protected override void BuildTargetModel(ModelBuilder modelBuilder)
+        {
+            // BuildTargetModel describes the model as it stands after this migration. EF Core
+            // compares against it when adding the next migration. Changing it changes only future
+            // diffs, never an existing database.
+            modelBuilder.HasAnnotation("ProductVersion", "8.0.34");
+
+            // Money columns across the model are long INTEGER, and every Surum column is a
+            // concurrency token. An update sends the loaded Surum in its WHERE clause, and when no
+            // row matches, the save fails with a concurrency exception.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Adisyon", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("AcanPersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("AcilisZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Durum")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime?>("KapanisZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("KapatanPersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("MasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("OdenenToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("SatisId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                // As a concurrency token, the value is compared but not changed by this
+                // configuration. It only guards against lost updates if the application changes it
+                // on each write.
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Toplam")
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("AcanPersonelId");
+
+                b.HasIndex("GuncellemeZamani");
+
+                // This index allows at most one row per table with Durum 'Acik' that is not
+                // soft-deleted. Closed or soft-deleted orders do not count, so a table can have
+                // many of them. The filter is raw SQL, so the Durum text must match exactly,
+                // including case.
+                b.HasIndex("MasaId")
+                    .IsUnique()
+                    .HasFilter("\"Durum\" = 'Acik' AND NOT \"Silindi\"");
+
+                b.HasIndex("Durum", "AcilisZamani");
+
+                b.ToTable("Adisyonlar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AdisyonKalemi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("AdisyonId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("BirimFiyat")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("EklenmeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("EkleyenPersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Ikram")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Indirim")
+                    .HasColumnType("INTEGER");
+
+                b.Property<int>("KdvOrani")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Miktar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Not")
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("OdenenMiktar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                // This column matches the OzelliklerJson added in Up. The snapshot and the
+                // migration must agree, or the next migration will try to change it again.
+                b.Property<string>("OzelliklerJson")
+                    .HasMaxLength(4000)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Tutar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("UrunAdi")
+                    .IsRequired()
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("AdisyonId");
+
+                b.HasIndex("EkleyenPersonelId");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("UrunId");
+
+                b.ToTable("AdisyonKalemleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AdisyonOdemesi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("AdisyonId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long?>("AlinanNakit")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("KasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Tutar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("UrunBazli")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("VardiyaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("Zaman")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("AdisyonId");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("PersonelId");
+
+                b.HasIndex("Zaman");
+
+                b.ToTable("AdisyonOdemeleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AktifSepetTaslagi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("KasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("SepetJson")
+                    .IsRequired()
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                // This index allows one live draft per till. Soft-deleting the current draft is
+                // required before another can be saved for the same KasaId.
+                b.HasIndex("KasaId")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.HasIndex("PersonelId");
+
+                b.ToTable("AktifSepetTaslaklari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgeSatiri", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("AlisBelgesiId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("BirimFiyat")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<int>("KdvOrani")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Miktar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("SatirToplami")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<int>("SiraNo")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("AlisBelgesiId");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("UrunId");
+
+                b.ToTable("AlisBelgeSatirlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("AraToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("BelgeNo")
+                    .IsRequired()
+                    .HasMaxLength(50)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("BelgeTarihi")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Durum")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("GenelToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("KdvToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime?>("OnayZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("TedarikciId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("BelgeTarihi");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("PersonelId");
+
+                // Document numbers are unique per supplier among live rows, so two suppliers can
+                // use the same number.
+                b.HasIndex("TedarikciId", "BelgeNo")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.ToTable("AlisBelgeleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Ayar", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Anahtar")
+                    .IsRequired()
+                    .HasMaxLength(100)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Deger")
+                    .IsRequired()
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("Anahtar")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.ToTable("Ayarlar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.BekleyenFis", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("KasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("MusteriId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("SepetJson")
+                    .IsRequired()
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("ToplamTutar")
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KasaId");
+
+                b.HasIndex("MusteriId");
+
+                b.HasIndex("PersonelId");
+
+                b.ToTable("BekleyenFisler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Birim", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(50)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("KisaAd")
+                    .IsRequired()
+                    .HasMaxLength(10)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("OndalikliMi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("Ad")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.ToTable("Birimler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.CariHareket", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("MusteriId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("SatisId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("TahsilatTuru")
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Tutar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("VardiyaId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("PersonelId");
+
+                b.HasIndex("SatisId");
+
+                b.HasIndex("VardiyaId");
+
+                b.HasIndex("MusteriId", "OlusturmaZamani");
+
+                b.ToTable("CariHareketler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.DenetimKaydi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("EskiDeger")
+                    .HasMaxLength(2000)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Islem")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("KasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("OnaylayanPersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("VarlikId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("VarlikTuru")
+                    .HasMaxLength(50)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("YeniDeger")
+                    .HasMaxLength(2000)
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KasaId");
+
+                b.HasIndex("OlusturmaZamani");
+
+                b.HasIndex("OnaylayanPersonelId");
+
+                b.HasIndex("PersonelId");
+
+                b.HasIndex("Islem", "OlusturmaZamani");
+
+                b.ToTable("DenetimKayitlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.FiyatGecmisi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("DegistirenPersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("EskiFiyat")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("YeniFiyat")
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("DegistirenPersonelId");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("UrunId", "OlusturmaZamani");
+
+                b.ToTable("FiyatGecmisleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kasa", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(50)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("KasaKodu")
+                    .IsRequired()
+                    .HasMaxLength(10)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("LisansCihazId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("SonFisSirasi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KasaKodu")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.ToTable("Kasalar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KasaHareketi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Tutar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("VardiyaId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("PersonelId");
+
+                b.HasIndex("VardiyaId");
+
+                b.ToTable("KasaHareketleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(100)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ikon")
+                    .HasMaxLength(8)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Renk")
+                    .HasMaxLength(9)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<int>("SiraNo")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("UstKategoriId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("UstKategoriId");
+
+                b.ToTable("Kategoriler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KdvOrani", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(50)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<int>("Oran")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.ToTable("KdvOranlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Masa", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(60)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Bolum")
+                    .HasMaxLength(60)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<int>("No")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                // Table numbers are unique only among rows that are not soft-deleted.
+                b.HasIndex("No")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.ToTable("Masalar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Musteri", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(150)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Adres")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Bakiye")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Telefon")
+                    .HasMaxLength(20)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("VeresiyeLimiti")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("VknTckn")
+                    .HasMaxLength(11)
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("Ad");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("Telefon");
+
+                b.ToTable("Musteriler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Odeme", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<long?>("AlinanNakit")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long?>("ParaUstu")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("ReferansNo")
+                    .HasMaxLength(64)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("SatisId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Tutar")
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("SatisId");
+
+                b.ToTable("Odemeler");
+            });
+
+            // This is the template entity created in Up, with a unique name among live rows.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.OzellikSablonu", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(100)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                // This must match IX_OzellikSablonlari_Ad in Up, including the filter text, or the
+                // next migration will recreate the index.
+                b.HasIndex("Ad")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.ToTable("OzellikSablonlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Personel", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("AdSoyad")
+                    .IsRequired()
+                    .HasMaxLength(100)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("KullaniciKodu")
+                    .IsRequired()
+                    .HasMaxLength(20)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("PinHash")
+                    .IsRequired()
+                    .HasMaxLength(256)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("RolId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime?>("SonGirisZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KullaniciKodu")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.HasIndex("RolId");
+
+                b.ToTable("Personeller");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Rol", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(50)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<int>("MaksIndirimOrani")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("Ad")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.ToTable("Roller");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.RolYetkisi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("RolId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Yetki")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("RolId", "Yetki")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.ToTable("RolYetkileri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("AraToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Durum")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("FisNo")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("GenelToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("IadeKaynakSatisId")
+                    .HasColumnType("TEXT");
+
+                b.Property<int?>("IadeSirasi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("IndirimToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime?>("KapanisZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("KasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("KdvToplam")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("MusteriId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("Tarih")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("VardiyaId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                // This index has no Silindi filter, so a soft-deleted sale still holds its receipt
+                // number and the number can never be reused.
+                b.HasIndex("FisNo")
+                    .IsUnique();
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KasaId");
+
+                b.HasIndex("MusteriId");
+
+                b.HasIndex("PersonelId");
+
+                b.HasIndex("Tarih");
+
+                b.HasIndex("VardiyaId");
+
+                b.HasIndex("Durum", "Tarih");
+
+                // A return is keyed by its source sale and sequence. SQLite treats NULLs as
+                // distinct in unique indexes, so ordinary sales, with both columns NULL, never
+                // collide here.
+                b.HasIndex("IadeKaynakSatisId", "IadeSirasi")
+                    .IsUnique();
+
+                b.ToTable("Satislar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("BirimFiyat")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("IadeKaynakSatirId")
+                    .HasColumnType("TEXT");
+
+                b.Property<int>("KdvOrani")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("KdvTutari")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Miktar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("OkutulanBarkod")
+                    .HasMaxLength(64)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                // This column matches the OzelliklerJson added to SatisSatirlari in Up.
+                b.Property<string>("OzelliklerJson")
+                    .HasMaxLength(4000)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("SatirIndirimi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("SatirToplami")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("SatisId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<int>("SiraNo")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("UrunAdi")
+                    .IsRequired()
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("IadeKaynakSatirId");
+
+                b.HasIndex("SatisId");
+
+                b.HasIndex("UrunId");
+
+                // Line numbers are unique within a sale among live lines only.
+                b.HasIndex("SatisId", "SiraNo")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.ToTable("SatisSatirlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SayimSatiri", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("SayilanMiktar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("SistemMiktari")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("StokSayimiId")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("UrunId");
+
+                b.HasIndex("StokSayimiId", "UrunId")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.ToTable("SayimSatirlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokHareketi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<long?>("BirimMaliyet")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("KasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("KaynakBelgeId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("KaynakBelgeTuru")
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Miktar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("Tarih")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KasaId");
+
+                b.HasIndex("PersonelId");
+
+                b.HasIndex("KaynakBelgeTuru", "KaynakBelgeId");
+
+                b.HasIndex("UrunId", "Tarih");
+
+                b.ToTable("StokHareketleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(100)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("BaslangicZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime?>("BitisZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Durum")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("PersonelId");
+
+                b.ToTable("StokSayimlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Tedarikci", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Adres")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Eposta")
+                    .HasMaxLength(150)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Telefon")
+                    .HasMaxLength(20)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("VergiDairesi")
+                    .HasMaxLength(100)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("VergiNo")
+                    .HasMaxLength(11)
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("YetkiliKisi")
+                    .HasMaxLength(100)
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("Ad");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.ToTable("Tedarikciler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.TedarikciHareketi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("AlisBelgesiId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("KasaHareketiId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("OdemeTuru")
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("PersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("TedarikciId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Tur")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Tutar")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("VardiyaId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                // The filter skips NULLs and soft-deleted rows. A purchase document can then be
+                // linked to at most one live supplier movement, while movements without a document
+                // are unlimited.
+                b.HasIndex("AlisBelgesiId")
+                    .IsUnique()
+                    .HasFilter("\"AlisBelgesiId\" IS NOT NULL AND NOT \"Silindi\"");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KasaHareketiId");
+
+                b.HasIndex("PersonelId");
+
+                b.HasIndex("VardiyaId");
+
+                b.HasIndex("TedarikciId", "OlusturmaZamani");
+
+                b.ToTable("TedarikciHareketleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(200)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("AlisFiyati")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("BirimId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("HizliTusEtiketi")
+                    .HasMaxLength(30)
+                    .HasColumnType("TEXT");
+
+                b.Property<int?>("HizliTusSirasi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("KategoriId")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("KdvOraniId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("KisaAd")
+                    .HasMaxLength(40)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("KritikStok")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("MevcutStok")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                // These two flags are the product-level switches added in Up. They hold no data
+                // about which options exist, because those live in UrunOzellikleri.
+                b.Property<bool>("OzellikAktifMi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("OzellikZorunluMu")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("SatisFiyati")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("TeraziUrunKodu")
+                    .HasMaxLength(10)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("TeraziliMi")
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("Ad");
+
+                b.HasIndex("BirimId");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KategoriId");
+
+                b.HasIndex("KdvOraniId");
+
+                // Scale codes are optional, but any code that is set must be unique among live
+                // products.
+                b.HasIndex("TeraziUrunKodu")
+                    .IsUnique()
+                    .HasFilter("\"TeraziUrunKodu\" IS NOT NULL AND NOT \"Silindi\"");
+
+                b.ToTable("Urunler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunBarkodu", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Barkod")
+                    .IsRequired()
+                    .HasMaxLength(64)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("Carpan")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long?>("OzelFiyat")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("Barkod")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("UrunId");
+
+                b.ToTable("UrunBarkodlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunGorseli", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("IcerikTuru")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.Property<byte[]>("Veri")
+                    .IsRequired()
+                    .HasColumnType("BLOB");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("UrunId")
+                    .IsUnique()
+                    .HasFilter("NOT \"Silindi\"");
+
+                b.ToTable("UrunGorselleri");
+            });
+
+            // Both foreign keys are nullable Guids, matching the nullable columns in Up.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunOzelligi", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Ad")
+                    .IsRequired()
+                    .HasMaxLength(80)
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Aktif")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("EkFiyat")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("GrupAdi")
+                    .IsRequired()
+                    .HasMaxLength(60)
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("SablonId")
+                    .HasColumnType("TEXT");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<int>("SiraNo")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.Property<Guid?>("UrunId")
+                    .HasColumnType("TEXT");
+
+                b.HasKey("Id");
+
+                b.HasIndex("GuncellemeZamani");
+
+                // This index is non-unique, so the model allows repeated SiraNo values within one
+                // template or product.
+                b.HasIndex("SablonId", "SiraNo");
+
+                b.HasIndex("UrunId", "SiraNo");
+
+                b.ToTable("UrunOzellikleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+            {
+                b.Property<Guid>("Id")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("AcanPersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<string>("Aciklama")
+                    .HasMaxLength(500)
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("AcilisNakdi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("AcilisZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long>("BeklenenNakit")
+                    .HasColumnType("INTEGER");
+
+                b.Property<string>("Durum")
+                    .IsRequired()
+                    .HasMaxLength(32)
+                    .HasColumnType("TEXT");
+
+                b.Property<long?>("Fark")
+                    .HasColumnType("INTEGER");
+
+                b.Property<DateTime>("GuncellemeZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime?>("KapanisZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid?>("KapatanPersonelId")
+                    .HasColumnType("TEXT");
+
+                b.Property<Guid>("KasaId")
+                    .HasColumnType("TEXT");
+
+                b.Property<DateTime>("OlusturmaZamani")
+                    .HasColumnType("TEXT");
+
+                b.Property<long?>("SayilanNakit")
+                    .HasColumnType("INTEGER");
+
+                b.Property<bool>("Silindi")
+                    .HasColumnType("INTEGER");
+
+                b.Property<long>("Surum")
+                    .IsConcurrencyToken()
+                    .HasColumnType("INTEGER");
+
+                b.HasKey("Id");
+
+                b.HasIndex("AcanPersonelId");
+
+                b.HasIndex("AcilisZamani");
+
+                b.HasIndex("GuncellemeZamani");
+
+                b.HasIndex("KapatanPersonelId");
+
+                // This index allows only one open, live shift per till. The explicit database name
+                // must stay in step with the name used in the database.
+                b.HasIndex("KasaId")
+                    .IsUnique()
+                    .HasDatabaseName("IX_Vardiyalar_KasaId_TekAcikVardiya")
+                    .HasFilter("\"Durum\" = 'Acik' AND NOT \"Silindi\"");
+
+                b.HasIndex("KasaId", "AcilisZamani");
+
+                b.ToTable("Vardiyalar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Adisyon", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "AcanPersonel")
+                    .WithMany()
+                    .HasForeignKey("AcanPersonelId")
+                    .OnDelete(DeleteBehavior.Restrict)
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Masa", "Masa")
+                    .WithMany("Adisyonlar")
+                    .HasForeignKey("MasaId")
+                    .OnDelete(DeleteBehavior.Restrict)
+                    .IsRequired();
+
+                b.Navigation("AcanPersonel");
+
+                b.Navigation("Masa");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AdisyonKalemi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Adisyon", "Adisyon")
+                    .WithMany("Kalemler")
+                    .HasForeignKey("AdisyonId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "EkleyenPersonel")
+                    .WithMany()
+                    .HasForeignKey("EkleyenPersonelId")
+                    .OnDelete(DeleteBehavior.Restrict)
+                    .IsRequired();
+
+                // Restrict means a product referenced by any table-order item cannot be
+                // hard-deleted. UrunAdi on the item keeps the name as it was when added.
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany()
+                    .HasForeignKey("UrunId")
+                    .OnDelete(DeleteBehavior.Restrict)
+                    .IsRequired();
+
+                b.Navigation("Adisyon");
+
+                b.Navigation("EkleyenPersonel");
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AdisyonOdemesi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Adisyon", "Adisyon")
+                    .WithMany("Odemeler")
+                    .HasForeignKey("AdisyonId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId")
+                    .OnDelete(DeleteBehavior.Restrict)
+                    .IsRequired();
+
+                b.Navigation("Adisyon");
+
+                b.Navigation("Personel");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AktifSepetTaslagi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                    .WithMany()
+                    .HasForeignKey("KasaId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId");
+
+                b.Navigation("Kasa");
+
+                b.Navigation("Personel");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgeSatiri", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.AlisBelgesi", "AlisBelgesi")
+                    .WithMany("Satirlar")
+                    .HasForeignKey("AlisBelgesiId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany()
+                    .HasForeignKey("UrunId")
+                    .IsRequired();
+
+                b.Navigation("AlisBelgesi");
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Tedarikci", "Tedarikci")
+                    .WithMany("AlisBelgeleri")
+                    .HasForeignKey("TedarikciId")
+                    .IsRequired();
+
+                b.Navigation("Personel");
+
+                b.Navigation("Tedarikci");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.BekleyenFis", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                    .WithMany()
+                    .HasForeignKey("KasaId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                    .WithMany()
+                    .HasForeignKey("MusteriId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId")
+                    .IsRequired();
+
+                b.Navigation("Kasa");
+
+                b.Navigation("Musteri");
+
+                b.Navigation("Personel");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.CariHareket", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                    .WithMany("CariHareketler")
+                    .HasForeignKey("MusteriId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                    .WithMany()
+                    .HasForeignKey("SatisId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                    .WithMany()
+                    .HasForeignKey("VardiyaId");
+
+                b.Navigation("Musteri");
+
+                b.Navigation("Personel");
+
+                b.Navigation("Satis");
+
+                b.Navigation("Vardiya");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.DenetimKaydi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                    .WithMany()
+                    .HasForeignKey("KasaId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "OnaylayanPersonel")
+                    .WithMany()
+                    .HasForeignKey("OnaylayanPersonelId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId");
+
+                b.Navigation("Kasa");
+
+                b.Navigation("OnaylayanPersonel");
+
+                b.Navigation("Personel");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.FiyatGecmisi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "DegistirenPersonel")
+                    .WithMany()
+                    .HasForeignKey("DegistirenPersonelId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany("FiyatGecmisi")
+                    .HasForeignKey("UrunId")
+                    .IsRequired();
+
+                b.Navigation("DegistirenPersonel");
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KasaHareketi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                    .WithMany("KasaHareketleri")
+                    .HasForeignKey("VardiyaId")
+                    .IsRequired();
+
+                b.Navigation("Personel");
+
+                b.Navigation("Vardiya");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Kategori", "UstKategori")
+                    .WithMany("AltKategoriler")
+                    .HasForeignKey("UstKategoriId");
+
+                b.Navigation("UstKategori");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Odeme", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                    .WithMany("Odemeler")
+                    .HasForeignKey("SatisId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.Navigation("Satis");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Personel", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Rol", "Rol")
+                    .WithMany("Personeller")
+                    .HasForeignKey("RolId")
+                    .IsRequired();
+
+                b.Navigation("Rol");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.RolYetkisi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Rol", "Rol")
+                    .WithMany("Yetkiler")
+                    .HasForeignKey("RolId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.Navigation("Rol");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Satis", "IadeKaynakSatis")
+                    .WithMany("Iadeler")
+                    .HasForeignKey("IadeKaynakSatisId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                    .WithMany()
+                    .HasForeignKey("KasaId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                    .WithMany("Satislar")
+                    .HasForeignKey("MusteriId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                    .WithMany("Satislar")
+                    .HasForeignKey("VardiyaId")
+                    .IsRequired();
+
+                b.Navigation("IadeKaynakSatis");
+
+                b.Navigation("Kasa");
+
+                b.Navigation("Musteri");
+
+                b.Navigation("Personel");
+
+                b.Navigation("Vardiya");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.SatisSatiri", "IadeKaynakSatir")
+                    .WithMany("IadeSatirlari")
+                    .HasForeignKey("IadeKaynakSatirId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                    .WithMany("Satirlar")
+                    .HasForeignKey("SatisId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany()
+                    .HasForeignKey("UrunId")
+                    .IsRequired();
+
+                b.Navigation("IadeKaynakSatir");
+
+                b.Navigation("Satis");
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SayimSatiri", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.StokSayimi", "StokSayimi")
+                    .WithMany("Satirlar")
+                    .HasForeignKey("StokSayimiId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany()
+                    .HasForeignKey("UrunId")
+                    .IsRequired();
+
+                b.Navigation("StokSayimi");
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokHareketi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                    .WithMany()
+                    .HasForeignKey("KasaId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany("StokHareketleri")
+                    .HasForeignKey("UrunId")
+                    .IsRequired();
+
+                b.Navigation("Kasa");
+
+                b.Navigation("Personel");
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId")
+                    .IsRequired();
+
+                b.Navigation("Personel");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.TedarikciHareketi", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.AlisBelgesi", "AlisBelgesi")
+                    .WithMany()
+                    .HasForeignKey("AlisBelgesiId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.KasaHareketi", "KasaHareketi")
+                    .WithMany()
+                    .HasForeignKey("KasaHareketiId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                    .WithMany()
+                    .HasForeignKey("PersonelId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Tedarikci", "Tedarikci")
+                    .WithMany()
+                    .HasForeignKey("TedarikciId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                    .WithMany()
+                    .HasForeignKey("VardiyaId");
+
+                b.Navigation("AlisBelgesi");
+
+                b.Navigation("KasaHareketi");
+
+                b.Navigation("Personel");
+
+                b.Navigation("Tedarikci");
+
+                b.Navigation("Vardiya");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Birim", "Birim")
+                    .WithMany()
+                    .HasForeignKey("BirimId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Kategori", "Kategori")
+                    .WithMany("Urunler")
+                    .HasForeignKey("KategoriId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.KdvOrani", "KdvOrani")
+                    .WithMany()
+                    .HasForeignKey("KdvOraniId")
+                    .IsRequired();
+
+                b.Navigation("Birim");
+
+                b.Navigation("Kategori");
+
+                b.Navigation("KdvOrani");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunBarkodu", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany("Barkodlar")
+                    .HasForeignKey("UrunId")
+                    .OnDelete(DeleteBehavior.Cascade)
+                    .IsRequired();
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunGorseli", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany()
+                    .HasForeignKey("UrunId")
+                    .IsRequired();
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunOzelligi", b =>
+            {
+                // The relationship has no IsRequired, so an option can exist without a template.
+                // Deleting a template cascades to its options. EF Core also applies this to
+                // tracked entities when the delete is saved.
+                b.HasOne("VelnoZo.Data.Varliklar.OzellikSablonu", "Sablon")
+                    .WithMany("Ozellikler")
+                    .HasForeignKey("SablonId")
+                    .OnDelete(DeleteBehavior.Cascade);
+
+                // Deleting a product cascades to its options, but not to sale lines or order
+                // items, which stay under Restrict or the default.
+                b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                    .WithMany("Ozellikler")
+                    .HasForeignKey("UrunId")
+                    .OnDelete(DeleteBehavior.Cascade);
+
+                b.Navigation("Sablon");
+
+                b.Navigation("Urun");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+            {
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "AcanPersonel")
+                    .WithMany()
+                    .HasForeignKey("AcanPersonelId")
+                    .IsRequired();
+
+                b.HasOne("VelnoZo.Data.Varliklar.Personel", "KapatanPersonel")
+                    .WithMany()
+                    .HasForeignKey("KapatanPersonelId");
+
+                b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                    .WithMany("Vardiyalar")
+                    .HasForeignKey("KasaId")
+                    .IsRequired();
+
+                b.Navigation("AcanPersonel");
+
+                b.Navigation("KapatanPersonel");
+
+                b.Navigation("Kasa");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Adisyon", b =>
+            {
+                b.Navigation("Kalemler");
+
+                b.Navigation("Odemeler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+            {
+                b.Navigation("Satirlar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kasa", b =>
+            {
+                b.Navigation("Vardiyalar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+            {
+                b.Navigation("AltKategoriler");
+
+                b.Navigation("Urunler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Masa", b =>
+            {
+                b.Navigation("Adisyonlar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Musteri", b =>
+            {
+                b.Navigation("CariHareketler");
+
+                b.Navigation("Satislar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.OzellikSablonu", b =>
+            {
+                b.Navigation("Ozellikler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Rol", b =>
+            {
+                b.Navigation("Personeller");
+
+                b.Navigation("Yetkiler");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+            {
+                b.Navigation("Iadeler");
+
+                b.Navigation("Odemeler");
+
+                b.Navigation("Satirlar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+            {
+                b.Navigation("IadeSatirlari");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+            {
+                b.Navigation("Satirlar");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Tedarikci", b =>
+            {
+                b.Navigation("AlisBelgeleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+            {
+                b.Navigation("Barkodlar");
+
+                b.Navigation("FiyatGecmisi");
+
+                b.Navigation("Ozellikler");
+
+                b.Navigation("StokHareketleri");
+            });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+            {
+                b.Navigation("KasaHareketleri");
+
+                b.Navigation("Satislar");
+            });
+        }
+    }
+}

@@ -1,0 +1,2025 @@
+using System;
+using VelnoZo.Data;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+
+#nullable disable
+
+namespace VelnoZo.Data.Migrations.Sqlite.Migrations
+{
+    [DbContext(typeof(PosDbContext))]
+    [Migration("20261114113144_YonetimPaneliTedarikciHareketleri")]
+    partial class YonetimPaneliTedarikciHareketleri
+    {
+        /// <inheritdoc />
+        protected override void BuildTargetModel(ModelBuilder modelBuilder)
+        {
+#pragma warning disable 612, 618
+            modelBuilder.HasAnnotation("ProductVersion", "8.0.34");
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AktifSepetTaslagi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("SepetJson")
+                        .IsRequired()
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("PersonelId");
+
+                    b.ToTable("AktifSepetTaslaklari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgeSatiri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("AlisBelgesiId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("BirimFiyat")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("KdvOrani")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Miktar")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("SatirToplami")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("SiraNo")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AlisBelgesiId");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId");
+
+                    b.ToTable("AlisBelgeSatirlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("AraToplam")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("BelgeNo")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("BelgeTarihi")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("GenelToplam")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("KdvToplam")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime?>("OnayZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("TedarikciId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("BelgeTarihi");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("TedarikciId", "BelgeNo")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("AlisBelgeleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Ayar", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(200)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Anahtar")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Deger")
+                        .IsRequired()
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Anahtar")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Ayarlar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.BekleyenFis", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(200)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("MusteriId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("SepetJson")
+                        .IsRequired()
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("ToplamTutar")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("MusteriId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.ToTable("BekleyenFisler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Birim", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("KisaAd")
+                        .IsRequired()
+                        .HasMaxLength(10)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("OndalikliMi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Birimler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.CariHareket", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("MusteriId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("SatisId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("TahsilatTuru")
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid?>("VardiyaId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("SatisId");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.HasIndex("MusteriId", "OlusturmaZamani");
+
+                    b.ToTable("CariHareketler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.DenetimKaydi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("EskiDeger")
+                        .HasMaxLength(2000)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Islem")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("KasaId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("OnaylayanPersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid?>("VarlikId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("VarlikTuru")
+                        .HasMaxLength(50)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("YeniDeger")
+                        .HasMaxLength(2000)
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("OlusturmaZamani");
+
+                    b.HasIndex("OnaylayanPersonelId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("Islem", "OlusturmaZamani");
+
+                    b.ToTable("DenetimKayitlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.FiyatGecmisi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("DegistirenPersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("EskiFiyat")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("YeniFiyat")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("DegistirenPersonelId");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId", "OlusturmaZamani");
+
+                    b.ToTable("FiyatGecmisleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kasa", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("KasaKodu")
+                        .IsRequired()
+                        .HasMaxLength(10)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("LisansCihazId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("SonFisSirasi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaKodu")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("Kasalar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KasaHareketi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("VardiyaId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.ToTable("KasaHareketleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("SiraNo")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid?>("UstKategoriId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UstKategoriId");
+
+                    b.ToTable("Kategoriler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KdvOrani", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("Oran")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("KdvOranlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Musteri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(150)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Adres")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Bakiye")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Telefon")
+                        .HasMaxLength(20)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("VeresiyeLimiti")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("VknTckn")
+                        .HasMaxLength(11)
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("Telefon");
+
+                    b.ToTable("Musteriler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Odeme", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long?>("AlinanNakit")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long?>("ParaUstu")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("ReferansNo")
+                        .HasMaxLength(64)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("SatisId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("SatisId");
+
+                    b.ToTable("Odemeler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Personel", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("AdSoyad")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("KullaniciKodu")
+                        .IsRequired()
+                        .HasMaxLength(20)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("PinHash")
+                        .IsRequired()
+                        .HasMaxLength(256)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("RolId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime?>("SonGirisZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KullaniciKodu")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("RolId");
+
+                    b.ToTable("Personeller");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Rol", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(200)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("MaksIndirimOrani")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Roller");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.RolYetkisi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("RolId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Yetki")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("RolId", "Yetki")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("RolYetkileri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("AraToplam")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("FisNo")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("GenelToplam")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("IadeKaynakSatisId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int?>("IadeSirasi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("IndirimToplam")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime?>("KapanisZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("KdvToplam")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid?>("MusteriId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("Tarih")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("VardiyaId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("FisNo")
+                        .IsUnique();
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("MusteriId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("Tarih");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.HasIndex("Durum", "Tarih");
+
+                    b.HasIndex("IadeKaynakSatisId", "IadeSirasi")
+                        .IsUnique();
+
+                    b.ToTable("Satislar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("BirimFiyat")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("IadeKaynakSatirId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("KdvOrani")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("KdvTutari")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Miktar")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("OkutulanBarkod")
+                        .HasMaxLength(64)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("SatirIndirimi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("SatirToplami")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("SatisId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("SiraNo")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("UrunAdi")
+                        .IsRequired()
+                        .HasMaxLength(200)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("IadeKaynakSatirId");
+
+                    b.HasIndex("SatisId");
+
+                    b.HasIndex("UrunId");
+
+                    b.HasIndex("SatisId", "SiraNo")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("SatisSatirlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SayimSatiri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("SayilanMiktar")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("SistemMiktari")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("StokSayimiId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId");
+
+                    b.HasIndex("StokSayimiId", "UrunId")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("SayimSatirlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokHareketi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long?>("BirimMaliyet")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("KasaId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("KaynakBelgeId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("KaynakBelgeTuru")
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Miktar")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("Tarih")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("KaynakBelgeTuru", "KaynakBelgeId");
+
+                    b.HasIndex("UrunId", "Tarih");
+
+                    b.ToTable("StokHareketleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("BaslangicZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime?>("BitisZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.ToTable("StokSayimlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Tedarikci", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(200)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Adres")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Eposta")
+                        .HasMaxLength(150)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Telefon")
+                        .HasMaxLength(20)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("VergiDairesi")
+                        .HasMaxLength(100)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("VergiNo")
+                        .HasMaxLength(11)
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("YetkiliKisi")
+                        .HasMaxLength(100)
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Tedarikciler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.TedarikciHareketi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("AlisBelgesiId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("KasaHareketiId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("OdemeTuru")
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("TedarikciId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid?>("VardiyaId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AlisBelgesiId")
+                        .IsUnique()
+                        .HasFilter("\"AlisBelgesiId\" IS NOT NULL AND NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaHareketiId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.HasIndex("TedarikciId", "OlusturmaZamani");
+
+                    b.ToTable("TedarikciHareketleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(200)
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("AlisFiyati")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("BirimId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int?>("HizliTusSirasi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid?>("KategoriId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("KdvOraniId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("KisaAd")
+                        .HasMaxLength(40)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("KritikStok")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("MevcutStok")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("SatisFiyati")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("TeraziUrunKodu")
+                        .HasMaxLength(10)
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("TeraziliMi")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad");
+
+                    b.HasIndex("BirimId");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KategoriId");
+
+                    b.HasIndex("KdvOraniId");
+
+                    b.HasIndex("TeraziUrunKodu")
+                        .IsUnique()
+                        .HasFilter("\"TeraziUrunKodu\" IS NOT NULL AND NOT \"Silindi\"");
+
+                    b.ToTable("Urunler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunBarkodu", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Barkod")
+                        .IsRequired()
+                        .HasMaxLength(64)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("Carpan")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long?>("OzelFiyat")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Barkod")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId");
+
+                    b.ToTable("UrunBarkodlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("AcanPersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("AcilisNakdi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("AcilisZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long>("BeklenenNakit")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("TEXT");
+
+                    b.Property<long?>("Fark")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime?>("KapanisZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid?>("KapatanPersonelId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("TEXT");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("TEXT");
+
+                    b.Property<long?>("SayilanNakit")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AcanPersonelId");
+
+                    b.HasIndex("AcilisZamani");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KapatanPersonelId");
+
+                    b.HasIndex("KasaId")
+                        .IsUnique()
+                        .HasDatabaseName("IX_Vardiyalar_KasaId_TekAcikVardiya")
+                        .HasFilter("\"Durum\" = 'Acik' AND NOT \"Silindi\"");
+
+                    b.HasIndex("KasaId", "AcilisZamani");
+
+                    b.ToTable("Vardiyalar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AktifSepetTaslagi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgeSatiri", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.AlisBelgesi", "AlisBelgesi")
+                        .WithMany("Satirlar")
+                        .HasForeignKey("AlisBelgesiId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany()
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("AlisBelgesi");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Tedarikci", "Tedarikci")
+                        .WithMany("AlisBelgeleri")
+                        .HasForeignKey("TedarikciId")
+                        .IsRequired();
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Tedarikci");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.BekleyenFis", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                        .WithMany()
+                        .HasForeignKey("MusteriId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Musteri");
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.CariHareket", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                        .WithMany("CariHareketler")
+                        .HasForeignKey("MusteriId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                        .WithMany()
+                        .HasForeignKey("SatisId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany()
+                        .HasForeignKey("VardiyaId");
+
+                    b.Navigation("Musteri");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Satis");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.DenetimKaydi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "OnaylayanPersonel")
+                        .WithMany()
+                        .HasForeignKey("OnaylayanPersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("OnaylayanPersonel");
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.FiyatGecmisi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "DegistirenPersonel")
+                        .WithMany()
+                        .HasForeignKey("DegistirenPersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany("FiyatGecmisi")
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("DegistirenPersonel");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KasaHareketi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany("KasaHareketleri")
+                        .HasForeignKey("VardiyaId")
+                        .IsRequired();
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kategori", "UstKategori")
+                        .WithMany("AltKategoriler")
+                        .HasForeignKey("UstKategoriId");
+
+                    b.Navigation("UstKategori");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Odeme", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                        .WithMany("Odemeler")
+                        .HasForeignKey("SatisId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Satis");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Personel", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Rol", "Rol")
+                        .WithMany("Personeller")
+                        .HasForeignKey("RolId")
+                        .IsRequired();
+
+                    b.Navigation("Rol");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.RolYetkisi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Rol", "Rol")
+                        .WithMany("Yetkiler")
+                        .HasForeignKey("RolId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Rol");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "IadeKaynakSatis")
+                        .WithMany("Iadeler")
+                        .HasForeignKey("IadeKaynakSatisId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                        .WithMany("Satislar")
+                        .HasForeignKey("MusteriId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany("Satislar")
+                        .HasForeignKey("VardiyaId")
+                        .IsRequired();
+
+                    b.Navigation("IadeKaynakSatis");
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Musteri");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.SatisSatiri", "IadeKaynakSatir")
+                        .WithMany("IadeSatirlari")
+                        .HasForeignKey("IadeKaynakSatirId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                        .WithMany("Satirlar")
+                        .HasForeignKey("SatisId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany()
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("IadeKaynakSatir");
+
+                    b.Navigation("Satis");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SayimSatiri", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.StokSayimi", "StokSayimi")
+                        .WithMany("Satirlar")
+                        .HasForeignKey("StokSayimiId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany()
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("StokSayimi");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokHareketi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany("StokHareketleri")
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.TedarikciHareketi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.AlisBelgesi", "AlisBelgesi")
+                        .WithMany()
+                        .HasForeignKey("AlisBelgesiId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.KasaHareketi", "KasaHareketi")
+                        .WithMany()
+                        .HasForeignKey("KasaHareketiId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Tedarikci", "Tedarikci")
+                        .WithMany()
+                        .HasForeignKey("TedarikciId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany()
+                        .HasForeignKey("VardiyaId");
+
+                    b.Navigation("AlisBelgesi");
+
+                    b.Navigation("KasaHareketi");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Tedarikci");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Birim", "Birim")
+                        .WithMany()
+                        .HasForeignKey("BirimId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Kategori", "Kategori")
+                        .WithMany("Urunler")
+                        .HasForeignKey("KategoriId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.KdvOrani", "KdvOrani")
+                        .WithMany()
+                        .HasForeignKey("KdvOraniId")
+                        .IsRequired();
+
+                    b.Navigation("Birim");
+
+                    b.Navigation("Kategori");
+
+                    b.Navigation("KdvOrani");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunBarkodu", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany("Barkodlar")
+                        .HasForeignKey("UrunId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "AcanPersonel")
+                        .WithMany()
+                        .HasForeignKey("AcanPersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "KapatanPersonel")
+                        .WithMany()
+                        .HasForeignKey("KapatanPersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany("Vardiyalar")
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.Navigation("AcanPersonel");
+
+                    b.Navigation("KapatanPersonel");
+
+                    b.Navigation("Kasa");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+                {
+                    b.Navigation("Satirlar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kasa", b =>
+                {
+                    b.Navigation("Vardiyalar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+                {
+                    b.Navigation("AltKategoriler");
+
+                    b.Navigation("Urunler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Musteri", b =>
+                {
+                    b.Navigation("CariHareketler");
+
+                    b.Navigation("Satislar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Rol", b =>
+                {
+                    b.Navigation("Personeller");
+
+                    b.Navigation("Yetkiler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+                {
+                    b.Navigation("Iadeler");
+
+                    b.Navigation("Odemeler");
+
+                    b.Navigation("Satirlar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+                {
+                    b.Navigation("IadeSatirlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+                {
+                    b.Navigation("Satirlar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Tedarikci", b =>
+                {
+                    b.Navigation("AlisBelgeleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+                {
+                    b.Navigation("Barkodlar");
+
+                    b.Navigation("FiyatGecmisi");
+
+                    b.Navigation("StokHareketleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+                {
+                    b.Navigation("KasaHareketleri");
+
+                    b.Navigation("Satislar");
+                });
+#pragma warning restore 612, 618
+        }
+    }
+}

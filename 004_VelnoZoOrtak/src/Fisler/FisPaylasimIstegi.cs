@@ -1,0 +1,4 @@
+namespace VelnoZo.Ortak.Fisler;
+
+/// <summary>Bir satışın fişini paylaşma isteği.</summary>
+public sealed record FisPaylasimIstegi(Guid SatisId, PaylasilanFisDto Fis);

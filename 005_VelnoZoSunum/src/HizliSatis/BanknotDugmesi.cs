@@ -1,0 +1,11 @@
+using System.Globalization;
+
+namespace VelnoZo.Sunum.HizliSatis;
+
+public sealed record BanknotDugmesi(long Tutar)
+{
+   /// <summary>
+   /// Tutar is in kuruş, so integer division by 100 drops any fraction, e.g. 20000 becomes "200 ₺".
+   /// </summary>
+   public string Metin => (Tutar / 100).ToString("N0", new CultureInfo("tr-TR")) + " ₺";
+}

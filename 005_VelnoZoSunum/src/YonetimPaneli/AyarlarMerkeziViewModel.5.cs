@@ -1,0 +1,50 @@
+using VelnoZo.Data;
+using VelnoZo.Data.Varliklar;
+
+using VelnoZo.Donanim.Yazici;
+
+using VelnoZo.Servisler.Ayarlar;
+using VelnoZo.Servisler.Kullanicilar;
+
+namespace VelnoZo.Sunum.YonetimPaneli;
+
+/// <summary>
+/// Ayarlar Merkezi.
+/// Her kayıt onaylı akıştan geçer; yazan olarak oturumdaki personel atanır.
+/// </summary>
+public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
+{
+    /// <summary>Ürün markalarından ad güncelle / yeni marka ekle.</summary>
+    public async Task MarkaKaydetAsync(Guid? id, string ad) => await YetkiyleCalistirAsync<object>(async onaylayan =>
+    {
+        // Each action opens its own context from the factory and disposes it when the delegate
+        // ends, so no tracked state carries over between saves.
+        await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+        await new VelnoZo.Servisler.KatalogVeCari.UrunKartiServisi(db).MarkaKaydetAsync(id, ad, MarkaAktif);
+        // The brand list is reloaded through the same context right after the save, so the panel
+        // shows the stored names, including a newly created brand.
+        await MarkalariYenileAsync(db);
+        return new object();
+    }, Yetki.UrunDuzenle);
+
+    private async Task<AyarKaydetSonucu> AyarlariKaydetAsync(IReadOnlyDictionary<string, string> degisenler) => await YetkiyleCalistirAsync(async onaylayan =>
+    {
+        await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+        // The session staff member is recorded as the writer and the approver returned by the
+        // permission check as the approver, together with the register.
+        return await Baglam.Ayarlar.Servis(db).KaydetAsync(new AyarKaydetIstegi
+        {
+            PersonelId = Baglam.PersonelId,
+            OnaylayanPersonelId = onaylayan,
+            KasaId = Baglam.KasaId,
+            Degerler = degisenler
+        });
+    }, Yetki.AyarDuzenle);
+
+    private async Task<AyarKaydetSonucu> VarsayilanlaraDonAsync(AyarGrubu grup) => await YetkiyleCalistirAsync(async onaylayan =>
+    {
+        await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+        // A reset is recorded like a save, with the same staff, approver and register.
+        return await Baglam.Ayarlar.Servis(db).VarsayilanlaraDonAsync(grup, Baglam.PersonelId, onaylayan, Baglam.KasaId);
+    }, Yetki.AyarDuzenle);
+}

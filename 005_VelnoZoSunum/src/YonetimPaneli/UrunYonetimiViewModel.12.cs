@@ -1,0 +1,81 @@
+using System.Runtime.CompilerServices;
+using VelnoZo.Data;
+using VelnoZo.Data.Varliklar;
+using VelnoZo.Ortak.Aktarim;
+using VelnoZo.Servisler.KatalogVeCari;
+
+namespace VelnoZo.Sunum.YonetimPaneli;
+
+public sealed partial class UrunYonetimiViewModel : YonetimBolumu
+{
+    public async Task<(byte[]? Icerik, int Sayi)> CatalogExportAsync(IReadOnlyList<Guid> idler, bool pdf)
+    {
+        await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+        // Only two or more ids narrow the export; an empty list or a single id passes null and
+        // exports every product.
+        var rows = await new UrunAktarimServisi(db, Baglam.Zaman).SatirlariGetirAsync(idler.Count > 1 ? idler : null);
+        // The PDF's print time is the injected clock converted to this machine's local time zone.
+        var icerik = pdf
+            ? UrunAktarimServisi.PdfOlustur(rows, Baglam.FisAyarlari.IsletmeAdi, TimeZoneInfo.ConvertTime(Baglam.Zaman.GetUtcNow(), TimeZoneInfo.Local).DateTime)
+            : UrunAktarimServisi.ExcelOlustur(rows);
+        return (icerik, rows.Count);
+    }
+
+    public async Task<AktarimUygulamaSonucu> AktarAsync(string yol, Guid personel)
+    {
+        AktarimOnizlemesi onizleme;
+        // The preview is built and the file closed before the permission prompt, so the file is
+        // not held open while the user waits.
+        await using (var stream = File.OpenRead(yol))
+        {
+            // The file is read as CSV only when its name ends in ".csv", in any letter case; any
+            // other name is read as a spreadsheet.
+            var (girdiler, uyarilar) = AkilliUrunAktarimi.Oku(stream, yol.EndsWith(".csv", StringComparison.OrdinalIgnoreCase));
+            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+            onizleme = await new AkilliUrunAktarimi(db, Baglam.Zaman).OnizleAsync(girdiler, uyarilar);
+        }
+        return await YetkiyleCalistirAsync(async onaylayan =>
+        {
+            // Applying uses a new context, separate from the one that built the preview.
+            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+            return await new AkilliUrunAktarimi(db, Baglam.Zaman).UygulaAsync(onizleme, personel, onaylayan);
+        }, Yetki.UrunTanimlama);
+    }
+
+    public async Task<UrunTanimlamaSonucu> UrunKaydetAsync(
+        Guid istekId,
+        Guid personel,
+        string ad,
+        string barkod,
+        long? satis,
+        long? alis,
+        long? kritik,
+        int? hizliTus = null,
+        long? acilis = null)
+    {
+        AdHatasi = OrtakDogrulama.MetinZorunlu(ad, "Ürün");
+        KritikStokHatasi = OrtakDogrulama.Miktar(kritik, nameof(kritik));
+        AcilisStoguHatasi = OrtakDogrulama.Miktar(acilis, nameof(acilis));
+        // A null price skips the check, so the product can be defined without that price.
+        if (satis is { } s) SatisFiyatiHatasi = OrtakDogrulama.ParaBirimi(s, nameof(satis));
+        if (alis is { } a) AlisFiyatiHatasi = OrtakDogrulama.ParaBirimi(a, nameof(alis));
+        List<BarkodGirdisi>? barkodlar = null;
+        // A blank barcode defines the product with no barcode. Otherwise the trimmed code becomes
+        // its single primary retail barcode.
+        if (!string.IsNullOrWhiteSpace(barkod))
+            barkodlar = [new BarkodGirdisi { Kod = barkod.Trim(), Birincil = true, Turu = BarkodTuru.Perakende }];
+        return await YetkiyleCalistirAsync(
+            onaylayan => Baglam.Kataloglar.UrunTanimlaAsync(new UrunTanimlamaIstegi
+                {
+                    IstekId = istekId,
+                    Ad = ad.Trim(),
+                    Barkodlar = barkodlar,
+                    Satis = satis,
+                    Alis = alis,
+                    KritikStok = kritik,
+                    HizliTus = hizliTus,
+                    AcilisStogu = acilis
+                }, personel, onaylayan),
+            Yetki.UrunTanimlama);
+    }
+}

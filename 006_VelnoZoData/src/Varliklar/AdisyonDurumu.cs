@@ -1,0 +1,14 @@
+namespace VelnoZo.Data.Varliklar;
+
+/// <summary>Masa adisyonunun durumu.</summary>
+public enum AdisyonDurumu
+{
+    /// <summary>
+    /// Values are stored as integers, so keep existing numbers when adding states.
+    /// </summary>
+    Acik = 1,
+    Kapandi = 2,
+    Iptal = 3,
+    /// <summary>Başka bir masaya taşındı.</summary>
+    Birlestirildi = 4
+}

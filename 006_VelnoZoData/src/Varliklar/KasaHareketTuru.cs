@@ -1,0 +1,15 @@
+namespace VelnoZo.Data.Varliklar;
+
+/// <summary>Kasa hareketi türü (manuel).</summary>
+public enum KasaHareketTuru
+{
+    /// <summary>
+    /// Values are stored as numbers, so keep existing codes unchanged.
+    /// </summary>
+    ParaGirisi = 1,
+    Masraf = 2,
+    BankayaYatirma = 3,
+    Avans = 4,
+    DigerCikis = 5,
+    TedarikciOdemesi = 6
+}

@@ -1,0 +1,13 @@
+namespace VelnoZo.Data.Varliklar;
+
+/// <summary>Satışın durumu.</summary>
+public enum SatisDurumu
+{
+    /// <summary>Sepet açık; kalem ekleme ve silme serbest.</summary>
+    Acik = 1,
+    /// <summary>
+    /// Values are persisted as integers. Keep the existing codes stable.
+    /// </summary>
+    Tamamlandi = 2,
+    Iptal = 3
+}

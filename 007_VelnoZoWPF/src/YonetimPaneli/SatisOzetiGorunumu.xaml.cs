@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace VelnoZo.WPF.YonetimPaneli;
+
+public partial class SatisOzetiGorunumu : UserControl
+{
+    /// <summary>
+    /// Code-behind only loads the XAML; behaviour comes through bindings.
+    /// </summary>
+    public SatisOzetiGorunumu()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+
+namespace VelnoZo.WPF.YonetimPaneli;
+
+/// <summary>
+/// Stok & Depo sekmesi (Faz 13.B).
+/// </summary>
+public partial class StokYonetimiGorunumu : UserControl
+{
+    /// <summary>
+    /// Code-behind only loads the XAML; behaviour comes through bindings.
+    /// </summary>
+    public StokYonetimiGorunumu()
+    {
+        InitializeComponent();
+    }
+}

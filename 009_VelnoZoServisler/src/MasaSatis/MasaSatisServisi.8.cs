@@ -1,0 +1,5 @@
+namespace VelnoZo.Servisler.MasaSatis;
+
+public sealed partial class MasaSatisServisi
+{
+}

@@ -1,0 +1,2281 @@
+using System;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace VelnoZo.Data.Migrations.Postgres.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(PosDbContext))]
+    [Migration("20261114115516_HizliSatisFavorileri")]
+    public class HizliSatisFavorileri : Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // Nullable, so rows already in Urunler need no backfill when the column is added;
+            // existing products simply have no quick-key label until one is set.
+            migrationBuilder.AddColumn<string>(
+                name: "HizliTusEtiketi",
+                table: "Urunler",
+                type: "character varying(30)",
+                maxLength: 30,
+                nullable: true);
+
+            migrationBuilder.CreateTable(
+                name: "UrunGorselleri",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(type: "uuid", nullable: false),
+                    UrunId = table.Column<Guid>(type: "uuid", nullable: false),
+                    Veri = table.Column<byte[]>(type: "bytea", nullable: false),
+                    IcerikTuru = table.Column<string>(type: "character varying(32)", maxLength: 32, nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    Silindi = table.Column<bool>(type: "boolean", nullable: false),
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_UrunGorselleri", x => x.Id);
+                    // No onDelete is given, so the database default applies and a product that
+                    // still has image rows cannot be hard-deleted until those rows are removed.
+                    // Removal through the Silindi flag never touches this constraint.
+                    table.ForeignKey(
+                        name: "FK_UrunGorselleri_Urunler_UrunId",
+                        column: x => x.UrunId,
+                        principalTable: "Urunler",
+                        principalColumn: "Id");
+                });
+
+            // Every table in this model has an index on GuncellemeZamani, so rows changed after a
+            // given instant can be found without a full scan; the new table follows the same
+            // pattern.
+            migrationBuilder.CreateIndex(
+                name: "IX_UrunGorselleri_GuncellemeZamani",
+                table: "UrunGorselleri",
+                column: "GuncellemeZamani");
+
+            // The uniqueness is partial: only rows with Silindi false count, so a product has at
+            // most one live image, while any number of soft-deleted images can stay for the same
+            // UrunId. Replacing an image therefore needs the old row marked Silindi before the new
+            // row is inserted, or the insert violates this index.
+            migrationBuilder.CreateIndex(
+                name: "IX_UrunGorselleri_UrunId",
+                table: "UrunGorselleri",
+                column: "UrunId",
+                unique: true,
+                filter: "NOT \"Silindi\"");
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            // Down drops the image table before removing the label column. The table holds no
+            // foreign key to HizliTusEtiketi, so the two steps are independent, but dropping the
+            // table discards every stored image with no way back.
+            migrationBuilder.DropTable(
+                name: "UrunGorselleri");
+
+            // Dropping the column deletes every quick-key label already entered; re-running Up
+            // brings the column back empty.
+            migrationBuilder.DropColumn(
+                name: "HizliTusEtiketi",
+                table: "Urunler");
+        }
+
+        /// <inheritdoc />
+        protected override void BuildTargetModel(ModelBuilder modelBuilder)
+        {
+#pragma warning disable 612, 618
+            // The annotations record the model snapshot this migration was built against.
+            // MaxIdentifierLength 63 is the PostgreSQL identifier limit, and names longer than
+            // that are shortened when generated.
+            modelBuilder
+                .HasAnnotation("ProductVersion", "8.0.34")
+                .HasAnnotation("Relational:MaxIdentifierLength", 63);
+
+            // Integer key columns would use GENERATED BY DEFAULT AS IDENTITY. Every key in this
+            // model is a uuid, so the setting only applies if an integer key is added later.
+            NpgsqlModelBuilderExtensions.UseIdentityByDefaultColumns(modelBuilder);
+
+            // At most one live draft cart per till, enforced by the filtered unique index on
+            // KasaId below. PersonelId is optional, so a draft can exist with no staff member
+            // attached.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AktifSepetTaslagi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("SepetJson")
+                        .IsRequired()
+                        .HasColumnType("text");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    // Soft-deleted drafts fall outside the filter, so a till can have many deleted
+                    // drafts and only one live one.
+                    b.HasIndex("KasaId")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("PersonelId");
+
+                    b.ToTable("AktifSepetTaslaklari");
+                });
+
+            // Quantities and amounts are bigint, which points to fixed-point integer values (minor
+            // currency units or scaled quantities) rather than floating point; multiplying
+            // BirimFiyat by Miktar needs the scale both sides use.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgeSatiri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid>("AlisBelgesiId")
+                        .HasColumnType("uuid");
+
+                    b.Property<long>("BirimFiyat")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    // KdvOrani is copied onto the line as an integer rather than a foreign key, so
+                    // later changes to the KdvOranlari table do not alter recorded lines.
+                    b.Property<int>("KdvOrani")
+                        .HasColumnType("integer");
+
+                    b.Property<long>("Miktar")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long>("SatirToplami")
+                        .HasColumnType("bigint");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<int>("SiraNo")
+                        .HasColumnType("integer");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AlisBelgesiId");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId");
+
+                    b.ToTable("AlisBelgeSatirlari");
+                });
+
+            // Document numbers are unique per supplier among live rows, so two suppliers can issue
+            // the same BelgeNo, and a soft-deleted document frees its number for reuse.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<long>("AraToplam")
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("BelgeNo")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<DateTime>("BelgeTarihi")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long>("GenelToplam")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long>("KdvToplam")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    // OnayZamani is nullable, so an unapproved document has no approval time.
+                    b.Property<DateTime?>("OnayZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("TedarikciId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("BelgeTarihi");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("TedarikciId", "BelgeNo")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("AlisBelgeleri");
+                });
+
+            // Settings are a key-value store: Anahtar is unique among live rows, and Deger is
+            // unbounded text, so any value type has to be serialized into a string.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Ayar", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(200)
+                        .HasColumnType("character varying(200)");
+
+                    b.Property<string>("Anahtar")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("character varying(100)");
+
+                    b.Property<string>("Deger")
+                        .IsRequired()
+                        .HasColumnType("text");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Anahtar")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Ayarlar");
+                });
+
+            // Held receipts store the cart as JSON text alongside a denormalized total.
+            // ToplamTutar is not derived from SepetJson by the database, so the application has to
+            // keep the two in step.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.BekleyenFis", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(200)
+                        .HasColumnType("character varying(200)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("MusteriId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("SepetJson")
+                        .IsRequired()
+                        .HasColumnType("text");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<long>("ToplamTutar")
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("MusteriId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.ToTable("BekleyenFisler");
+                });
+
+            // Unit names are unique among live rows; OndalikliMi marks whether quantities in this
+            // unit may be fractional.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Birim", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("KisaAd")
+                        .IsRequired()
+                        .HasMaxLength(10)
+                        .HasColumnType("character varying(10)");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("OndalikliMi")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Birimler");
+                });
+
+            // Customer account movements are indexed by MusteriId then OlusturmaZamani, which
+            // serves a per-customer statement in time order. Sale, shift and staff links are
+            // optional, so a movement such as a manual adjustment can stand alone.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.CariHareket", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("MusteriId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("SatisId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    // TahsilatTuru is nullable, since only some movement types have a payment
+                    // method.
+                    b.Property<string>("TahsilatTuru")
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid?>("VardiyaId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("SatisId");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.HasIndex("MusteriId", "OlusturmaZamani");
+
+                    b.ToTable("CariHareketler");
+                });
+
+            // Audit entries keep old and new values as bounded strings of 2000 characters, so
+            // longer values have to be shortened before saving or the write fails. VarlikTuru and
+            // VarlikId name the target loosely, with no foreign key, so an entry survives deletion
+            // of what it describes.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.DenetimKaydi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<string>("EskiDeger")
+                        .HasMaxLength(2000)
+                        .HasColumnType("character varying(2000)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("Islem")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<Guid?>("KasaId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("OnaylayanPersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid?>("VarlikId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("VarlikTuru")
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<string>("YeniDeger")
+                        .HasMaxLength(2000)
+                        .HasColumnType("character varying(2000)");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("OlusturmaZamani");
+
+                    b.HasIndex("OnaylayanPersonelId");
+
+                    b.HasIndex("PersonelId");
+
+                    // The composite index on Islem then OlusturmaZamani serves a query for one
+                    // action type over a time range.
+                    b.HasIndex("Islem", "OlusturmaZamani");
+
+                    b.ToTable("DenetimKayitlari");
+                });
+
+            // Price history keeps both the old and new price per change; the index on UrunId then
+            // OlusturmaZamani returns one product's changes in order.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.FiyatGecmisi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("DegistirenPersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<long>("EskiFiyat")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("uuid");
+
+                    b.Property<long>("YeniFiyat")
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("DegistirenPersonelId");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId", "OlusturmaZamani");
+
+                    b.ToTable("FiyatGecmisleri");
+                });
+
+            // KasaKodu is unique among live tills. SonFisSirasi holds the last receipt sequence
+            // issued at this till and carries no concurrency token of its own, so concurrent
+            // increments depend on the row's Surum check.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kasa", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("boolean");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("KasaKodu")
+                        .IsRequired()
+                        .HasMaxLength(10)
+                        .HasColumnType("character varying(10)");
+
+                    b.Property<Guid?>("LisansCihazId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("SonFisSirasi")
+                        .HasColumnType("bigint");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaKodu")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("Kasalar");
+                });
+
+            // Every cash movement belongs to a shift and a staff member, and both keys are
+            // required.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KasaHareketi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("VardiyaId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.ToTable("KasaHareketleri");
+                });
+
+            // Categories form a tree through UstKategoriId; a null parent marks a top-level
+            // category. The schema does not prevent cycles.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("character varying(100)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<int>("SiraNo")
+                        .HasColumnType("integer");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid?>("UstKategoriId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UstKategoriId");
+
+                    b.ToTable("Kategoriler");
+                });
+
+            // Oran is an integer; whatever scale it uses, it is copied as-is into KdvOrani on sale
+            // and purchase lines.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KdvOrani", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("boolean");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<int>("Oran")
+                        .HasColumnType("integer");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("KdvOranlari");
+                });
+
+            // Customer names and phone numbers are indexed but not unique, so duplicate customers
+            // are allowed. Bakiye and VeresiyeLimiti are integer amounts in the same unit as the
+            // other money columns.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Musteri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(150)
+                        .HasColumnType("character varying(150)");
+
+                    b.Property<string>("Adres")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Bakiye")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Telefon")
+                        .HasMaxLength(20)
+                        .HasColumnType("character varying(20)");
+
+                    b.Property<long>("VeresiyeLimiti")
+                        .HasColumnType("bigint");
+
+                    // An 11-character cap fits both a 10-digit tax number and an 11-digit national
+                    // identity number.
+                    b.Property<string>("VknTckn")
+                        .HasMaxLength(11)
+                        .HasColumnType("character varying(11)");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("Telefon");
+
+                    b.ToTable("Musteriler");
+                });
+
+            // AlinanNakit and ParaUstu are nullable because only cash payments have a tendered
+            // amount and change; for those, change equals tendered minus Tutar, e.g. 20000
+            // tendered against 17550 gives 2450.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Odeme", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<long?>("AlinanNakit")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long?>("ParaUstu")
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("ReferansNo")
+                        .HasMaxLength(64)
+                        .HasColumnType("character varying(64)");
+
+                    b.Property<Guid>("SatisId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("SatisId");
+
+                    b.ToTable("Odemeler");
+                });
+
+            // Login codes are unique among live staff. PinHash holds up to 256 characters of a
+            // hashed PIN, never the PIN itself.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Personel", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("AdSoyad")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("character varying(100)");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("boolean");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("KullaniciKodu")
+                        .IsRequired()
+                        .HasMaxLength(20)
+                        .HasColumnType("character varying(20)");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("PinHash")
+                        .IsRequired()
+                        .HasMaxLength(256)
+                        .HasColumnType("character varying(256)");
+
+                    b.Property<Guid>("RolId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<DateTime?>("SonGirisZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KullaniciKodu")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("RolId");
+
+                    b.ToTable("Personeller");
+                });
+
+            // Role names are unique among live roles. MaksIndirimOrani is an integer cap on
+            // discount, with its scale set by the application.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Rol", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(200)
+                        .HasColumnType("character varying(200)");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<int>("MaksIndirimOrani")
+                        .HasColumnType("integer");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Roller");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.RolYetkisi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("RolId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Yetki")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    // A role holds each permission at most once among live rows; soft-deleting a
+                    // permission allows it to be granted again.
+                    b.HasIndex("RolId", "Yetki")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("RolYetkileri");
+                });
+
+            // FisNo is unique across every row including soft-deleted ones, because this index has
+            // no filter, so a receipt number is never reused even after deletion.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<long>("AraToplam")
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<string>("FisNo")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long>("GenelToplam")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("IadeKaynakSatisId")
+                        .HasColumnType("uuid");
+
+                    b.Property<int?>("IadeSirasi")
+                        .HasColumnType("integer");
+
+                    b.Property<long>("IndirimToplam")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime?>("KapanisZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("uuid");
+
+                    b.Property<long>("KdvToplam")
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid?>("MusteriId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("Tarih")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<Guid>("VardiyaId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("FisNo")
+                        .IsUnique();
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("MusteriId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("Tarih");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.HasIndex("Durum", "Tarih");
+
+                    // Returns point back to the original sale, and IadeSirasi numbers the returns
+                    // against it. The unique pair stops two returns from sharing a sequence
+                    // number. Ordinary sales have both columns null, and PostgreSQL treats nulls
+                    // as distinct, so they never collide here.
+                    b.HasIndex("IadeKaynakSatisId", "IadeSirasi")
+                        .IsUnique();
+
+                    b.ToTable("Satislar");
+                });
+
+            // Sale lines copy UrunAdi, price and tax rate at the moment of sale, so later product
+            // edits do not change past receipts. A return line refers to the line it reverses
+            // through IadeKaynakSatirId.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<long>("BirimFiyat")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("IadeKaynakSatirId")
+                        .HasColumnType("uuid");
+
+                    b.Property<int>("KdvOrani")
+                        .HasColumnType("integer");
+
+                    b.Property<long>("KdvTutari")
+                        .HasColumnType("bigint");
+
+                    b.Property<long>("Miktar")
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("OkutulanBarkod")
+                        .HasMaxLength(64)
+                        .HasColumnType("character varying(64)");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long>("SatirIndirimi")
+                        .HasColumnType("bigint");
+
+                    b.Property<long>("SatirToplami")
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("SatisId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<int>("SiraNo")
+                        .HasColumnType("integer");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("UrunAdi")
+                        .IsRequired()
+                        .HasMaxLength(200)
+                        .HasColumnType("character varying(200)");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("IadeKaynakSatirId");
+
+                    b.HasIndex("SatisId");
+
+                    b.HasIndex("UrunId");
+
+                    // Line numbers are unique within a sale among live lines only, so a
+                    // soft-deleted line's SiraNo can be reused.
+                    b.HasIndex("SatisId", "SiraNo")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("SatisSatirlari");
+                });
+
+            // A count holds at most one live line per product. SistemMiktari is the stock on
+            // record at count time and SayilanMiktar is the counted figure, so the variance is
+            // their difference, e.g. 48 counted against 50 recorded gives -2.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SayimSatiri", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long>("SayilanMiktar")
+                        .HasColumnType("bigint");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("SistemMiktari")
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("StokSayimiId")
+                        .HasColumnType("uuid");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId");
+
+                    b.HasIndex("StokSayimiId", "UrunId")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("SayimSatirlari");
+                });
+
+            // Stock movements point at their source loosely through KaynakBelgeTuru and
+            // KaynakBelgeId, with no foreign key; the composite index finds every movement created
+            // by one document. BirimMaliyet is nullable because not every movement carries a cost.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokHareketi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<long?>("BirimMaliyet")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("KasaId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("KaynakBelgeId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("KaynakBelgeTuru")
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long>("Miktar")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("Tarih")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("KaynakBelgeTuru", "KaynakBelgeId");
+
+                    // The index on UrunId then Tarih serves a per-product stock ledger in date
+                    // order.
+                    b.HasIndex("UrunId", "Tarih");
+
+                    b.ToTable("StokHareketleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(100)
+                        .HasColumnType("character varying(100)");
+
+                    b.Property<DateTime>("BaslangicZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime?>("BitisZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("PersonelId");
+
+                    b.ToTable("StokSayimlari");
+                });
+
+            // Supplier names are indexed but not unique.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Tedarikci", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(200)
+                        .HasColumnType("character varying(200)");
+
+                    b.Property<string>("Adres")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Eposta")
+                        .HasMaxLength(150)
+                        .HasColumnType("character varying(150)");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Telefon")
+                        .HasMaxLength(20)
+                        .HasColumnType("character varying(20)");
+
+                    b.Property<string>("VergiDairesi")
+                        .HasMaxLength(100)
+                        .HasColumnType("character varying(100)");
+
+                    b.Property<string>("VergiNo")
+                        .HasMaxLength(11)
+                        .HasColumnType("character varying(11)");
+
+                    b.Property<string>("YetkiliKisi")
+                        .HasMaxLength(100)
+                        .HasColumnType("character varying(100)");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.ToTable("Tedarikciler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.TedarikciHareketi", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<Guid?>("AlisBelgesiId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("KasaHareketiId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("OdemeTuru")
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("PersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("TedarikciId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Tur")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long>("Tutar")
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid?>("VardiyaId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KasaHareketiId");
+
+                    b.HasIndex("PersonelId");
+
+                    b.HasIndex("VardiyaId");
+
+                    b.HasIndex("TedarikciId", "OlusturmaZamani");
+
+                    // A purchase document links to at most one live supplier movement. Rows with
+                    // no document are excluded by the IS NOT NULL filter, so any number of
+                    // payments or adjustments can exist without one.
+                    b.HasIndex("AlisBelgesiId")
+                        .IsUnique()
+                        .HasFilter("\"AlisBelgesiId\" IS NOT NULL AND NOT \"Silindi\"");
+
+                    b.ToTable("TedarikciHareketleri");
+                });
+
+            // MevcutStok is stored on the product row as a running figure, alongside the
+            // StokHareketleri ledger; nothing in the schema keeps the two equal. HizliTusSirasi is
+            // nullable, so products without it have no quick-key position.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Ad")
+                        .IsRequired()
+                        .HasMaxLength(200)
+                        .HasColumnType("character varying(200)");
+
+                    b.Property<bool>("Aktif")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("AlisFiyati")
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("BirimId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("HizliTusEtiketi")
+                        .HasMaxLength(30)
+                        .HasColumnType("character varying(30)");
+
+                    b.Property<int?>("HizliTusSirasi")
+                        .HasColumnType("integer");
+
+                    b.Property<Guid?>("KategoriId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid>("KdvOraniId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("KisaAd")
+                        .HasMaxLength(40)
+                        .HasColumnType("character varying(40)");
+
+                    b.Property<long>("KritikStok")
+                        .HasColumnType("bigint");
+
+                    b.Property<long>("MevcutStok")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long>("SatisFiyati")
+                        .HasColumnType("bigint");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("TeraziUrunKodu")
+                        .HasMaxLength(10)
+                        .HasColumnType("character varying(10)");
+
+                    b.Property<bool>("TeraziliMi")
+                        .HasColumnType("boolean");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Ad");
+
+                    b.HasIndex("BirimId");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KategoriId");
+
+                    b.HasIndex("KdvOraniId");
+
+                    // Scale product codes are unique among live products that have one; products
+                    // without a code are left out by the IS NOT NULL filter.
+                    b.HasIndex("TeraziUrunKodu")
+                        .IsUnique()
+                        .HasFilter("\"TeraziUrunKodu\" IS NOT NULL AND NOT \"Silindi\"");
+
+                    b.ToTable("Urunler");
+                });
+
+            // Barcodes are unique among live rows across all products. Carpan is the quantity one
+            // scan stands for, e.g. a case barcode with Carpan 12 adds twelve units, and
+            // OzelFiyat, when set, is that barcode's own price.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunBarkodu", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Barkod")
+                        .IsRequired()
+                        .HasMaxLength(64)
+                        .HasColumnType("character varying(64)");
+
+                    b.Property<long>("Carpan")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long?>("OzelFiyat")
+                        .HasColumnType("bigint");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Barkod")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("UrunId");
+
+                    b.ToTable("UrunBarkodlari");
+                });
+
+            // This entity mirrors the table created in Up; the two have to stay identical or the
+            // next generated migration will try to reconcile them.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunGorseli", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<string>("IcerikTuru")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.Property<Guid>("UrunId")
+                        .HasColumnType("uuid");
+
+                    b.Property<byte[]>("Veri")
+                        .IsRequired()
+                        .HasColumnType("bytea");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    // Same filtered unique index as in Up: one live image per product.
+                    b.HasIndex("UrunId")
+                        .IsUnique()
+                        .HasFilter("NOT \"Silindi\"");
+
+                    b.ToTable("UrunGorselleri");
+                });
+
+            // Shift cash reconciliation: Fark is null until a cash count is recorded in
+            // SayilanNakit, and is then the difference between SayilanNakit and BeklenenNakit,
+            // e.g. 98000 counted against 100000 expected gives -2000.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid>("AcanPersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Aciklama")
+                        .HasMaxLength(500)
+                        .HasColumnType("character varying(500)");
+
+                    b.Property<long>("AcilisNakdi")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("AcilisZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long>("BeklenenNakit")
+                        .HasColumnType("bigint");
+
+                    b.Property<string>("Durum")
+                        .IsRequired()
+                        .HasMaxLength(32)
+                        .HasColumnType("character varying(32)");
+
+                    b.Property<long?>("Fark")
+                        .HasColumnType("bigint");
+
+                    b.Property<DateTime>("GuncellemeZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<DateTime?>("KapanisZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<Guid?>("KapatanPersonelId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid>("KasaId")
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("OlusturmaZamani")
+                        .HasColumnType("timestamp with time zone");
+
+                    b.Property<long?>("SayilanNakit")
+                        .HasColumnType("bigint");
+
+                    b.Property<bool>("Silindi")
+                        .HasColumnType("boolean");
+
+                    b.Property<long>("Surum")
+                        .IsConcurrencyToken()
+                        .HasColumnType("bigint");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AcanPersonelId");
+
+                    b.HasIndex("AcilisZamani");
+
+                    b.HasIndex("GuncellemeZamani");
+
+                    b.HasIndex("KapatanPersonelId");
+
+                    b.HasIndex("KasaId", "AcilisZamani");
+
+                    // Only one open shift per till. The filter limits uniqueness to rows whose
+                    // Durum is the literal 'Acik' and are not soft-deleted, so closed shifts
+                    // repeat freely. Storing any other spelling of the open state would bypass
+                    // this guard.
+                    b.HasIndex("KasaId")
+                        .IsUnique()
+                        .HasDatabaseName("IX_Vardiyalar_KasaId_TekAcikVardiya")
+                        .HasFilter("\"Durum\" = 'Acik' AND NOT \"Silindi\"");
+
+                    b.ToTable("Vardiyalar");
+                });
+
+            // Relationships with no OnDelete use the provider default, which leaves the foreign
+            // key without cascade; deleting a principal that still has dependents fails in the
+            // database.
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AktifSepetTaslagi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgeSatiri", b =>
+                {
+                    // Deleting a purchase document hard-deletes its lines through the cascade.
+                    // Soft deletion through Silindi does not reach the lines.
+                    b.HasOne("VelnoZo.Data.Varliklar.AlisBelgesi", "AlisBelgesi")
+                        .WithMany("Satirlar")
+                        .HasForeignKey("AlisBelgesiId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany()
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("AlisBelgesi");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Tedarikci", "Tedarikci")
+                        .WithMany("AlisBelgeleri")
+                        .HasForeignKey("TedarikciId")
+                        .IsRequired();
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Tedarikci");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.BekleyenFis", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                        .WithMany()
+                        .HasForeignKey("MusteriId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Musteri");
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.CariHareket", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                        .WithMany("CariHareketler")
+                        .HasForeignKey("MusteriId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                        .WithMany()
+                        .HasForeignKey("SatisId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany()
+                        .HasForeignKey("VardiyaId");
+
+                    b.Navigation("Musteri");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Satis");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.DenetimKaydi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "OnaylayanPersonel")
+                        .WithMany()
+                        .HasForeignKey("OnaylayanPersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("OnaylayanPersonel");
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.FiyatGecmisi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "DegistirenPersonel")
+                        .WithMany()
+                        .HasForeignKey("DegistirenPersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany("FiyatGecmisi")
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("DegistirenPersonel");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.KasaHareketi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany("KasaHareketleri")
+                        .HasForeignKey("VardiyaId")
+                        .IsRequired();
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kategori", "UstKategori")
+                        .WithMany("AltKategoriler")
+                        .HasForeignKey("UstKategoriId");
+
+                    b.Navigation("UstKategori");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Odeme", b =>
+                {
+                    // Payments are removed with their sale when the sale row is deleted.
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                        .WithMany("Odemeler")
+                        .HasForeignKey("SatisId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Satis");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Personel", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Rol", "Rol")
+                        .WithMany("Personeller")
+                        .HasForeignKey("RolId")
+                        .IsRequired();
+
+                    b.Navigation("Rol");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.RolYetkisi", b =>
+                {
+                    // Permissions go with their role on delete. Staff keep a plain foreign key to
+                    // Rol, so a role that still has staff cannot be deleted.
+                    b.HasOne("VelnoZo.Data.Varliklar.Rol", "Rol")
+                        .WithMany("Yetkiler")
+                        .HasForeignKey("RolId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Rol");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+                {
+                    // A self-reference: returns point at the sale they reverse. With no cascade, a
+                    // sale that has returns cannot be deleted.
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "IadeKaynakSatis")
+                        .WithMany("Iadeler")
+                        .HasForeignKey("IadeKaynakSatisId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Musteri", "Musteri")
+                        .WithMany("Satislar")
+                        .HasForeignKey("MusteriId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany("Satislar")
+                        .HasForeignKey("VardiyaId")
+                        .IsRequired();
+
+                    b.Navigation("IadeKaynakSatis");
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Musteri");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+                {
+                    // Return lines point at the original sale line in the same way, and that line
+                    // cannot be deleted while return lines refer to it.
+                    b.HasOne("VelnoZo.Data.Varliklar.SatisSatiri", "IadeKaynakSatir")
+                        .WithMany("IadeSatirlari")
+                        .HasForeignKey("IadeKaynakSatirId");
+
+                    // Lines are removed with their sale when the sale row is deleted.
+                    b.HasOne("VelnoZo.Data.Varliklar.Satis", "Satis")
+                        .WithMany("Satirlar")
+                        .HasForeignKey("SatisId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany()
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("IadeKaynakSatir");
+
+                    b.Navigation("Satis");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SayimSatiri", b =>
+                {
+                    // Count lines are removed with their count when the count row is deleted.
+                    b.HasOne("VelnoZo.Data.Varliklar.StokSayimi", "StokSayimi")
+                        .WithMany("Satirlar")
+                        .HasForeignKey("StokSayimiId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany()
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("StokSayimi");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokHareketi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany()
+                        .HasForeignKey("KasaId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany("StokHareketleri")
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("Kasa");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId")
+                        .IsRequired();
+
+                    b.Navigation("Personel");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.TedarikciHareketi", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.AlisBelgesi", "AlisBelgesi")
+                        .WithMany()
+                        .HasForeignKey("AlisBelgesiId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.KasaHareketi", "KasaHareketi")
+                        .WithMany()
+                        .HasForeignKey("KasaHareketiId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "Personel")
+                        .WithMany()
+                        .HasForeignKey("PersonelId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Tedarikci", "Tedarikci")
+                        .WithMany()
+                        .HasForeignKey("TedarikciId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Vardiya", "Vardiya")
+                        .WithMany()
+                        .HasForeignKey("VardiyaId");
+
+                    b.Navigation("AlisBelgesi");
+
+                    b.Navigation("KasaHareketi");
+
+                    b.Navigation("Personel");
+
+                    b.Navigation("Tedarikci");
+
+                    b.Navigation("Vardiya");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Birim", "Birim")
+                        .WithMany()
+                        .HasForeignKey("BirimId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Kategori", "Kategori")
+                        .WithMany("Urunler")
+                        .HasForeignKey("KategoriId");
+
+                    b.HasOne("VelnoZo.Data.Varliklar.KdvOrani", "KdvOrani")
+                        .WithMany()
+                        .HasForeignKey("KdvOraniId")
+                        .IsRequired();
+
+                    b.Navigation("Birim");
+
+                    b.Navigation("Kategori");
+
+                    b.Navigation("KdvOrani");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunBarkodu", b =>
+                {
+                    // Barcodes are removed with their product; images are not, so they still block
+                    // deletion of the product row.
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany("Barkodlar")
+                        .HasForeignKey("UrunId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.UrunGorseli", b =>
+                {
+                    // Declared with WithMany even though the filtered unique index allows only one
+                    // live image per product; there is no navigation from the product to its
+                    // images.
+                    b.HasOne("VelnoZo.Data.Varliklar.Urun", "Urun")
+                        .WithMany()
+                        .HasForeignKey("UrunId")
+                        .IsRequired();
+
+                    b.Navigation("Urun");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+                {
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "AcanPersonel")
+                        .WithMany()
+                        .HasForeignKey("AcanPersonelId")
+                        .IsRequired();
+
+                    b.HasOne("VelnoZo.Data.Varliklar.Personel", "KapatanPersonel")
+                        .WithMany()
+                        .HasForeignKey("KapatanPersonelId");
+
+                    // Shifts are listed per till. The required key together with the no-cascade
+                    // default means a till with shifts cannot be deleted.
+                    b.HasOne("VelnoZo.Data.Varliklar.Kasa", "Kasa")
+                        .WithMany("Vardiyalar")
+                        .HasForeignKey("KasaId")
+                        .IsRequired();
+
+                    b.Navigation("AcanPersonel");
+
+                    b.Navigation("KapatanPersonel");
+
+                    b.Navigation("Kasa");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.AlisBelgesi", b =>
+                {
+                    b.Navigation("Satirlar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kasa", b =>
+                {
+                    b.Navigation("Vardiyalar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Kategori", b =>
+                {
+                    b.Navigation("AltKategoriler");
+
+                    b.Navigation("Urunler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Musteri", b =>
+                {
+                    b.Navigation("CariHareketler");
+
+                    b.Navigation("Satislar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Rol", b =>
+                {
+                    b.Navigation("Personeller");
+
+                    b.Navigation("Yetkiler");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Satis", b =>
+                {
+                    b.Navigation("Iadeler");
+
+                    b.Navigation("Odemeler");
+
+                    b.Navigation("Satirlar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.SatisSatiri", b =>
+                {
+                    b.Navigation("IadeSatirlari");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.StokSayimi", b =>
+                {
+                    b.Navigation("Satirlar");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Tedarikci", b =>
+                {
+                    b.Navigation("AlisBelgeleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Urun", b =>
+                {
+                    b.Navigation("Barkodlar");
+
+                    b.Navigation("FiyatGecmisi");
+
+                    b.Navigation("StokHareketleri");
+                });
+
+            modelBuilder.Entity("VelnoZo.Data.Varliklar.Vardiya", b =>
+                {
+                    b.Navigation("KasaHareketleri");
+
+                    b.Navigation("Satislar");
+                });
+#pragma warning restore 612, 618
+        }
+    }
+}

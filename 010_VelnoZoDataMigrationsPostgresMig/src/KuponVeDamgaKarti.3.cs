@@ -1,0 +1,8 @@
+namespace VelnoZo.Data.Migrations.Postgres.Migrations
+{
+    using Microsoft.EntityFrameworkCore.Migrations;
+
+    public partial class KuponVeDamgaKarti : Migration
+    {
+    }
+}

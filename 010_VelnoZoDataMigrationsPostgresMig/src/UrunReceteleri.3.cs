@@ -1,0 +1,19 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace VelnoZo.Data.Migrations.Postgres.Migrations
+{
+    [DbContext(typeof(PosDbContext))]
+    [Migration("20261120103252_UrunReceteleri")]
+    public partial class UrunReceteleri : Migration
+    {
+        /// <summary>
+        /// EF Core creates migrations by reflection, so this class needs a public parameterless
+        /// constructor.
+        /// </summary>
+        public UrunReceteleri()
+        {
+        }
+    }
+}
