@@ -53,3 +53,23 @@ public sealed record AyarTanimi(
         return (temiz, EkDogrulama?.Invoke(temiz));
     }
 }
+
+public enum AyarGrubu
+{
+    Genel,
+    Isletme,
+    YaziciFis,
+    HizliSatis,
+    Kafe,
+    UrunVarsayilan,
+    Odeme,
+    Denetim,
+}
+
+public enum AyarTuru
+{
+    Mantik,
+    Tamsayi,
+    Secim,
+    Metin,
+}

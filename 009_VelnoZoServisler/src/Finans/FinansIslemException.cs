@@ -1,4 +1,3 @@
-using VelnoZo.Data.LiteDb.Finans;
 
 namespace VelnoZo.Servisler.Finans;
 
@@ -12,4 +11,13 @@ public sealed class FinansIslemException(FinansHataKodu kod, string mesaj) : Exc
     /// the message.
     /// </summary>
     public FinansHataKodu Kod { get; } = kod;
+}
+
+public enum FinansHataKodu
+{
+    GecersizIstek,
+    YetkiYok,
+    AdZatenVar,
+    KayitBulunamadi,
+    KurAlinamadi,
 }

@@ -1,4 +1,3 @@
-using VelnoZo.Data.LiteDb.Finans;
 
 namespace VelnoZo.Servisler.Finans;
 

@@ -15,3 +15,22 @@ public sealed class IadeIslemException : Exception
 
     public IadeHataKodu Kod { get; }
 }
+
+public enum IadeHataKodu
+{
+    GecersizIstek,
+    KasaBulunamadi,
+    KasaPasif,
+    VardiyaAcikDegil,
+    PersonelBulunamadi,
+    YetkiYok,
+    YoneticiOnayiGerekli,
+    SatisBulunamadi,
+    SatisIadeEdilemez,
+    TamamiIadeEdilmis,
+    SatirBulunamadi,
+    MiktarGecersiz,
+    IadeMiktariAsiyor,
+    OdemeGecersiz,
+    KasaNakitYetersiz,
+}

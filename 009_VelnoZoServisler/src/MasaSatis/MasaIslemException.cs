@@ -19,3 +19,40 @@ public sealed class MasaIslemException : Exception
     public MasaHataKodu Kod { get; }
     public Yetki? GerekenYetki { get; }
 }
+
+public enum MasaHataKodu
+{
+    GecersizIstek,
+    MasaBulunamadi,
+    MasaDolu,
+    HedefMasaDolu,
+    MasaNoKullaniliyor,
+    AlanBulunamadi,
+    AlanAdiKullaniliyor,
+    RezervasyonBulunamadi,
+    AdisyonBulunamadi,
+    AdisyonKapali,
+    AdisyonKapanmis,
+    KalemAzaltilamaz,
+    OdenmisKalem,
+    UrunBulunamadi,
+    UrunOzellikYakin,
+    UrunOzellikRefactor,
+    MiktarGecersiz,
+    FiyatGecersiz,
+    IndirimGecersiz,
+    SebepGerekli,
+    OdemeTuruGecersiz,
+    OdemeGecersiz,
+    KalanVar,
+    PersonelBulunamadi,
+    PersonelYetkisiYok,
+    YetkiYok,
+    YetkiGerekli,
+    YetkisizIslem,
+    YoneticiGerekli,
+    YonetimOnayGerekli,
+    OnayGecersiz,
+    BaskaKasadaDegisti,
+    VardiyaAcikDegil,
+}

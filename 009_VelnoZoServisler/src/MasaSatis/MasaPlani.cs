@@ -109,3 +109,11 @@ public static class MasaPlani
         return dk >= 60 ? $"{dk / 60} sa {dk % 60:00} dk" : $"{dk} dk";
     }
 }
+
+public enum MasaPlanDurumu
+{
+    Bos,
+    Dolu,
+    HesapIstendi,
+    Rezerveli,
+}

@@ -312,3 +312,10 @@ public sealed class MutfakEkraniServisi
 }
 
 public sealed record KuryeOzeti(Guid KuryeId, string Ad, string? Telefon, bool Aktif);
+
+public enum MutfakSureDurumu
+{
+    Normal,
+    Uyari,
+    Gecikme,
+}

@@ -12,3 +12,12 @@ public sealed record GirisSonucu(
     /// </summary>
     public bool Basarili => Durum == GirisDurumu.Basarili && Kullanici is not null;
 }
+
+public enum GirisDurumu
+{
+    Basarili,
+    KullaniciBulunamadi,
+    Kilitli,
+    PersonelPasif,
+    YetkiYok,
+}

@@ -7,3 +7,13 @@ public sealed class KimlikIslemException : Exception {
     public KimlikHataKodu Kod { get; }
     public KimlikIslemException(KimlikHataKodu kod, string mesaj) : base(mesaj) => Kod = kod;
 }
+
+public enum KimlikHataKodu
+{
+    PersonelBulunamadi,
+    Kilitli,
+    GecersizKimlik,
+    PinKuralinaUymuyor,
+    VarsayilanPinKisitli,
+    YetkiYok,
+}

@@ -12,3 +12,18 @@ public sealed class PersonelIslemException : Exception
     /// </summary>
     public PersonelHataKodu Kod { get; }
 }
+
+public enum PersonelHataKodu
+{
+    GecersizIstek,
+    PersonelBulunamadi,
+    RolBulunamadi,
+    RolKullaniliyor,
+    RolAdiKullaniliyor,
+    KullaniciKoduKullaniliyor,
+    PinKuralinaUymuyor,
+    KendiniPasifYapamaz,
+    SonYoneticiKorumasi,
+    YetkiYok,
+    EszamanliDegisiklik,
+}

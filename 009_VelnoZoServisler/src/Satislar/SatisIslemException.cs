@@ -14,3 +14,25 @@ public sealed class SatisIslemException : Exception
 
     public SatisHataKodu Kod { get; }
 }
+
+public enum SatisHataKodu
+{
+    GecersizIstek,
+    KasaBulunamadi,
+    VardiyaYok,
+    PersonelBulunamadi,
+    YetkiGerekli,
+    UrunBulunamadi,
+    MiktarGecersiz,
+    FiyatGecersiz,
+    IndirimGecersiz,
+    KampanyaSepettenDustu,
+    KuponGecersiz,
+    DamgaGecersiz,
+    MusteriBulunamadi,
+    PuanYetersiz,
+    VeresiyeLimitiAsildi,
+    OdemeGecersiz,
+    OdemeTutariUyusmuyor,
+    StokYetersiz,
+}

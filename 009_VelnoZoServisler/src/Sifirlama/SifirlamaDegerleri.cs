@@ -33,3 +33,25 @@ public sealed record SifirlamaSonucu(
     /// </summary>
     public int ToplamSilinen => Silinenler.Values.Sum();
 }
+
+public enum SifirlamaHataKodu
+{
+    YoneticiDegil,
+    KimlikHatali,
+    BaskaKullanici,
+    YedekAlinamadi,
+    SilmeBasarisiz,
+}
+
+public enum SifirlamaKapsami
+{
+    ParasalIslemler,
+    SatisGecmisi,
+    StokVeUrun,
+}
+
+/// <summary>Sıfırlamadan önce yerel yedek alır; yedeğin yolunu döner.</summary>
+public interface IYerelYedekleyici
+{
+    Task<string?> YedekAlAsync(string etiket, CancellationToken ct = default);
+}

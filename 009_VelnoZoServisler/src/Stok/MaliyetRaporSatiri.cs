@@ -1,6 +1,3 @@
-using VelnoZo.Data.Context;
-using VelnoZo.Data.Entities;
-using VelnoZo.Ortak.Erisim;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Servisler.Stok;
@@ -17,4 +14,12 @@ public sealed record MaliyetRaporSatiri(
     /// negative price yields 0, avoiding division by zero.
     /// </summary>
     public int MarjYuzde => SatisFiyati > 0 ? (int)Math.Round((decimal)Kar * 10000m / SatisFiyati, MidpointRounding.AwayFromZero) : 0;
+}
+
+public enum MaliyetKaynagi
+{
+    Yok,
+    Recete,
+    Elle,
+    Fatura,
 }

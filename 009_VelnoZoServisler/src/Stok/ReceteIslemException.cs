@@ -1,6 +1,3 @@
-using VelnoZo.Data.Context;
-using VelnoZo.Data.Entities;
-using VelnoZo.Ortak.Erisim;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Servisler.Stok;

@@ -174,3 +174,13 @@ public sealed record StokDuzeltmeSonucu(
     long Miktar,
     long YeniStok,
     bool ZatenKayitliydi);
+
+public enum StokHataKodu
+{
+    GecersizIstek,
+    TurGecersiz,
+    MiktarGecersiz,
+    UrunBulunamadi,
+    PersonelGecersiz,
+    YetkiYok,
+}

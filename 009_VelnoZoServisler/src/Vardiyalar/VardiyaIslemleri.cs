@@ -129,3 +129,20 @@ public static class Kupurler
 }
 
 public sealed record VardiyaKapatmaSonucu(ZRaporu Rapor, bool ZatenKapaliydi);
+
+public enum VardiyaHataKodu
+{
+    GecersizIstek,
+    IstekCakismasi,
+    TutarGecersiz,
+    KasaBulunamadi,
+    KasaPasif,
+    AcikVardiyaVar,
+    VardiyaAcikDegil,
+    VardiyaBulunamadi,
+    VardiyaKapali,
+    AcikFisVar,
+    KasadaYeterliNakitYok,
+    PersonelUygun,
+    YetkiYok,
+}
