@@ -1,6 +1,5 @@
 using System.Text.Json;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Ortak.Salt;
 using VelnoZo.Servisler.KatalogVeCari;
 using Microsoft.EntityFrameworkCore;
 

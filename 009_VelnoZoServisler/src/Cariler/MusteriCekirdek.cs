@@ -1,7 +1,6 @@
 using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Ortak;
-using VelnoZo.Ortak.Hatalar;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Servisler.Cariler;

@@ -46,7 +46,7 @@ public sealed class MusteriServisi
             {
                 _db.DenetimKayitlari.Add(new DenetimKaydi
                 {
-                    Islem = DenetimIslemi.VeresiyeLimitiDegistirme,
+                    Islem = DenetimIslemi.VeresiyeLimitiDegisikligi,
                     PersonelId = personel.Id, OnaylayanPersonelId = onaylayanId,
                     VarlikTuru = "Musteri", VarlikId = musteri.Id,
                     EskiDeger = "0", YeniDeger = istek.VeresiyeLimiti.ToString(),
@@ -103,7 +103,7 @@ public sealed class MusteriServisi
             _db.DenetimKayitlari.Add(new DenetimKaydi
             {
                 Id = istek.IstekId,
-                Islem = limitDegisti ? DenetimIslemi.VeresiyeLimitiDegistirme : DenetimIslemi.MusteriKartiGuncelleme,
+                Islem = limitDegisti ? DenetimIslemi.VeresiyeLimitiDegisikligi : DenetimIslemi.CariKartGuncelleme,
                 PersonelId = personel.Id, OnaylayanPersonelId = onaylayanId,
                 VarlikTuru = "Musteri", VarlikId = musteri.Id,
                 EskiDeger = limitDegisti ? eskiLimit.ToString() : eskiKayit,

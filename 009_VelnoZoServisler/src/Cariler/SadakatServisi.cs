@@ -110,8 +110,8 @@ public sealed class SadakatServisi
     public static string TurAdi(PuanHareketTuru t) => t switch
     {
         PuanHareketTuru.Kazanim => "Kazanım",
-        PuanHareketTuru.Kullanim => "Kullanım",
-        PuanHareketTuru.IadeDuzeltme => "İade düzeltmesi",
+        PuanHareketTuru.Harcama => "Kullanım",
+        PuanHareketTuru.IadeDuzeltmesi => "İade düzeltmesi",
         _ => t.ToString()
     };
 }

@@ -1,6 +1,4 @@
-using VelnoZo.Data.Merkezi;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Ortak.Salt;
 using VelnoZo.Servisler.KatalogVeCari;
 using Microsoft.EntityFrameworkCore;
 

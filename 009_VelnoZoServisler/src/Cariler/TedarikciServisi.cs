@@ -36,7 +36,7 @@ public sealed class TedarikciServisi
             // its current version is returned with Tekrar set.
             var mevcut = await _db.Tedarikciler.AsNoTracking().IgnoreQueryFilters()
                 .Where(x => x.Id == istek.IstekId).Select(x => new { x.Id, x.Surum }).FirstOrDefaultAsync(c);
-            return mevcut is null ? null : new CariKayitSonucu(mevcut.Id, mevcut.Surum, Tekrar: true);
+            return mevcut is null ? null : new CariKayitSonucu(mevcut.Id, mevcut.Surum, ZatenKayitliydi: true);
         }
 
         async Task<CariKayitSonucu> PaketOlusturAsync(CancellationToken c)
@@ -48,7 +48,7 @@ public sealed class TedarikciServisi
             Uygula(tedarikci, bilgi);
             _db.Tedarikciler.Add(tedarikci);
             await _db.SaveChangesAsync(c);
-            return new CariKayitSonucu(tedarikci.Id, tedarikci.Surum, Tekrar: false);
+            return new CariKayitSonucu(tedarikci.Id, tedarikci.Surum, ZatenKayitliydi: false);
         }
     }
 
@@ -71,7 +71,7 @@ public sealed class TedarikciServisi
             // FirstAsync assumes the supplier row still exists once its audit record does.
             var surum = await _db.Tedarikciler.AsNoTracking().IgnoreQueryFilters()
                 .Where(t => t.Id == istek.TedarikciId).Select(t => t.Surum).FirstAsync(c);
-            return new CariKayitSonucu(istek.TedarikciId, surum, Tekrar: true);
+            return new CariKayitSonucu(istek.TedarikciId, surum, ZatenKayitliydi: true);
         }, async c =>
         {
             var (personel, onaylayanId) = await KartYetkisiAsync(istek.PersonelId, istek.OnaylayanPersonelId, c);
@@ -96,7 +96,7 @@ public sealed class TedarikciServisi
                 Aciklama = $"Tedarikçi kartı güncellendi: {tedarikci.Ad}"
             });
             await _db.SaveChangesAsync(c);
-            return new CariKayitSonucu(tedarikci.Id, tedarikci.Surum, Tekrar: false);
+            return new CariKayitSonucu(tedarikci.Id, tedarikci.Surum, ZatenKayitliydi: false);
         }, ct);
     }
 
@@ -152,7 +152,7 @@ public sealed class TedarikciServisi
                     $"Kasada yeterli nakit yok (beklenen: {vardiya.BeklenenNakit / 100m:N2} ₺, ödeme: {istek.Tutar / 100m:N2} ₺).");
             kasaHareketi = new KasaHareketi
             {
-                VardiyaId = vardiya.Id, Tur = KasaHareketTuru.TedarikciOdeme, Tutar = istek.Tutar,
+                VardiyaId = vardiya.Id, Tur = KasaHareketTuru.TedarikciOdemesi, Tutar = istek.Tutar,
                 PersonelId = personel.Id, Aciklama = $"Tedarikçi ödemesi: {tedarikci.Ad}" + (aciklama is null ? "" : $" · {aciklama}")
             };
             _db.KasaHareketleri.Add(kasaHareketi);
@@ -174,7 +174,7 @@ public sealed class TedarikciServisi
         // YeniDeger holds the raw amount in kuruş; the description shows it in lira.
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.TedarikciOdemeYapildi, PersonelId = personel.Id, OnaylayanPersonelId = onaylayanId,
+            Islem = DenetimIslemi.TedarikciOdemesi, PersonelId = personel.Id, OnaylayanPersonelId = onaylayanId,
             KasaId = istek.Tur == OdemeTuru.Nakit ? istek.KasaId : null,
             VarlikTuru = "TedarikciHareketi", VarlikId = hareket.Id, YeniDeger = istek.Tutar.ToString(),
             Aciklama = $"Tedarikçi ödemesi ({istek.Tur}): {tedarikci.Ad} · {istek.Tutar / 100m:N2} ₺"
@@ -183,7 +183,7 @@ public sealed class TedarikciServisi
         // Read after saving, so the returned balance already includes this payment.
         var bakiye = await BakiyeAsync(tedarikci.Id, ct);
         return new TedarikciOdemeSonucu(hareket.Id, tedarikci.Id, istek.Tur, istek.Tutar, bakiye,
-            vardiya?.Id, kasaHareketi?.Id, Tekrar: false);
+            vardiya?.Id, kasaHareketi?.Id, ZatenKayitliydi: false);
     }
 
     private async Task<TedarikciOdemeSonucu?> MevcutOdemeAsync(TedarikciOdemeIstegi istek, CancellationToken ct)
@@ -205,7 +205,7 @@ public sealed class TedarikciServisi
         // at the time of the first call.
         var bakiye = await BakiyeAsync(onceki.TedarikciId, ct);
         return new TedarikciOdemeSonucu(onceki.Id, onceki.TedarikciId, istek.Tur, onceki.Tutar,
-            bakiye, onceki.VardiyaId, onceki.KasaHareketiId, Tekrar: true);
+            bakiye, onceki.VardiyaId, onceki.KasaHareketiId, ZatenKayitliydi: true);
     }
 
     // ─────────────────────────── Liste · bakiye · ekstre ───────────────────────────
@@ -219,7 +219,7 @@ public sealed class TedarikciServisi
         // Tek yönlü tedarikçi bakiyesi: borç(alış)+ − ödeme−.
         var bakiyeler = await _db.TedarikciHareketleri.AsNoTracking()
             .GroupBy(h => h.TedarikciId)
-            .Select(g => new { Id = g.Key, Bakiye = g.Sum(h => h.Tur == TedarikciHareketTuru.Alis ? h.Tutar : -h.Tutar) })
+            .Select(g => new { Id = g.Key, Bakiye = g.Sum(h => h.Tur == TedarikciHareketTuru.Borc ? h.Tutar : -h.Tutar) })
             .ToDictionaryAsync(x => x.Id, x => x.Bakiye, ct);
 
         var tedarikciler = await _db.Tedarikciler.AsNoTracking()
@@ -252,15 +252,15 @@ public sealed class TedarikciServisi
         // With no start date the opening balance is 0 and every loaded movement is listed.
         var onceki = hareketler
             .Where(h => baslangic.HasValue && h.OlusturmaZamani < baslangic.Value)
-            .Sum(h => h.Tur == TedarikciHareketTuru.Alis ? h.Tutar : -h.Tutar);
+            .Sum(h => h.Tur == TedarikciHareketTuru.Borc ? h.Tutar : -h.Tutar);
         return CariOrtak.EkstreOlustur(tedarikci.Id, tedarikci.Ad, baslangic, bitis, onceki, hareketler
             .Where(h => !baslangic.HasValue || h.OlusturmaZamani >= baslangic.Value)
             .Select(h => (h.Id, h.OlusturmaZamani,
-                h.Tur == TedarikciHareketTuru.Alis
+                h.Tur == TedarikciHareketTuru.Borc
                     ? (h.BelgeNo is null ? "Borç" : "Mal kabul " + h.BelgeNo)
                     : $"Ödeme ({h.OdemeTuru})", h.Aciklama,
-                Borc: h.Tur == TedarikciHareketTuru.Alis ? h.Tutar : 0L,
-                Alacak: h.Tur == TedarikciHareketTuru.Alis ? 0L : h.Tutar)));
+                Borc: h.Tur == TedarikciHareketTuru.Borc ? h.Tutar : 0L,
+                Alacak: h.Tur == TedarikciHareketTuru.Borc ? 0L : h.Tutar)));
     }
 
     // ─────────────────────────── Ortak ───────────────────────────
@@ -271,7 +271,7 @@ public sealed class TedarikciServisi
             .Where(h => h.TedarikciId == tedarikciId)
             .Select(h => new { h.Tur, h.Tutar })
             .ToListAsync(ct);
-        return hareketler.Sum(h => h.Tur == TedarikciHareketTuru.Alis ? h.Tutar : -h.Tutar);
+        return hareketler.Sum(h => h.Tur == TedarikciHareketTuru.Borc ? h.Tutar : -h.Tutar);
     }
 
     /// <summary>
@@ -280,7 +280,7 @@ public sealed class TedarikciServisi
     /// </summary>
     private Task<(Personel, Guid?)> KartYetkisiAsync(Guid personelId, Guid? onaylayanId, CancellationToken ct) =>
         PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId,
-            Yetki.StokYonet, "Tedarikçi kartı için stok yönetimi yetkiniz yok. Yönetici onayı gerekli.",
+            Yetki.StokYonetimi, "Tedarikçi kartı için stok yönetimi yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => CariOrtak.Hata(yetki ? CariHataKodu.YonetimUstYoneticiGerekli : CariHataKodu.IslemYetkisiYok, mesaj), ct);
 
     private sealed record Kart(string Ad, string YetkiliKisi, string Telefon, string Eposta, string VergiDairesi, string VergiNo, string Adres);

@@ -31,12 +31,12 @@ public sealed class CekmeceServisi
         Guid personelId, Guid? onaylayanId, Guid? kasaId,
         string? sebep, CancellationToken ct = default)
     {
-        // The check is made against Yetki.AyarlarYonetimi; when it fails, the error comes back as
+        // The check is made against Yetki.AyarYonetimi; when it fails, the error comes back as
         // a CekmeceIslemException whose YetkiYok flag is set from the first argument of the
         // factory.
         var (kasiyer, onaylayan) = await PersonelYetkileri.DogrulaAsync(
             this._db, personelId, onaylayanId,
-            Yetki.AyarlarYonetimi, "Çekmece açma yetkiniz yok. Yönetici onayı gerekli.",
+            Yetki.AyarYonetimi, "Çekmece açma yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => new CekmeceIslemException(mesaj, yetki), ct);
         // Whitespace-only reasons are stored as no reason; otherwise the trimmed text is cut to at
         // most 200 characters, e.g. 250 characters become 200.

@@ -212,7 +212,7 @@ public sealed class TumYapilanlarServisi
         var govde = new List<string>();
         govde.Add($"{baslik} · açan {ad.AcanPersonel.AdSoyad} · {Yerel(ad.AcilisZamani):dd.MM.yyyy HH:mm}");
         // Any status other than open, closed or moved/merged is shown as cancelled.
-        govde.Add($"Durum: {(ad.Durum == AdisyonDurumu.Acik ? "Açık" : ad.Durum == AdisyonDurumu.Kapandi ? "Kapandı" : ad.Durum == AdisyonDurumu.TasindiVeYaBirlestirildi ? "Taşındı / birleştirildi" : "İptal")}" +
+        govde.Add($"Durum: {(ad.Durum == AdisyonDurumu.Acik ? "Açık" : ad.Durum == AdisyonDurumu.Kapandi ? "Kapandı" : ad.Durum == AdisyonDurumu.Birlestirildi ? "Taşındı / birleştirildi" : "İptal")}" +
               (ad.KapanisZamani is { } kz ? $" · {Yerel(kz):dd.MM.yyyy HH:mm}" : "") +
               (ad.SatisId == null && ad.Durum != AdisyonDurumu.Acik ? " · FİŞE DÖNMEDİ" : ""));
         govde.Add(new string('─', 40));

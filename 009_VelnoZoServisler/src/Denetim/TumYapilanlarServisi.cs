@@ -28,3 +28,6 @@ public sealed record TumYapilanlarSonucu(
     /// <summary>Tüm kayıtlar; varsayılan olarak boş.</summary>
     public IReadOnlyList<YapilanKaydi> Tumu { get; init; } = Array.Empty<YapilanKaydi>();
 }
+
+/// <summary>Denetim satırının ayrıntısı (fiş ya da adisyon dökümü).</summary>
+public sealed record IslemAyrintisi(string Baslik, IReadOnlyList<string> Satirlar);

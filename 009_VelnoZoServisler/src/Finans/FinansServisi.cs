@@ -67,7 +67,7 @@ public sealed class FinansServisi
 		Guid? id, string ad, bool aktif, int siraNo, Guid personelId, Guid? onaylayan = null, CancellationToken ct = default)
 	{
 		var temiz = Ad(ad, 40, "Ödeme türü adı");
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarDegistirme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarYonetimi, ct);
 		string[] sabitAdlar = ["nakit", "kart", "veresiye"];
 		if (sabitAdlar.Contains(temiz.ToLower(Bicimler.Tr)))
 			throw Hata(FinansHataKodu.AdZatenVar, $"'{temiz}' sabit bir ödeme türüdür; farklı bir ad verin.");
@@ -108,7 +108,7 @@ public sealed class FinansServisi
 	/// </summary>
 	public async Task<bool> OdemeTuruSilAsync(Guid id, Guid personelId, Guid? onaylayan = null, CancellationToken ct = default)
 	{
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarDegistirme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarYonetimi, ct);
 		var t = await _db.OzelOdemeTurleri.FirstOrDefaultAsync(x => x.Id == id, ct)
 			?? throw Hata(FinansHataKodu.KayitBulunamadi, "Ödeme türü bulunamadı.");
 		// Used types are only deactivated, because past payments still point at them.
@@ -150,7 +150,7 @@ public sealed class FinansServisi
 			throw Hata(FinansHataKodu.GecersizIstek, "İade ödeme şekli geçersiz.");
 		// Input is validated before the permission check, so bad input fails without touching
 		// permissions.
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarDegistirme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarYonetimi, ct);
 		await AyarYazAsync("Odeme.Varsayilan", varsayilan, "Varsayılan ödeme şekli", ct);
 		await AyarYazAsync("Odeme.IadeSekli", iade, "İade ödeme şekli", ct);
 		Denetle(personelId, onaylayanId, nameof(Ayar), null, null,
@@ -192,7 +192,7 @@ public sealed class FinansServisi
 
 	public async Task OtomatikGuncellemeAyarlaAsync(bool acik, Guid personelId, Guid? onaylayan = null, CancellationToken ct = default)
 	{
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarDegistirme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarYonetimi, ct);
 		await AyarYazAsync("Doviz.Otomatik", acik ? "true" : "false", "Döviz kurlarını otomatik güncelle", ct);
 		Denetle(personelId, onaylayanId, nameof(DovizKuru), null, null, acik ? "otomatik açık" : "otomatik kapalı", "Döviz otomatik güncelleme ayarı.");
 		await _db.SaveChangesAsync(ct);
@@ -236,7 +236,7 @@ public sealed class FinansServisi
 		// The upper bound caps a pinned rate at 10000 TL in the 10000 scale, although the message
 		// only mentions the lower bound.
 		if (kur <= 0 || kur > 100_000_000) throw Hata(FinansHataKodu.GecersizIstek, "Kur sıfırdan büyük olmalıdır.");
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarDegistirme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarYonetimi, ct);
 		var kayit = await _db.DovizKurlari.FirstOrDefaultAsync(x => x.Kod == kod, ct);
 		if (kayit is null) { kayit = new DovizKuru { Kod = kod }; _db.DovizKurlari.Add(kayit); }
 		// Old value for the audit trail, shown in TL with up to four decimals; a zero rate means
@@ -253,7 +253,7 @@ public sealed class FinansServisi
 
 	public async Task SabitiKaldirAsync(string kod, Guid personelId, Guid? onaylayan = null, CancellationToken ct = default)
 	{
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarDegistirme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarYonetimi, ct);
 		var kayit = await _db.DovizKurlari.FirstOrDefaultAsync(x => x.Kod == kod, ct)
 			?? throw Hata(FinansHataKodu.KayitBulunamadi, "Kur bulunamadı.");
 		// Only the pin flag is cleared; the pinned rate stays in place until the next automatic
@@ -292,7 +292,7 @@ public sealed class FinansServisi
 		// An empty currency defaults to TRY.
 		paraBirimi = string.IsNullOrWhiteSpace(paraBirimi) ? "TRY" : paraBirimi.Trim().ToUpperInvariant();
 		if (paraBirimi is not ("TRY" or "USD" or "EUR" or "GBP")) throw Hata(FinansHataKodu.GecersizIstek, "Para birimi TRY, USD, EUR ya da GBP olmalıdır.");
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarDegistirme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.AyarYonetimi, ct);
 		BankaHesabi hesap;
 		if (id is { } mevcut)
 		{
@@ -352,7 +352,7 @@ public sealed class FinansServisi
 	{
 		var kat = Ad(kategori, 40, "Kategori");
 		if (tutar <= 0) throw Hata(FinansHataKodu.GecersizIstek, "Gider tutarı sıfırdan büyük olmalıdır.");
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.GiderEkleme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.FinansYonetimi, ct);
 		// Existence is checked whether the account is active or not.
 		if (bankaHesabiId is { } hid && !await _db.BankaHesaplari.AnyAsync(h => h.Id == hid, ct))
 			throw Hata(FinansHataKodu.KayitBulunamadi, "Banka hesabı bulunamadı.");
@@ -371,7 +371,7 @@ public sealed class FinansServisi
 
 	public async Task GiderSilAsync(Guid id, Guid personelId, Guid? onaylayan = null, CancellationToken ct = default)
 	{
-		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.GiderEkleme, ct);
+		var (_, onaylayanId) = await YetkiAsync(personelId, onaylayan, Yetki.FinansYonetimi, ct);
 		var gider = await _db.IsletmeGiderleri.FirstOrDefaultAsync(x => x.Id == id, ct)
 			?? throw Hata(FinansHataKodu.KayitBulunamadi, "Gider bulunamadı.");
 		_db.IsletmeGiderleri.Remove(gider);

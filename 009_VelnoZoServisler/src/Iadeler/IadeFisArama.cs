@@ -2,7 +2,6 @@ using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
 using Microsoft.EntityFrameworkCore;
 
-using KayitTuru = VelnoZo.Data.Varliklar.KayitTuru;
 
 namespace VelnoZo.Servisler.Iadeler;
 
@@ -20,7 +19,7 @@ public static class IadeFisArama
     {
         // Only completed sales are searched, so returns, voids and any other record types never
         // show up as a source for a new return.
-        var q = db.Satislar.AsNoTracking().Where(s => s.Tur == KayitTuru.Satis && s.Durum == satis_durum_enum.alindi);
+        var q = db.Satislar.AsNoTracking().Where(s => s.Tur == SatisTuru.Satis && s.Durum == SatisDurumu.Tamamlandi);
 
         if (basUtc is { } b) q = q.Where(s => s.Tarih >= b);
         // The end bound is exclusive: passing midnight of the next day covers the whole previous
@@ -73,6 +72,6 @@ public static class IadeFisArama
     private static string OdemeAdi(OdemeTuru t) => t switch
     {
         OdemeTuru.Nakit => "Nakit", OdemeTuru.Kart => "Kart", OdemeTuru.Veresiye => "Veresiye",
-        OdemeTuru.YemekKart => "Yemek kartı", OdemeTuru.Havale => "Havale", _ => "Diğer",
+        OdemeTuru.YemekKarti => "Yemek kartı", OdemeTuru.Havale => "Havale", _ => "Diğer",
     };
 }

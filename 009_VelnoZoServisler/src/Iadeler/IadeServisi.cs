@@ -129,9 +129,9 @@ public sealed class IadeServisi
         Guid? onaylayanId;
         // A requester who holds IadeYap needs no approver. Any approver sent along is then not
         // recorded in the audit entry.
-        if (YetkisiVar(personel, Yetki.IadeYap))
+        if (YetkisiVar(personel, Yetki.Iade))
             onaylayanId = null;
-        else if (onaylayan is not null && YetkisiVar(onaylayan, Yetki.IadeYap))
+        else if (onaylayan is not null && YetkisiVar(onaylayan, Yetki.Iade))
             onaylayanId = onaylayan.Id;
         else
             throw Hata(IadeHataKodu.YetkiYok,
@@ -345,7 +345,7 @@ public sealed class IadeServisi
         if (kaynak.MusteriId is { } musteriId && kaynak.GenelToplam > 0)
         {
             var kazanilan = await _db.PuanHareketleri
-                .Where(p => p.SatisId == kaynak.Id && p.Tur == PuanHareketTuru.Kazanma)
+                .Where(p => p.SatisId == kaynak.Id && p.Tur == PuanHareketTuru.Kazanim)
                 .SumAsync(p => p.Puan, ct);
             if (kazanilan > 0)
             {
@@ -447,7 +447,7 @@ public sealed class IadeServisi
             _db.StokHareketleri.Add(new StokHareketi
             {
                 UrunId           = giris.UrunId,
-                Tur              = StokHareketTuru.IadeGiris,
+                Tur              = StokHareketTuru.SatisIade,
                 Miktar           = giris.Miktar,
                 KaynakBelgeTuru  = KaynakBelgeTuru.Satis,
                 KaynakBelgeId    = iadeFisi.Id,
@@ -473,7 +473,7 @@ public sealed class IadeServisi
             _db.CariHareketler.Add(new CariHareket
             {
                 MusteriId = musteri!.Id,
-                Tur       = CariHareketTuru.Iade,
+                Tur       = CariHareketTuru.Tahsilat,
                 Tutar     = veresiyeIadesi,
                 SatisId   = iadeFisi.Id,
                 PersonelId = personel.Id,
@@ -488,7 +488,7 @@ public sealed class IadeServisi
             {
                 MusteriId = musteri!.Id,
                 SatisId   = iadeFisi.Id,
-                Tur       = PuanHareketTuru.Iade,
+                Tur       = PuanHareketTuru.IadeDuzeltmesi,
                 Puan      = -puanIadesi,
                 Zaman     = simdi,
                 PersonelId = personel.Id,
@@ -545,7 +545,7 @@ public sealed class IadeServisi
         return new IadeSonucu(
             iadeFisi.Id, fisNo, kaynak.Id, iadeGenelToplam,
             iadeOdemeleri.Select(o => new IadeOdemeOzeti(o.Tur, o.Tutar)).ToList(),
-            IdempotencyKaydedildi: false);
+            ZatenKayitliydi: false);
     }
 
     private async Task<IadeSonucu?> MevcutSonucuGetirAsync(IadeIstegi istek, CancellationToken ct)
@@ -572,7 +572,7 @@ public sealed class IadeServisi
                   .OrderBy(o => o.Tur)
                   .Select(o => new IadeOdemeOzeti(o.Tur, o.Tutar))
                   .ToList(),
-            IdempotencyKaydedildi: true);
+            ZatenKayitliydi: true);
     }
 
     /// <summary>

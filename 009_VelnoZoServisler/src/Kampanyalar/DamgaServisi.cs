@@ -64,7 +64,7 @@ public sealed class DamgaServisi
 
         // Damga kartı ürün yönetimi yetkisine bağlı.
         var (personel, onaylayan) = await PersonelYetkileri.DogrulaAsync(
-            _db, personelId, onaylayanId, Yetki.UrunTanimlama,
+            _db, personelId, onaylayanId, Yetki.UrunYonetimi,
             "Damga kartı tanımlamak için ürün yönetimi yetkisi gerekir. Yönetici onayı gerekli.",
             (yetki, mesaj) => new KatalogIslemException(yetki ? KatalogHataKodu.YetkiYok : KatalogHataKodu.OnayGerekli, mesaj),
             ct);

@@ -1,5 +1,4 @@
 using VelnoZo.Data;
-using VelnoZo.Data.Araclar;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Servisler.Ortak;

@@ -145,11 +145,11 @@ public sealed partial class MasaSatisServisi
             // The label is taken before MasaId changes, so the audit entry names the old table.
             string kaynakEtiket = Etiket(kaynak.Masa, kaynak);
             kaynak.MasaId = hedefMasa.Id;
-            if (kaynak.Kanal != SatisKanali.MasaSatis)
+            if (kaynak.Kanal != SatisKanali.Masa)
             {
-                kaynak.Kanal = SatisKanali.MasaSatis;
+                kaynak.Kanal = SatisKanali.Masa;
             }
-            DenetimEkle(DenetimIslemi.AdisyonMasaTasindi, kaynak.Id, personel.Id, null, istek.KasaId,
+            DenetimEkle(DenetimIslemi.MasaTransferi, kaynak.Id, personel.Id, null, istek.KasaId,
                 kaynakEtiket, MasaAdi(hedefMasa), $"{kaynakEtiket} → {MasaAdi(hedefMasa)} taşındı ({Para(kaynak.Toplam)})");
             await _db.SaveChangesAsync(ct);
             return kaynak.Id;
@@ -198,7 +198,7 @@ public sealed partial class MasaSatisServisi
             }
             korunan.Toplam += kapanan.Toplam;
             kapanan.Toplam = 0;
-            kapanan.Durum = AdisyonDurumu.Aktarildi;
+            kapanan.Durum = AdisyonDurumu.Birlestirildi;
             kapanan.KapanisZamani = Simdi;
             kapanan.KapatanPersonelId = personel.Id;
             kapanan.Aciklama = Kirp($"{kaynakEtiket} → {hedefEtiket} ile birleştirildi", 500);
@@ -216,7 +216,7 @@ public sealed partial class MasaSatisServisi
                     korunan.Kanal = hedef.Kanal;
                 }
             }
-            DenetimEkle(DenetimIslemi.AdisyonBirlestirildi, korunan.Id, personel.Id, null, istek.KasaId,
+            DenetimEkle(DenetimIslemi.MasaBirlestirme, korunan.Id, personel.Id, null, istek.KasaId,
                 kaynakEtiket, hedefEtiket, $"{kaynakEtiket} → {hedefEtiket} birleştirildi ({Para(korunan.Toplam)})");
             await _db.SaveChangesAsync(ct);
             return korunan.Id;
@@ -263,7 +263,7 @@ public sealed partial class MasaSatisServisi
                     Durum = AdisyonDurumu.Acik,
                     AcilisZamani = Simdi,
                     AcanPersonelId = personel.Id,
-                    Kanal = SatisKanali.MasaSatis,
+                    Kanal = SatisKanali.Masa,
                 };
                 _db.Adisyonlar.Add(hedef);
             }
@@ -370,7 +370,7 @@ public sealed partial class MasaSatisServisi
             // source stays open with a zero or lower total so its payments keep an owner.
             if (kaynak.Kalemler.All(k => k.Silindi || k.AdisyonId != kaynak.Id) && kaynak.OdenenToplam == 0)
             {
-                kaynak.Durum = AdisyonDurumu.Aktarildi;
+                kaynak.Durum = AdisyonDurumu.Birlestirildi;
                 kaynak.KapanisZamani = Simdi;
                 kaynak.KapatanPersonelId = personel.Id;
                 kaynak.Aciklama = Kirp($"Tüm ürünler {hedefAdi} masasına taşındı", 500);
@@ -384,9 +384,9 @@ public sealed partial class MasaSatisServisi
             }
 
             string ozet = Kirp(string.Join(", ", tasinanlar), 300);
-            DenetimEkle(DenetimIslemi.KalemTasindi, hedef.Id, personel.Id, null, istek.KasaId,
+            DenetimEkle(DenetimIslemi.KalemTasima, hedef.Id, personel.Id, null, istek.KasaId,
                 kaynakEtiket, hedefAdi, $"{kaynakEtiket} → {hedefAdi}: {ozet}");
-            if (kaynak.Durum == AdisyonDurumu.Aktarildi)
+            if (kaynak.Durum == AdisyonDurumu.Birlestirildi)
             {
                 await _db.SaveChangesAsync(ct);
             }

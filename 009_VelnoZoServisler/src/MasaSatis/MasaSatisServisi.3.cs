@@ -31,10 +31,10 @@ public sealed partial class MasaSatisServisi
         return IslemAsync<Guid>(async () =>
         {
             var (personel, onaylayanId) = await PersonelYetkileri.DogrulaAsync(_db, istek.PersonelId, istek.OnaylayanPersonelId,
-                Yetki.İptal,
+                Yetki.FisIptali,
                 "Masayı iptal etmek için fiş iptali yetkisi gerekir. Yönetici onayı gerekli.",
                 (yetki, mesaj) => new MasaIslemException(yetki ? MasaHataKodu.YonetimOnayGerekli : MasaHataKodu.YetkiGerekli, mesaj,
-                    yetki ? Yetki.İptal : null), ct);
+                    yetki ? Yetki.FisIptali : null), ct);
 
             var adisyon = await AcikAdisyonAsync(istek.AdisyonId, istek.BeklenenSurum, ct);
             // Any amount already paid blocks cancellation; the bill must be settled and closed
@@ -51,14 +51,14 @@ public sealed partial class MasaSatisServisi
                 k.Silindi = true;
                 k.IptalSebebi = sebep;
             }
-            adisyon.Durum = AdisyonDurumu.İptal;
+            adisyon.Durum = AdisyonDurumu.Iptal;
             adisyon.KapanisZamani = Simdi;
             adisyon.KapatanPersonelId = personel.Id;
             adisyon.Aciklama = Kirp($"İptal: {sebep}", 500);
 
             // Old value is the bill total and new value is zero, e.g. a bill of 12 items and 45000
             // kuruş is logged with that count and total.
-            DenetimEkle(DenetimIslemi.İptal, adisyon.Id, personel.Id, onaylayanId, istek.KasaId,
+            DenetimEkle(DenetimIslemi.FisIptali, adisyon.Id, personel.Id, onaylayanId, istek.KasaId,
                 Para(adisyon.Toplam), "0", $"{etiket}: masa iptal edildi ({aktifKalemler.Count} kalem, {Para(adisyon.Toplam)}) — sebep: {sebep}");
 
             await _db.SaveChangesAsync(ct);
@@ -115,7 +115,7 @@ public sealed partial class MasaSatisServisi
             .Include(x => x.Masa)
             .FirstOrDefaultAsync(x => x.Id == id, ct)
             ?? throw Hata(MasaHataKodu.AdisyonBulunamadi, "Adisyon bulunamadı.");
-        if (adisyon.Durum != AdisyonDurumu.Açık)
+        if (adisyon.Durum != AdisyonDurumu.Acik)
             throw Hata(MasaHataKodu.AdisyonKapali, "Bu adisyon artık açık değil. Masayı yeniden açın.");
         // Optimistic check: when the caller sends the version it last saw, any other version means
         // another till changed the bill. A null version skips the check.
@@ -136,7 +136,7 @@ public sealed partial class MasaSatisServisi
 
     private Task<bool> MasaDoluMuAsync(Guid masaId, CancellationToken ct)
     {
-        return _db.Adisyonlar.AnyAsync(a => a.MasaId == masaId && a.Durum == AdisyonDurumu.Açık, ct);
+        return _db.Adisyonlar.AnyAsync(a => a.MasaId == masaId && a.Durum == AdisyonDurumu.Acik, ct);
     }
 
     private void DenetimEkle(DenetimIslemi islem, Guid adisyonId, Guid personelId, Guid? onaylayanId, Guid kasaId,

@@ -8,7 +8,7 @@ public sealed partial class MasaSatisServisi
     /// <summary>
     /// Gün başından bu yana açılmış, henüz kabul edilmemiş gel-al siparişlerini açılış sırasına göre döndürür.
     /// </summary>
-    public async Task<IReadOnlyList<GelAlDurumu>> BekleyenGelAlSiparisleriAsync(CancellationToken ct = default)
+    public async Task<IReadOnlyList<GelAlDurumu>> GelAlDurumlariAsync(CancellationToken ct = default)
     {
         var gunBasi = GunBasiUtc(Simdi);
 
@@ -16,11 +16,11 @@ public sealed partial class MasaSatisServisi
         // database, so only orders with a number, open or paid, opened since the start of today
         // and not yet accepted come back.
         var siparisler = await _db.Adisyonlar.AsNoTracking()
-            .Where(a => a.Kanal == AdisyonKanali.Siparisler
+            .Where(a => a.Kanal == SatisKanali.GelAl
                      && a.SiparisNo != null
                      && a.AcilisZamani >= gunBasi
-                     && (a.Durum == AdisyonDurumu.Acik || a.Durum == AdisyonDurumu.Odendi)
-                     && a.HazirlikDurumu != SiparisHazirlikDurumu.Kabul_Edildi)
+                     && (a.Durum == AdisyonDurumu.Acik || a.Durum == AdisyonDurumu.Kapandi)
+                     && a.HazirlikDurumu != SiparisHazirlikDurumu.TeslimEdildi)
             .Select(a => new
             {
                 a.Id,
@@ -39,8 +39,8 @@ public sealed partial class MasaSatisServisi
                 a.Id,
                 SiparisNo: a.SiparisNo!.Value,
                 MusteriAdi: a.MusteriAdi,
-                Hazirlik: a.HazirlikDurumu,
-                OdendiMi: a.Durum == AdisyonDurumu.Odendi,
+                Durum: a.HazirlikDurumu,
+                Odendi: a.Durum == AdisyonDurumu.Kapandi,
                 AcilisZamani: a.AcilisZamani
             ))
             .ToList();

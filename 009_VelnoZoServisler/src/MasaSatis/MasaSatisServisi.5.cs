@@ -15,7 +15,7 @@ public sealed partial class MasaSatisServisi
         if (m == null) return null;
         // Takes only the first open bill found for the table; null means the table is free.
         var ozet = await _db.Adisyonlar.AsNoTracking()
-            .Where(x => x.MasaId == m.Id && x.Durum == AdisyonDurum.Acik)
+            .Where(x => x.MasaId == m.Id && x.Durum == AdisyonDurumu.Acik)
             .Select(x => new { x.Id, x.Toplam, x.OdenenToplam, x.AcilisZamani, x.HesapIstendiZamani, x.MusteriTakmaAdi })
             .FirstOrDefaultAsync(ct);
         var alan = await AlanAdlariAsync(ct);
@@ -31,7 +31,7 @@ public sealed partial class MasaSatisServisi
         // stays held until the tolerance passes.
         var sinir = Simdi - MasaPlani.GecikmeToleransi;
         var liste = await _db.Rezervasyonlar.AsNoTracking()
-            .Where(r => r.MasaId != null && r.Durum == RezervasyonDurum.Bekliyor && r.Zaman >= sinir)
+            .Where(r => r.MasaId != null && r.Durum == RezervasyonDurumu.Bekliyor && r.Zaman >= sinir)
             .OrderBy(r => r.Zaman)
             .Select(r => new RezervasyonOzeti(r.Id, r.MasaId, r.Masa.No, r.Masa.Ad, r.MusteriAdi, r.Telefon, r.Zaman, r.KisiSayisi, r.Not, r.Durum))
             .ToListAsync(ct);

@@ -13,7 +13,7 @@ public sealed partial class MasaSatisServisi
 {
     // ---------------- SİPARİŞ KAYDET / GÜNCELLE ----------------
 
-    public async Task<SiparisKaydetSonucu> SiparisKaydetAsync(
+    private async Task<SiparisKaydetSonucu> SiparisIsleAsync(
         SiparisKaydetIstegi istek, CancellationToken ct)
     {
         // MasaId == Empty → istemci etiketi: adisyonun kayıtlı masası kullanılır,
@@ -110,7 +110,7 @@ public sealed partial class MasaSatisServisi
                 adisyon.MusteriTelefon = Kirp(istek.MusteriTelefon, 30);
                 if (adisyon.Kanal == SatisKanali.Paket)
                 {
-                    adisyon.PaketDurumu = Data.Varliklar.PaketDurumu.Bekliyor;
+                    adisyon.PaketDurumu = Data.Varliklar.PaketDurumu.Alindi;
                     adisyon.MusteriId = istek.MusteriId;
                     adisyon.TeslimatAdresi = Kirp(istek.TeslimatAdresi, 500);
                 }
@@ -403,11 +403,11 @@ public sealed partial class MasaSatisServisi
 
         // Permissions are checked in the order delete, discount, price; the first approver id
         // returned is the one recorded on every audit entry.
-        var izinVerenPersonelId = YetkiDenetle(personel, onaylayan, izinSil, Yetki.KaydedilmisKalemiSil,
+        var izinVerenPersonelId = YetkiDenetle(personel, onaylayan, izinSil, Yetki.SatirSilme,
             "Kayıtlı ürünü silmek / azaltmak için yetkiniz yok. Yönetici onayı gerekli.");
-        izinVerenPersonelId ??= YetkiDenetle(personel, onaylayan, izinSatirIkram, Yetki.IkramIndirimVer,
+        izinVerenPersonelId ??= YetkiDenetle(personel, onaylayan, izinSatirIkram, Yetki.Indirim,
             "İkram / indirim yetkiniz yok. Yönetici onayı gerekli.");
-        izinVerenPersonelId ??= YetkiDenetle(personel, onaylayan, izinFiyat, Yetki.FiyatDegistir,
+        izinVerenPersonelId ??= YetkiDenetle(personel, onaylayan, izinFiyat, Yetki.FiyatDegistirme,
             "Fiyat değiştirme yetkiniz yok. Yönetici onayı gerekli.");
 
         foreach (var d in denetim)
@@ -436,7 +436,7 @@ public sealed partial class MasaSatisServisi
             adisyon.KapatanPersonelId = personel.Id;
             _db.DenetimKayitlari.Add(new DenetimKaydi
             {
-                Islem = DenetimIslemi.Iptal,
+                Islem = DenetimIslemi.FisIptali,
                 PersonelId = personel.Id,
                 OnaylayanPersonelId = izinVerenPersonelId,
                 KasaId = istek.KasaId == Guid.Empty ? null : istek.KasaId,

@@ -2,9 +2,7 @@ using VelnoZo.Data;
 using VelnoZo.Data.Ortak;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Satislar;
-using VelnoZo.Ortak.Para;
 using Microsoft.EntityFrameworkCore;
-using VelnoZo.Servisler.Satislar;
 
 namespace VelnoZo.Servisler.MasaSatis;
 

@@ -77,7 +77,7 @@ public sealed partial class MasaSatisServisi
         alan.Aktif = istek.Aktif;
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.AyarGuncellendi,
+            Islem = DenetimIslemi.AyarDegisikligi,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = "MasaAlani",
@@ -125,7 +125,7 @@ public sealed partial class MasaSatisServisi
         alan.Silindi = true;
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.AyarGuncellendi,
+            Islem = DenetimIslemi.AyarDegisikligi,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = "MasaAlani",
@@ -153,7 +153,7 @@ public sealed partial class MasaSatisServisi
         }
 
         // Cancelled and complimentary orders are both closed to preparation updates.
-        if (adisyon.Durum is AdisyonDurumu.Iptal or AdisyonDurumu.IkramYapildi)
+        if (adisyon.Durum is AdisyonDurumu.Iptal)
         {
             throw Hata(MasaHataKodu.GecersizIstek, "İptal edilmiş sipariş güncellenemez.");
         }
@@ -166,7 +166,7 @@ public sealed partial class MasaSatisServisi
             adisyon.HazirZamani = Simdi;
         }
 
-        if (durum == SiparisHazirlikDurumu.Teslim)
+        if (durum == SiparisHazirlikDurumu.TeslimEdildi)
         {
             adisyon.TeslimZamani = Simdi;
         }
@@ -174,7 +174,7 @@ public sealed partial class MasaSatisServisi
         await _db.SaveChangesAsync(ct);
         return new GelAlDurumu(
             adisyon.Id, adisyon.SiparisNo ?? 0, adisyon.MusteriAdi, adisyon.HazirlikDurumu,
-            adisyon.Durum == AdisyonDurumu.Kapali, adisyon.AcilisZamani);
+            adisyon.Durum == AdisyonDurumu.Kapandi, adisyon.AcilisZamani);
     }
 
     // ── Kupon / damga indirimi (fişte) ───────────────────────────────

@@ -4,7 +4,6 @@ using VelnoZo.Servisler.Ayarlar;
 using VelnoZo.Servisler.Ortak;
 using VelnoZo.Servisler.Satislar;
 using Microsoft.EntityFrameworkCore;
-using static VelnoZo.Servisler.MasaSatis.SatisMetinleri;
 
 namespace VelnoZo.Servisler.MasaSatis;
 
@@ -28,7 +27,7 @@ public sealed partial class MasaSatisServisi
         AdisyonDetayi hesap = await AdisyonGetirAsync(onceki.AdisyonId, ct);
         // Change is rebuilt from the stored row; with no cash recorded it comes out negative, e.g.
         // Tutar 5000 and AlinanNakit null gives -5000.
-        return new AdisyonOdemeSonucu(hesap, onceki.Tutar, (onceki.AlinanNakit ?? 0) - onceki.Tutar, Yenilendi: true);
+        return new AdisyonOdemeSonucu(hesap, onceki.Tutar, (onceki.AlinanNakit ?? 0) - onceki.Tutar, ZatenKayitliydi: true);
     }
 
     /// <summary>
@@ -139,7 +138,7 @@ public sealed partial class MasaSatisServisi
         // than from tracked entities.
         _db.ChangeTracker.Clear();
         AdisyonDetayi hesap = await AdisyonGetirAsync(adisyon.Id, ct);
-        return new AdisyonOdemeSonucu(hesap, tutar, (istek.AlinanNakit ?? 0) - tutar, Yenilendi: false);
+        return new AdisyonOdemeSonucu(hesap, tutar, (istek.AlinanNakit ?? 0) - tutar, ZatenKayitliydi: false);
     }
     #endregion
 }

@@ -61,39 +61,36 @@ public sealed partial class MasaSatisServisi
             .Select(m => new
             {
                 Masa = m,
-                m.Id, m.No, m.Ad, m.Aktif, m.Sanal, m.AlanId,
-                m.PaketKanapeAdeti,
-                m.SonTeslimAlan,
                 Acik = _db.Adisyonlar
                     .Where(a => a.MasaId == m.Id && a.Durum == AdisyonDurumu.Acik)
                     .Select(a => new
                     {
-                        a.Id, a.Toplam, a.AcanPersonelId, a.AcilisZamani,
-                        a.Kanal, a.SiparisNo, a.MusteriAdi,
-                        OdenenKalemMiktari = _db.AdisyonKalemleri
-                            .Where(k => k.AdisyonId == a.Id && !k.Silindi)
-                            .Sum(k => (decimal?)k.OdenenMiktar) ?? 0m,
+                        a.Id, a.Toplam, a.OdenenToplam, a.AcilisZamani, a.HesapIstendiZamani,
+                        a.MusteriTakmaAdi, a.Kanal, a.SiparisNo, a.MusteriAdi,
                     })
                     .FirstOrDefault(),
             })
             .ToListAsync(ct);
 
         var alanAdlari = await AlanAdlariAsync(ct);
+        var rezervasyonlar = await MasaRezervasyonlariAsync(ct);
         return masalar.Select(m => new MasaOzeti(
-            m.Id,
-            m.Sanal ? m.No - SanalMasaTabanNo : m.No,
-            MasaAdi(m.Masa),
-            m.Aktif,
+            m.Masa.Id,
+            m.Masa.Sanal ? m.Masa.No - SanalMasaTabanNo : m.Masa.No,
+            m.Acik is null ? MasaAdi(m.Masa) : Etiket(m.Masa, new Adisyon { Kanal = m.Acik.Kanal, SiparisNo = m.Acik.SiparisNo, MusteriAdi = m.Acik.MusteriAdi }),
+            m.Masa.Bolum ?? string.Empty,
+            m.Masa.Aktif,
             m.Acik?.Id,
+            m.Acik?.Toplam ?? 0,
+            m.Acik is null ? 0 : m.Acik.Toplam - m.Acik.OdenenToplam,
             m.Acik?.AcilisZamani,
-            m.Acik?.Toplam,
-            0m,
-            m.Acik?.AcanPersonelId,
-            m.Acik?.OdenenKalemMiktari ?? 0m,
-            m.Sanal,
             AlanBilgisi(m.Masa, alanAdlari).Id,
-            AlanBilgisi(m.Masa, alanAdlari).Ad,
-            m.Acik is null ? null : Etiket(m.Masa, new Adisyon { Kanal = m.Acik.Kanal, SiparisNo = m.Acik.SiparisNo, MusteriAdi = m.Acik.MusteriAdi })))
+            AlanBilgisi(m.Masa, alanAdlari).Ad)
+            {
+                HesapIstendiZamani = m.Acik?.HesapIstendiZamani,
+                MusteriTakmaAdi = m.Acik?.MusteriTakmaAdi,
+                Rezervasyon = rezervasyonlar.GetValueOrDefault(m.Masa.Id),
+            })
             .ToList();
     }
 
@@ -129,54 +126,25 @@ public sealed partial class MasaSatisServisi
     public async Task<IReadOnlyList<PaketSiparisOzeti>> PaketSiparisleriniGetirAsync(
         CancellationToken ct = default)
     {
-        var simdiUtc = Simdi;
-        var gunBasiUtc = GunBasiUtc(simdiUtc);
-        var kuryeler = await _db.Kuryeler
-            .Where(k => k.Aktif)
-            .ToDictionaryAsync(k => k.Id, ct);
-
-        // The table lookup is started but not awaited here; it is awaited only when a summary is a
-        // POS table. With no package table ids, an empty dictionary stands in and the database is
-        // not queried.
-        var masalariGetir = IPRestPaketMuseriKurulum.PaketMasaIdleri(kuryeler.Values) is { Count: > 0 } paketMasaIdleri
-            ? _db.Masalar.IgnoreQueryFilters().AsNoTracking()
-                .Where(m => paketMasaIdleri.Contains(m.Id))
-                .ToDictionaryAsync(m => m.Id, ct)
-            : Task.FromResult(new Dictionary<Guid, Masa>());
-
-        // Query filters are ignored so orders on inactive or filtered tables still appear.
-        // Cancelled orders are kept only when paid or still owing money. Every row must have
-        // opened, or had its table opened, since local midnight.
-        var adisyonlar = await _db.Adisyonlar
-            .IgnoreQueryFilters().AsNoTracking()
-            .Where(a => a.Kanal == SatisKanali.Paket
-                && a.PaketDurumu != null
-                && (a.PaketDurumu == IPRestPaketSonucu.MasaAcik
-                    || a.PaketDurumu == IPRestPaketSonucu.Iptal && (a.Durum == AdisyonDurumu.Odendi || a.Toplam > a.OdenenToplam)
-                    || a.MasaAcilisZamani != null && a.MasaAcilisZamani >= gunBasiUtc)
-                && (a.AcilisZamani >= gunBasiUtc
-                    || a.MasaAcilisZamani != null && a.MasaAcilisZamani >= gunBasiUtc))
-            .OrderBy(a => a.PaketDurumu != IPRestPaketSonucu.Iptal
-                && a.Durum != AdisyonDurumu.Acik)
-            .ThenByDescending(a => a.MasaAcilisZamani ?? a.AcilisZamani)
+        var adisyonlar = await _db.Adisyonlar.AsNoTracking()
+            .Where(a => a.Durum == AdisyonDurumu.Acik && a.Kanal != SatisKanali.Masa)
+            .Select(a => new { a.Id, a.MasaId, a.Kanal, a.SiparisNo, a.MusteriAdi, a.MusteriTelefon, a.Toplam, a.OdenenToplam, a.AcilisZamani })
             .ToListAsync(ct);
 
-        var ozetler = new List<PaketSiparisOzeti>(adisyonlar.Count);
-        foreach (var adisyon in adisyonlar)
-        {
-            var ozet = PaketSiparisMapping.ToOzet(adisyon, kuryeler);
-            // Repeated awaits of the same task return the cached dictionary, so the table query
-            // runs at most once per call.
-            if (ozet.PosMasasiMi && await masalariGetir is { } masalar
-                && masalar.TryGetValue(ozet.MasaId, out var masa))
-                ozet = ozet with
-                {
-                    PaketKanapeAdeti = masa.PaketKanapeAdeti,
-                    SonTeslimAlanAdi = masa.SonTeslimAlan,
-                };
-            ozetler.Add(ozet);
-        }
-        return ozetler;
+        // Sorting happens in memory after loading, oldest opening time first.
+        return adisyonlar
+            .OrderBy(a => a.AcilisZamani)
+            .Select(a => new PaketSiparisOzeti(
+                a.Id,
+                a.MasaId,
+                a.Kanal,
+                a.SiparisNo ?? 0,
+                a.MusteriAdi,
+                a.MusteriTelefon,
+                a.Toplam,
+                a.Toplam - a.OdenenToplam,
+                a.AcilisZamani))
+            .ToList();
     }
 
     /// <summary>Gel-Al / paket siparişi için boş bir sanal masa —
@@ -319,7 +287,7 @@ public sealed partial class MasaSatisServisi
             || istek.PersonelId == Guid.Empty)
             throw Hata(MasaHataKodu.GecersizIstek, "Masa, adisyon ve personel belirtilmelidir.");
 
-        if (istek.Kanal == SatisKanali.Restoran)
+        if (istek.Kanal is not (SatisKanali.Masa or SatisKanali.GelAl or SatisKanali.Paket))
             throw Hata(MasaHataKodu.GecersizIstek, "Adisyon kanalı masa, gel-al ya da paket olmalıdır.");
 
         if (istek.Kalemler.Any(k => k.KalemId == Guid.Empty || k.UrunId == Guid.Empty))

@@ -1,7 +1,6 @@
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Ortak;
 using Microsoft.EntityFrameworkCore;
-using static VelnoZo.Servisler.MasaSatis.SatisMetinleri;
 
 namespace VelnoZo.Servisler.MasaSatis;
 
@@ -27,10 +26,10 @@ public sealed partial class MasaSatisServisi
         // from being saved along with this change.
         _db.ChangeTracker.Clear();
         (Personel personel, Guid? onaylayanId) = await PersonelYetkileri.DogrulaAsync(
-            _db, istek.PersonelId, istek.OnaylayanPersonelId, Yetki.AyarlarYonetimi,
+            _db, istek.PersonelId, istek.OnaylayanPersonelId, Yetki.AyarYonetimi,
             "Masa tanımlamak için ayar yönetimi yetkisi gerekir. Yönetici onayı gerekli.",
             (yetki, mesaj) => new MasaIslemException(yetki ? MasaHataKodu.OnayGecersiz : MasaHataKodu.YetkiYok, mesaj,
-                yetki ? Yetki.AyarlarYonetimi : null), ct);
+                yetki ? Yetki.AyarYonetimi : null), ct);
 
         // This pre-check excludes the table being edited. It cannot stop two requests racing, so
         // the catch around SaveChanges handles that case.
@@ -97,7 +96,7 @@ public sealed partial class MasaSatisServisi
         // Totals are returned as zero and the area is taken from the request, so no reload is
         // needed after clearing.
         return new MasaOzeti(masa.Id, masa.No, masa.Ad, masa.Bolum, masa.Aktif, null,
-            Toplam: 0, Odenen: 0, null, istek.AlanId, alanAdi);
+            AcikToplam: 0, AcikKalan: 0, null, istek.AlanId, alanAdi);
     }
 
     /// <summary>
@@ -109,10 +108,10 @@ public sealed partial class MasaSatisServisi
     {
         _db.ChangeTracker.Clear();
         (Personel personel, Guid? onaylayanId) = await PersonelYetkileri.DogrulaAsync(
-            _db, personelId, onaylayanPersonelId, Yetki.AyarlarYonetimi,
+            _db, personelId, onaylayanPersonelId, Yetki.AyarYonetimi,
             "Masa silmek için ayar yönetimi yetkisi gerekir. Yönetici onayı gerekli.",
             (yetki, mesaj) => new MasaIslemException(yetki ? MasaHataKodu.OnayGecersiz : MasaHataKodu.YetkiYok, mesaj,
-                yetki ? Yetki.AyarlarYonetimi : null), ct);
+                yetki ? Yetki.AyarYonetimi : null), ct);
 
         Masa masa = await _db.Masalar.FirstOrDefaultAsync(m => m.Id == masaId, ct)
                     ?? throw Hata(MasaHataKodu.MasaBulunamadi, "Masa bulunamadı.");

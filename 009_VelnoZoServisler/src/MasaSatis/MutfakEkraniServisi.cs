@@ -168,7 +168,7 @@ public sealed class MutfakEkraniServisi
         // SiparisBolumleri.Karsilastirici rather than a database collation.
         var fisler = await _db.MutfakFisleri.AsNoTracking()
             .Include(f => f.Kalemler)
-            .Where(f => f.Durum == MutfakFisiDurumu.Hazirlaniyor)
+            .Where(f => f.Durum == MutfakFisiDurumu.Bekliyor)
             .ToListAsync(ct);
         return fisler
             .Where(f => bolum is null || SiparisBolumleri.Karsilastirici.Equals(f.Bolum ?? string.Empty, bolum))
@@ -246,7 +246,7 @@ public sealed class MutfakEkraniServisi
             ?? throw new MasaIslemException(MasaHataKodu.GecersizIstek, "Mutfak fişi bulunamadı.");
         // The adisyon's ready state is not reset here. If an order was already flagged Hazir, it
         // stays Hazir after this undo.
-        fis.Durum = MutfakFisiDurumu.Hazirlaniyor;
+        fis.Durum = MutfakFisiDurumu.Bekliyor;
         fis.HazirZamani = null;
         foreach (var k in fis.Kalemler)
         {
@@ -269,7 +269,7 @@ public sealed class MutfakEkraniServisi
         var gorunur = fis.Kalemler.Where(k => !k.Silindi).ToList();
         var hepsi = gorunur.All(k => k.Hazir);
         var ilkKez = hepsi && fis.Durum != MutfakFisiDurumu.Hazir;
-        fis.Durum = hepsi ? MutfakFisiDurumu.Hazir : MutfakFisiDurumu.Hazirlaniyor;
+        fis.Durum = hepsi ? MutfakFisiDurumu.Hazir : MutfakFisiDurumu.Bekliyor;
         // Keeps the first ready time when the ticket is already Hazir, so a repeated call does not
         // move it forward.
         fis.HazirZamani = hepsi ? (fis.HazirZamani ?? Simdi) : null;
@@ -278,20 +278,20 @@ public sealed class MutfakEkraniServisi
         var siparisHazir = false;
         // Only POS-channel tickets linked to an adisyon can mark the order ready. Table and other
         // channels return siparisHazir = false even when every ticket is done.
-        if (ilkKez && fis.AdisyonId is { } aid && fis.Kanal == SatisKanali.Pos)
+        if (ilkKez && fis.AdisyonId is { } aid && fis.Kanal == SatisKanali.Tezgah)
         {
             // Siparişe ait bölüm fişlerinin TAMAMI Hazır olduğunda (hiçbiri artık
             // Hazırlanıyor değilse) adisyon HazirlikDurumu'na "hazır" izi düşer
             // (her fiş tek seferlik — ilkKez).
             var acik = await _db.MutfakFisleri.AnyAsync(
-                f => f.AdisyonId == aid && f.Durum == MutfakFisiDurumu.Hazirlaniyor, ct);
+                f => f.AdisyonId == aid && f.Durum == MutfakFisiDurumu.Bekliyor, ct);
             if (!acik)
             {
                 var adisyon = await _db.Adisyonlar.FirstOrDefaultAsync(x => x.Id == aid, ct);
                 // Sets the adisyon ready only when it is still Hazirlaniyor and Acik or Bekliyor.
                 // A closed order, or one already marked ready, is left as it is.
                 if (adisyon is not null && adisyon.HazirlikDurumu == SiparisHazirlikDurumu.Hazirlaniyor
-                    && (adisyon.Durum == AdisyonDurumu.Acik || adisyon.Durum == AdisyonDurumu.Bekliyor))
+                    && adisyon.Durum == AdisyonDurumu.Acik)
                 {
                     adisyon.HazirlikDurumu = SiparisHazirlikDurumu.Hazir;
                     adisyon.HazirZamani = Simdi;

@@ -1,3 +1,4 @@
+using VelnoZo.Data.Varliklar;
 using VelnoZo.Data.Ortak;
 
 namespace VelnoZo.Servisler.MasaSatis;
@@ -33,3 +34,16 @@ public sealed record TekrarKalemi(
     long Miktar,
     IReadOnlyList<SecilenOzellik> Ozellikler,
     string? Not);
+
+/// <summary>Paket panosundaki bir sipariş satırı.</summary>
+public sealed record PaketPanoSatiri(
+    Guid AdisyonId, int SiparisNo, string? MusteriAdi, string? Telefon, string? Adres,
+    PaketDurumu Durum, Guid? KuryeId, string? KuryeAdi, long Toplam, long Kalan,
+    DateTime AcilisZamani, AdisyonDurumu AdisyonDurumu);
+
+/// <summary>Kurye başına mutabakat: beklenen tutar, türe göre tahsilat ve fark.</summary>
+public sealed record KuryeMutabakatSatiri(
+    Guid KuryeId, string KuryeAdi, int SiparisSayisi, long Beklenen, long Nakit, long Kart, long Diger, long Fark)
+{
+    public long Tahsil => Nakit + Kart + Diger;
+}

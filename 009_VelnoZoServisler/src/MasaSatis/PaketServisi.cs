@@ -75,7 +75,7 @@ public sealed class PaketServisi
         var adisyonlar = await _db.Adisyonlar.AsNoTracking()
             .Include(a => a.Kalemler)
             .Where(a => a.Kanal == SatisKanali.Paket
-                        && a.Durum != AdisyonDurumu.Kapali
+                        && a.Durum != AdisyonDurumu.Kapandi
                         && a.Durum != AdisyonDurumu.Iptal
                         && (musteri != null && a.MusteriId == musteri.Id
                             || (a.MusteriTelefon != null && a.MusteriTelefon.Contains(son2))))
@@ -257,8 +257,8 @@ public sealed class PaketServisi
             .Include(a => a.Kurye)
             .Where(a => a.Kanal == SatisKanali.Paket
                         && a.AcilisZamani >= gunBasi
-                        && (a.Durum == AdisyonDurumu.Acik || a.Durum == AdisyonDurumu.KismiOdendi)
-                        && (a.PaketDurumu == null || a.PaketDurumu != PaketDurumu.Teslim))
+                        && a.Durum == AdisyonDurumu.Acik
+                        && (a.PaketDurumu == null || a.PaketDurumu != PaketDurumu.TeslimEdildi))
             .ToListAsync(ct);
         // Oldest first, so the longest-waiting order is at the top. An order with no number shows
         // 0.
@@ -282,7 +282,7 @@ public sealed class PaketServisi
 
         // Closed and cancelled orders fail with the same message.
         if (adisyon.Kanal != SatisKanali.Paket) throw Hata("Durum akışı yalnız paket siparişinde kullanılır.");
-        if (adisyon.Durum is AdisyonDurumu.Kapali or AdisyonDurumu.Iptal)
+        if (adisyon.Durum is AdisyonDurumu.Kapandi or AdisyonDurumu.Iptal)
             throw Hata("İptal edilmiş sipariş güncellenemez.");
 
         // With no kuryeId, the current courier stays. A retired courier cannot be newly assigned,
@@ -296,12 +296,12 @@ public sealed class PaketServisi
         }
         // Each step sets only its own timestamp and checks no previous state, so moving back or
         // repeating a step overwrites the earlier time.
-        if (durum == PaketDurumu.Yolda)
+        if (durum == PaketDurumu.Kuryede)
         {
             if (adisyon.KuryeId == null) throw Hata("Kuryeye vermek için kurye seçin.");
             adisyon.KuryeyeVerilmeZamani = Simdi;
         }
-        if (durum == PaketDurumu.Teslim) adisyon.TeslimZamani = Simdi;
+        if (durum == PaketDurumu.TeslimEdildi) adisyon.TeslimZamani = Simdi;
         adisyon.PaketDurumu = durum;
         await _db.SaveChangesAsync(ct);
 
@@ -322,7 +322,7 @@ public sealed class PaketServisi
             .Where(a => a.Kanal == SatisKanali.Paket
                         && a.KuryeId != null
                         && a.AcilisZamani >= basUtc && a.AcilisZamani < bitUtc
-                        && (a.Durum == AdisyonDurumu.Acik || a.Durum == AdisyonDurumu.KismiOdendi))
+                        && a.Durum == AdisyonDurumu.Acik)
             .ToListAsync(ct);
         // Orders come from the opening-time range. Only open or partly paid orders are counted, so
         // fully paid ones are left out. A courier name shows "?" if it cannot be loaded.

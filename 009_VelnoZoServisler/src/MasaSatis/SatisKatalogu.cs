@@ -1,4 +1,3 @@
-using VelnoZo.Ortak.Candil;
 using VelnoZo.Servisler.Ortak;
 using Microsoft.EntityFrameworkCore;
 

@@ -177,7 +177,7 @@ public sealed class PersonelYonetimServisi
                 _db.Roller.Add(rol);
             }
 
-            Denetim(DenetimIslemi.RolDegisikligi, yapan.Id, istek.KasaId,
+            Denetim(DenetimIslemi.RolYetkiDegisikligi, yapan.Id, istek.KasaId,
                 "Rol", istek.RolId ?? istek.IstekId, eskiMetin,
                 RolMetni(ad, istek.MaksIndirimOrani, yetkiler),
                 istek.RolId is null ? $"Yeni rol: {ad}" : $"Rol güncellendi: {ad}");
@@ -221,7 +221,7 @@ public sealed class PersonelYonetimServisi
             _db.Roller.Remove(rol);
             // The audit text is built from the loaded entities, which stay readable in memory
             // after Remove.
-            Denetim(DenetimIslemi.RolDegisikligi, yapan.Id, kasaId, "Rol", rol.Id,
+            Denetim(DenetimIslemi.RolYetkiDegisikligi, yapan.Id, kasaId, "Rol", rol.Id,
                 RolMetni(rol.Ad, rol.MaksIndirimOrani, rol.Yetkiler.Select(y => y.Yetki)),
                 "(silindi)", $"Rol silindi: {rol.Ad}");
             await _db.SaveChangesAsync(c);
@@ -328,7 +328,7 @@ public sealed class PersonelYonetimServisi
                 _db.Personeller.Add(personel);
             }
 
-            Denetim(DenetimIslemi.PersonelDegisikligi, yapan.Id, istek.KasaId, "Personel",
+            Denetim(DenetimIslemi.PersonelKartDegisikligi, yapan.Id, istek.KasaId, "Personel",
                 istek.PersonelId ?? istek.IstekId, eskiMetin,
                 PersonelMetni(kod, adSoyad, rol.Ad, istek.Aktif),
                 yeni ? $"Yeni personel: {kod} ({adSoyad})" : $"Personel kartı güncellendi: {kod} ({adSoyad})");

@@ -41,21 +41,21 @@ public static class YetkiKatalogu
     /// </summary>
     public static IReadOnlyList<YetkiBilgisi> Tumu { get; } =
     [
-        new(Yetki.IndirimYap, "İndirim", "Satırda ve fişte indirim yapma (rolün azami indirim oranına kadar).", SatisGrubu),
-        new(Yetki.FiyatDegistir, "Fiyat değiştirme", "Satışta fiyatı elle değiştirme ve ürün satış/alış fiyatını güncelleme.", SatisGrubu),
-        new(Yetki.SatirSil, "Satır silme", "Sepetten ürün satırı silme.", SatisGrubu),
-        new(Yetki.FisIptal, "Fiş iptali", "Tamamlanmamış fişi tümüyle iptal etme.", SatisGrubu),
+        new(Yetki.Indirim, "İndirim", "Satırda ve fişte indirim yapma (rolün azami indirim oranına kadar).", SatisGrubu),
+        new(Yetki.FiyatDegistirme, "Fiyat değiştirme", "Satışta fiyatı elle değiştirme ve ürün satış/alış fiyatını güncelleme.", SatisGrubu),
+        new(Yetki.SatirSilme, "Satır silme", "Sepetten ürün satırı silme.", SatisGrubu),
+        new(Yetki.FisIptali, "Fiş iptali", "Tamamlanmamış fişi tümüyle iptal etme.", SatisGrubu),
         new(Yetki.Iade, "İade", "Tamamlanmış satıştan tam ya da kısmi iade alma.", SatisGrubu),
         new(Yetki.VeresiyeSatis, "Veresiye satış", "Müşteri hesabına (veresiye) satış; müşteri kartı ve limit yönetimi.", SatisGrubu),
-        new(Yetki.CekmeceAc, "Çekmece açma", "Satış olmadan para çekmecesini açma.", KasaGrubu),
+        new(Yetki.CekmeceAcma, "Çekmece açma", "Satış olmadan para çekmecesini açma.", KasaGrubu),
         new(Yetki.KasaHareketi, "Kasa hareketi", "Masraf, avans, kasaya para ekleme, bankaya yatırma, tedarikçi ödemesi.", KasaGrubu),
-        new(Yetki.VardiyaKapat, "Vardiya kapatma", "Kör sayımla vardiyayı kapatma ve Z raporu alma.", KasaGrubu),
+        new(Yetki.VardiyaKapatma, "Vardiya kapatma", "Kör sayımla vardiyayı kapatma ve Z raporu alma.", KasaGrubu),
         new(Yetki.UrunYonetimi, "Ürün yönetimi", "Ürün ve barkod tanımlama, düzenleme, kaldırma.", UrunStokGrubu),
         new(Yetki.HizliUrunEkleme, "Hızlı ürün ekleme", "Kasada tanımsız barkodu hemen yeni ürün olarak ekleme.", UrunStokGrubu),
         new(Yetki.StokYonetimi, "Stok yönetimi", "Mal kabul, stok düzeltme / fire, tedarikçi kartları.", UrunStokGrubu),
         new(Yetki.RaporGorme, "Rapor görme", "Gösterge paneli, X/Z raporları, fiş geçmişi ve cari raporlar.", YonetimGrubu),
-        new(Yetki.PersonelVeYetki, "Personel ve yetki yönetimi", "Personel ekleme/düzenleme, PIN sıfırlama, rol ve yetki tanımlama.", YonetimGrubu),
-        new(Yetki.AyarDegistir, "Ayar yönetimi", "Uygulama, yazıcı ve donanım ayarlarını değiştirme.", YonetimGrubu),
+        new(Yetki.PersonelYonetimi, "Personel ve yetki yönetimi", "Personel ekleme/düzenleme, PIN sıfırlama, rol ve yetki tanımlama.", YonetimGrubu),
+        new(Yetki.AyarYonetimi, "Ayar yönetimi", "Uygulama, yazıcı ve donanım ayarlarını değiştirme.", YonetimGrubu),
         new(Yetki.FinansYonetimi, "Finans yönetimi", "Ödeme türleri, döviz kurları ve banka hesapları (Yönetim → Finans). Gider girişi Kasa hareketi yetkisiyle yapılır.", YonetimGrubu),
     ];
 

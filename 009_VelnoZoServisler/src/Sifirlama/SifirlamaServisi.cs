@@ -77,7 +77,7 @@ public sealed class SifirlamaServisi
         GirisSonucu onay = await dogrulayici.YoneticiOnayiDogrulaAsync(
             istek.KullaniciKodu,
             istek.Pin,
-            Yetki.Ayarlar,
+            Yetki.AyarYonetimi,
             istek.KasaId,
             ct);
 
@@ -175,7 +175,7 @@ public sealed class SifirlamaServisi
 
                 _db.DenetimKayitlari.Add(new DenetimKaydi
                 {
-                    Islem = DenetimIslemi.SifirlamaYapildi,
+                    Islem = DenetimIslemi.VeriSifirlama,
                     PersonelId = kullanici.PersonelId,
                     KasaId = istek.KasaId,
                     VarlikTuru = "Sifirlama",
@@ -229,7 +229,7 @@ public sealed class SifirlamaServisi
         // Mandal: bu komut zaten silmeyi tamamlamışsa yinelenmez. Silme + denetim kaydı tek
         // transaction'da kalıcılaştığı için durum yarı-yazılı olamaz.
         if (await _db.DenetimKayitlari.AsNoTracking().AnyAsync(
-                d => d.Islem == DenetimIslemi.SifirlamaYapildi && d.VarlikId == komutId, ct))
+                d => d.Islem == DenetimIslemi.VeriSifirlama && d.VarlikId == komutId, ct))
         {
             return null;
         }
@@ -282,7 +282,7 @@ public sealed class SifirlamaServisi
                 _db.DenetimKayitlari.Add(new DenetimKaydi
                 {
                     // VarlikId = komut kimliği: tekrar teslimatta silmeyi engelleyen anahtar.
-                    Islem = DenetimIslemi.SifirlamaYapildi,
+                    Islem = DenetimIslemi.VeriSifirlama,
                     VarlikTuru = "KurucuSifirlama",
                     VarlikId = komutId,
                     EskiDeger = Kirp(string.Join(", ", silinenler

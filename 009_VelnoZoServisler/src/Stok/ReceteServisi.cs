@@ -47,7 +47,7 @@ public sealed class ReceteServisi
             }
             // In automatic mode the sold product is deducted alongside its ingredients. In the
             // other mode only the ingredients are.
-            if (recete.Mod == ReceteStokModu.Otomatik)
+            if (recete.Mod == ReceteStokModu.UrunVeMalzemeler)
                 dusumler.Add(new StokDusumu(urunId, miktar, null));
             foreach (var kalem in recete.Kalemler)
             {
@@ -128,7 +128,7 @@ public sealed class ReceteServisi
                     .Select(k => (k.Miktar, kendi.GetValueOrDefault(k.MalzemeUrunId))));
                 // Automatic mode adds the product's own unit cost on top of the ingredient total.
                 // This mirrors the extra stock deduction in StokDusumleriniHesapla.
-                sonuc[urunId] = recete.Mod == ReceteStokModu.Otomatik
+                sonuc[urunId] = recete.Mod == ReceteStokModu.UrunVeMalzemeler
                     ? receteMaliyeti + kendiMaliyeti
                     : receteMaliyeti;
             }
@@ -253,7 +253,7 @@ public sealed class ReceteServisi
             // The audit entry is saved in the same transaction as the recipe rows.
             _db.DenetimKayitlari.Add(new DenetimKaydi
             {
-                Islem = DenetimIslemi.ReceteDegistirildi,
+                Islem = DenetimIslemi.ReceteDegisikligi,
                 PersonelId = istek.PersonelId,
                 OnaylayanPersonelId = onaylayanId,
                 VarlikTuru = nameof(Urun),
@@ -318,7 +318,7 @@ public sealed class ReceteServisi
                 var eksik = recete.Where(r => Maliyet.BirimMaliyet(r.KOrt, r.KAlis) == 0)
                     .Select(r => r.Ad).ToList();
                 satirlar.Add(new MaliyetRaporSatiri(u.Id, u.Ad, u.Kategori, u.SatisFiyati,
-                    u.ReceteStokModu == ReceteStokModu.Otomatik ? maliyet + kendi : maliyet,
+                    u.ReceteStokModu == ReceteStokModu.UrunVeMalzemeler ? maliyet + kendi : maliyet,
                     MaliyetKaynagi.Recete, recete.Count, eksik));
             }
             else if (!yalnizReceteliler)

@@ -80,7 +80,7 @@ public sealed record StokHareketSatiri(
     /// True only for a goods-receipt source that also carries a document id; a goods-receipt type
     /// with a null id still yields false.
     /// </summary>
-    public bool MalKabulMu => KaynakBelgeTuru == VelnoZo.Data.Varliklar.KaynakBelgeTuru.MalKabul && KaynakBelgeId.HasValue;
+    public bool MalKabulMu => KaynakBelgeTuru == VelnoZo.Data.Varliklar.KaynakBelgeTuru.AlisBelgesi && KaynakBelgeId.HasValue;
 }
 
 /// <summary>

@@ -81,7 +81,7 @@ public sealed class StokServisi
             ? new Dictionary<Guid, long>()
             : (await _db.StokHareketleri.AsNoTracking()
                 .Where(h => idler.Contains(h.UrunId) && h.OlusturmaZamani >= baslangic
-                    && (h.Tur == StokHareketTuru.Satis || h.Tur == StokHareketTuru.SatisIptal))
+                    && (h.Tur == StokHareketTuru.Satis || h.Tur == StokHareketTuru.SatisIade))
                 .Select(h => new { h.UrunId, h.Miktar })
                 .ToListAsync(ct))
             .GroupBy(x => x.UrunId)
@@ -121,7 +121,7 @@ public sealed class StokServisi
     /// <summary>Fire (kayıp/hasar) ve stok düzeltme — elle hareket: tek atomik işlem
     /// (stok hareketi + ürün stoğu + denetim). İdempotens: aynı <see cref="StokDuzeltmeIstegi.IstekId"/>
     /// ikinci kez gönderilirse yeni hareket YAZILMAZ, mevcut hareket güncel stokla döner.
-    /// Yetki: <see cref="Yetki.StokDuzenleme"/> ya da yönetici onayı. Kural: tür Fire ya da Duzeltme,
+    /// Yetki: <see cref="Yetki.StokYonetimi"/> ya da yönetici onayı. Kural: tür Fire ya da Duzeltme,
     /// miktar sıfır değil (fire pozitif), hedef stok yalnızca düzeltmede ve negatif olamaz,
     /// açıklama gerekçe olarak zorunlu (en fazla 500 karakter).
     /// </summary>
@@ -166,7 +166,7 @@ public sealed class StokServisi
     {
         var simdi = _zaman.GetUtcNow().UtcDateTime;
         var (personel, onaylayanId) = await PersonelYetkileri.DogrulaAsync(
-            _db, istek.PersonelId, istek.OnaylayanPersonelId, Yetki.StokDuzenleme,
+            _db, istek.PersonelId, istek.OnaylayanPersonelId, Yetki.StokYonetimi,
             "Stok yönetimi yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => Hata(yetki ? StokHataKodu.YetkiYok : StokHataKodu.PersonelGecersiz, mesaj),
             ct);
@@ -208,7 +208,7 @@ public sealed class StokServisi
         });
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.StokHareketi,
+            Islem = DenetimIslemi.StokDuzeltme,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = nameof(StokHareketi),

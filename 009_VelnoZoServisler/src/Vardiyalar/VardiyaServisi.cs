@@ -69,7 +69,7 @@ public sealed class VardiyaServisi
         _db.Vardiyalar.Add(vardiya);
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.VardiyaAc,
+            Islem = DenetimIslemi.VardiyaAcilis,
             PersonelId = personel.Id,
             KasaId = kasa.Id,
             VarlikTuru = nameof(Vardiya),
@@ -80,7 +80,7 @@ public sealed class VardiyaServisi
 
         // The shift and its audit record are saved together in one SaveChanges call.
         await _db.SaveChangesAsync(ct);
-        return new VardiyaAcmaSonucu(vardiya.Id, kasa.Id, vardiya.AcilisNakdi, simdi, Tekrar: false);
+        return new VardiyaAcmaSonucu(vardiya.Id, kasa.Id, vardiya.AcilisNakdi, simdi, ZatenKayitliydi: false);
     }
 
     private async Task<VardiyaAcmaSonucu?> MevcutAcmaAsync(VardiyaAcIstegi istek, CancellationToken ct)
@@ -97,7 +97,7 @@ public sealed class VardiyaServisi
         if (mevcut.KasaId != istek.KasaId)
             throw Hata(VardiyaHataKodu.GecersizIstek, "Bu istek kimliği başka bir kasanın vardiyasında kullanılmış.");
 
-        return new VardiyaAcmaSonucu(mevcut.Id, mevcut.KasaId, mevcut.AcilisNakdi, mevcut.AcilisZamani, Tekrar: true);
+        return new VardiyaAcmaSonucu(mevcut.Id, mevcut.KasaId, mevcut.AcilisNakdi, mevcut.AcilisZamani, ZatenKayitliydi: true);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public sealed class VardiyaServisi
         if (istek.Tutar <= 0)
             throw Hata(VardiyaHataKodu.TutarGecersiz, "Tutar sıfırdan büyük olmalıdır.");
         // Cikis and Masraf need a non-blank description. Giris and other types do not.
-        if (istek.Tur is KasaHareketTuru.Cikis or KasaHareketTuru.Masraf
+        if (istek.Tur is KasaHareketTuru.DigerCikis or KasaHareketTuru.Masraf
             && string.IsNullOrWhiteSpace(istek.Aciklama))
             throw Hata(VardiyaHataKodu.GecersizIstek, "Masraf ve diğer çıkışlarda açıklama zorunludur.");
 
@@ -168,7 +168,7 @@ public sealed class VardiyaServisi
         if (onaylayanId is not null) // etkin politika gerektiriyorsa denetim izi
             _db.DenetimKayitlari.Add(new DenetimKaydi
             {
-                Islem = DenetimIslemi.KasaHareketOnay,
+                Islem = DenetimIslemi.YoneticiOnayi,
                 PersonelId = personel.Id,
                 OnaylayanPersonelId = onaylayanId,
                 KasaId = kasa.Id,
@@ -180,7 +180,7 @@ public sealed class VardiyaServisi
 
         await _db.SaveChangesAsync(ct);
         return new KasaHareketiSonucu(
-            hareket.Id, vardiya.Id, hareket.Tur, hareket.Tutar, vardiya.BeklenenNakit, Tekrar: false);
+            hareket.Id, vardiya.Id, hareket.Tur, hareket.Tutar, vardiya.BeklenenNakit, ZatenKayitliydi: false);
     }
 
     private async Task<KasaHareketiSonucu?> MevcutHareketAsync(KasaHareketiIstegi istek, CancellationToken ct)
@@ -208,7 +208,7 @@ public sealed class VardiyaServisi
             throw Hata(VardiyaHataKodu.GecersizIstek, "Bu istek kimliği farklı bir kasa hareketinde kullanılmış.");
 
         return new KasaHareketiSonucu(
-            hareket.Id, hareket.VardiyaId, hareket.Tur, hareket.Tutar, hareket.BeklenenNakit, Tekrar: true);
+            hareket.Id, hareket.VardiyaId, hareket.Tur, hareket.Tutar, hareket.BeklenenNakit, ZatenKayitliydi: true);
     }
 
     /// <summary>
@@ -238,7 +238,7 @@ public sealed class VardiyaServisi
             ?? throw Hata(VardiyaHataKodu.VardiyaBulunamadi, "Vardiya bulunamadı.");
 
         var (personel, onaylayanId) = await PersonelDogrulaAsync(
-            istek.PersonelId, istek.OnaylayanPersonelId, Yetki.VardiyaAcKapat, ct);
+            istek.PersonelId, istek.OnaylayanPersonelId, Yetki.VardiyaKapatma, ct);
 
         // A close is refused while any receipt in the shift is still open. Closing would otherwise
         // leave sales outside the final report.
@@ -287,7 +287,7 @@ public sealed class VardiyaServisi
 
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.VardiyaKapat,
+            Islem = DenetimIslemi.VardiyaKapanis,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayanId,
             KasaId = vardiya.KasaId,
@@ -303,7 +303,7 @@ public sealed class VardiyaServisi
         await _db.SaveChangesAsync(ct);
 
         var rapor = await ZRaporuOlusturAsync(vardiya.Id, ct);
-        return new VardiyaKapatmaSonucu(rapor, Tekrar: false);
+        return new VardiyaKapatmaSonucu(rapor, ZatenKapaliydi: false);
     }
 
     private async Task<VardiyaKapatmaSonucu?> MevcutKapamaAsync(VardiyaKapatIstegi istek, CancellationToken ct)
@@ -322,7 +322,7 @@ public sealed class VardiyaServisi
             throw Hata(VardiyaHataKodu.VardiyaKapali, "Bu vardiya zaten farklı bir sayımla kapatılmış.");
 
         var rapor = await ZRaporuOlusturAsync(istek.VardiyaId, ct);
-        return new VardiyaKapatmaSonucu(rapor, Tekrar: true);
+        return new VardiyaKapatmaSonucu(rapor, ZatenKapaliydi: true);
     }
 
     /// <summary>
@@ -478,7 +478,7 @@ public sealed class VardiyaServisi
     /// <summary>
     /// Every type other than Giris counts as cash leaving the register.
     /// </summary>
-    private static bool GirisMi(KasaHareketTuru tur) => tur == KasaHareketTuru.Giris;
+    private static bool GirisMi(KasaHareketTuru tur) => tur == KasaHareketTuru.ParaGirisi;
 
     private async Task<Kasa> KasaGetirAsync(Guid kasaId, CancellationToken ct)
     {
@@ -498,9 +498,9 @@ public sealed class VardiyaServisi
     private Task<(Personel Personel, Guid? OnaylayanId)> PersonelDogrulaAsync(
         Guid personelId, Guid? onaylayanId, Yetki? yetki, CancellationToken ct) =>
         PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, yetki,
-            yetkiMesaji: yetki switch
+            yetkiYokMesaji: yetki switch
             {
-                Yetki.VardiyaAcKapat => "Vardiya kapatma yetkiniz yok. Yönetici onayı gerekli.",
+                Yetki.VardiyaKapatma => "Vardiya kapatma yetkiniz yok. Yönetici onayı gerekli.",
                 Yetki.KasaHareketi => "Kasa hareketi yetkiniz yok. Yönetici onayı gerekli.",
                 _ => "Bu işlem için yetkiniz yok. Yönetici onayı gerekli."
             },
