@@ -78,7 +78,6 @@ public sealed class AyarDegerleri
         Data.Varliklar.OdemeTuru.Veresiye => Mantik("Odeme.Veresiye"),
         Data.Varliklar.OdemeTuru.YemekKarti => Mantik("Odeme.YemekKarti"),
         Data.Varliklar.OdemeTuru.Havale => Mantik("Odeme.Havale"),
-        Data.Varliklar.OdemeTuru.Bolunmus => true,
         _ => false
     };
 

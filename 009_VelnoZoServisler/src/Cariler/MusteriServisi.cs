@@ -163,7 +163,7 @@ public sealed class MusteriServisi
     }
 
     private Task<(Personel, Guid?)> YetkiDogrulaAsync(Guid personelId, Guid? onaylayanId, CancellationToken ct)
-        => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.MusteriYonetimi,
+        => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.VeresiyeSatis,
             "Müşteri kartı ve veresiye limiti için yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => CariOrtak.Hata(yetki ? CariHataKodu.YetkiYok : CariHataKodu.PersonelBulunamadi, mesaj), ct);
 }

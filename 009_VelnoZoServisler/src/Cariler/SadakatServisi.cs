@@ -14,7 +14,7 @@ public sealed record PuanHareketSatiri(DateTime Zaman, PuanHareketTuru Tur, long
 /// <summary>
 /// Müşteri sadakat okuma/notlama servisi. Puan/bakiye sorgular ve müşteri
 /// notu kaydı. Not kaydında personel ve müşteri doğrulanır ve
-/// EskiDeger/YeniDeger içeren denetim izi (<see cref="DenetimIslemi.Duzenleme"/>)
+/// EskiDeger/YeniDeger içeren denetim izi (<see cref="DenetimIslemi.CariKartGuncelleme"/>)
 /// üretilir.
 /// </summary>
 public sealed class SadakatServisi
@@ -93,7 +93,7 @@ public sealed class SadakatServisi
         // both are saved in one SaveChanges call.
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.Duzenleme,
+            Islem = DenetimIslemi.CariKartGuncelleme,
             PersonelId = personel.Id,
             VarlikTuru = nameof(Musteri),
             VarlikId = musteri.Id,

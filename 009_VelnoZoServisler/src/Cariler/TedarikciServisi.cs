@@ -89,7 +89,7 @@ public sealed class TedarikciServisi
             tedarikci.Aktif = istek.Aktif;
             _db.DenetimKayitlari.Add(new DenetimKaydi
             {
-                Id = istek.IstekId, Islem = DenetimIslemi.TedarikciGuncellendi,
+                Id = istek.IstekId, Islem = DenetimIslemi.CariKartGuncelleme,
                 PersonelId = personel.Id, OnaylayanPersonelId = onaylayanId,
                 VarlikTuru = "Tedarikci", VarlikId = tedarikci.Id,
                 EskiDeger = eski, YeniDeger = Ozet(tedarikci),
@@ -126,7 +126,7 @@ public sealed class TedarikciServisi
     private async Task<TedarikciOdemeSonucu> OdemeYazAsync(TedarikciOdemeIstegi istek, string? aciklama, CancellationToken ct)
     {
         var (personel, onaylayanId) = await PersonelYetkileri.DogrulaAsync(_db, istek.PersonelId, istek.OnaylayanPersonelId,
-            Yetki.TedarikciOdeme, "Tedarikçi ödemesi yetkiniz yok. Yönetici onayı gerekli.",
+            Yetki.KasaHareketi, "Tedarikçi ödemesi yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => CariOrtak.Hata(yetki ? CariHataKodu.YonetimUstYoneticiGerekli : CariHataKodu.IslemYetkisiYok, mesaj), ct);
 
         var tedarikci = await _db.Tedarikciler.AsNoTracking()

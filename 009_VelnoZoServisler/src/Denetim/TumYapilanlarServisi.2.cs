@@ -99,7 +99,7 @@ public sealed class TumYapilanlarServisi
                 tumu.Add(new YapilanKaydi
                 {
                     Id = ad.Id, ZamanUtc = Utc(ad.AcilisZamani), Kaynak = YapilanKaynagi.Adisyon,
-                    Tur = YapilanTuru.AdisyonAcildi, PersonelAdi = ad.Acan,
+                    Tur = YapilanTuru.MasaAcildi, PersonelAdi = ad.Acan,
                     Ozet = masaEtiketi + " açıldı",
                     VarlikTuru = "Adisyon", VarlikId = ad.Id, AdisyonId = ad.Id
                 });
@@ -107,7 +107,7 @@ public sealed class TumYapilanlarServisi
                 tumu.Add(new YapilanKaydi
                 {
                     Id = ad.Id, ZamanUtc = Utc(kap), Kaynak = YapilanKaynagi.Adisyon,
-                    Tur = YapilanTuru.AdisyonKapandi,
+                    Tur = YapilanTuru.MasaKapandi,
                     PersonelAdi = ad.KapatanPersonelId is { } kp && kapatanAdlari.TryGetValue(kp, out var kn) ? kn : ad.Acan,
                     Ozet = ad.SatisId != null ? masaEtiketi + " kapandı · hesap fişe döndü"
                          : masaEtiketi + " satışsız kapandı (" + ad.KalemSayisi + " kalem)",

@@ -34,7 +34,7 @@ public sealed class FinansServisi
 	private void Denetle(Guid personelId, Guid? onaylayan, string varlikTuru, Guid? varlikId, string? eski, string? yeni, string aciklama) =>
 		_db.DenetimKayitlari.Add(new DenetimKaydi
 		{
-			Islem = DenetimIslemi.Uygulanmadi, PersonelId = personelId, OnaylayanPersonelId = onaylayan,
+			Islem = DenetimIslemi.AyarDegisikligi, PersonelId = personelId, OnaylayanPersonelId = onaylayan,
 			VarlikTuru = varlikTuru, VarlikId = varlikId, EskiDeger = eski, YeniDeger = yeni, Aciklama = aciklama
 		});
 

@@ -84,7 +84,7 @@ public sealed class DamgaServisi
         // written in the same save.
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.DamgaKartiGuncelleme,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayan,
             VarlikTuru = "DamgaKarti",

@@ -112,7 +112,7 @@ public static class KampanyaMotoru
                 k.Deger > 0 && k.Deger < s.BirimFiyat
                     ? brut - Hesaplama.SatirBrutu(s.Miktar, k.Deger) : 0,
             KampanyaTuru.XAlYOde => XAlYOde(k, s),
-            KampanyaTuru.AdetIndirimi =>
+            KampanyaTuru.AdetUstuYuzde =>
                 k.EsikAdet > 0 && s.Miktar >= k.EsikAdet * 1000L
                     ? Yuzde(brut, k.Deger) : 0,
             _ => 0,
@@ -166,9 +166,9 @@ public static class KampanyaMotoru
                 => "Sabit fiyat kampanyası bir ürün ya da kategori için tanımlanmalıdır.",
             KampanyaTuru.XAlYOde when k.AlAdet < 2 || k.OdeAdet < 1 || k.OdeAdet >= k.AlAdet
                 => "\"X al Y öde\": X ≥ 2 ve 1 ≤ Y < X olmalıdır (ör. 2 al 1 öde, 3 al 2 öde).",
-            KampanyaTuru.AdetIndirimi when k.EsikAdet < 2
+            KampanyaTuru.AdetUstuYuzde when k.EsikAdet < 2
                 => "Adet eşiği en az 2 olmalıdır.",
-            KampanyaTuru.AdetIndirimi when k.Deger is <= 0 or > 10000L
+            KampanyaTuru.AdetUstuYuzde when k.Deger is <= 0 or > 10000L
                 => "İndirim yüzdesi 0 ile 100 arasında olmalıdır.",
             _ => null,
         };
@@ -182,7 +182,7 @@ public static class KampanyaMotoru
             KampanyaTuru.YuzdeIndirim => $"%{k.Deger / 100m:0.##} indirim",
             KampanyaTuru.SabitFiyat => $"{k.Deger / 100m:N2} ₺ sabit fiyat",
             KampanyaTuru.XAlYOde => $"{k.AlAdet} al {k.OdeAdet} öde",
-            KampanyaTuru.AdetIndirimi => $"{k.EsikAdet}+ adette %{k.Deger / 100m:0.##}",
+            KampanyaTuru.AdetUstuYuzde => $"{k.EsikAdet}+ adette %{k.Deger / 100m:0.##}",
             _ => string.Empty,
         };
         string aralik = k.BaslangicDakika is { } a && k.BitisDakika is { } b && a != b

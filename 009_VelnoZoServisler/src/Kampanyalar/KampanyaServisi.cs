@@ -117,7 +117,7 @@ public sealed class KampanyaServisi
         var yeni = KampanyaKurali.Kopya(kayit);
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.KampanyaDuzenlemesi,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personel, OnaylayanPersonelId = onaylayan,
             VarlikTuru = "Kampanya", VarlikId = kayit.Id,
             EskiDeger = eski,
@@ -141,7 +141,7 @@ public sealed class KampanyaServisi
         kayit.Silindi = true;
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.KampanyaDuzenlemesi,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personel, OnaylayanPersonelId = onaylayan,
             VarlikTuru = "Kampanya", VarlikId = kayit.Id,
             EskiDeger = kayit.Ad, Aciklama = "Kampanya silindi: " + kayit.Ad

@@ -72,7 +72,7 @@ public sealed class KuponServisi
 
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.KampanyaDegisti, PersonelId = personel.Id, OnaylayanPersonelId = yoneticiId,
+            Islem = DenetimIslemi.UrunGuncelleme, PersonelId = personel.Id, OnaylayanPersonelId = yoneticiId,
             VarlikTuru = nameof(Kupon), VarlikId = k2.Id, EskiDeger = eski,
             YeniDeger = Tanim(k2).Ozet,
             Aciklama = $"Kupon {(eski == null ? "eklendi" : "güncellendi")}: {k2.Kod}"

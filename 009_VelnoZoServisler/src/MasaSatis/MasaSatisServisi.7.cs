@@ -179,7 +179,7 @@ public sealed partial class MasaSatisServisi
             silinecek.Silindi = true;
             silinecek.IptalSebebi = iptalSebebi;
             izinSil = true;
-            denetim.Add(Denetim(DenetimIslemi.Silme, "AdisyonKalemi", silinecek.Id,
+            denetim.Add(Denetim(DenetimIslemi.SatirSilme, "AdisyonKalemi", silinecek.Id,
                 silinecek.Miktar.ToString(), "0", $"{etiket}: kalem silindi — {silinecek.UrunAdi}{izTutanak}"));
             silinen++;
         }
@@ -270,7 +270,7 @@ public sealed partial class MasaSatisServisi
                 {
                     izinSil = true;
                     kalem.IptalSebebi = iptalSebebi;
-                    denetim.Add(Denetim(DenetimIslemi.Silme, "AdisyonKalemi", kalem.Id,
+                    denetim.Add(Denetim(DenetimIslemi.SatirSilme, "AdisyonKalemi", kalem.Id,
                         kalem.Miktar.ToString(), g.Miktar.ToString(), $"{etiket}: kalem azaltıldı — {kalem.UrunAdi}{izTutanak}"));
                 }
 
@@ -281,7 +281,7 @@ public sealed partial class MasaSatisServisi
                     // complimentary now, not when it already was.
                     var ikramSebebi = g.Ikram ? IkramSebebiDogrula(g, kalem.UrunAdi, ayarlar.Mantik("Masa.SebepZorunlu") && !kalem.Ikram) : null;
                     kalem.IkramSebebi = g.Ikram ? ikramSebebi ?? kalem.IkramSebebi : null;
-                    denetim.Add(Denetim(DenetimIslemi.Degisiklik, "AdisyonKalemi", kalem.Id,
+                    denetim.Add(Denetim(DenetimIslemi.Indirim, "AdisyonKalemi", kalem.Id,
                         kalem.Indirim.ToString(), gonderilen.ToString(),
                         $"{etiket}: {(g.Ikram ? "ikram" : "indirim")} — {kalem.UrunAdi}{(g.Ikram && kalem.IkramSebebi != null ? $" — sebep: {kalem.IkramSebebi}" : "")}"));
                 }
@@ -318,7 +318,7 @@ public sealed partial class MasaSatisServisi
                             : MasaHataKodu.UrunOzellikRefactor, uyari),
                         gruplar[urun.Id]),
                     true, urun.SatisFiyati);
-                var fark = ozellikler.Sum(o => o.FiyatFarki);
+                var fark = ozellikler.Sum(o => o.EkFiyat);
                 // checked makes an overflow from option price differences throw instead of
                 // wrapping into a wrong price.
                 var katalogFiyati = checked(urun.SatisFiyati + fark);
@@ -330,7 +330,7 @@ public sealed partial class MasaSatisServisi
                 if (birimFiyat != katalogFiyati)
                 {
                     izinFiyat = true;
-                    denetim.Add(Denetim(DenetimIslemi.Guncelleme, "Urun", urun.Id,
+                    denetim.Add(Denetim(DenetimIslemi.FiyatDegisikligi, "Urun", urun.Id,
                         katalogFiyati.ToString(), birimFiyat.ToString(), $"{etiket}: adisyonda fiyat değiştirildi — {urun.Ad}"));
                 }
 
@@ -353,7 +353,7 @@ public sealed partial class MasaSatisServisi
                 if (ind > 0)
                 {
                     izinSatirIkram = true;
-                    denetim.Add(Denetim(DenetimIslemi.Degisiklik, "AdisyonKalemi", g.KalemId,
+                    denetim.Add(Denetim(DenetimIslemi.Indirim, "AdisyonKalemi", g.KalemId,
                         "0", ind.ToString(), $"{etiket}: {(g.Ikram ? "ikram" : "indirim")} — {urun.Ad}{(ikramSebebi == null ? "" : $" — sebep: {ikramSebebi}")}"));
                 }
 

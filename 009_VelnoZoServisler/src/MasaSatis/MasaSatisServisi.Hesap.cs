@@ -171,7 +171,7 @@ public sealed partial class MasaSatisServisi
             if (fisSonucu is null)
                 _db.DenetimKayitlari.Add(new DenetimKaydi
                 {
-                    Islem = DenetimIslemi.Ikram,
+                    Islem = DenetimIslemi.Indirim,
                     PersonelId = istek.PersonelId,
                     OnaylayanPersonelId = istek.OnaylayanPersonelId,
                     VarlikTuru = "Adisyon",

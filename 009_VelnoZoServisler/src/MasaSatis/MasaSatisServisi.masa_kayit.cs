@@ -70,7 +70,7 @@ public sealed partial class MasaSatisServisi
 
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.BilgisayarAyari,
+            Islem = DenetimIslemi.AyarDegisikligi,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = "Masa",
@@ -123,7 +123,7 @@ public sealed partial class MasaSatisServisi
         masa.Silindi = true;
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.BilgisayarAyari,
+            Islem = DenetimIslemi.AyarDegisikligi,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = "Masa",

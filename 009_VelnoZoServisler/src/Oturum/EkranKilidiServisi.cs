@@ -32,7 +32,7 @@ public sealed class EkranKilidiServisi
         // before it is unlocked.
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.GirisBasarisiz,
+            Islem = DenetimIslemi.PersonelGirisi,
             PersonelId = personelId,
             KasaId = kasaId,
             VarlikTuru = PersonelVarlikTuru, // oturumun sahibi o personel —
@@ -104,7 +104,7 @@ public sealed class EkranKilidiServisi
     private void Ekle(Guid personelId, Guid? kasaId, string aciklama)
         => _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.GirisBasarisiz,
+            Islem = DenetimIslemi.PersonelGirisi,
             PersonelId = personelId,
             KasaId = kasaId,
             VarlikTuru = PersonelVarlikTuru,

@@ -95,7 +95,7 @@ public sealed class KimlikDogrulamaServisi
         if (!PinOzetleyici.Dogrula(mevcutPin, personel.PinHash))
         {
             (bool kilitlendi, _) = _kilit.HataliDenemeKaydet(personel.KullaniciKodu);
-            DenetimEkle(DenetimIslemi.GirisBasarisiz, personel.Id, kasaId, personel.Id,
+            DenetimEkle(DenetimIslemi.PersonelGirisi, personel.Id, kasaId, personel.Id,
                 "PIN değiştirme başarısız: mevcut PIN hatalı" + (kilitlendi ? " — hesap kilitlendi" : ""));
             await _db.SaveChangesAsync(ct);
             throw new KimlikIslemException(
@@ -119,7 +119,7 @@ public sealed class KimlikDogrulamaServisi
         // count.
         _kilit.Sifirla(personel.KullaniciKodu);
 
-        DenetimEkle(DenetimIslemi.PinDegistirildi, personel.Id, kasaId, personel.Id,
+        DenetimEkle(DenetimIslemi.PersonelKartDegisikligi, personel.Id, kasaId, personel.Id,
             varsayilandiMi ? "Varsayılan PIN değiştirildi (ilk giriş, personelin kendisi)"
                            : "PIN değiştirildi (personelin kendisi)");
         await _db.SaveChangesAsync(ct);
@@ -157,7 +157,7 @@ public sealed class KimlikDogrulamaServisi
         _kilit.Sifirla(hedef.KullaniciKodu);
 
         // The actor is the manager, while the entity is the target staff member.
-        DenetimEkle(DenetimIslemi.PinDegistirildi, yonetici.Id, kasaId, hedef.Id,
+        DenetimEkle(DenetimIslemi.PersonelKartDegisikligi, yonetici.Id, kasaId, hedef.Id,
             $"PIN sıfırlandı: {hedef.KullaniciKodu} ({hedef.AdSoyad})");
         await _db.SaveChangesAsync(ct);
     }
@@ -188,7 +188,7 @@ public sealed class KimlikDogrulamaServisi
         {
             Guid? bilinenId = await _db.Personeller.AsNoTracking()
                 .Where(p => p.KullaniciKodu == kod).Select(p => (Guid?)p.Id).FirstOrDefaultAsync(ct);
-            DenetimEkle(DenetimIslemi.GirisBasarisiz, bilinenId, kasaId, bilinenId,
+            DenetimEkle(DenetimIslemi.PersonelGirisi, bilinenId, kasaId, bilinenId,
                 amac + " reddedildi: hesap kilitli" + (bilinenId is null ? " (bilinmeyen kod)" : $" (kod '{kod}')"));
             await _db.SaveChangesAsync(ct);
             return new GirisSonucu(GirisDurumu.Kilitli, null, KilitMesaji(kalan), kalan);
@@ -208,7 +208,7 @@ public sealed class KimlikDogrulamaServisi
             // özet doğrulanır ki yanıt süresi kodun varlığını sızdırmasın.
             string neden = personel is null ? $"bilinmeyen kullanıcı kodu ({kod.Length} karakter)" : "hatalı PIN";
             (bool kilitlendi, int kalanDeneme) = _kilit.HataliDenemeKaydet(kod);
-            DenetimEkle(DenetimIslemi.GirisBasarisiz, personel?.Id, kasaId, personel?.Id,
+            DenetimEkle(DenetimIslemi.PersonelGirisi, personel?.Id, kasaId, personel?.Id,
                 $"{amac} başarısız: {neden}" + (kilitlendi ? $" — {GirisKilitTakibi.AzamiHataliDeneme} hatalı deneme, hesap kilitlendi" : ""));
             await _db.SaveChangesAsync(ct);
             // A non-locking failure returns KullaniciBulunamadi even for a wrong PIN, so the
@@ -226,7 +226,7 @@ public sealed class KimlikDogrulamaServisi
         // personel cannot be null here, because a null personel always fails the check above.
         if (!personel!.Aktif)
         {
-            DenetimEkle(DenetimIslemi.GirisBasarisiz, personel.Id, kasaId, personel.Id,
+            DenetimEkle(DenetimIslemi.PersonelGirisi, personel.Id, kasaId, personel.Id,
                 $"{amac} reddedildi: personel pasif");
             await _db.SaveChangesAsync(ct);
             return new GirisSonucu(GirisDurumu.PersonelPasif, null,
@@ -239,7 +239,7 @@ public sealed class KimlikDogrulamaServisi
 
         if (gerekenYetki is Yetki gerekli && !yetkiler.Contains(gerekli))
         {
-            DenetimEkle(DenetimIslemi.GirisBasarisiz, personel.Id, kasaId, personel.Id,
+            DenetimEkle(DenetimIslemi.PersonelGirisi, personel.Id, kasaId, personel.Id,
                 $"{amac} reddedildi: {gerekli} yetkisi yok");
             await _db.SaveChangesAsync(ct);
             return new GirisSonucu(GirisDurumu.YetkiYok, null,
@@ -249,7 +249,7 @@ public sealed class KimlikDogrulamaServisi
         if (onayMi && personel.PinDegistirilmeli)
         {
             // Varsayılan PIN ile yetki gerektiren işlem onaylanamaz; önce PIN değiştirilmelidir.
-            DenetimEkle(DenetimIslemi.GirisBasarisiz, personel.Id, kasaId, personel.Id,
+            DenetimEkle(DenetimIslemi.PersonelGirisi, personel.Id, kasaId, personel.Id,
                 $"{amac} reddedildi: varsayılan PIN değiştirilmedi");
             await _db.SaveChangesAsync(ct);
             return new GirisSonucu(GirisDurumu.YetkiYok, null,
@@ -271,7 +271,7 @@ public sealed class KimlikDogrulamaServisi
         {
             // Onay oturum açmaz: son-giriş damgası ve giriş denetim kaydı yalnız girişe özgüdür.
             personel.SonGirisZamani = SimdiUtc;
-            DenetimEkle(DenetimIslemi.GirisBasarisiz, personel.Id, kasaId, personel.Id, "Giriş başarılı");
+            DenetimEkle(DenetimIslemi.PersonelGirisi, personel.Id, kasaId, personel.Id, "Giriş başarılı");
         }
 
         // When nothing changed (an approval with a current hash format), the save round trip is
@@ -283,7 +283,7 @@ public sealed class KimlikDogrulamaServisi
         // PIN change first.
         return new GirisSonucu(GirisDurumu.Basarili, new GirisBilgisi(
             personel.Id, personel.KullaniciKodu, personel.AdSoyad, personel.Rol.Ad,
-            personel.Rol.MaksIndirimOrani, yetkiler, personel.PinDegistirilmeli));
+            personel.Rol.MaksIndirimOrani, yetkiler, personel.PinDegistirilmeli), null);
     }
 
     /// <summary>Yeni PIN'in kurala (4-8 hane, yalnız rakam) uyduğunu denetler.</summary>

@@ -106,7 +106,7 @@ public sealed class SifirlamaServisi
         }
 
         // Passing the Ayarlar check is not enough; SifirlamaUygula is required as well.
-        if (!kullanici.Yetkiler.Contains(Yetki.SifirlamaUygula))
+        if (!kullanici.Yetkiler.Contains(Yetki.AyarYonetimi))
         {
             throw new SifirlamaIslemException(
                 SifirlamaHataKodu.YoneticiDegil,

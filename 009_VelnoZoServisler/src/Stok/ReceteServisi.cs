@@ -188,7 +188,7 @@ public sealed class ReceteServisi
 
         // Değiştirme yetkisi ve denetim kaydı için onaylayan personel ortak doğrulamadan gelir.
         var (_, onaylayanId) = await PersonelYetkileri.DogrulaAsync(_db, istek.PersonelId,
-            istek.OnaylayanPersonelId, Yetki.ReceteleriDegistir, "Reçete değiştirme yetkiniz yok. Yönetici onayı gerekli.",
+            istek.OnaylayanPersonelId, Yetki.UrunYonetimi, "Reçete değiştirme yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, m) => new ReceteIslemException(m, yetki), ct);
 
         var urun = await _db.Urunler.FirstOrDefaultAsync(u => u.Id == istek.UrunId, ct)

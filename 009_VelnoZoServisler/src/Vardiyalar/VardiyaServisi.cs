@@ -391,7 +391,7 @@ public sealed class VardiyaServisi
         // The gross is the line total; the base is gross minus VAT. Example: 11800 gross with 1800
         // VAT gives a base of 10000.
         var kdvSatirlari = tamamlanan.SelectMany(s => s.Satirlar).Select(r => (r.KdvOrani, r.SatirToplami, r.KdvTutari))
-            .Concat(iades.SelectMany(s => s.Satirlar).Select(r => (r.KdvOrani, -r.SatirToplami, -r.KdvTutari)))
+            .Concat(iades.SelectMany(s => s.Satirlar).Select(r => (r.KdvOrani, SatirToplami: -r.SatirToplami, KdvTutari: -r.KdvTutari)))
             .GroupBy(x => x.KdvOrani)
             .OrderBy(g => g.Key)
             .Select(g =>
