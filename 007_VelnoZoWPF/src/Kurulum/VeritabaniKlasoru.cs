@@ -30,5 +30,40 @@ internal static class VeritabaniKlasoru
         $"icacls \"{klasor}\" /grant *S-1-5-32-545:(OI)(CI)M /T\n\n" +
         "Verileriniz silinmez.";
 
+    /// <summary>
+    /// Klasörü oluşturur; Windows'ta yetki yetiyorsa Users grubuna devralınan değiştirme izni
+    /// verir, sonra klasöre yazılabildiğini bir deneme dosyasıyla sınar. Yazılamıyorsa salt okunur
+    /// hatası (SQLite kodu 8) atılır, böylece açılış aynı çözüm mesajını gösterir.
+    /// </summary>
+    public static void Hazirla(string klasor)
+    {
+        var bilgi = Directory.CreateDirectory(klasor);
+        if (OperatingSystem.IsWindows())
+        {
+            try
+            {
+                var acl = bilgi.GetAccessControl();
+                acl.AddAccessRule(new FileSystemAccessRule(Kullanicilar, FileSystemRights.Modify,
+                    InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
+                    PropagationFlags.None, AccessControlType.Allow));
+                bilgi.SetAccessControl(acl);
+            }
+            catch (Exception ex) when (ex is UnauthorizedAccessException or InvalidOperationException or PrivilegeNotHeldException)
+            {
+                // Yönetici değilken izin değiştirilemez; mevcut izinlerle devam edilir.
+            }
+        }
+        var deneme = Path.Combine(klasor, $".yazma-denemesi-{Environment.ProcessId}");
+        try
+        {
+            File.WriteAllBytes(deneme, []);
+            File.Delete(deneme);
+        }
+        catch (Exception ex) when (ex is UnauthorizedAccessException or IOException)
+        {
+            throw new SqliteException(SaltOkunurMesaji(klasor), 8);
+        }
+    }
+
     private static readonly SecurityIdentifier Kullanicilar = new(WellKnownSidType.BuiltinUsersSid, null);
 }

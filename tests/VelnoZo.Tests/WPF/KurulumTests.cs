@@ -1,0 +1,38 @@
+using Microsoft.Data.Sqlite;
+using VelnoZo.WPF.Kurulum;
+using Xunit;
+
+namespace VelnoZo.Tests.WPF;
+
+public sealed class KurulumTests
+{
+    [Fact]
+    public void Kapanis_sure_sinirinda_biter_ve_asan_hizmeti_raporlar()
+    {
+        var kapanis = new KapanisKoordinatoru();
+        kapanis.Kaydet("Hizli", _ => Task.CompletedTask);
+        kapanis.Kaydet("Takilan", ct => Task.Delay(Timeout.Infinite, CancellationToken.None));
+        kapanis.Kaydet("Hatali", _ => throw new InvalidOperationException());
+        var saat = System.Diagnostics.Stopwatch.StartNew();
+
+        var rapor = kapanis.Kapat(TimeSpan.FromMilliseconds(300));
+
+        Assert.True(saat.Elapsed < TimeSpan.FromSeconds(3));
+        Assert.Equal(["Hizli"], rapor.Tamamlanan);
+        Assert.Equal(["Takilan"], rapor.SuresiAsan);
+        Assert.Equal(["Hatali"], rapor.Hatali);
+    }
+
+    [Fact]
+    public void Veritabani_klasoru_olusturulur_yazilamayan_klasor_salt_okunur_hatasi_verir()
+    {
+        var klasor = Path.Combine(Path.GetTempPath(), "velnozo-vk-" + Guid.NewGuid().ToString("N"), "alt");
+        VeritabaniKlasoru.Hazirla(klasor);
+        Assert.True(Directory.Exists(klasor));
+        Directory.Delete(Path.GetDirectoryName(klasor)!, recursive: true);
+
+        // /proc/self exists but takes no new files, even for root.
+        var ex = Assert.Throws<SqliteException>(() => VeritabaniKlasoru.Hazirla("/proc/self"));
+        Assert.True(VeritabaniKlasoru.SaltOkunurHatasiMi(ex));
+    }
+}
