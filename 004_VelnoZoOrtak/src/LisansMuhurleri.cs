@@ -81,7 +81,7 @@ public static class LisansMuhurleri
         // expiry even when the window has also closed.
         if (simdiUtc >= icerik.LisansBitisUtc)
         {
-            return new MuhurDogrulamaSonucu(MuhurSorunu.LisansSuresiDoldu, icerik);
+            return new MuhurDogrulamaSonucu(MuhurSorunu.SuresiDoldu, icerik);
         }
 
         if (simdiUtc >= icerik.CevrimdisiSonUtc)

@@ -25,8 +25,8 @@ namespace VelnoZo.Ortak.Platform
             // A missing delivery field means the platform's own courier. "VENDOR" must match
             // exactly, while the other words match as substrings.
             var t = (J.Metin(y, sema.Teslimat) ?? "PLATFORM").ToUpperInvariant();
-            var teslimat = t.Contains("RESTAURANT", StringComparison.Ordinal) || t.Contains("RESTORAN", StringComparison.Ordinal) || t == "VENDOR" ? PlatformTeslimatTuru.Restoran
-                : t.Contains("PICKUP", StringComparison.Ordinal) || t.Contains("GELAL", StringComparison.Ordinal) ? PlatformTeslimatTuru.GelAl : PlatformTeslimatTuru.Platform;
+            var teslimat = t.Contains("RESTAURANT", StringComparison.Ordinal) || t.Contains("RESTORAN", StringComparison.Ordinal) || t == "VENDOR" ? PlatformTeslimatTuru.RestoranKuryesi
+                : t.Contains("PICKUP", StringComparison.Ordinal) || t.Contains("GELAL", StringComparison.Ordinal) ? PlatformTeslimatTuru.GelAl : PlatformTeslimatTuru.PlatformKuryesi;
             // The item id falls back to the item name and then to "?". Quantity is stored in
             // thousandths, so 1.5 becomes 1500, and a missing quantity counts as 1, giving 1000.
             var kalemler = J.Dizi(y, sema.Kalemler).Select(k => new PlatformKalemDto(

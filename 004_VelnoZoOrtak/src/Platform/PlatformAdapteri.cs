@@ -1,5 +1,3 @@
-using VelnoZo.Domain.Siparisler;
-
 namespace VelnoZo.Ortak.Platform;
 
 /// <summary>Kayitli terminal cihazinin ozeti.</summary>

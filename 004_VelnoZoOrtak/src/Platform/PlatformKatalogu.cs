@@ -16,12 +16,12 @@ public static class PlatformKatalogu
 
     /// <summary>
     /// Expression-bodied, so each use builds a new field instance; every platform below gets its
-    /// own copy of the extra-fields entry, which is stored secret and is not typed in directly.
+    /// own copy of the extra-fields entry, which is stored secret and is optional.
     /// </summary>
     private static PlatformAlani Ek => new(EkAlanlarAnahtari,
         "Ek alanlar (anahtar=değer, satır satır)", Gizli: true,
-        ElleGirilir: false,
-        Ip: "Partner dokümanının istediği başka değerler (ör. bölge, şube kodu). Gizli saklanır.");
+        Zorunlu: false,
+        Ipucu: "Partner dokümanının istediği başka değerler (ör. bölge, şube kodu). Gizli saklanır.");
 
     /// <summary>Aynen ya da eş anlamlı koddan <see cref="PlatformKodlari"/> çizelgesindeki tanım. Bilinmezse null.</summary>
     public static PlatformTanimi? Bul(string? kod)
@@ -41,7 +41,7 @@ public static class PlatformKatalogu
     /// <summary>Desteklenen platformların tanımları.</summary>
     public static IReadOnlyList<PlatformTanimi> Tanimlar { get; } =
     [
-        new PlatformTanimi(PlatformKodlari.YemekSepeti, "Yemeksepeti",
+        new PlatformTanimi(PlatformKodlari.Yemeksepeti, "Yemeksepeti",
             [
                 new PlatformAlani("KullaniciAdi", "Entegrasyon kullanıcı adı", false, true, "Delivery Hero entegrasyon (POS middleware) hesabı"),
                 new PlatformAlani("Sifre", "Entegrasyon şifresi", true, true, null),
@@ -49,8 +49,8 @@ public static class PlatformKatalogu
                 new PlatformAlani("SubeId", "Şube ID", false, false, null),
                 Ek,
             ],
-            YoklamaVar: false, WebhookVar: true,
-            VarsayilanAdres: "https://integration-middleware.tr.restaurant-partners.com",
+            Yoklama: false, Webhook: true,
+            TabanAdres: "https://integration-middleware.tr.restaurant-partners.com",
             new PlatformUcNoktalari("/v2/login", null, "/v2/order/status/{siparis}", "/v2/order/status/{siparis}", "/v2/order/status/{siparis}", "/v2/login"),
             "Delivery Hero POS entegrasyonu: siparişler webhook (order dispatch) ile itilir; durum 'order_accepted' / 'order_rejected' / 'order_picked_up' ile bildirilir. Entegrasyon dokümanı ile doğrulanmalı.")
         { IzinliAlanAdlari = ["restaurant-partners.com", "yemeksepeti.com", "deliveryhero.io"] },
@@ -62,8 +62,8 @@ public static class PlatformKatalogu
                 new PlatformAlani("RestoranId", "Restoran ID", false, false, null),
                 Ek,
             ],
-            YoklamaVar: true, WebhookVar: true,
-            VarsayilanAdres: "https://food-external-api-gateway.getirapi.com",
+            Yoklama: true, Webhook: true,
+            TabanAdres: "https://food-external-api-gateway.getirapi.com",
             new PlatformUcNoktalari("/auth/login", "/food-orders/active", "/food-orders/{siparis}/verify", "/food-orders/{siparis}/cancel", "/food-orders/{siparis}/{durum}", "/auth/login"),
             "GetirYemek dış API: token ile yoklama ya da webhook; durum adımları verify / prepare / handover / deliver. Entegrasyon dokümanı ile doğrulanmalı.")
         { IzinliAlanAdlari = ["getirapi.com", "getir.com"] },
@@ -77,8 +77,8 @@ public static class PlatformKatalogu
                 new PlatformAlani("Eposta", "Entegrasyon e-postası (x-executor-user)", false, false, null),
                 Ek,
             ],
-            YoklamaVar: true, WebhookVar: true,
-            VarsayilanAdres: "https://api.tgoapps.com/integrator",
+            Yoklama: true, Webhook: true,
+            TabanAdres: "https://api.tgoapps.com/integrator",
             new PlatformUcNoktalari(null, "/order/meal/suppliers/{satici}/packages?packageStatuses=Created&size=50", "/order/meal/suppliers/{satici}/packages/picked", "/order/meal/suppliers/{satici}/packages/unsupplied", "/order/meal/suppliers/{satici}/packages/{durum}", "/order/meal/suppliers/{satici}/packages?size=1"),
             "Trendyol Go Yemek entegrasyonu: Basic kimlik (API key / secret), paket yoklaması; durum picked / invoiced / manual-shipped / manual-delivered. Entegrasyon dokümanı ile doğrulanmalı.")
         { IzinliAlanAdlari = ["tgoapps.com", "trendyol.com"] },
@@ -90,8 +90,8 @@ public static class PlatformKatalogu
                 new PlatformAlani("SubeId", "Şube ID", false, false, null),
                 Ek,
             ],
-            YoklamaVar: true, WebhookVar: true,
-            VarsayilanAdres: "",
+            Yoklama: true, Webhook: true,
+            TabanAdres: "",
             new PlatformUcNoktalari(null, "/orders?status=NEW", "/orders/{siparis}/accept", "/orders/{siparis}/reject", "/orders/{siparis}/status", "/health"),
             "Kamuya açık doküman yok: varsayılan (genel) şema. Taban adres ve uç noktalar partner dokümanından girilmeli. Entegrasyon dokümanı ile doğrulanmalı.")
         { IzinliAlanAdlari = ["migros.com.tr", "migrosyemek.com", "migrosonline.com"] },
@@ -104,8 +104,8 @@ public static class PlatformKatalogu
                 new PlatformAlani("SubeId", "Şube ID", false, false, null),
                 Ek,
             ],
-            YoklamaVar: true, WebhookVar: true,
-            VarsayilanAdres: "",
+            Yoklama: true, Webhook: true,
+            TabanAdres: "",
             new PlatformUcNoktalari("/auth/token", "/orders/pending", "/orders/{siparis}/accept", "/orders/{siparis}/reject", "/orders/{siparis}/status", "/auth/token"),
             "Kamuya açık doküman yok: varsayılan (genel) şema. Entegrasyon dokümanı ile doğrulanmalı.")
         { IzinliAlanAdlari = ["tiklagelsin.com"] },
@@ -117,8 +117,8 @@ public static class PlatformKatalogu
                 new PlatformAlani("RestoranId", "Restoran ID", false, true, null),
                 Ek,
             ],
-            YoklamaVar: true, WebhookVar: true,
-            VarsayilanAdres: "",
+            Yoklama: true, Webhook: true,
+            TabanAdres: "",
             new PlatformUcNoktalari(null, "/api/orders/new", "/api/orders/{siparis}/accept", "/api/orders/{siparis}/reject", "/api/orders/{siparis}/status", "/api/ping"),
             "Kamuya açık doküman yok: varsayılan (genel) şema. Entegrasyon dokümanı ile doğrulanmalı.")
         { IzinliAlanAdlari = ["fuudy.co", "fuudy.com", "fuudy.com.tr"] },
@@ -126,8 +126,8 @@ public static class PlatformKatalogu
         // VelnoZo'un kendi sözleşmesi.
         new PlatformTanimi(PlatformKodlari.VelnoZoKurye, "VelnoZo Kurye (webhook)",
             [Ek],
-            YoklamaVar: false, WebhookVar: true,
-            VarsayilanAdres: "",
+            Yoklama: false, Webhook: true,
+            TabanAdres: "",
             new PlatformUcNoktalari(null, null, string.Empty, string.Empty, string.Empty, string.Empty),
             "VelnoZo'un kendi sözleşmesi: HMAC-SHA256 imzalı webhook (X-VelnoZo-Imza). Kurye uygulaması ve işletmenin kendi sitesi kullanır.")
         { IzinliAlanAdlari = [] },

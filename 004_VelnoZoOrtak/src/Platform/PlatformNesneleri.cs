@@ -146,7 +146,7 @@ public static class PlatformAsamalari
 /// <param name="Grup">Seçenek grubu (ör. "Sos", "Malzemeler", "Yanına"): aynı gruptan birden çok gelebilir.</param>
 /// <param name="DisId">Platformca verilen seçenek kimliği.</param>
 /// </summary>
-public sealed record PlatformSecenekDto(string Grup, string Ad, long EkFiyat, string? DisId = null);
+public sealed record PlatformSecenekDto(string Grup, string Ad, long EkFiyat = 0, string? DisId = null);
 
 /// <summary>
 /// <param name="DisUrunId">Platformca verilen ürün kimliği; işletmedeki ürünle eşleme buna göre yapılır.</param>

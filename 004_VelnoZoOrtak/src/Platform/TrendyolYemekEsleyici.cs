@@ -21,8 +21,8 @@ internal sealed class TrendyolYemekEsleyici : IPlatformEsleyici
         string paymentRaw = (Metin(y, "payment.paymentType", "paymentType") ?? "PAY_WITH_CARD").ToUpperInvariant();
         // CASH is tested before ON_DELIVERY, so any type containing CASH maps to cash; anything
         // unmatched, including a missing type, is treated as online.
-        PlatformOdemeTuru odeme = paymentRaw.Contains("CASH") ? PlatformOdemeTuru.Nakit
-            : paymentRaw.Contains("ON_DELIVERY") ? PlatformOdemeTuru.KartluKapida
+        PlatformOdemeTuru odeme = paymentRaw.Contains("CASH") ? PlatformOdemeTuru.KapidaNakit
+            : paymentRaw.Contains("ON_DELIVERY") ? PlatformOdemeTuru.KapidaKart
             : PlatformOdemeTuru.Online;
 
         string deliveryRaw = (Metin(y, "deliveryType") ?? "GO").ToUpperInvariant();

@@ -48,11 +48,6 @@ public sealed record AdisyonKalemiAnlikDto(
 }
 
 /// <summary>
-/// Yontem may be null, so the screen cannot assume every payment has a method.
-/// </summary>
-public sealed record AdisyonOdemesiAnlikDto(string? Yontem, long Tutar, DateTime AlinmaUtc);
-
-/// <summary>
 /// Salon ekranına giden açık-masa görünümü.
 /// </summary>
 public sealed record MasaAnlikDto(int No, string Ad, string Bolum, AcikAdisyonDto Adisyon, string? Alan = null)

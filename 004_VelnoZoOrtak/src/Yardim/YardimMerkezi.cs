@@ -7,42 +7,6 @@ public enum YardimKitlesi
     Kurucu,
 }
 
-/// <summary>Yardım merkezindeki tek makale.</summary>
-public sealed class YardimMakalesi
-{
-    /// <summary>
-    /// Values are stored as given, with no checks. Lists are kept by reference, not copied.
-    /// </summary>
-    public YardimMakalesi(
-        string kod, string baslik, string kategori, YardimKitlesi kitle, string ozet,
-        IReadOnlyList<string> adimlar, IReadOnlyList<string> anahtarKelimeler)
-    {
-        Kod = kod;
-        Baslik = baslik;
-        Kategori = kategori;
-        Kitle = kitle;
-        Ozet = ozet;
-        Adimlar = adimlar;
-        AnahtarKelimeler = anahtarKelimeler;
-    }
-
-    /// <summary>Bağlam yardımı için benzersiz kimlik (ör. "efatura", "z-raporu").</summary>
-    public string Kod { get; }
-    public string Baslik { get; }
-    public string Kategori { get; }
-    public YardimKitlesi Kitle { get; }
-    public string Ozet { get; }
-    /// <summary>Adım adım talimat. "→" içeren adımlar yol göstergesidir (ör. "Yönetim → Finans").</summary>
-    public IReadOnlyList<string> Adimlar { get; }
-    /// <summary>
-    /// Used only by search, where each hit scores 3. The entries need not be normalised, because
-    /// Sadelestir is applied at search time.
-    /// </summary>
-    public IReadOnlyList<string> AnahtarKelimeler { get; }
-    /// <summary>Bu makale hakkında tek cümlelik ipucu (isteğe bağlı).</summary>
-    public string? Ipucu { get; init; }
-}
-
 /// <summary>
 /// VelnoZo'un dahili kullanım kılavuzu. Makaleler kod içinde tutulur.
 /// </summary>

@@ -1,0 +1,8 @@
+namespace VelnoZo.Ortak.Belgeler;
+
+/// <summary>Kılavuzun yazıldığı kitle.</summary>
+public enum KilavuzKitlesi
+{
+    Isletme,
+    Kurucu,
+}
