@@ -1,11 +1,17 @@
 namespace VelnoZo.Data.Varliklar;
 
+/// <summary>UBL faturanın durumu (İrsaliye ad çakışması nedeniyle farklı).</summary>
 public enum EFaturaDurumu
 {
     /// <summary>
-    /// Values are stored as numbers. Keep them fixed when extending the enum.
+    /// Values are stored as member names (PosDbContext), so a member must never be renamed.
     /// </summary>
     Bekliyor = 1,
     StogaIslendi = 2,
-    Reddedildi = 3
+    Reddedildi = 3,
+    Karsilasildi = 4,
+    KismiFark = 5,
+    IadeEdildi = 6,
+    /// <summary>XML'den içe aktarıldı; eşlemesi düzenlenebilir, stoğa işlenmeyi bekler.</summary>
+    IceAktarildi = 7
 }

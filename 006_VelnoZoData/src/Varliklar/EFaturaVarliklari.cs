@@ -2,9 +2,6 @@ using VelnoZo.Data.Ortak;
 
 namespace VelnoZo.Data.Varliklar;
 
-/// <summary>UBL faturanın durumu (İrsaliye ad çakışması nedeniyle farklı).</summary>
-public enum EFaturaDurumu { Bekliyor, Karsilasildi, KismiFark, IadeEdildi }
-
 /// <summary>
 /// Gelen e-faturanın bizim sistemdeki kaydı. <see cref="AlisBelgesiId"/> dolunca "karşılaşıldı".
 /// </summary>
@@ -21,7 +18,7 @@ public class EFatura : BaseEntity
     /// </summary>
     public long OdenecekTutar { get; set; }
     public long KdvToplam { get; set; }
-    public EFaturaDurumu Durum { get; set; } = EFaturaDurumu.Bekliyor;
+    public EFaturaDurumu Durum { get; set; } = EFaturaDurumu.IceAktarildi;
     public Guid? AlisBelgesiId { get; set; }
     public DateTime? IslemeZamani { get; set; }
     /// <summary>Nereden geldi: "XML" (sisteme yüklendi) · "PORTAL" (e-fatura sağlayıcısından otomatik çekildi).</summary>
