@@ -171,6 +171,25 @@ public sealed class VeriKatmaniTests
     }
 
     [Fact]
+    public async Task Eski_surumle_kaydetme_eszamanlilik_hatasi_verir()
+    {
+        await using var tv = await TestVeritabani.SqliteAsync();
+        var marka = new Marka { Ad = "A" };
+        await using (var db = tv.Ac())
+        {
+            db.Markalar.Add(marka);
+            await db.SaveChangesAsync();
+        }
+
+        await using var birinci = tv.Ac();
+        await using var ikinci = tv.Ac();
+        (await birinci.Markalar.SingleAsync()).Ad = "B";
+        (await ikinci.Markalar.SingleAsync()).Ad = "C";
+        await birinci.SaveChangesAsync();
+        await Assert.ThrowsAsync<DbUpdateConcurrencyException>(() => ikinci.SaveChangesAsync());
+    }
+
+    [Fact]
     public async Task Ayni_baglam_PostgreSql_uzerinde_calisir()
     {
         await using var tv = await TestVeritabani.PostgreSqlAsync();
