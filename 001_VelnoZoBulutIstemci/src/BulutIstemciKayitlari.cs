@@ -40,9 +40,9 @@ public static class BulutIstemciKayitlari
             sp.GetRequiredService<BulutAyarDeposu>(),
             sp.GetRequiredService<IHwidSaglayici>(),
             sp.GetRequiredService<TimeProvider>(),
-            surum: Surum.Metin(System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version),
-            donanimlari: sp.GetService<IDonanimEnvanteri>() is { } env ? env.Listele : null,
-            atama: sp.GetService<KasaKoduAtamasi>()));
+            uygulamaSurumu: Surum.Metin(System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version),
+            donanim: sp.GetService<IDonanimEnvanteri>() is { } env ? env.Listele : null,
+            kasaKodu: sp.GetService<KasaKoduAtamasi>()));
         services.AddSingleton(sp =>
         {
             var motor = new SenkronMotoru(
@@ -86,7 +86,7 @@ public static class BulutIstemciKayitlari
         services.AddSingleton(sp => new AutoUpdaterServisi(
             sp.GetRequiredService<IBulutApi>(), cihazKimligi: async ct =>
                 await sp.GetRequiredService<LisansKapisi>().CihazKimligiAsync(ct),
-            guven: SurumGuveni.Halka, log: sp.GetService<ILogger<AutoUpdaterServisi>>()));
+            surumAnahtarlari: SurumGuveni.Halka, gunluk: sp.GetService<ILogger<AutoUpdaterServisi>>()));
         services.AddSingleton(sp => new BulutYedekleyici(
             sp.GetRequiredService<IBulutApi>(),
             sp.GetRequiredService<LisansKapisi>(),

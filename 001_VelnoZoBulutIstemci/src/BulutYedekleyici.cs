@@ -81,7 +81,7 @@ public sealed class BulutYedekleyici
         if (kimlik is not { } k) return null;
         var paket = await _uretici.UretAsync(ct);
         if (paket is null) return null;
-        var dto = await _api.YedekGonderAsync(paket, neden, k.Bulut, k.Token, ct);
+        var dto = await _api.YedekGonderAsync(paket, neden, k.CihazAnahtari, k.Hwid, ct);
         // The pending reason and the timestamp change only after the API call returns; if the
         // upload throws, the request stays pending.
         _bekleyenNeden = null;

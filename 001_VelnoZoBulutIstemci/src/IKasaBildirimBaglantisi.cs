@@ -13,4 +13,6 @@ public interface IKasaBildirimBaglantisi : IAsyncDisposable
     /// </summary>
     event Func<Exception?, Task> Kapandi;
     Task BaglanAsync(CancellationToken ct);
+    Uri Adres { get; }
+    Task KapatAsync();
 }

@@ -86,7 +86,7 @@ public sealed class KasaBildirimIstemcisi : BackgroundService
                 BaglantiSayisi++;
                 await _baglanti.BaglanAsync(durdur).ConfigureAwait(false);
 
-                DurumYap(KasaBildirimDurumu.Acik);
+                DurumYap(KasaBildirimDurumu.Bagli);
                 _log?.LogInformation("Anlık bildirim kanalı açık ({Adres})", _baglanti.Adres);
 
                 TaskCompletionSource kapandi;
@@ -108,7 +108,7 @@ public sealed class KasaBildirimIstemcisi : BackgroundService
             {
             }
 
-            DurumYap(KasaBildirimDurumu.Cevrimdisi);
+            DurumYap(KasaBildirimDurumu.YenidenDeniyor);
             try { await _baglanti.KapatAsync().ConfigureAwait(false); } catch { }
 
             // Fixed 5 second pause between reconnects; cancelling it during shutdown leaves the

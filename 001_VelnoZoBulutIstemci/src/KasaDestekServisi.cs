@@ -76,10 +76,10 @@ public sealed class KasaDestekServisi : IKasaDestek
         var mesaj = DestekKurallari.Temizle(istek.Mesaj);
         // Replies are checked only for 1..MesajMax after cleaning; new tickets use MesajMin
         // instead, in Dogrula.
-        if (mesaj.Length is < 1 or > DestekKurallari.MesajMax)
+        if (mesaj.Length is < 1 or > DestekKurallari.MesajEnUzun)
         {
             throw new BulutIstekHatasi(
-                $"Mesaj 1–{DestekKurallari.MesajMax} karakter olmalıdır.", 400);
+                $"Mesaj 1–{DestekKurallari.MesajEnUzun} karakter olmalıdır.", 400);
         }
 
         var k = await KimlikAsync(ct);
@@ -309,18 +309,18 @@ public sealed class KasaDestekServisi : IKasaDestek
     {
         var konu = DestekKurallari.Temizle(i.Konu);
         var mesaj = DestekKurallari.Temizle(i.Mesaj);
-        if (konu.Length is < DestekKurallari.KonuMin or > DestekKurallari.KonuMax)
+        if (konu.Length is < DestekKurallari.KonuEnKisa or > DestekKurallari.KonuEnUzun)
         {
-            throw new BulutIstekHatasi($"Konu {DestekKurallari.KonuMin}–{DestekKurallari.KonuMax} karakter olmalıdır.", 400);
+            throw new BulutIstekHatasi($"Konu {DestekKurallari.KonuEnKisa}–{DestekKurallari.KonuEnUzun} karakter olmalıdır.", 400);
         }
-        if (mesaj.Length is < DestekKurallari.MesajMin or > DestekKurallari.MesajMax)
+        if (mesaj.Length is < DestekKurallari.MesajEnKisa or > DestekKurallari.MesajEnUzun)
         {
-            throw new BulutIstekHatasi($"Mesaj {DestekKurallari.MesajMin}–{DestekKurallari.MesajMax} karakter olmalıdır.", 400);
+            throw new BulutIstekHatasi($"Mesaj {DestekKurallari.MesajEnKisa}–{DestekKurallari.MesajEnUzun} karakter olmalıdır.", 400);
         }
-        if (DestekKurallari.Temizle(i.EkranDetayi).Length > DestekKurallari.EkranDetayiMax)
+        if (DestekKurallari.Temizle(i.EkranDetayi).Length > DestekKurallari.EkranDetayiEnUzun)
         {
             throw new BulutIstekHatasi(
-                $"Ekran / işlem ayrıntısı en fazla {DestekKurallari.EkranDetayiMax} karakter olabilir.", 400);
+                $"Ekran / işlem ayrıntısı en fazla {DestekKurallari.EkranDetayiEnUzun} karakter olabilir.", 400);
         }
         if (!Enum.IsDefined(i.Oncelik))
         {

@@ -97,8 +97,8 @@ public sealed partial class SenkronMotoru
                 u.Barkodlar.Add(new UrunBarkodu { Barkod = Kod, Carpan = gr.Carpan > 0 ? gr.Carpan : 1000, OzelFiyat = gr.OzelFiyat });
         }
 
-        await KategoriUygulaAsync(db, u, g, ct);
-        await KafeAlanlariniUygulaAsync(db, u, g, ct);
+        await KategoriBaglaAsync(db, u, g, ct);
+        await UrunMenuAlanlariUygulaAsync(db, u, g, ct);
         OzellikleriUygula(u, g);
         // Hazırlanma bölümü: panel göndermişse yerele aktarılır; göndermemişse yereldeki atama korunur.
         if (g.HazirlanmaBolumu != null)

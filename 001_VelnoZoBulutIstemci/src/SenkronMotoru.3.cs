@@ -5,10 +5,7 @@ using VelnoZo.Servisler.Platform;
 using VelnoZo.Ortak.Platform;
 using VelnoZo.Ortak.Sozlesmeler;
 using VelnoZo.Ortak.WebPos;
-using VelnoZo.Ortak.YazarKasa;
 using VelnoZo.Servisler.Ortak;
-using VelnoZo.Servisler.QrMenu;
-using VelnoZo.Servisler.YazarKasa;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.BulutIstemci;
@@ -90,7 +87,7 @@ public sealed partial class SenkronMotoru
                 if (degisiklik.GarsonSiparisi is { } siparis)
                 {
                     await using var dbG = await _fabrika.CreateDbContextAsync(ct);
-                    var sonuc = await GarsonSiparisiUygulaAsync(dbG, siparis, ct);
+                    var sonuc = await GarsonIsleAsync(siparis, dbG, _zaman, ct);
                     Yayinla(sonuc is null ? null : sonuc with { KaynakId = siparis.Id, Kaynak = "MasaGarson" });
                     var idler = siparis.Kalemler.Select(x => x.KalemId).ToList();
                     // When no result is returned, the order still counts as successful if any of
@@ -110,7 +107,7 @@ public sealed partial class SenkronMotoru
                 else if (degisiklik.MasaCagrisi is { } cagri)
                 {
                     await using var dbG = await _fabrika.CreateDbContextAsync(ct);
-                    var bildirim = await MasaCagrisiBildirimiAsync(dbG, cagri, _zaman, ct);
+                    var bildirim = await CagriCozAsync(cagri, _zaman, dbG, ct);
                     Yayinla(bildirim is null ? null : bildirim with { KaynakId = cagri.Id, Kaynak = "QrCagri" });
                 }
                 else if (degisiklik.WebKomutu is { } webKomut)

@@ -88,8 +88,8 @@ public sealed partial class SenkronMotoru
                 .Include(v => v.Kasa)
                 .ToListAsync(ct);
 
-            var vardiyaOzetleri = await VardiyaOzetleriAsync(ctx, vardiyalar.Select(v => v.Id).ToList(), ct);
-            var gorseller = await GorselleriGetirAsync(ctx, urunler.Select(u => u.Id).ToList(), alt, turUstu, ct);
+            var vardiyaOzetleri = await OzetleriOku(vardiyalar.Select(v => v.Id).ToList(), ctx, ct);
+            var gorseller = await GorselVerileriniYukleAsync(ctx, urunler.Select(u => u.Id).ToList(), alt, turUstu, ct);
 
             var urunIdleri = urunler.Select(u => u.Id).ToList();
             var receteSatirlari = await ctx.UrunReceteleri.AsNoTracking()

@@ -27,7 +27,7 @@ public sealed partial class SenkronMotoru
         });
     }
 
-    private async Task KategoriBaglaAsync(PosDbContext db, Urun u, UrunDto g, CancellationToken ct)
+    private static async Task KategoriBaglaAsync(PosDbContext db, Urun u, UrunDto g, CancellationToken ct)
     {
         if (string.IsNullOrWhiteSpace(g.KategoriAdi)) return;
         var tr = CultureInfo.GetCultureInfo("tr-TR");
@@ -51,7 +51,7 @@ public sealed partial class SenkronMotoru
         u.Kategori = varsa;
     }
 
-    private async Task UrunMenuAlanlariUygulaAsync(PosDbContext db, Urun u, UrunDto g, CancellationToken ct)
+    private static async Task UrunMenuAlanlariUygulaAsync(PosDbContext db, Urun u, UrunDto g, CancellationToken ct)
     {
         // A null flag means the sender did not include this group, so the existing values stay.
         if (g.QrMenudeGoster is { } qr)

@@ -43,7 +43,7 @@ public sealed partial class SenkronMotoru
         // A bill call for an unmatched table is still announced. The notification carries the
         // call's own time, not the processing time.
         return new GarsonBildirimi(
-            c.Tur == "Hesap" ? GarsonBildirimTuru.Hesap : GarsonBildirimTuru.Garson,
+            c.Tur == "Hesap" ? GarsonBildirimTuru.HesapIstegi : GarsonBildirimTuru.GarsonCagrisi,
             "QR menü",
             c.MasaNo,
             masaAdi,

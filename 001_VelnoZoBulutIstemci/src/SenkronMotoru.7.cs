@@ -2,7 +2,6 @@ namespace VelnoZo.BulutIstemci;
 
 using VelnoZo.Data;
 using VelnoZo.Data.Ortak;
-using VelnoZo.Data.Tanimlamalar;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Ortak.Sozlesmeler;
 using VelnoZo.Servisler.MasaSatis;
@@ -43,11 +42,25 @@ public sealed partial class SenkronMotoru
         // the window.
         var rezSozluk = rezervasyonlar.GroupBy(r => r.MasaId!.Value).ToDictionary(g => g.Key, g => g.First());
 
-        // An open check wins over a reservation: a table with both is shown as occupied, and only
-        // tables without a check look up reservations.
-        var liste = masalar.Select(m => sozluk.TryGetValue(m.Id, out var a)
-            ? new MasaAnlikDto(m.Id, m.No, m.Ad, m.Aktif, m.Sanal, m.AlanKimligi, m.AlanKimligi!=null && alanSozluk.TryGetValue(m.AlanKimligi.Value, out var md)?md:null, m.SanalPlatformu, m.KanalRengi, MasaDurumu.Dolu, a.Id, a.Dahili, a.Acik, a.Kapanis, a.EftUcreti, a.EftUcreti + MasaPlani.TemaliUcretHesapla(zamanUtc, TemalariAl(a), a.MasaId, a.OzelDurumEnum), a.ToplamOdeme, a.KalanNakit, a.KalanKrediKarti, a.KalanDijital, a.AcanPersonel?.Ad, a.KalemAdet(), new(a.PersonelKayitlari())).Oldur()
-            : new MasaAnlikDto(m.Id, m.No, m.Ad, m.Aktif, m.Sanal, m.AlanKimligi, m.AlanKimligi!=null && alanSozluk.TryGetValue(m.AlanKimligi.Value, out var mbr)?mbr:null, m.SanalPlatformu, m.KanalRengi, rezSozluk.TryGetValue(m.Id, out var r) ? MasaDurumu.Rezerve : MasaDurumu.Bos, null, true, null, null, 0m, rezSozluk.TryGetValue(m.Id, out var rr) ? ((MasaSaatiDoldu(rr.Zaman)?MasaPlani.TemaliUcretHesapla(zamanUtc, TemalariAl(rr), rr.MasaId, null):0m) + IV.formulceeft(rr.Zaman, zamanUtc)) : 0m, 0m, 0m, 0m, 0m, null, 0, new(rezSozluk.TryGetValue(m.Id, out var r2) ? r2.Zaman : default, rezSozluk.TryGetValue(m.Id, out var r1) ? r1.Durum.ctbg() : default, rezSozluk.TryGetValue(m.Id, out var r3) ? r3.Ad : default)).Oldur()).ToList();
+        // Only tables with an open check are listed, since a table entry carries its check; a
+        // pending reservation in the window is attached to that table.
+        var liste = masalar.Where(m => sozluk.ContainsKey(m.Id)).Select(m =>
+        {
+            var a = sozluk[m.Id];
+            var r = rezSozluk.GetValueOrDefault(m.Id);
+            return new MasaAnlikDto(m.No, m.Ad, m.Bolum ?? string.Empty,
+                new AcikAdisyonDto(a.Id, Utc(a.AcilisZamani), a.AcanPersonel?.AdSoyad ?? string.Empty, a.Toplam, a.OdenenToplam,
+                    a.Kalemler.Select(k => new AdisyonKalemiAnlikDto(k.UrunAdi, k.Miktar, k.BirimFiyat, k.Tutar, k.Ikram,
+                        SatirOzellikleri.Oku(k.OzelliklerJson).Select(o => o.Ad).ToList(), k.Not, k.Urun?.HazirlanmaBolumu,
+                        k.EkleyenPersonel?.AdSoyad ?? string.Empty, Utc(k.EklenmeZamani), k.OdenenMiktar)
+                    { KalemId = k.Id, Kurs = k.Kurs, MarsBekliyor = k.MarsBekliyor, IkramSebebi = k.IkramSebebi }).ToList(),
+                    a.Odemeler.Select(o => new AdisyonOdemesiAnlikDto(o.Tur.ToString(), o.Tutar, Utc(o.Zaman))).ToList()),
+                m.AlanId is { } alanId ? alanSozluk.GetValueOrDefault(alanId) : null)
+            {
+                HesapIstendiUtc = a.HesapIstendiZamani, TakmaAd = a.MusteriTakmaAdi,
+                RezervasyonUtc = r?.Zaman, RezervasyonAdi = r?.MusteriAdi, RezervasyonKisi = r?.KisiSayisi
+            };
+        }).ToList();
 
         return new MasaDurumuDto(zamanUtc, liste) { Alanlar = alanAdlari };
     }

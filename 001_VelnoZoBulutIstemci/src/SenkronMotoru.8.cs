@@ -20,19 +20,19 @@ public sealed partial class SenkronMotoru
         // Only three columns are loaded, with no change tracking.
         var satislar = await db.Satislar.AsNoTracking()
             .Where(s => idler.Contains(s.VardiyaId)
-                     && s.Durum == VelnoZo.Ortak.Sozlesmeler.SatisDurumu.Odendi)
+                     && s.Durum == SatisDurumu.Tamamlandi)
             .Select(s => new { s.VardiyaId, s.Tur, s.GenelToplam })
             .ToListAsync(ct);
 
-        // Shifts with no paid sales get no entry, so callers must handle a missing key. The count
-        // includes paid sales of every type, so it can exceed the cash and card sales combined.
+        // Shifts with no completed sales get no entry, so callers must handle a missing key. The
+        // count includes sales and returns.
         return satislar
             .GroupBy(s => s.VardiyaId)
             .ToDictionary(
                 g => g.Key,
                 g => new VardiyaOzeti(
-                    NakitToplam: g.Where(s => s.Tur == SatisTuru.Nakit).Sum(s => s.GenelToplam),
-                    KrediKartiToplam: g.Where(s => s.Tur == SatisTuru.KrediKarti).Sum(s => s.GenelToplam),
-                    SatisSayisi: g.Count()));
+                    Satis: g.Where(s => s.Tur == SatisTuru.Satis).Sum(s => s.GenelToplam),
+                    Iade: g.Where(s => s.Tur == SatisTuru.Iade).Sum(s => s.GenelToplam),
+                    Fis: g.Count()));
     }
 }

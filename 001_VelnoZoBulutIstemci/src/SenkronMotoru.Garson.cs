@@ -78,8 +78,8 @@ public sealed partial class SenkronMotoru
 
         return new GarsonBildirimi(GarsonBildirimTuru.Siparis, s.GarsonAdi, masa.No, masa.Ad, masa.Bolum,
             s.Not, gecerli.Select(k => new GarsonBildirimKalemi(
-                k.UrunId, k.UrunAdi, k.BirimKisaltmasi, k.Miktar, k.Not,
-                k.SecilenOzellikler.Select(o => bilinenSecenekler.TryGetValue(o.OzellikId, out var ad) ? ad : null)
-                    .Where(a => a is not null).Cast<string>().ToList())).ToList(), Utc(s.ZamanUtc));
+                k.UrunId, k.UrunAdi, k.Miktar, bilinen[k.UrunId].Birim.OndalikliMi,
+                k.OzellikIdleri.Select(o => bilinenSecenekler.TryGetValue(o, out var ad) ? ad : null)
+                    .Where(a => a is not null).Cast<string>().ToList(), k.Not, bilinen[k.UrunId].HazirlanmaBolumu)).ToList(), Utc(s.ZamanUtc));
     }
 }

@@ -85,7 +85,9 @@ public sealed class SignalRKasaBildirimBaglantisi : IKasaBildirimBaglantisi, IAs
         await baglanti.StartAsync(ct).ConfigureAwait(false);
     }
 
-    private async Task KapatAsync()
+    public Uri Adres => _adres;
+
+    public async Task KapatAsync()
     {
         var b = _baglanti;
         if (b is null)
