@@ -152,7 +152,7 @@ public sealed class KasaKoduAtamasi
 
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.AyarDegistirildi,
+            Islem = DenetimIslemi.AyarDegisikligi,
             KasaId = kasa.Id, VarlikTuru = nameof(Kasa), VarlikId = kasa.Id,
             EskiDeger = mevcut, YeniDeger = yeni,
             Aciklama = "Kasa kodu buluttan atandı (işletmedeki kasa sırası; fiş numaraları kasalar arasında çakışmaz)."

@@ -204,7 +204,7 @@ public sealed partial class SenkronMotoru
         {
             Id = g.Id,
             UrunId = urun.Id,
-            Tur = StokHareketTuru.GirisTuzeltmesi,
+            Tur = StokHareketTuru.Duzeltme,
             Miktar = delta,
             BirimMaliyet = urun.AlisFiyati,
             KaynakBelgeTuru = KaynakBelgeTuru.Manuel,
@@ -214,7 +214,7 @@ public sealed partial class SenkronMotoru
         });
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.UrunGuncellendi,
+            Islem = DenetimIslemi.UrunGuncelleme,
             VarlikTuru = nameof(StokHareketi),
             VarlikId = g.Id,
             EskiDeger = mevcut.ToString(CultureInfo.InvariantCulture),

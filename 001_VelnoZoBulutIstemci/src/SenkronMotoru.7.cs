@@ -54,7 +54,7 @@ public sealed partial class SenkronMotoru
                         SatirOzellikleri.Oku(k.OzelliklerJson).Select(o => o.Ad).ToList(), k.Not, k.Urun?.HazirlanmaBolumu,
                         k.EkleyenPersonel?.AdSoyad ?? string.Empty, Utc(k.EklenmeZamani), k.OdenenMiktar)
                     { KalemId = k.Id, Kurs = k.Kurs, MarsBekliyor = k.MarsBekliyor, IkramSebebi = k.IkramSebebi }).ToList(),
-                    a.Odemeler.Select(o => new AdisyonOdemesiAnlikDto(o.Tur.ToString(), o.Tutar, Utc(o.Zaman))).ToList()),
+                    a.Odemeler.Select(o => new AdisyonOdemesiAnlikDto(o.Tur.ToString(), o.Tutar, Utc(o.Zaman), o.Personel?.AdSoyad, o.Aciklama)).ToList()),
                 m.AlanId is { } alanId ? alanSozluk.GetValueOrDefault(alanId) : null)
             {
                 HesapIstendiUtc = a.HesapIstendiZamani, TakmaAd = a.MusteriTakmaAdi,

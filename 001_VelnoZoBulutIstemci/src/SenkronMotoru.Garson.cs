@@ -65,7 +65,7 @@ public sealed partial class SenkronMotoru
         db.ChangeTracker.Clear();
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.AdisyonSiparisi, PersonelId = personelId, KasaId = kasaId,
+            Islem = DenetimIslemi.GarsonSiparisi, PersonelId = personelId, KasaId = kasaId,
             VarlikTuru = "GarsonSiparisi", VarlikId = s.Id, YeniDeger = gecerli.Count.ToString(System.Globalization.CultureInfo.InvariantCulture),
             Aciklama = Kirp($"Garson siparişi (web): {s.GarsonAdi} · {masa.Ad} · {gecerli.Count} kalem", DenetimSayfasi)
         });

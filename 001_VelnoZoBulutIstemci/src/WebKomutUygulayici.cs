@@ -35,7 +35,7 @@ internal static class WebKomutUygulayici
         // The audit row written below is also the idempotency record: its VarlikId is the command
         // id, so any repeat of the same command is answered here and the services never run twice.
         var oncekiJson = await db.DenetimKayitlari.AsNoTracking()
-            .Where(d => d.Islem == DenetimIslemi.WebKomutuUygulandi && d.VarlikId == k.Id)
+            .Where(d => d.Islem == DenetimIslemi.WebKomutu && d.VarlikId == k.Id)
             .Select(d => d.YeniDeger)
             .FirstOrDefaultAsync(ct);
         // A stored result that cannot be read still counts as processed and is reported as not
@@ -113,7 +113,7 @@ internal static class WebKomutUygulayici
             sonuc.FisNo, sonuc.Toplam, sonuc.ParaUstu, sonuc.AdisyonKapandi);
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.WebKomutuUygulandi,
+            Islem = DenetimIslemi.WebKomutu,
             PersonelId = personelId == Guid.Empty ? null : personelId, KasaId = kasaId,
             VarlikTuru = "WebKomutu", VarlikId = k.Id,
             EskiDeger = k.Tur,

@@ -43,7 +43,7 @@ internal static class WebStokKatalogu
         var belgeler = await db.AlisBelgeleri
             .AsNoTracking()
             .IgnoreQueryFilters()
-            .Where(b => !b.Silindi && b.Durum == AlisBelgeDurum.Onaylandi)
+            .Where(b => !b.Silindi && b.Durum == BelgeDurumu.Onaylandi)
             .OrderByDescending(b => b.OnayZamani)
             .ThenByDescending(b => b.BelgeTarihi)
             .Take(AzamiBelge)
