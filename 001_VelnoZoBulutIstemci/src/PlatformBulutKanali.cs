@@ -9,6 +9,9 @@ namespace VelnoZo.BulutIstemci;
 /// </summary>
 public sealed class PlatformBulutKanali : IPlatformBulutKanali
 {
+    /// <summary>Bulutun bu kasaya verdiği cihaz kimliği ve son yönlendirme (SenkronMotoru da yazar).</summary>
+    internal const string KendiCihazIdAnahtari = "Bulut.KendiCihazId";
+    internal const string YonlendirmeAnahtari = "Bulut.BildirimYonlendirmesi";
     private static readonly JsonSerializerOptions Json = new(JsonSerializerDefaults.Web);
     private readonly IBulutApi _api;
     private readonly LisansKapisi _kapi;
@@ -29,15 +32,15 @@ public sealed class PlatformBulutKanali : IPlatformBulutKanali
     {
         var k = await KimlikAsync(ct);
         var ayarlar = await _api.PlatformAyarlariAsync(k.CihazAnahtari, k.Hwid, ct);
-        await _depo.YazAsync(SenkronMotoru.KendiCihazIdAnahtari, ayarlar.KendiCihazId.ToString(), ct);
+        await _depo.YazAsync(KendiCihazIdAnahtari, ayarlar.KendiCihazId.ToString(), ct);
         if (ayarlar.Yonlendirme is { } y)
-            await _depo.YazAsync(SenkronMotoru.YonlendirmeAnahtari, JsonSerializer.Serialize(y, Json), ct);
+            await _depo.YazAsync(YonlendirmeAnahtari, JsonSerializer.Serialize(y, Json), ct);
         return ayarlar;
     }
 
     public async Task<Guid?> KendiCihazIdAsync(CancellationToken ct = default)
     {
-        if (Guid.TryParse(await _depo.OkuAsync(SenkronMotoru.KendiCihazIdAnahtari, ct), out var id)) return id;
+        if (Guid.TryParse(await _depo.OkuAsync(KendiCihazIdAnahtari, ct), out var id)) return id;
         try
         {
             var kendi = (await AyarlarAsync(ct)).KendiCihazId;
@@ -52,7 +55,7 @@ public sealed class PlatformBulutKanali : IPlatformBulutKanali
     /// <summary>Yerelde saklanan yönlendirme; yoksa buluttan çekilir.</summary>
     public async Task<BildirimYonlendirmeDto> YonlendirmeAsync(CancellationToken ct = default)
     {
-        var ham = await _depo.OkuAsync(SenkronMotoru.YonlendirmeAnahtari, ct);
+        var ham = await _depo.OkuAsync(YonlendirmeAnahtari, ct);
         if (!string.IsNullOrWhiteSpace(ham))
         {
             try { if (JsonSerializer.Deserialize<BildirimYonlendirmeDto>(ham, Json) is { } y) return y; }
@@ -92,7 +95,7 @@ public sealed class PlatformBulutKanali : IPlatformBulutKanali
     {
         var k = await KimlikAsync(ct);
         var kayit = await _api.YonlendirmeKaydetAsync(m, k.CihazAnahtari, k.Hwid, ct);
-        await _depo.YazAsync(SenkronMotoru.YonlendirmeAnahtari, JsonSerializer.Serialize(kayit, Json), ct);
+        await _depo.YazAsync(YonlendirmeAnahtari, JsonSerializer.Serialize(kayit, Json), ct);
         return kayit;
     }
 }

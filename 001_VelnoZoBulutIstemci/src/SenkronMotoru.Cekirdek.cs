@@ -25,8 +25,8 @@ public sealed partial class SenkronMotoru
 {
     private const int FisSayfasi = 200;
     private const int DenetimSayfasi = 500;
-    internal const string KendiCihazIdAnahtari = "Bulut.KendiCihazId";
-    internal const string YonlendirmeAnahtari = "Bulut.BildirimYonlendirmesi";
+    private const string KendiCihazIdAnahtari = PlatformBulutKanali.KendiCihazIdAnahtari;
+    private const string YonlendirmeAnahtari = PlatformBulutKanali.YonlendirmeAnahtari;
     private const string BekleyenSifirlamaAnahtari = "Bulut.BekleyenSifirlamalar";
     private const string GunSonuOzetiAnahtari = "Bulut.GunSonuOzeti";
     private const string SonWebKomutuAnahtari = "Bulut.SonWebKomutuUtc";
