@@ -474,7 +474,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             // if card payment is enabled.
             if (alinan < toplam)
             {
-                if (!Ayar.OdemeTuruAcik(OdemeTuru.Kredi))
+                if (!Ayar.OdemeTuruAcik(OdemeTuru.Kart))
                 {
                     Bildir($"Alınan nakit ({Bicim.Para(alinan)}) ödenecek tutardan az; kart ödemesi kapalı olduğu için kalan alınamaz.",
                         MesajTuru.Uyari);
@@ -499,7 +499,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         [RelayCommand]
         private async Task KartKapatAsync()
         {
-            if (!OdemeTuruKullanilabilir(OdemeTuru.Kredi, "Kart")) return;
+            if (!OdemeTuruKullanilabilir(OdemeTuru.Kart, "Kart")) return;
             // An empty basket goes straight to completion without the terminal, leaving the empty
             // case to the completion step.
             if ((Satirlar.Count > 0) && !await PosIleOnaylaAsync(GenelToplam)) return;
@@ -530,7 +530,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         public Task<bool> KartTamamlaAsync()
         {
             return TamamlaAsync(toplam =>
-                new List<OdemeGirdisi> { new() { Tur = OdemeTuru.Kredi, Tutar = toplam } }, null);
+                new List<OdemeGirdisi> { new() { Tur = OdemeTuru.Kart, Tutar = toplam } }, null);
         }
 
         /// <summary>F10 veresiye: önce müşteri seçtirilir, sonra tüm sepet onun borcuna yazılır.</summary>
@@ -653,7 +653,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
                 return new List<OdemeGirdisi>
                 {
                     new() { Tur = OdemeTuru.Nakit, Tutar = nakitTutar, AlinanNakit = alinanNakit },
-                    new() { Tur = OdemeTuru.Kredi, Tutar = toplam - nakitTutar },
+                    new() { Tur = OdemeTuru.Kart, Tutar = toplam - nakitTutar },
                 };
             }, null);
         }

@@ -146,7 +146,7 @@ namespace VelnoZo.Sunum.HizliSatis
                 if (ex.Kod == SatisHataKodu.KampanyaSepettenDustu)
                 {
                     // Kampanyalar yenilenip yeni toplam gösterilir.
-                    await KampanyalariYenileAsync(otomatikUygula: true);
+                    await KampanyalariYenileAsync(zorla: true);
                     // Every line gets the current local time as its added-at time. The clock is
                     // converted from UTC with the injected clock's zone so that the refreshed
                     // campaigns are evaluated against the same time.
@@ -383,7 +383,7 @@ namespace VelnoZo.Sunum.HizliSatis
                 var secilen = arama.SecilenUrun;
                 if (secilen is not null)
                 {
-                    await UrunEkleAsync(secilen.UrunId);
+                    await FavoriUrunuEkleAsync(secilen.UrunId, null, null);
                 }
             }
             catch (Exception ex)

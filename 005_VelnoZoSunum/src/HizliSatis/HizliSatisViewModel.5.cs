@@ -374,7 +374,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         // When a dispatcher is available, the expiry is run through it so that bound properties
         // are changed there.
         if (_dagitici is { } d)
-            _ = d.Calistir(() => { GeriAlSuresiDoldu(surum); return Task.CompletedTask; });
+            d.Calistir(() => { GeriAlSuresiDoldu(surum); return Task.CompletedTask; });
         else
             GeriAlSuresiDoldu(surum);
     }
@@ -497,7 +497,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         try
         {
             await using var db = await _fabrika.CreateDbContextAsync();
-            var kayit = await new VelnoZo.Servisler.Satislar.BekleyenFisServisi(db, _zaman).AlAsync(id);
+            var kayit = await new VelnoZo.Servisler.Satislar.BekleyenFisServisi(db, _zaman).GeriAlAsync(id);
             if (kayit is null)
             {
                 Bildir("Bu bekleyen fiş artık yok (başka kasada alınmış olabilir).", MesajTuru.Hata);
@@ -505,7 +505,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             }
             // Unreadable JSON returns before anything changes; the stored record is left
             // untouched.
-            if (ParkOku(kayit.AkisJson) is not (var liste, var park))
+            if (ParkOku(kayit.SepetJson) is not (var liste, var park))
             {
                 Bildir("Bekleyen fişin içeriği denetlenemedi — kayıt korundu (bozuk kalem).", MesajTuru.Uyari);
                 return false;
@@ -528,7 +528,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             SeciliSatir = liste[0];
             // Bekleyen fişteki müşteri geri yüklenir; müşteri artık geçerli değilse yok sayılır.
             if (kayit.MusteriId is { } mid)
-                try { await SatisMusteriBelirleAsync(mid); } catch (VelnoZo.Servisler.Sabitler.KurallarIhlaliException) { }
+                try { await MusteriAtaAsync(mid); } catch (Exception ex) when (ex is not OperationCanceledException) { }
             ToplamlariHesapla();
             Bildir($"Bekleyen fiş alındı: {liste.Count} satır (kayıt, kasiyer onayıyla silinene kadar duruyor).", MesajTuru.Basari);
             return true;

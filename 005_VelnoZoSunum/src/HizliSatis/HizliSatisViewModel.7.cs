@@ -20,38 +20,9 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
     [ObservableProperty]
     private bool _izgaraBos = true;
 
-    [NotifyPropertyChangedFor(nameof(MusteriVar))]
-    [NotifyPropertyChangedFor(nameof(MusteriMetni))]
-    [NotifyPropertyChangedFor(nameof(MusteriNotu))]
-    [NotifyPropertyChangedFor(nameof(MusteriNotuVar))]
-    [ObservableProperty]
-    private MusteriSatisBilgisi? _satisMusterisi;
-
-    /// <summary>
-    /// Points used alter only the customer text, not the totals shown here.
-    /// </summary>
-    [NotifyPropertyChangedFor(nameof(MusteriMetni))]
-    [ObservableProperty]
-    private long _puanKullanimi;
-
-    [NotifyPropertyChangedFor(nameof(AlinanNakitVar))]
-    [NotifyPropertyChangedFor(nameof(AlinanNakitMetni))]
-    [NotifyPropertyChangedFor(nameof(ParaUstu))]
-    [NotifyPropertyChangedFor(nameof(ParaUstuMetni))]
-    [NotifyPropertyChangedFor(nameof(KalanNakit))]
-    [NotifyPropertyChangedFor(nameof(KalanNakitMetni))]
-    [ObservableProperty]
-    private long _alinanNakit;
-
-    [ObservableProperty]
-    private bool _posBekleniyor;
-
     [NotifyPropertyChangedFor(nameof(SeriSatisMetni))]
     [ObservableProperty]
     private bool _seriSatisAcik;
-
-    [ObservableProperty]
-    private bool _geriAlGorunur;
 
     [ObservableProperty]
     private string _geriAlMetni = "Geri al kullanılamaz";

@@ -1,18 +1,4 @@
-using System.Windows;
-using Microsoft.EntityFrameworkCore;
-using VelnoZo.Servisler;
-using VelnoZo.Urunler;
-using VelnoZo.Stok;
-using VelnoZo.Birimler;
-using VelnoZo.Kategoriler;
-using VelnoZo.Personeller;
-using VelnoZo.Ortak;
-using VelnoZo.Satis;
-using VelnoZo.Paketler;
 using VelnoZo.Sunum.Ozellikler;
-using VelnoZo.Sunum.Ortak;
-using VelnoZo.Donanim;
-using VelnoZo.Fis;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 

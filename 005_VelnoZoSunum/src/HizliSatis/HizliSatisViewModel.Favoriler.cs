@@ -62,7 +62,7 @@ public sealed partial class HizliSatisViewModel
                 var tartilan = await _tartim.TartAsync(istek);
                 // A null reading means the weighing was cancelled and nothing is added.
                 if (tartilan is not { } olcum) return; // iptal
-                await UrunEkleAsync(favori.UrunId, null, olcum);
+                await FavoriUrunuEkleAsync(favori.UrunId, olcum, null);
                 return;
             }
 
@@ -78,11 +78,11 @@ public sealed partial class HizliSatisViewModel
                 return;
             }
 
-            await UrunEkleAsync(favori.UrunId, null, mile);
+            await FavoriUrunuEkleAsync(favori.UrunId, mile, null);
             return;
         }
 
-        await UrunEkleAsync(favori.UrunId, carpan);
+        await FavoriUrunuEkleAsync(favori.UrunId, null, carpan);
     }
 
     /// <summary>Favorileri düzenle — düzenleyici diyaloğunu açar.</summary>

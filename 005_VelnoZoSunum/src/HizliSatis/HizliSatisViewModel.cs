@@ -6,7 +6,6 @@ using VelnoZo.Donanim;
 using VelnoZo.Servisler.Kampanyalar;
 
 using CommunityToolkit.Mvvm.ComponentModel;
-using MigraDoc.DocumentObjectModel;
 using Microsoft.EntityFrameworkCore;
 
 using VelnoZo.Sunum.Ayarlar;
@@ -57,7 +56,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
     {
         var ayar = Ayar;
         NakitAcik = ayar.OdemeTuruAcik(global::VelnoZo.Data.Varliklar.OdemeTuru.Nakit);
-        KartAcik = ayar.OdemeTuruAcik(global::VelnoZo.Data.Varliklar.OdemeTuru.KrediKarti);
+        KartAcik = ayar.OdemeTuruAcik(global::VelnoZo.Data.Varliklar.OdemeTuru.Kart);
         VeresiyeAcik = ayar.OdemeTuruAcik(global::VelnoZo.Data.Varliklar.OdemeTuru.Veresiye);
         // Cash buttons are listed only while cash payment is enabled. Turning cash off empties the
         // list instead of leaving stale buttons.
@@ -262,7 +261,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
     /// Holds only the last removed row, its index and the value needed to put it back, so only one
     /// removal can be undone.
     /// </summary>
-    private (SepetSatiriViewModel Satir, int Index, long Eski)? _sonSilinen;
+    private (SepetSatiriViewModel Satir, int Indeks, long Surum)? _sonSilinen;
     /// <summary>
     /// A version counter for the undo offer. A newer removal replaces the pending undo, and an
     /// older timer can compare this value to tell it is out of date.

@@ -4,7 +4,7 @@ using VelnoZo.Sunum.Ortak;
 namespace VelnoZo.Sunum.HizliSatis;
 
 /// <summary>Kafe menü sekmesi — tek bir ürün menüsü ve o menünün içindeki kartlar.</summary>
-public sealed class KafeMenuSekmesi(KafeMenusu menu) : CommunityToolkit.Mvvm.ComponentModel.ObservableObject
+public sealed partial class KafeMenuSekmesi(KafeMenusu menu) : CommunityToolkit.Mvvm.ComponentModel.ObservableObject
 {
     /// <summary>Sekmenin gösterdiği menü.</summary>
     public KafeMenusu Menu { get; } = menu;

@@ -1,7 +1,7 @@
 namespace VelnoZo.Sunum.HizliSatis;
 
 /// <summary>Hızlı satış ekranındaki ürün menüsü sekmesi.</summary>
-public sealed class MenuSekmesi(Guid sekmeId, string baslik, string renk, IReadOnlyList<FavoriKutucugu> kutucuklar)
+public sealed partial class MenuSekmesi(Guid sekmeId, string baslik, string renk, IReadOnlyList<FavoriKutucugu> kutucuklar)
     : CommunityToolkit.Mvvm.ComponentModel.ObservableObject
 {
     /// <summary>

@@ -171,7 +171,7 @@ public sealed partial class OdemePaneliViewModel : ObservableObject
     public void OzelEkle(OdemeTuruOzeti? tur)
     {
         if (tur is null) return;
-        ParcaEkle(OdemeTuru.Ozel, tur.Ad, tur.Id);
+        ParcaEkle(OdemeTuru.Diger, tur.Ad, tur.Id);
     }
 
     [RelayCommand]

@@ -11,7 +11,7 @@ namespace VelnoZo.Sunum.Ozellikler;
 /// Ürüne tanımlı bir özellik kuralındaki bir seçeneğin ekranda duran hali.
 /// <see cref="Secili"/> arayüzün CheckBox'ı ile çift yönlü bağlıdır.
 /// </summary>
-public sealed class OzellikSecenegi : ObservableObject
+public sealed partial class OzellikSecenegi : ObservableObject
 {
     public OzellikSecenegi(OzellikKarti k, bool secili, long tabanFiyat = 0)
     {

@@ -83,6 +83,58 @@ public sealed partial class YonetimPaneliViewModel : ObservableObject
     /// </summary>
     public static YonetimAcilisHedefi SonrakiAcilis { get; set; }
 
+    /// <summary>
+    /// Bölümleri grup sırasıyla kurar; paketinde olmayan modülün bölümü menüye eklenmez.
+    /// </summary>
+    public YonetimPaneliViewModel(YonetimBaglami baglam, IGezinmeServisi gezinme)
+    {
+        _baglam = baglam ?? throw new ArgumentNullException(nameof(baglam));
+        _gezinme = gezinme ?? throw new ArgumentNullException(nameof(gezinme));
+        _kullanim = new Dictionary<string, int>(StringComparer.Ordinal);
+        Bolumler = new ObservableCollection<YonetimBolumu>();
+
+        Urunler = Ekle(new UrunYonetimiViewModel(baglam), GrupUrunStok);
+        Ozellikler = Ekle(new OzellikYonetimiViewModel(baglam), GrupUrunStok);
+        FavoriEkrani = Ekle(new FavoriEkraniViewModel(baglam), GrupUrunStok);
+        Stok = Ekle(new StokYonetimiViewModel(baglam), GrupUrunStok, VelnoZo.Ortak.Moduller.Stok);
+        ReceteMaliyet = Ekle(new ReceteMaliyetViewModel(baglam), GrupUrunStok);
+        Kampanyalar = Ekle(new KampanyalarViewModel(baglam), GrupUrunStok);
+        Kuponlar = Ekle(new KuponlarViewModel(baglam), GrupUrunStok);
+        KdvSorgula = Ekle(new KdvSorgulaViewModel(baglam), GrupUrunStok, VelnoZo.Ortak.Moduller.KdvSorgu);
+
+        Gosterge = Ekle(new GostergePaneliViewModel(baglam), GrupRaporKasa);
+        SatisOzeti = Ekle(new SatisOzetiViewModel(baglam), GrupRaporKasa);
+        KarZarar = Ekle(new KarZararViewModel(baglam), GrupRaporKasa);
+        Vardiyalar = Ekle(new VardiyaRaporViewModel(baglam), GrupRaporKasa);
+        KasaDevri = Ekle(new KasaDevriViewModel(baglam), GrupRaporKasa);
+        Finans = Ekle(new FinansViewModel(baglam), GrupRaporKasa, VelnoZo.Ortak.Moduller.Finans);
+
+        Cariler = Ekle(new CariHesaplarViewModel(baglam), GrupMusteri);
+        EFatura = Ekle(new EFaturaViewModel(baglam), GrupMusteri, VelnoZo.Ortak.Moduller.EFatura);
+        QrMenu = Ekle(new QrMenuViewModel(baglam), GrupMusteri, VelnoZo.Ortak.Moduller.QrMenu);
+        PlatformSiparisleri = Ekle(new PlatformSiparisleriViewModel(baglam), GrupMusteri, VelnoZo.Ortak.Moduller.OnlineSiparis);
+
+        Masalar = Ekle(new MasalarViewModel(baglam), GrupSalonCihaz);
+
+        PersonelYetki = Ekle(new PersonelYetkiViewModel(baglam), GrupSistem);
+        TumYapilanlar = Ekle(new TumYapilanlarViewModel(baglam), GrupSistem);
+        Ayarlar = Ekle(new AyarlarMerkeziViewModel(baglam), GrupSistem);
+        Yardim = Ekle(new YardimViewModel(baglam), GrupSistem);
+
+        GrupBasliklariniYenile();
+        var aktif = baglam.Oturum.Aktif;
+        KullaniciMetni = aktif is null ? "Oturum yok" : $"{aktif.AdSoyad} · {aktif.RolAdi}";
+        Mesaj = string.Empty;
+    }
+
+    private T Ekle<T>(T bolum, string grup, string? modul = null) where T : YonetimBolumu
+    {
+        bolum.Grup = grup;
+        if (modul is null || _baglam.Moduller?.AcikMi(modul) != false)
+            Bolumler.Add(bolum);
+        return bolum;
+    }
+
     public async Task BaslatAsync()
     {
         // Niyeti ilk okumada tüket: sonraki açılışlar varsayılan bölümle başlar.
