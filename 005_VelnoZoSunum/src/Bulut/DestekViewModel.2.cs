@@ -8,6 +8,40 @@ using CommunityToolkit.Mvvm.Input;
 
 namespace VelnoZo.Sunum.Bulut;
 
+/// <summary>Öncelik seçim kutusundaki bir seçenek.</summary>
+public sealed record OncelikSecenegi(DestekOnceligi Deger, string Ad)
+{
+    public override string ToString() => Ad;
+}
+
+/// <summary>Destek talebi liste satırı — görüntü alanlarıyla.</summary>
+public sealed record DestekTalebiSatiri(DestekTalebiOzetiDto Ozet)
+{
+    public Guid Id => Ozet.Id;
+    public string NoMetni => "#" + Ozet.No;
+    public string Konu => Ozet.Konu;
+    public string OncelikMetni => DestekKurallari.OncelikAdi(Ozet.Oncelik);
+    public string DurumMetni => DestekKurallari.DurumAdi(Ozet.Durum);
+    public bool YeniYanit => Ozet.YeniYanit;
+    public bool Kapali => Ozet.Durum == DestekDurumu.Kapali;
+    public string ZamanMetni
+        => DateTime.SpecifyKind(Ozet.SonGuncellemeUtc, DateTimeKind.Utc)
+            .ToLocalTime().ToString("dd.MM.yyyy HH:mm", Ortak.Bicim.Tr);
+
+    public override string ToString() => $"{NoMetni} {Konu} · {DurumMetni}";
+}
+
+/// <summary>Konuşma gövdesindeki baloncuk — kurucu ayrımıyla.</summary>
+public sealed record DestekMesajiSatiri(DestekMesajiDto Mesaj)
+{
+    public bool KurucuMu => Mesaj.KurucuMu;
+    public string Yazan => Mesaj.YazanAdi;
+    public string Metin => Mesaj.Mesaj;
+    public string ZamanMetni
+        => DateTime.SpecifyKind(Mesaj.ZamanUtc, DateTimeKind.Utc)
+            .ToLocalTime().ToString("dd.MM.yyyy HH:mm", Ortak.Bicim.Tr);
+}
+
 /// <summary>
 /// Yönetici Masası "Destek / Geri Bildirim" ekranının sunum mantığı: talep oluşturma
 /// (öncelik seçimli) ve durum/yanıt takibi (bekleyen/yanıtlandı/çözüldü).

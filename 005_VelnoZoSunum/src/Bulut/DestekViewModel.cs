@@ -4,7 +4,6 @@ using VelnoZo.BulutIstemci;
 using VelnoZo.Donanim;
 using VelnoZo.Ortak.Sozlesmeler;
 using VelnoZo.Sunum.Ortak;
-using VelnoZo.Sunum.Temalar;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;

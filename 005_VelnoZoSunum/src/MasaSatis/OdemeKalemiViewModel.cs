@@ -1,11 +1,8 @@
 using VelnoZo.Data.Ortak;
 using VelnoZo.Donanim;
 using VelnoZo.Servisler.Ayarlar;
-using VelnoZo.Servisler.Fis;
-using VelnoZo.Servisler.FisGonderim;
 using VelnoZo.Servisler.MasaSatis;
 using VelnoZo.Servisler.Satislar;
-using VelnoZo.Sunum.Genel;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

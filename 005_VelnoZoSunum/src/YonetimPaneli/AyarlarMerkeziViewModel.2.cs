@@ -58,11 +58,11 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
     {
         var degisenler = Taslak.Degisenler;
         if (degisenler.Count == 0) { Bildir("Kaydedilecek değişiklik yok.", MesajTuru.Bilgi); return false; }
-        AyarKaydetmeSonucu? sonuc = null;
+        AyarKaydetSonucu? sonuc = null;
         // CalistirAsync returning true is not enough: the result is also checked for null, because
         // a lambda that returns without assigning leaves sonuc null, and in that case nothing is
         // republished or announced.
-        if (!await CalistirAsync(async () => sonuc = await Baglam.Ostim.AyarlarMerkeziViewModel.KaydetAsync(degisenler)) || sonuc is null) return false;
+        if (!await CalistirAsync(async () => sonuc = await AyarlariKaydetAsync(degisenler)) || sonuc is null) return false;
         await YayinlaAsync();
         // Only barcode reader keys need a restart; other saved settings are applied at once, so
         // the extra sentence appears only when one of those three keys changed.
@@ -78,8 +78,8 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         // it.
         if (SeciliSekme?.Grup is not { } grup) return false;
         if (!await Baglam.Diyalog.OnaylaAsync("Varsayılanlara dön", $"\"{SeciliSekme.Baslik}\" sekmesindeki tüm ayarlar varsayılan değerlere dönecek. Devam edilsin mi?")) return false;
-        AyarKaydetmeSonucu? sonuc = null;
-        if (!await CalistirAsync(async () => sonuc = await Baglam.Ostim.AyarlarMerkeziViewModel.VarsayilanaDonAsync(grup)) || sonuc is null) return false;
+        AyarKaydetSonucu? sonuc = null;
+        if (!await CalistirAsync(async () => sonuc = await VarsayilanlaraDonAsync(grup)) || sonuc is null) return false;
         await YayinlaAsync();
         Bildir(sonuc!.DegisenSayisi == 0 ? "Bu sekme zaten varsayılan değerlerde." : $"{sonuc.DegisenSayisi} ayar varsayılana döndü.", MesajTuru.Basari);
         return true;
@@ -213,7 +213,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
     {
         var duzenlenen = SeciliKategori?.Id;
         KategoriKarti? kart = null;
-        if (!await CalistirAsync(async () => kart = await Baglam.Ostim.AyarlarMerkeziViewModel.KategoriKaydetAsync(duzenlenen, KategoriAd, KategoriRenk, KategoriIkon)) || kart is null) return false;
+        if (!await CalistirAsync(async () => kart = await KategoriyiKaydetAsync(duzenlenen, KategoriAd, KategoriRenk, KategoriIkon)) || kart is null) return false;
         _kategoriIstekId = VelnoZo.Data.Ortak.UuidV7.Yeni();
         await using (var db = await Baglam.Fabrika.CreateDbContextAsync())
             await KategorileriYenileAsync(db);
@@ -234,7 +234,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
     {
         if (SeciliKategori is not { } k) return false;
         System.Collections.Generic.IReadOnlyList<KategoriKarti>? liste = null;
-        if (!await CalistirAsync(async () => liste = await Baglam.Ostim.AyarlarMerkeziViewModel.KategoriTasiAsync(k.Id, yon)) || liste is null) return false;
+        if (!await CalistirAsync(async () => liste = await KategoriyiTasiAsync(k.Id, yon)) || liste is null) return false;
         KategorileriGoster(liste!);
         // The moved category is selected again from the new list, so repeated up/down presses keep
         // working on the same item.
@@ -248,7 +248,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         if (SeciliKategori is not { } k) return false;
         if (!await Baglam.Diyalog.OnaylaAsync("Kategoriyi sil", $"'{k.Ad}' kategorisi silinsin mi?")) return false;
         System.Collections.Generic.IReadOnlyList<KategoriKarti>? liste = null;
-        if (!await CalistirAsync(async () => liste = await Baglam.Ostim.AyarlarMerkeziViewModel.KategoriSilAsync(k.Id)) || liste is null) return false;
+        if (!await CalistirAsync(async () => liste = await KategoriyiSilAsync(k.Id)) || liste is null) return false;
         KategorileriGoster(liste!);
         // After a delete, the form is reset to a blank new category.
         YeniKategori();

@@ -1,13 +1,7 @@
 using VelnoZo.Data;
-using VelnoZo.Donanim.Printing;
 using VelnoZo.Servisler.Ayarlar;
-using VelnoZo.Servisler.FiskAsistani;
-using VelnoZo.Servisler.Kagit;
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.Servisler.Masa;
-using VelnoZo.Servisler.Pos;
 using VelnoZo.Sunum.Ayarlar;
-using VelnoZo.Sunum.Fatura;
 using VelnoZo.Sunum.HizliSatis;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.Input;

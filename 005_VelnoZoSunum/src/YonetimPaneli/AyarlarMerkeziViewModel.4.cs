@@ -1,6 +1,5 @@
 using VelnoZo.Ortak.Sozlesmeler;
 using VelnoZo.Sunum.Ortak;
-using VelnoZo.Sunum.YonetimPaneli.Ortak;
 
 namespace VelnoZo.Sunum.YonetimPaneli;
 

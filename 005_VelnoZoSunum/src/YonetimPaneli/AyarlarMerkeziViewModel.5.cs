@@ -1,10 +1,9 @@
 using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
 
-using VelnoZo.Donanim.Yazici;
 
 using VelnoZo.Servisler.Ayarlar;
-using VelnoZo.Servisler.Kullanicilar;
+using VelnoZo.Servisler.KatalogVeCari;
 
 namespace VelnoZo.Sunum.YonetimPaneli;
 
@@ -47,4 +46,33 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         // A reset is recorded like a save, with the same staff, approver and register.
         return await Baglam.Ayarlar.Servis(db).VarsayilanlaraDonAsync(grup, Baglam.PersonelId, onaylayan, Baglam.KasaId);
     }, Yetki.AyarDuzenle);
+
+    // Category service calls (bodies from AyarlarMerkeziViewModel.Kategoriler.cs), each under the
+    // category permission and in its own context.
+    private Task<KategoriKarti> KategoriyiKaydetAsync(Guid? duzenlenen, string ad, string renk, string ikon) => YetkiyleCalistirAsync(async onaylayan =>
+    {
+        await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
+        return await new KategoriServisi(baglam).KaydetAsync(new KategoriKaydetIstegi
+        {
+            IstekId = _kategoriIstekId,
+            KategoriId = duzenlenen,
+            Ad = ad,
+            Renk = renk,
+            Ikon = ikon,
+            PersonelId = Baglam.PersonelId,
+            OnaylayanPersonelId = onaylayan,
+        });
+    }, Yetki.KategoriYonetimi);
+
+    private Task<IReadOnlyList<KategoriKarti>> KategoriyiTasiAsync(Guid id, int yon) => YetkiyleCalistirAsync(async onaylayan =>
+    {
+        await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
+        return await new KategoriServisi(baglam).TasiAsync(id, yon, Baglam.PersonelId, onaylayan);
+    }, Yetki.KategoriYonetimi);
+
+    private Task<IReadOnlyList<KategoriKarti>> KategoriyiSilAsync(Guid id) => YetkiyleCalistirAsync(async onaylayan =>
+    {
+        await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
+        return await new KategoriServisi(baglam).SilAsync(id, Baglam.PersonelId, onaylayan);
+    }, Yetki.KategoriYonetimi);
 }

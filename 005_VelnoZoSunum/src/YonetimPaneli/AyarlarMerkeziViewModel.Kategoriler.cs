@@ -1,7 +1,5 @@
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.UstPencere.Koprusu.KasaVePersonel;
-using VelnoZo.UstPencere.Koprusu.Olaylar;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Sunum.YonetimPaneli;

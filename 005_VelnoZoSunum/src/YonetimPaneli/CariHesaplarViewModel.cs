@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using VelnoZo.Data;
 using VelnoZo.Data.Ortak;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Servisler;
 using VelnoZo.Servisler.Cariler;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Sunum.Ortak;

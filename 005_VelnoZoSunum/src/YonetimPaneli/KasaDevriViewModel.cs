@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Servisler.Cekirdek;
 using VelnoZo.Servisler.Raporlar;
 using VelnoZo.Servisler.Vardiyalar;
 using VelnoZo.Sunum.Raporlar;

@@ -480,28 +480,3 @@ public sealed partial class MasalarViewModel : YonetimBolumu
         FormAktif = value.Masa.Aktif;
     }
 }
-
-public sealed class MasaSatiri
-{
-    public MasaSatiri(MasaOzeti masa)
-    {
-        Masa = masa;
-    }
-
-    public MasaOzeti Masa { get; }
-    public Guid MasaId => Masa.MasaId;
-    public int No => Masa.No;
-    public string Ad => Masa.Ad;
-    public string Durum => Masa.Aktif ? "Aktif" : "Pasif";
-    public string AlanAdi => Masa.AlanAdi ?? "Alansız";
-    public string Bolum => Masa.Bolum ?? "—";
-    public string AcikOzet => Masa.AcikAdisyon is null
-        ? "Boş"
-        : Masa.AcikAdisyon.ToplamTry.Tl() + " açık";
-}
-
-/// <summary>Masa formundaki kat / alan seçimi (<c>null</c> = alansız).</summary>
-public sealed record AlanSecenegi(Guid? AlanId, string Ad)
-{
-    public override string ToString() => Ad;
-}

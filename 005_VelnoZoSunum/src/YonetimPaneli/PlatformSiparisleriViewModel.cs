@@ -8,11 +8,9 @@ using VelnoZo.Sunum.Platform;
 
 using VelnoZo.Servisler.Platform;
 
-using VelnoZo.Servisler.Urunler;
 
 using VelnoZo.Sunum.Ortak;
 
-using VelnoZo.Sunum.YonetimPaneli.Merkez;
 
 using CommunityToolkit.Mvvm.ComponentModel;
 

@@ -144,11 +144,3 @@ public sealed partial class StokPaneli : ObservableObject
     [RelayCommand]
     private Task ToplamiKaydet() => _isle(this, StokPaneliIslemi.ToplamiDuzelt);
 }
-
-/// <summary>Stok panelinin yapacağı işlem.</summary>
-public enum StokPaneliIslemi
-{
-    Ekle,
-    Cikar,
-    ToplamiDuzelt
-}

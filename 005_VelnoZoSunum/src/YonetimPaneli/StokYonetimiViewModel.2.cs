@@ -7,7 +7,6 @@ using VelnoZo.Servisler.Ayarlar;
 using VelnoZo.Servisler.Cariler;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Servisler.Raporlar;
-using VelnoZo.Servisler.Sorgular;
 using VelnoZo.Servisler.Stok;
 using VelnoZo.Sunum.Ortak;
 using DateTime = System.DateTime;

@@ -5,15 +5,12 @@ using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data;
 using VelnoZo.Data.Ortak;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Donanim.Yazici;
 using VelnoZo.Servisler.Ayarlar;
 using VelnoZo.Servisler.Cariler;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Servisler.Raporlar;
 using VelnoZo.Servisler.Stok;
 using VelnoZo.Sunum.Ortak;
-using VelnoZo.Sunum.Sihirbaz;
-using VelnoZo.Sunum.Urunler;
 using CommunityToolkit.Mvvm.Input;
 
 namespace VelnoZo.Sunum.YonetimPaneli;
@@ -126,9 +123,9 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         var (deger, hata) = tanim.Dogrula(string.Join(",", adaylar));
         if (hata is not null) { Bildir(hata, MesajTuru.Uyari); return; }
         var personel = Baglam.PersonelId;
-        GenelAyar? guncel = null;
+        AyarDegerleri? guncel = null;
         // A failed save stops here; CalistirAsync is expected to have reported the error.
-        if (!await CalistirAsync(async () => { guncel = await Baglam.Ayarlar.KaydetAsync(tanim, deger!, personel); })) return;
+        if (!await CalistirAsync(async () => { guncel = await HizliMiktarlariKaydetAsync(personel, deger!); })) return;
         if (guncel is not null)
         {
             // Diğer masaüstleri ve yeniden açılışlar için yayınlanmış genel anlık görüntü de taze kalsın.

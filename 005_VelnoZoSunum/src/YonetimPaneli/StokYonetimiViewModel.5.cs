@@ -1,11 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
-using VelnoZo.Donanim.Yazicilar;
-using VelnoZo.Servisler;
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.Servisler.MalKabul;
-using VelnoZo.Servisler.Raporlama.Excel;
 using VelnoZo.Sunum.Ortak;
 
 namespace VelnoZo.Sunum.YonetimPaneli;

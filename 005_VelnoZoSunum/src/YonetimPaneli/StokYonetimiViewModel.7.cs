@@ -1,5 +1,4 @@
 using VelnoZo.Data;
-using VelnoZo.Data.Olgular;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Cariler;
 using VelnoZo.Servisler.KatalogVeCari;

@@ -20,7 +20,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
     /// one, each under its own authority check and database context. If one fails, the later ones
     /// are not attempted.
     /// </summary>
-    private async Task DuzeltAsync(TopluStokIslemi islem)
+    private async Task TopluUygulaAsync(TopluStokIslemi islem)
     {
         var satirlar = IslemSatirlari();
         if (satirlar.Count == 0) { Bildir("Önce listeden ürün seçin (kutucuk ya da satır).", MesajTuru.Uyari); return; }

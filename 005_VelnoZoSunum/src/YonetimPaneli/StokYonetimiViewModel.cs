@@ -429,4 +429,57 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         DuzeltmeAdaylariniFiltrele();
     }
 
+    // Search, filter and selection hooks (from StokYonetimiViewModel.5.cs).
+    partial void OnUrunAramaMetniChanged(string value) => AdaylariFiltrele();
+    partial void OnSeciliAdayChanged(UrunOzeti? value)
+    {
+        // Clearing the candidate selection keeps the product already set on the receipt panel;
+        // only a real pick replaces it.
+        if (value is not null)
+        {
+            KabulPaneli.Urun = value;
+        }
+
+        // A price the user has already typed is never overwritten, and a zero or negative purchase
+        // price leaves the box empty rather than suggesting 0.00.
+        if (value is not null && string.IsNullOrWhiteSpace(KabulFiyatMetni) && value.AlisFiyati > 0)
+        {
+            // AlisFiyati is treated as KDV-inclusive in kuruş and KdvOrani as a rate scaled by
+            // 100, so the tax is removed before display. Example: AlisFiyati 11800 with KdvOrani
+            // 1800 gives 11800 * 10000 / 11800 = 10000, shown as "100.00".
+            var satisKalemi = value.AlisFiyati * 10000 / (10000 + value.KdvOrani);
+            KabulFiyatMetni = (satisKalemi / 100m).ToString("0.00", Bicim.Tr);
+        }
+    }
+
+    partial void OnDuzeltmeAramaMetniChanged(string value) => DuzeltmeAdaylariniFiltrele();
+    partial void OnDuzeltmeKategoriFiltresiChanged(string value) => DuzeltmeAdaylariniFiltrele();
+
+    partial void OnStokAramaMetniChanged(string value) => StokListesiniFiltrele();
+    partial void OnStokKategoriFiltresiChanged(string value)
+    {
+        // While the category list is being refilled, the bound filter value changes on its own;
+        // skipping the filter here avoids re-filtering on each of those intermediate values.
+        if (!_stokKategorileriDolduruluyor) StokListesiniFiltrele();
+    }
+
+    partial void OnYalnizKritiklerChanged(bool value) => StokListesiniFiltrele();
+
+    partial void OnSeciliStokSatiriChanged(StokGuncelleSatiri? value)
+    {
+        // The count text is refreshed on every selection change, including when the selection is
+        // cleared to null.
+        SeciliSayisiniGuncelle();
+
+        // The update panel keeps its last product when the selection is cleared.
+        if (value is not null) GuncellePaneli.Urun = value.Urun;
+    }
+
+    partial void OnKritikAramaMetniChanged(string value) => KritikStoklariFiltrele();
+    partial void OnKritikKategoriFiltresiChanged(string? value)
+    {
+        // Same guard as the stock category filter: repopulating the categories must not trigger a
+        // critical-stock refilter mid-fill.
+        if (!_stokKategorileriDolduruluyor) KritikStoklariFiltrele();
+    }
 }

@@ -2,7 +2,6 @@ using System.Globalization;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Donanim;
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.Sunum.PersonelParmak;
 
 namespace VelnoZo.Sunum.YonetimPaneli;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.Sunum.Bildirimler;
 
 namespace VelnoZo.Sunum.YonetimPaneli;
 

@@ -1,5 +1,4 @@
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.Sunum.Gezinti;
 using VelnoZo.Sunum.Ortak;
 
 namespace VelnoZo.Sunum.YonetimPaneli;

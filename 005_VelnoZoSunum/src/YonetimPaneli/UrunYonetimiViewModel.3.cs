@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using VelnoZo.Data;
 using VelnoZo.Data.Ortak;
-using VelnoZo.Servisler.Istekler;
-using VelnoZo.Servisler.KalitimVeYasamDongusu;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.Input;

@@ -3,17 +3,10 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data;
-using VelnoZo.Servisler.Donanim;
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.Servisler.Muhasebe;
-using VelnoZo.Servisler.Pos;
-using VelnoZo.Servisler.Satis;
 using VelnoZo.Servisler.Stok;
-using VelnoZo.Servisler.Yansitim;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Ortak.Hazirliklar;
 using VelnoZo.Ortak.Sozlesmeler;
-using VelnoZo.Ortak.Tasima;
 using VelnoZo.Sunum.Ortak;
 
 namespace VelnoZo.Sunum.YonetimPaneli;

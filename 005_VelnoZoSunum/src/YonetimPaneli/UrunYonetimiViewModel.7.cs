@@ -1,9 +1,6 @@
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.ComponentModel;
-using VelnoZo.Data.Enums;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Donanim.Yazicilar.Barkod;
-using VelnoZo.Servisler.Arayuzler;
 using VelnoZo.Servisler.KatalogVeCari;
 using ClosedXML.Excel;
 using Microsoft.EntityFrameworkCore;

@@ -3,9 +3,8 @@ using System.IO;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Servisler.Donanim;
 using VelnoZo.Servisler.KatalogVeCari;
-using VelnoZo.Servisler.Raporlama;
+using VelnoZo.Servisler.Raporlar;
 using VelnoZo.Sunum.Ortak;
 
 namespace VelnoZo.Sunum.YonetimPaneli;

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
-using VelnoZo.Servisler;
 using VelnoZo.Servisler.Raporlar;
 using VelnoZo.Servisler.Vardiyalar;
 

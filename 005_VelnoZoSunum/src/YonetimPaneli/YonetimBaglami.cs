@@ -1,5 +1,4 @@
 using VelnoZo.Data;
-using VelnoZo.Sunum;
 using VelnoZo.Ortak;
 using VelnoZo.Sunum.Ortak;
 using VelnoZo.BulutIstemci;

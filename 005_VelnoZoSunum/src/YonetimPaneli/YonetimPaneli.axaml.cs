@@ -9,20 +9,6 @@ namespace VelnoZo.Sunum.YonetimPaneli
     {
         private static readonly CultureInfo Tr = new("tr-TR");
 
-        /// <summary>
-        /// Changing the selection also raises change notices for KafeKategoriSecili and
-        /// OnizlemeRengi, so the preview colour updates even before the copied colour below
-        /// arrives.
-        /// </summary>
-        [ObservableProperty] [NotifyPropertyChangedFor(nameof(KafeKategoriSecili))] [NotifyPropertyChangedFor(nameof(OnizlemeRengi))] private KafeKategoriSatiri? _seciliKafeKategori;
-        [ObservableProperty] private bool _kafeKategoriGoster;
-        [ObservableProperty] [NotifyPropertyChangedFor(nameof(OnizlemeRengi))] private string _kafeKategoriRenk = string.Empty;
-        [ObservableProperty] private string _kafeKategoriIkon = string.Empty;
-
-        [ObservableProperty] private MarkaOzeti? _seciliMarka;
-        [ObservableProperty] private string _markaAdi = string.Empty;
-        [ObservableProperty] private bool _markaAktif = true;
-
         partial void OnSeciliKategoriChanged(KategoriSatiri? value)
         {
             KategoriAd = value?.Ad ?? string.Empty;
