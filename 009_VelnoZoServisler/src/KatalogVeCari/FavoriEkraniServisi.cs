@@ -1,5 +1,3 @@
-using VelnoZo.Veri.Baglam;
-using VelnoZo.Veri.Tablolar;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,3 @@
-using VelnoZo.Data.Context;
-using VelnoZo.Data.Entities.KatalogVeCari;
-using VelnoZo.Data.Entities.Tanimlamalar;
-using VelnoZo.Data.Entities.Urunler;
-using VelnoZo.Data.Entities.Satislar;
-using VelnoZo.Ortak.Services;
-using VelnoZo.Ortak.Services.Base;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Servisler.KatalogVeCari;

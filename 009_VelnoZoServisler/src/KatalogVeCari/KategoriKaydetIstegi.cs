@@ -1,7 +1,3 @@
-using VelnoZo.Ortak.Dogrulama;
-using VelnoZo.Ortak.Modeller;
-using VelnoZo.Ortak.Sonuclar;
-using VelnoZo.Data.Arayuzler;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Servisler.KatalogVeCari;

@@ -1,4 +1,4 @@
-using PdfSharp.Fonts;
+using PdfSharpCore.Fonts;
 
 namespace VelnoZo.Servisler.KatalogVeCari;
 
@@ -18,18 +18,21 @@ public sealed class PdfYaziTipleri : IFontResolver
         // The lock makes concurrent first calls register at most one resolver.
         lock (Kilit)
         {
-            // A resolver already set elsewhere is kept, not replaced. The flag still goes true so
-            // later calls return early.
-            if (_kayitli || PdfSharp.Fonts.GlobalFontSettings.FontResolver is not null)
+            // A resolver already set elsewhere is kept, not replaced; PdfSharpCore's own default,
+            // which it always supplies, is replaced. The flag still goes true so later calls
+            // return early.
+            if (_kayitli || GlobalFontSettings.FontResolver is not (null or PdfSharpCore.Utils.FontResolver))
             {
                 _kayitli = true;
                 return;
             }
 
-            PdfSharp.Fonts.GlobalFontSettings.FontResolver = new PdfYaziTipleri();
+            GlobalFontSettings.FontResolver = new PdfYaziTipleri();
             _kayitli = true;
         }
     }
+
+    public string DefaultFontName => "Arial";
 
     /// <summary>
     /// The family name is ignored, and every family maps to one of four faces, e.g. bold and italic

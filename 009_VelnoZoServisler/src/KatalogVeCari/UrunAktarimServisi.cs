@@ -296,39 +296,39 @@ public sealed class UrunAktarimServisi
     {
         // Fonts are registered before rendering so that MigraDoc can resolve "Arial".
         PdfYaziTipleri.Kaydet();
-        MigraDoc.DocumentObjectModel.Document doc = new();
+        MigraDocCore.DocumentObjectModel.Document doc = new();
         doc.Styles["Normal"].Font.Name = "Arial";
         doc.Styles["Normal"].Font.Size = 9;
-        MigraDoc.DocumentObjectModel.Section bolum = doc.AddSection();
-        bolum.PageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Landscape;
-        bolum.PageSetup.LeftMargin = bolum.PageSetup.RightMargin = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(1.2);
+        MigraDocCore.DocumentObjectModel.Section bolum = doc.AddSection();
+        bolum.PageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Landscape;
+        bolum.PageSetup.LeftMargin = bolum.PageSetup.RightMargin = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(1.2);
 
-        MigraDoc.DocumentObjectModel.Paragraph baslik = bolum.AddParagraph(isletmeAdi + " — Ürün Listesi");
+        MigraDocCore.DocumentObjectModel.Paragraph baslik = bolum.AddParagraph(isletmeAdi + " — Ürün Listesi");
         baslik.Format.Font.Size = 14;
         baslik.Format.Font.Bold = true;
         bolum.AddParagraph($"{yerelZaman.ToString("dd.MM.yyyy HH:mm", Tr)} · {satirlar.Count} ürün")
-            .Format.SpaceAfter = MigraDoc.DocumentObjectModel.Unit.FromPoint(8);
+            .Format.SpaceAfter = MigraDocCore.DocumentObjectModel.Unit.FromPoint(8);
 
-        MigraDoc.DocumentObjectModel.Tables.Table tablo = bolum.AddTable();
-        tablo.Borders.Width = MigraDoc.DocumentObjectModel.Unit.FromPoint(0.4);
+        MigraDocCore.DocumentObjectModel.Tables.Table tablo = bolum.AddTable();
+        tablo.Borders.Width = MigraDocCore.DocumentObjectModel.Unit.FromPoint(0.4);
         // Nine widths add up to 25.6 cm. This fits a landscape A4 page (29.7 cm) with 1.2 cm
         // margins on each side.
         double[] genislikler = [6.5, 3.3, 3.2, 2.6, 1.6, 2.4, 2.4, 2.2, 1.4];
         foreach (double g in genislikler)
-            tablo.AddColumn(MigraDoc.DocumentObjectModel.Unit.FromCentimeter(g));
+            tablo.AddColumn(MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(g));
 
-        MigraDoc.DocumentObjectModel.Tables.Row baslikSatiri = tablo.AddRow();
+        MigraDocCore.DocumentObjectModel.Tables.Row baslikSatiri = tablo.AddRow();
         // The heading row repeats at the top of every page.
         baslikSatiri.HeadingFormat = true;
         baslikSatiri.Format.Font.Bold = true;
-        baslikSatiri.Shading.Color = MigraDoc.DocumentObjectModel.Colors.LightGray;
+        baslikSatiri.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.LightGray;
         string[] adlar = ["Ürün", "Barkod", "Kategori", "Marka", "KDV", "Satış", "Alış", "Stok", "Aktif"];
         for (int i = 0; i < adlar.Length; i++)
             baslikSatiri.Cells[i].AddParagraph(adlar[i]);
 
         foreach (UrunAktarimSatiri s in satirlar)
         {
-            MigraDoc.DocumentObjectModel.Tables.Row satir = tablo.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row satir = tablo.AddRow();
             string[] degerler =
             [
                 s.Ad, s.Barkod ?? "", s.Kategori ?? "", s.Marka ?? "",
@@ -343,11 +343,11 @@ public sealed class UrunAktarimServisi
                 satir.Cells[i].AddParagraph(degerler[i]);
                 // Columns 5–7 (Satış, Alış, Stok) are numeric, so they are right-aligned.
                 if (i is >= 5 and <= 7)
-                    satir.Cells[i].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Right;
+                    satir.Cells[i].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right;
             }
         }
 
-        MigraDoc.Rendering.PdfDocumentRenderer oluturucu = new() { Document = doc };
+        MigraDocCore.Rendering.PdfDocumentRenderer oluturucu = new(true) { Document = doc };
         oluturucu.RenderDocument();
         using MemoryStream akis = new();
         // closeStream is false so the stream is still open for ToArray.

@@ -1,7 +1,6 @@
 using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Ortak;
-using VelnoZo.Servisler.Panel;
 using VelnoZo.Servisler.Satislar;
 using VelnoZo.Servisler.Stok;
 using Microsoft.EntityFrameworkCore;

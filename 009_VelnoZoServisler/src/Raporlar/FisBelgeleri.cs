@@ -3,9 +3,9 @@ using VelnoZo.Data.Varliklar;
 using VelnoZo.Ortak;
 using VelnoZo.Ortak.Fisler;
 using VelnoZo.Servisler.KatalogVeCari;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
-using Paragraph = MigraDoc.DocumentObjectModel.Paragraph;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
+using Paragraph = MigraDocCore.DocumentObjectModel.Paragraph;
 
 namespace VelnoZo.Servisler.Raporlar;
 
@@ -41,8 +41,8 @@ public static class FisBelgeleri
     public static string OdemeAdi(SatisFisiOdemesi o) => o.Tur switch
     {
         OdemeTuru.Nakit => "Nakit",
-        OdemeTuru.KrediKarti => "Kart",
-        OdemeTuru.CariVeresiye => "Veresiye",
+        OdemeTuru.Kart => "Kart",
+        OdemeTuru.Veresiye => "Veresiye",
         OdemeTuru.YemekKarti => "Yemek kartı",
         OdemeTuru.Havale => "Havale / EFT",
         _ => o.OzelAd ?? "Diğer",
@@ -226,7 +226,7 @@ public static class FisBelgeleri
         var bilgi = s.AddParagraph("Bilgi amaçlı belgedir; e-Fatura / e-Arşiv yerine geçmez.");
         bilgi.Format.Font.Size = 8;
         bilgi.Format.SpaceBefore = Unit.FromPoint(12);
-        var r2 = new PdfDocumentRenderer { Document = doc };
+        var r2 = new PdfDocumentRenderer(true) { Document = doc };
         r2.RenderDocument();
         using var ms = new MemoryStream();
         // The false argument leaves the MemoryStream open so that ToArray can still read it.

@@ -1,9 +1,9 @@
 using System.Globalization;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.KatalogVeCari;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 
 namespace VelnoZo.Servisler.Raporlar;
 
@@ -128,7 +128,7 @@ public static class FisPdfUretici
         foreach (var satir in dipBilgi) p(satir);
         p("Bilgi amaçlı fiş görüntüsüdür; mali değeri yoktur.", false, 6).Format.SpaceBefore = Unit.FromPoint(6);
 
-        var renderer = new PdfDocumentRenderer { Document = doc };
+        var renderer = new PdfDocumentRenderer(true) { Document = doc };
         renderer.RenderDocument();
         using var ms = new MemoryStream();
         // The renderer's PDF is saved to a memory stream left open, and its bytes are copied out

@@ -1,7 +1,6 @@
 namespace VelnoZo.Servisler.Raporlar;
 
 using VelnoZo.Data;
-using VelnoZo.Data.Models;
 
 /// <summary>
 /// Net Kar / Zarar raporunun detay satırı. Bir döneme (ör. "Nisan 2026") ait
@@ -53,4 +52,12 @@ public sealed record KarZararRaporu(
 {
 	/// <summary>Nakit Akışı toplam Net Nakit Akışı — UI'da özet satır için.</summary>
 	public long NakitAkisNet => NakitAkisi.Sum(k => k.Net);
+}
+
+/// <summary>Kâr/zarar raporunun dönem türü; satırlar bu dönemlere göre gruplanır.</summary>
+public enum KarZararDonemi
+{
+	Gunluk,
+	Haftalik,
+	Aylik
 }

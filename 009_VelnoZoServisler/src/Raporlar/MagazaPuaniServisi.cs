@@ -1,7 +1,6 @@
 using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
 using Microsoft.EntityFrameworkCore;
-using VelnoZo.Ortak.Modeller;
 
 namespace VelnoZo.Servisler.Raporlar;
 

@@ -1,9 +1,9 @@
 using System.Globalization;
 using VelnoZo.Ortak;
 using VelnoZo.Servisler.KatalogVeCari;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 
 namespace VelnoZo.Servisler.Raporlar;
 
@@ -226,7 +226,7 @@ public static class MalKabulBelgesiCiktisi
         dip.Format.SpaceBefore = Unit.FromPoint(12);
         dip.Format.Font.Size = 7;
 
-        var renderer = new PdfDocumentRenderer { Document = doc };
+        var renderer = new PdfDocumentRenderer(true) { Document = doc };
         renderer.RenderDocument();
         using var ms = new MemoryStream();
         // The second argument keeps the stream open so its contents can still be read with ToArray

@@ -1,6 +1,6 @@
 using VelnoZo.Servisler.KatalogVeCari;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
 
 namespace VelnoZo.Servisler.Raporlar;
 
@@ -44,7 +44,7 @@ public static class MetinRaporPdfUretici
             s.Format.SpaceAfter = 0;
         }
 
-        var renderer = new PdfDocumentRenderer { Document = doc };
+        var renderer = new PdfDocumentRenderer(true) { Document = doc };
         renderer.RenderDocument();
         using var ms = new MemoryStream();
         renderer.PdfDocument.Save(ms, false);
