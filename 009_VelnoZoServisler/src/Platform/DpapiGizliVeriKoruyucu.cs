@@ -36,7 +36,7 @@ public sealed class DpapiGizliVeriKoruyucu : IGizliVeriKoruyucu
 
     private DpapiKapsami _kapsam;
 
-    public DpapiGizliVeriKoruyucu(DpapiKapsami kapsam = DpapiKapsami.KullaniciHesabi) => _kapsam = kapsam;
+    public DpapiGizliVeriKoruyucu(DpapiKapsami kapsam = DpapiKapsami.Kullanici) => _kapsam = kapsam;
 
     public string Koru(string duzMetin)
     {
@@ -46,10 +46,10 @@ public sealed class DpapiGizliVeriKoruyucu : IGizliVeriKoruyucu
 
         // UiYasak is always set so that DPAPI never opens a prompt window. The machine flag is
         // added only for machine scope.
-        var bayrak = UiYasak | (_kapsam == DpapiKapsami.YerelMakine ? YerelMakineBayragi : 0);
+        var bayrak = UiYasak | (_kapsam == DpapiKapsami.Makine ? YerelMakineBayragi : 0);
         var cikis = Isle(Encoding.UTF8.GetBytes(duzMetin), koru: true, bayrak);
         // Öneke saklama kapsamı da girdi: kapsam ileride değişse eski kayıtlar ayırt edilebilsin.
-        return (_kapsam == DpapiKapsami.YerelMakine ? "DP1m:" : "DP1u:") + Convert.ToBase64String(cikis);
+        return (_kapsam == DpapiKapsami.Makine ? "DP1m:" : "DP1u:") + Convert.ToBase64String(cikis);
     }
 
     public string Coz(string sifreli)

@@ -43,7 +43,7 @@ public sealed class ManuelPlatformKaynagi : IPlatformSiparisKaynagi
                 DisSiparisNo: $"T-{DateTime.UtcNow:HHmmss}-{++_sayac}",
                 MusteriAdi: musteri,
                 Adres: adres,
-                Telefon: null,
+                Not: null,
                 Toplam: kalemler.Sum(k => Hesaplama.SatirBrutu(k.Miktar, k.BirimFiyat)),
                 kalemler,
                 GelisZamani: DateTime.UtcNow);

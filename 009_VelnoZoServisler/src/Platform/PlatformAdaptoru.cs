@@ -51,7 +51,7 @@ public sealed class PlatformAdaptoru : IPlatformSiparisKaynagi
     {
         _ayar = ayar ?? throw new ArgumentNullException(nameof(ayar));
         _tanim = PlatformKatalogu.Bul(ayar.Platform)
-            ?? throw new PlatformIslemException("Platform tanınmadı.", devreKesici: false);
+            ?? throw new PlatformIslemException("Platform tanınmadı.");
         _esleyici = PlatformEsleyicileri.Bul(_tanim.Kod);
         _http = http;
         _zaman = zaman ?? TimeProvider.System;
@@ -73,7 +73,7 @@ public sealed class PlatformAdaptoru : IPlatformSiparisKaynagi
 
     public PlatformSiparisGirdisi TestSiparisiUret()
     {
-        if (!TestModu) throw new PlatformIslemException("Test siparişi yalnız test modunda üretilir.", devreKesici: false);
+        if (!TestModu) throw new PlatformIslemException("Test siparişi yalnız test modunda üretilir.");
         // Random is not thread-safe, so generating the order and enqueuing it are both kept inside
         // the lock.
         lock (_kilit)
@@ -115,7 +115,7 @@ public sealed class PlatformAdaptoru : IPlatformSiparisKaynagi
 
     public Task KararBildirAsync(string disSiparisNo, bool kabul, string? sebep,
         CancellationToken ct = default) =>
-        DurumBildirAsync(disSiparisNo, kabul ? PlatformSiparisAsamasi.Alindi : PlatformSiparisAsamasi.IptalEdildi, sebep, ct);
+        DurumBildirAsync(disSiparisNo, kabul ? PlatformSiparisAsamasi.Onaylandi : PlatformSiparisAsamasi.Reddedildi, sebep, ct);
 
     public async Task DurumBildirAsync(string disSiparisNo, PlatformSiparisAsamasi asama, string? sebep,
         CancellationToken ct = default)
@@ -135,8 +135,8 @@ public sealed class PlatformAdaptoru : IPlatformSiparisKaynagi
         var uc = _tanim.UcNoktalar;
         var şablon = asama switch
         {
-            PlatformSiparisAsamasi.Alindi => uc.Kabul,
-            PlatformSiparisAsamasi.IptalEdildi or PlatformSiparisAsamasi.Reddedildi => uc.Red,
+            PlatformSiparisAsamasi.Onaylandi => uc.Kabul,
+            PlatformSiparisAsamasi.Iptal or PlatformSiparisAsamasi.Reddedildi => uc.Red,
             _ => uc.Durum
         };
         if (string.IsNullOrEmpty(şablon)) return; // bu platformda bu adım için uç nokta yok

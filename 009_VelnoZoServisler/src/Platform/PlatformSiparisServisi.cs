@@ -115,7 +115,7 @@ public sealed partial class PlatformSiparisServisi
             Teslimat = g.Teslimat,
             Toplam = g.Toplam, Indirim = g.Indirim, TeslimatUcreti = g.TeslimatUcreti, Komisyon = g.Komisyon,
             KalemlerJson = JsonSerializer.Serialize(g.Kalemler, Json),
-            GelisZamani = g.ZamanUtc == default ? Simdi : g.ZamanUtc,
+            GelisZamani = g.GelisZamani == default ? Simdi : g.GelisZamani,
             Kaynak = kaynak,
             BulutId = bulutId,
             HazirlikDakika = g.HazirlikDakika
@@ -155,13 +155,13 @@ public sealed partial class PlatformSiparisServisi
     {
         var esik = Simdi.AddDays(-1);
         var liste = await _db.PlatformSiparisleri.AsNoTracking()
-            .Where(p => p.GelisZamani >= esik || p.Durum == PlatformSiparisDurumu.YeniGeldi || p.Durum == PlatformSiparisDurumu.Kabul
-                || p.Durum == PlatformSiparisDurumu.Hazirlaniyor || p.Durum == PlatformSiparisDurumu.Hazir || p.Durum == PlatformSiparisDurumu.Yolda)
+            .Where(p => p.GelisZamani >= esik || p.Durum == PlatformSiparisDurumu.Yeni || p.Durum == PlatformSiparisDurumu.Kabul
+                || p.Durum == PlatformSiparisDurumu.Hazirlaniyor || p.Durum == PlatformSiparisDurumu.Hazir || p.Durum == PlatformSiparisDurumu.Kuryede)
             .ToListAsync(ct);
         var esleyici = await EsleyiciAsync(ct);
         // False sorts before true, so orders still awaiting a decision come first. Within each
         // group, the newest arrivals come first.
-        return liste.OrderBy(p => p.Durum != PlatformSiparisDurumu.YeniGeldi).ThenByDescending(p => p.GelisZamani)
+        return liste.OrderBy(p => p.Durum != PlatformSiparisDurumu.Yeni).ThenByDescending(p => p.GelisZamani)
             .Select(p => Ozet(p, esleyici)).ToList();
     }
 
@@ -202,7 +202,7 @@ public sealed partial class PlatformSiparisServisi
             Indirim = p.Indirim, TeslimatUcreti = p.TeslimatUcreti, Komisyon = p.Komisyon,
             AdisyonId = p.AdisyonId, BulutId = p.BulutId, BaskaKasada = p.BaskaKasada, KabulEdenKasa = p.KabulEdenKasa, BildirimHatasi = p.BildirimHatasi,
             DurumZamani = p.DurumZamani, HazirlikDakika = p.HazirlikDakika,
-            EslesmeyenKalemler = p.Durum == PlatformSiparisDurumu.YeniGeldi
+            EslesmeyenKalemler = p.Durum == PlatformSiparisDurumu.Yeni
                 ? kalemler.Where(k => e.Urun(p.Platform, k) == null).Select(k => k.Ad).Distinct().ToList() : new()
         };
     }
@@ -268,7 +268,7 @@ public sealed partial class PlatformSiparisServisi
     {
         var p = await _db.PlatformSiparisleri.FirstOrDefaultAsync(x => x.Id == id, ct) ?? throw new PlatformIslemException("Sipariş bulunamadı.");
         if (p.BaskaKasada) throw new PlatformIslemException($"Bu siparişi başka kasa kabul etti ({p.KabulEdenKasa ?? "?"}).");
-        if (p.Durum != PlatformSiparisDurumu.YeniGeldi) throw new PlatformIslemException("Bu sipariş için karar zaten verildi.");
+        if (p.Durum != PlatformSiparisDurumu.Yeni) throw new PlatformIslemException("Bu sipariş için karar zaten verildi.");
 
         var kalemler = Kalemler(p);
         if (kalemler.Count == 0) throw new PlatformIslemException("Siparişte ürün yok.");
@@ -355,7 +355,7 @@ public sealed partial class PlatformSiparisServisi
         // The local state is saved before the platform is notified. A notification failure is then
         // only reported back in BildirimHatasi and does not undo the acceptance.
         await _db.SaveChangesAsync(ct);
-        var bildirimHatasi = await BildirAsync(kayit, kaynak, PlatformSiparisAsamasi.Kabul, null, ct);
+        var bildirimHatasi = await BildirAsync(kayit, kaynak, PlatformSiparisAsamasi.Onaylandi, null, ct);
         return new PlatformKabulSonucu(kayit.AdisyonId!.Value, baslik,
             girdiler.Select(g => new YonlendirilecekKalem(g.U.Id, g.U.Ad, g.K.Miktar, g.U.OndalikliMi, g.Not, g.K.Not) { Bolum = g.U.Bolum }).ToList()) { BildirimHatasi = bildirimHatasi };
     }
@@ -365,13 +365,13 @@ public sealed partial class PlatformSiparisServisi
     {
         var p = await _db.PlatformSiparisleri.FirstOrDefaultAsync(x => x.Id == id, ct) ?? throw new PlatformIslemException("Sipariş bulunamadı.");
         if (p.BaskaKasada) throw new PlatformIslemException($"Bu sipariş başka kasada işlendi ({p.KabulEdenKasa ?? "?"}).");
-        if (p.Durum != PlatformSiparisDurumu.YeniGeldi) throw new PlatformIslemException("Bu sipariş için karar zaten verildi.");
-        p.Durum = PlatformSiparisDurumu.RedEdildi;
+        if (p.Durum != PlatformSiparisDurumu.Yeni) throw new PlatformIslemException("Bu sipariş için karar zaten verildi.");
+        p.Durum = PlatformSiparisDurumu.Red;
         p.KararZamani = p.DurumZamani = Simdi;
         p.RedSebebi = string.IsNullOrWhiteSpace(sebep) ? null : Kisalt(sebep.Trim(), 200);
         Denetim(p, personelId, null, Baslik(p) + (p.RedSebebi == null ? " reddedildi." : " reddedildi: " + p.RedSebebi));
         await _db.SaveChangesAsync(ct);
-        await BildirAsync(p, kaynak, PlatformSiparisAsamasi.RedEdildi, p.RedSebebi, ct);
+        await BildirAsync(p, kaynak, PlatformSiparisAsamasi.Reddedildi, p.RedSebebi, ct);
     }
 
     /// <summary>Aşama ayarlar: hazırlık, yolda (kuryede), teslim, iptal. Teslimde hesap
@@ -387,9 +387,9 @@ public sealed partial class PlatformSiparisServisi
         var simdi = p.Durum;
         // A new order may only be cancelled. Every other stage requires acceptance first, which is
         // what creates the bill.
-        if (simdi == PlatformSiparisDurumu.YeniGeldi && yeni != PlatformSiparisDurumu.IptalEdildi) throw new PlatformIslemException("Önce siparişi kabul edin.");
+        if (simdi == PlatformSiparisDurumu.Yeni && yeni != PlatformSiparisDurumu.Iptal) throw new PlatformIslemException("Önce siparişi kabul edin.");
         if (!PlatformAsamalari.GecisIzinli(simdi, yeni)) throw new PlatformIslemException($"{PlatformAsamalari.Ad(simdi)} → {PlatformAsamalari.Ad(yeni)} geçişi yapılamaz.");
-        if (yeni == PlatformSiparisDurumu.IptalEdildi && string.IsNullOrWhiteSpace(sebep)) throw new PlatformIslemException("İptal için sebep girin.");
+        if (yeni == PlatformSiparisDurumu.Iptal && string.IsNullOrWhiteSpace(sebep)) throw new PlatformIslemException("İptal için sebep girin.");
 
         // Asıl iş önce (adisyon/paket durumu), işaretleme ancak başarıda.
         string? fisNo = null;
@@ -406,7 +406,7 @@ public sealed partial class PlatformSiparisServisi
                     // because the bill side has no separate ready state.
                     await PaketDurumuAsync(aid, PaketDurumu.Hazirlaniyor, null, ct);
                     break;
-                case PlatformSiparisDurumu.Yolda:
+                case PlatformSiparisDurumu.Kuryede:
                     // A courier is assigned through PaketServisi only for deliveries by the
                     // restaurant's own courier when a courier id is given. Otherwise just the
                     // state and the hand-over time are stamped.
@@ -418,7 +418,7 @@ public sealed partial class PlatformSiparisServisi
                 case PlatformSiparisDurumu.TeslimEdildi:
                     (fisNo, kapanisUyarisi) = await TeslimdeKapatAsync(p, aid, kasaId, personelId, ct);
                     break;
-                case PlatformSiparisDurumu.IptalEdildi:
+                case PlatformSiparisDurumu.Iptal:
                     var adisyon = await _db.Adisyonlar.AsNoTracking().FirstOrDefaultAsync(a => a.Id == aid, ct);
                     // A bill that is already closed or cancelled, or missing, is left alone, and
                     // the order status still changes to cancelled.
@@ -450,13 +450,13 @@ public sealed partial class PlatformSiparisServisi
         p.Durum = yeni;
         p.DurumZamani = Simdi;
         // sebep is non-blank here because the cancel path was checked above.
-        if (yeni == PlatformSiparisDurumu.IptalEdildi) p.RedSebebi = Kisalt(sebep!.Trim(), 200);
+        if (yeni == PlatformSiparisDurumu.Iptal) p.RedSebebi = Kisalt(sebep!.Trim(), 200);
 
         Denetim(p, personelId, kasaId,
             $"{Baslik(p)}: {PlatformAsamalari.Ad(simdi)} → {PlatformAsamalari.Ad(yeni)}"
-            + (yeni == PlatformSiparisDurumu.IptalEdildi ? " (" + sebep + ")" : ""));
+            + (yeni == PlatformSiparisDurumu.Iptal ? " (" + sebep + ")" : ""));
         await _db.SaveChangesAsync(ct);
-        var bildirimHatasi = await BildirAsync(p, kaynak, yeni, yeni == PlatformSiparisDurumu.IptalEdildi ? sebep : null, ct);
+        var bildirimHatasi = await BildirAsync(p, kaynak, yeni, yeni == PlatformSiparisDurumu.Iptal ? sebep : null, ct);
         return new PlatformAsamaSonucu(yeni, fisNo, bildirimHatasi, kapanisUyarisi);
     }
 
@@ -532,10 +532,10 @@ public sealed partial class PlatformSiparisServisi
         // Remote stages are applied only to orders without a local bill, and only while the
         // current status is new or not final. A finished local record is never reopened by the
         // cloud.
-        if (p.AdisyonId == null && simdi != asama && (simdi == PlatformSiparisDurumu.YeniGeldi || !PlatformAsamalari.SonMu(simdi)))
+        if (p.AdisyonId == null && simdi != asama && (simdi == PlatformSiparisDurumu.Yeni || !PlatformAsamalari.SonMu(simdi)))
         {
             p.Durum = asama; p.DurumZamani = Simdi;
-            if (asama is PlatformSiparisAsamasi.RedEdildi or PlatformSiparisAsamasi.IptalEdildi && sebep != null) p.RedSebebi = Kisalt(sebep, 200);
+            if (asama is PlatformSiparisAsamasi.Reddedildi or PlatformSiparisAsamasi.Iptal && sebep != null) p.RedSebebi = Kisalt(sebep, 200);
         }
         // The save runs even when nothing changed, so the flag and till-name updates above
         // persist.
@@ -586,10 +586,10 @@ public sealed partial class PlatformSiparisServisi
             {
                 // Accepted means every status except new, rejected and cancelled, so preparing, on
                 // the way and delivered all count.
-                var kabul = g.Where(p => p.Durum is not (PlatformSiparisDurumu.YeniGeldi or PlatformSiparisDurumu.RedEdildi or PlatformSiparisDurumu.IptalEdildi)).ToList();
+                var kabul = g.Where(p => p.Durum is not (PlatformSiparisDurumu.Yeni or PlatformSiparisDurumu.Red or PlatformSiparisDurumu.Iptal)).ToList();
                 return new PlatformMutabakatSatiri(g.Key, g.Count(), kabul.Count,
                     g.Count(p => p.Durum == PlatformSiparisDurumu.TeslimEdildi),
-                    g.Count(p => p.Durum is PlatformSiparisDurumu.RedEdildi or PlatformSiparisDurumu.IptalEdildi),
+                    g.Count(p => p.Durum is PlatformSiparisDurumu.Red or PlatformSiparisDurumu.Iptal),
                     kabul.Sum(p => p.Toplam),
                     kabul.Sum(p => p.AdisyonId is { } aid ? adisyonlar.GetValueOrDefault(aid) : 0L),
                     kabul.Where(p => p.OdemeTuru == PlatformOdemeTuru.Online).Sum(p => p.Toplam),
