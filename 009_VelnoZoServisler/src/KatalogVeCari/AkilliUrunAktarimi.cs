@@ -136,7 +136,7 @@ public sealed class AkilliUrunAktarimi
         var hatalar = new List<string>();
         int eklenen = 0, guncellenen = 0;
         var eklenecekler = onizleme.Satirlar
-            .Where(s => s.Durum == AktarimDurumu.Eklenecek)
+            .Where(s => s.Durum == AktarimDurumu.Yeni)
             .Select(s => s.Girdi)
             .Select(g => new UrunAktarimSatiri(null, g.Ad, g.Barkod, g.Sku, g.Kategori, null,
                 g.Birim ?? "Adet", g.KdvYuzdeYuz ?? varsayilanKdv, g.SatisFiyati!.Value,
@@ -148,8 +148,8 @@ public sealed class AkilliUrunAktarimi
             // added rows comes from the service.
             var toplu = await new UrunAktarimServisi(_db, _zaman)
                 .IceAktarAsync(eklenecekler, personelId, onaylayanId, ct);
-            eklenen = toplu.Eklenen;
-            hatalar.AddRange(toplu.Atlananlar);
+            eklenen = toplu.BasariliSayisi;
+            hatalar.AddRange(toplu.Sorunlar);
         }
 
         var guncellenecekler = onizleme.Satirlar

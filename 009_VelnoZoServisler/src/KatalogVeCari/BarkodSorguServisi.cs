@@ -49,6 +49,15 @@ public sealed partial class BarkodSorguServisi
         return odeme is not null && terazi is not null ? TeraziCozumu(odeme, barkod, terazi) : null;
     }
 
+    /// <summary>Ürünün kayıtlı barkodu: bir okutma barkodun çarpanı kadar miktardır (1000 = bir birim).
+    /// Barkodun özel fiyatı varsa o, çarpan kadar miktarın paket fiyatıdır; yoksa satış fiyatı geçer.</summary>
+    private static BarkodCozumu TanimliBarkodCozumu(Urun u, UrunBarkodu b)
+    {
+        var birimFiyat = b.OzelFiyat is { } paket ? Satislar.Hesaplama.BirimFiyataCevir(paket, b.Carpan) : u.SatisFiyati;
+        return Sonuc(u, BarkodTuru.Normal, b.Barkod, b.Carpan, birimFiyat,
+            b.OzelFiyat ?? Satislar.Hesaplama.SatirBrutu(b.Carpan, u.SatisFiyati), b.Carpan, b.OzelFiyat);
+    }
+
     /// <summary>Çözülen terazi barkodunu ürünün tek satırına dönüştürür: Agirlik -> etiketteki
     /// ağırlık miktar, ürün satış fiyatı birim fiyat olur; Fiyat -> etiketteki tutar satır tutarı
     /// olur, miktar bu tutardan birim fiyata göre hesaplanır (satış fiyatı 0 ise miktar 0).</summary>

@@ -350,6 +350,22 @@ public sealed class PlatformBaglantiServisi(PosDbContext db, IGizliVeriKoruyucu 
         await db.SaveChangesAsync(ct);
     }
 
+    /// <summary>Şifreli gizli alanları çözer. <paramref name="sessiz"/> iken çözülemeyen kayıt boş
+    /// sözlük verir (alanlar yeniden girilene dek); değilse <see cref="GizliVeriCozulemediException"/> atılır.</summary>
+    private Dictionary<string, string> GizlileriCoz(PlatformBaglantisi k, bool sessiz)
+    {
+        if (string.IsNullOrEmpty(k.GizliAlanlarSifreli)) return new(StringComparer.Ordinal);
+        try
+        {
+            return new(JsonSerializer.Deserialize<Dictionary<string, string>>(koruyucu.Coz(k.GizliAlanlarSifreli), Json)
+                ?? [], StringComparer.Ordinal);
+        }
+        catch (Exception e) when (sessiz && e is GizliVeriCozulemediException or JsonException)
+        {
+            return new(StringComparer.Ordinal);
+        }
+    }
+
     /// <summary>
     /// This takes the first n characters, e.g. a 350-character test result is cut to 300.
     /// </summary>
