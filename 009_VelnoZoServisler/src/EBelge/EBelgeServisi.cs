@@ -39,7 +39,7 @@ public sealed class EBelgeServisi
         // being picked once Deneme reaches AzamiOtomatikDeneme, e.g. after the fifth failure.
         var idler = await _db.EBelgeKuyrugu
             .Where(k => k.Durum == GibDurumu.Bekliyor
-                     || (k.Durum == GibDurumu.GonderilemedI && k.Deneme < AzamiOtomatikDeneme))
+                     || (k.Durum == GibDurumu.Hata && k.Deneme < AzamiOtomatikDeneme))
             .OrderBy(k => k.OlusturmaZamani)
             .Take(azami)
             .Select(k => k.Id)
@@ -99,7 +99,7 @@ public sealed class EBelgeServisi
         kayit.Deneme++;
         kayit.SonDenemeZamani = simdi;
         kayit.Entegrator = _entegrator.Ad;
-        kayit.Durum = sonuc.Basarili ? GibDurumu.Gonderildi : GibDurumu.GonderilemedI;
+        kayit.Durum = sonuc.Basarili ? GibDurumu.Gonderildi : GibDurumu.Hata;
         kayit.SonHata = sonuc.Basarili ? null : Kisalt(sonuc.Yanit);
         // On failure the last successful response is kept and only SonHata changes; on success
         // SonHata is cleared.
@@ -145,7 +145,7 @@ public sealed class EBelgeServisi
     {
         GibDurumu.Bekliyor => "Bekliyor",
         GibDurumu.Gonderildi => "Gönderildi",
-        GibDurumu.GonderilemedI => "Gönderilemedi",
+        GibDurumu.Hata => "Gönderilemedi",
         _ => "—"
     };
 

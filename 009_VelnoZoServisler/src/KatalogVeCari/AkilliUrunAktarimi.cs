@@ -241,7 +241,7 @@ public sealed class AkilliUrunAktarimi
                     {
                         _db.DenetimKayitlari.Add(new DenetimKaydi
                         {
-                            Islem = DenetimIslemi.Duzenleme,
+                            Islem = DenetimIslemi.UrunGuncelleme,
                             PersonelId = personelId,
                             OnaylayanPersonelId = onaylayanId,
                             VarlikTuru = "Urun",
@@ -267,7 +267,7 @@ public sealed class AkilliUrunAktarimi
         _db.ChangeTracker.Clear();
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.Duzenleme,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personelId,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = "UrunAktarimi",

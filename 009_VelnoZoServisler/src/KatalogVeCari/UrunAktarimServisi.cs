@@ -438,7 +438,7 @@ public sealed class UrunAktarimServisi
         // product changes.
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.Duzenle, PersonelId = personelId,
+            Islem = DenetimIslemi.UrunGuncelleme, PersonelId = personelId,
             VarlikTuru = "Urun", Aciklama = $"Toplu {islem}: {liste.Count} ürün.",
         });
         await _db.SaveChangesAsync(ct);

@@ -88,7 +88,7 @@ public sealed class UrunKartiServisi
 
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.Duzenleme,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personelId,
             VarlikTuru = "Urun",
             VarlikId = u.Id,
@@ -132,7 +132,7 @@ public sealed class UrunKartiServisi
         u.HazirlanmaBolumu = yeni;
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.Duzenleme,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personelId,
             VarlikTuru = "Urun",
             VarlikId = u.Id,
@@ -172,7 +172,7 @@ public sealed class UrunKartiServisi
         u.Kurs = yeni;
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.Duzenleme,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personelId,
             VarlikTuru = "Urun",
             VarlikId = u.Id,

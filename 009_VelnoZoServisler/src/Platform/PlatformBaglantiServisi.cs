@@ -169,7 +169,7 @@ public sealed class PlatformBaglantiServisi(PosDbContext db, IGizliVeriKoruyucu 
         if (degisen.Count > 0)
             db.DenetimKayitlari.Add(new DenetimKaydi
             {
-                Islem = DenetimIslemi.FisIletmeDuzenleme, PersonelId = personel.Id, OnaylayanPersonelId = onaylayan,
+                Islem = DenetimIslemi.PlatformBaglantisi, PersonelId = personel.Id, OnaylayanPersonelId = onaylayan,
                 VarlikTuru = nameof(PlatformBaglantisi), VarlikId = k.Id,
                 Aciklama = Kisalt($"{t.Ad} bağlantısı değişti: {string.Join(", ", degisen.Distinct())}", 500),
             });
@@ -324,7 +324,7 @@ public sealed class PlatformBaglantiServisi(PosDbContext db, IGizliVeriKoruyucu 
         var gizliDegisti = b.GizliSurum is not null && b.GizliSurum != k.GizliSurum;
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.FisIletmeDuzenleme, VarlikTuru = nameof(PlatformBaglantisi),
+            Islem = DenetimIslemi.PlatformBaglantisi, VarlikTuru = nameof(PlatformBaglantisi),
             VarlikId = k.Id,
             Aciklama = $"{t.Ad} bağlantısı web panelinden güncellendi" + (gizliDegisti ? " (gizli alanlar dahil)." : "."),
         });

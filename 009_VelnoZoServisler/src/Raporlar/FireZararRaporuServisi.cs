@@ -33,7 +33,7 @@ public sealed class FireZararRaporuServisi
         // Query filters are bypassed, so soft-deleted rows are excluded explicitly; the end bound
         // is exclusive, so adjacent periods never count a row twice.
         var veri = await _db.StokHareketleri.AsNoTracking().IgnoreQueryFilters()
-            .Where(h => !h.Silindi && h.Tur == (int)StokHareketTuru.Fire && h.Tarih >= basUtc && h.Tarih < bitUtc)
+            .Where(h => !h.Silindi && h.Tur == StokHareketTuru.Fire && h.Tarih >= basUtc && h.Tarih < bitUtc)
             .Select(h => new
             {
                 h.Tarih,

@@ -1,5 +1,6 @@
 using System.Globalization;
 using VelnoZo.Data;
+using VelnoZo.Data.Varliklar;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Servisler.Raporlar;
@@ -30,7 +31,7 @@ public sealed class KarZararServisi
 
         // Satışlar, satır maliyetleri ve ödemeleriyle birlikte alınır.
         var satislar = _db.Satislar.AsNoTracking()
-            .Where(s => s.Durum == Varliklar.SatisDurumu.Tamamlandi
+            .Where(s => s.Durum == SatisDurumu.Tamamlandi
                 && s.Tarih >= basUtc && s.Tarih < bitUtc)
             .Select(s => new
             {
@@ -62,7 +63,7 @@ public sealed class KarZararServisi
 
         // Veresiye tahsilatı ayrı bir tabloda (CariHareket, Tur=Tahsilat, SatisId=null).
         var tahsilat = await _db.CariHareketler.AsNoTracking()
-            .Where(h => h.Tur == Varliklar.CariHareketTuru.Tahsilat
+            .Where(h => h.Tur == CariHareketTuru.Tahsilat
                 && h.SatisId == null
                 && h.OlusturmaZamani >= basUtc && h.OlusturmaZamani < bitUtc)
             .SumAsync(h => h.Tutar, ct);
@@ -87,7 +88,7 @@ public sealed class KarZararServisi
         foreach (var s in satis)
         {
             // İade net satışı ve maliyeti düşürür.
-            var isaret = s.Tur == Varliklar.SatisTuru.Iade ? -1 : 1;
+            var isaret = s.Tur == SatisTuru.Iade ? -1 : 1;
             // Amounts are signed here, so a period with only returns yields negative net sales and
             // cost; the sum over periods stays consistent with the total row.
             Ekle(Anahtar(s.Tarih), isaret * s.GenelToplam, isaret * s.Maliyet, 0);
@@ -95,7 +96,7 @@ public sealed class KarZararServisi
         foreach (var g in gider) Ekle(Anahtar(g.Tarih), 0, 0, g.Tutar);
         // Only Masraf cash-register movements count as expenses in the P&L; other kinds appear
         // solely in the cash-flow table.
-        foreach (var k in kasaH.Where(x => x.Tur == Varliklar.KasaHareketTuru.Masraf))
+        foreach (var k in kasaH.Where(x => x.Tur == KasaHareketTuru.Masraf))
             Ekle(Anahtar(k.Tarih), 0, 0, k.Tutar);
 
         var donemler = gruplar
@@ -119,10 +120,10 @@ public sealed class KarZararServisi
         {
             // Such rows are skipped here because collections are summed separately from
             // CariHareketler below.
-            if (grup.Key == Varliklar.OdemeTuru.VeresiyeTahsilat) continue; // aşağıda ayrıca
+            if (grup.Key == OdemeTuru.Veresiye) continue; // aşağıda ayrıca
             nakitAkisi.Add(new($"Satış · {OdemeAdi(grup.Key)}",
-                Giris: grup.Where(x => x.Tur == Varliklar.SatisTuru.Satis).Sum(x => x.Tutar),
-                Cikis: grup.Where(x => x.Tur == Varliklar.SatisTuru.Iade).Sum(x => x.Tutar)));
+                Giris: grup.Where(x => x.Tur == SatisTuru.Satis).Sum(x => x.Tutar),
+                Cikis: grup.Where(x => x.Tur == SatisTuru.Iade).Sum(x => x.Tutar)));
         }
         if (tahsilat > 0) nakitAkisi.Add(new("Veresiye tahsilatı", tahsilat, 0));
         // Every cash-register kind except Giris is an outflow, including Masraf, which is
@@ -130,7 +131,7 @@ public sealed class KarZararServisi
         foreach (var grup in kasaH.GroupBy(k => k.Tur).OrderBy(g => g.Key))
         {
             var tutar = grup.Sum(x => x.Tutar);
-            nakitAkisi.Add(grup.Key == Varliklar.KasaHareketTuru.Giris
+            nakitAkisi.Add(grup.Key == KasaHareketTuru.ParaGirisi
                 ? new("Kasaya para girişi", tutar, 0)
                 : new(KasaAdi(grup.Key), 0, tutar));
         }
@@ -168,23 +169,23 @@ public sealed class KarZararServisi
         _ => bas.ToString("dd.MM.yyyy ddd", Tr),
     };
 
-    private static string OdemeAdi(Varliklar.OdemeTuru t) => t switch
+    private static string OdemeAdi(OdemeTuru t) => t switch
     {
-        Varliklar.OdemeTuru.Nakit => "Nakit",
-        Varliklar.OdemeTuru.KrediKarti => "Kart",
-        Varliklar.OdemeTuru.YemekKartı => "Yemek kartı",
-        Varliklar.OdemeTuru.Havale => "Havale / EFT",
-        Varliklar.OdemeTuru.Diger => "Diğer",
+        OdemeTuru.Nakit => "Nakit",
+        OdemeTuru.Kart => "Kart",
+        OdemeTuru.YemekKarti => "Yemek kartı",
+        OdemeTuru.Havale => "Havale / EFT",
+        OdemeTuru.Diger => "Diğer",
         _ => t.ToString(),
     };
 
-    private static string KasaAdi(Varliklar.KasaHareketTuru t) => t switch
+    private static string KasaAdi(KasaHareketTuru t) => t switch
     {
-        Varliklar.KasaHareketTuru.Masraf => "Kasadan masraf",
-        Varliklar.KasaHareketTuru.Banka => "Bankaya yatırma (kasadan çıkış)",
-        Varliklar.KasaHareketTuru.Avans => "Avans",
-        Varliklar.KasaHareketTuru.TedarikçiOdeme => "Tedarikçi ödemesi (kasadan)",
-        Varliklar.KasaHareketTuru.Diger => "Diğer çıkış",
+        KasaHareketTuru.Masraf => "Kasadan masraf",
+        KasaHareketTuru.BankayaYatirma => "Bankaya yatırma (kasadan çıkış)",
+        KasaHareketTuru.Avans => "Avans",
+        KasaHareketTuru.TedarikciOdemesi => "Tedarikçi ödemesi (kasadan)",
+        KasaHareketTuru.DigerCikis => "Diğer çıkış",
         _ => t.ToString(),
     };
 

@@ -49,7 +49,7 @@ public sealed class RaporServisi
 
         // Only completed receipts count toward totals; cancelled ones are kept in aralik solely
         // for the cancellation count.
-        var satislar = aralik.Where(a => a.Tur == SatisTuru.Normal && a.Durum == SatisDurumu.Tamamlandi).ToList();
+        var satislar = aralik.Where(a => a.Tur == SatisTuru.Satis && a.Durum == SatisDurumu.Tamamlandi).ToList();
         var iadeler = aralik.Where(a => a.Tur == SatisTuru.Iade && a.Durum == SatisDurumu.Tamamlandi).ToList();
 
         long brut = satislar.Sum(s => s.GenelToplam);
@@ -68,14 +68,14 @@ public sealed class RaporServisi
         var acikVardiya = await _db.Vardiyalar.AsNoTracking().CountAsync(v => v.Durum == VardiyaDurumu.Acik, ct);
 
         return new GostergeOzeti(baslangicUtc, bitisUtc, brut, iade, brut - iade,
-            indirim: satislar.Sum(s => s.IndirimToplam),
-            fisSayisi: satislar.Count,
-            iadeSayisi: iadeler.Count,
-            iptalSayisi: aralik.Count(a => a.Durum == SatisDurumu.IptalEdildi),
-            ortalamaSepet: satislar.Count == 0 ? 0 : (brut + satislar.Count / 2) / satislar.Count,
-            odemeDagilimi: odemeDagilimi,
-            kritikStokAdedi: kritikStok,
-            acikVardiyaSayisi: acikVardiya)
+            satislar.Sum(s => s.IndirimToplam),
+            satislar.Count,
+            iadeler.Count,
+            aralik.Count(a => a.Durum == SatisDurumu.Iptal),
+            satislar.Count == 0 ? 0 : (brut + satislar.Count / 2) / satislar.Count,
+            odemeDagilimi,
+            kritikStok,
+            acikVardiya)
         {
             KanalDagilimi = KanalDagilimi(satislar.Select(s => (s.Kanal, s.GenelToplam)),
                 iadeler.Select(s => (s.Kanal, s.GenelToplam)))

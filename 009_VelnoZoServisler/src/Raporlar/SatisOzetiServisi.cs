@@ -29,7 +29,7 @@ public sealed class SatisOzetiServisi
     /// </summary>
     private IQueryable<SatisSatiri> Satirlar(DateTime basUtc, DateTime bitUtc) =>
         _db.SatisSatirlari.AsNoTracking().IgnoreQueryFilters()
-           .Where(r => !r.Satis.Silindi && r.Satis.Durum == DocumentStatus.Tamamlandi
+           .Where(r => !r.Satis.Silindi && r.Satis.Durum == SatisDurumu.Tamamlandi
                        && r.Satis.Tarih >= basUtc && r.Satis.Tarih < bitUtc);
 
     /// <summary>Belirtilen UTC dönemi için özet; ürün adı, boş değilse ürünün <i>güncel</i> adından okunur.</summary>
@@ -122,7 +122,7 @@ public sealed class SatisOzetiServisi
 
     private IQueryable<Satis> Fisler() =>
         _db.Satislar.AsNoTracking().IgnoreQueryFilters()
-           .Where(s => !s.Silindi && s.Durum == DocumentStatus.Tamamlandi);
+           .Where(s => !s.Silindi && s.Durum == SatisDurumu.Tamamlandi);
 
     /// <summary>Fiş listesi: önce bir sayfalık fiş başlıkları, sonra bunların satırları, ödemeleri
     /// ve adisyon bilgileri toplu olarak okunur.</summary>
@@ -270,8 +270,8 @@ public sealed class SatisOzetiServisi
         return new(f.Id, f.FisNo, Utc(f.Tarih), f.Tur, f.KasaKodu, f.Personel, adisyon?.Garson,
             f.AraToplam, f.IndirimToplam, f.GenelToplam,
             nakit.Sum(o => o.Tutar),
-            od.Where(o => o.Tur == OdemeTuru.Banka).Sum(o => o.Tutar),
-            od.Where(o => o.Tur is not (OdemeTuru.Nakit or OdemeTuru.Banka)).Sum(o => o.Tutar),
+            od.Where(o => o.Tur == OdemeTuru.Kart).Sum(o => o.Tutar),
+            od.Where(o => o.Tur is not (OdemeTuru.Nakit or OdemeTuru.Kart)).Sum(o => o.Tutar),
             adisyon != null && !nakitAlindi ? adisyon.AlinanNakit : nakit.Sum(o => o.AlinanNakit ?? o.Tutar),
             adisyon != null && !nakitAlindi ? adisyon.ParaUstu : od.Sum(o => o.ParaUstu ?? 0),
             kalemSayisi, toplamMiktar)
@@ -287,6 +287,6 @@ public sealed class SatisOzetiServisi
 
     private sealed record OdemeSatiri(Guid SatisId, OdemeTuru Tur, Guid? OzelOdemeTuruId, long Tutar, long? AlinanNakit, long? ParaUstu);
     private sealed record FisBasligi(Guid Id, string FisNo, DateTime Tarih, SatisTuru Tur, string KasaKodu, string Personel,
-        long AraToplam, long IndirimToplam, long GenelToplam, EBelgeTuru BelgeTuru = EBelgeTuru.Yok, GibDurumu GibDurumu = GibDurumu.Gonderilmedi);
+        long AraToplam, long IndirimToplam, long GenelToplam, EBelgeTuru BelgeTuru = EBelgeTuru.Yok, GibDurumu GibDurumu = GibDurumu.Yok);
     private sealed record AdisyonBilgisi(string Garson, long AlinanNakit, long ParaUstu);
 }
