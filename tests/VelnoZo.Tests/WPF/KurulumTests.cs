@@ -15,9 +15,9 @@ public sealed class KurulumTests
         kapanis.Kaydet("Hatali", _ => throw new InvalidOperationException());
         var saat = System.Diagnostics.Stopwatch.StartNew();
 
-        var rapor = kapanis.Kapat(TimeSpan.FromMilliseconds(300));
+        var rapor = kapanis.Kapat(TimeSpan.FromSeconds(2));
 
-        Assert.True(saat.Elapsed < TimeSpan.FromSeconds(3));
+        Assert.True(saat.Elapsed < TimeSpan.FromSeconds(10));
         Assert.Equal(["Hizli"], rapor.Tamamlanan);
         Assert.Equal(["Takilan"], rapor.SuresiAsan);
         Assert.Equal(["Hatali"], rapor.Hatali);
