@@ -169,7 +169,7 @@ public sealed class PlatformBaglantiServisi(PosDbContext db, IGizliVeriKoruyucu 
         if (degisen.Count > 0)
             db.DenetimKayitlari.Add(new DenetimKaydi
             {
-                Islem = DenetimIslemi.FisIletmeDuzenleme, PersonelId = personel.Id, OnaylayanPersonelId = onaylayan,
+                Islem = DenetimIslemi.PlatformBaglantisi, PersonelId = personel.Id, OnaylayanPersonelId = onaylayan,
                 VarlikTuru = nameof(PlatformBaglantisi), VarlikId = k.Id,
                 Aciklama = Kisalt($"{t.Ad} bağlantısı değişti: {string.Join(", ", degisen.Distinct())}", 500),
             });
@@ -324,7 +324,7 @@ public sealed class PlatformBaglantiServisi(PosDbContext db, IGizliVeriKoruyucu 
         var gizliDegisti = b.GizliSurum is not null && b.GizliSurum != k.GizliSurum;
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.FisIletmeDuzenleme, VarlikTuru = nameof(PlatformBaglantisi),
+            Islem = DenetimIslemi.PlatformBaglantisi, VarlikTuru = nameof(PlatformBaglantisi),
             VarlikId = k.Id,
             Aciklama = $"{t.Ad} bağlantısı web panelinden güncellendi" + (gizliDegisti ? " (gizli alanlar dahil)." : "."),
         });
@@ -348,6 +348,22 @@ public sealed class PlatformBaglantiServisi(PosDbContext db, IGizliVeriKoruyucu 
         k.GizliAlanlarSifreli = gizli.Count == 0 ? null : koruyucu.Koru(JsonSerializer.Serialize(gizli, Json));
         k.GizliSurum = g.GizliSurum;
         await db.SaveChangesAsync(ct);
+    }
+
+    /// <summary>Şifreli gizli alanları çözer. <paramref name="sessiz"/> iken çözülemeyen kayıt boş
+    /// sözlük verir (alanlar yeniden girilene dek); değilse <see cref="GizliVeriCozulemediException"/> atılır.</summary>
+    private Dictionary<string, string> GizlileriCoz(PlatformBaglantisi k, bool sessiz)
+    {
+        if (string.IsNullOrEmpty(k.GizliAlanlarSifreli)) return new(StringComparer.Ordinal);
+        try
+        {
+            return new(JsonSerializer.Deserialize<Dictionary<string, string>>(koruyucu.Coz(k.GizliAlanlarSifreli), Json)
+                ?? [], StringComparer.Ordinal);
+        }
+        catch (Exception e) when (sessiz && e is GizliVeriCozulemediException or JsonException)
+        {
+            return new(StringComparer.Ordinal);
+        }
     }
 
     /// <summary>
