@@ -163,7 +163,8 @@ public sealed class SatisServisi
             var bakiye = await _db.DamgaHareketleri.Where(h => h.MusteriId == musteri.Id && h.DamgaKartiId == dkId).SumAsync(h => h.Adet, ct);
             if (bakiye < damgaKarti.GerekenDamga)
                 throw Hata(SatisHataKodu.DamgaGecersiz, $"'{damgaKarti.Ad}' için yeterli damga yok ({bakiye}/{damgaKarti.GerekenDamga}).");
-            if (DamgaServisi.BedavaIndirimi(DamgaServisi.Tanim(damgaKarti), damgaSatirlari) != istek.DamgaIndirimi)
+            var bedava = DamgaServisi.BedavaIndirimi(DamgaServisi.Tanim(damgaKarti), damgaSatirlari);
+            if (bedava <= 0 || bedava != istek.DamgaIndirimi)
                 throw Hata(SatisHataKodu.DamgaGecersiz, $"'{damgaKarti.Ad}' damga indirimi sepetle uyuşmuyor.");
         }
         else if (istek.DamgaIndirimi != 0)
