@@ -114,6 +114,6 @@ app.MapPost("/stub/akis", async (JsonObject degisiklik, Depo d, IHubContext<Kasa
 });
 app.MapGet("/stub/gonderilenler", (Depo d) => { lock (d) return Results.Json(d.Gonderilenler); });
 app.MapGet("/stub/yedekler", (Depo d) => { lock (d) return Results.Json(d.Yedekler); });
-app.MapGet("/stub/paylasimlar", (Depo d) => { lock (d) return Results.Json(d.Paylasimlar); });
+app.MapGet("/stub/paylasimlar", (Depo d) => { lock (d) return Results.Json(d.Paylasimlar.Select(p => new { belirtec = p.Key, p.Value.SatisId }).ToList()); });
 
 app.Run();
