@@ -212,7 +212,7 @@ public sealed partial class SenkronMotoru
     internal static async Task<SiparisDurumuDto> SiparisDurumuOlusturAsync(
         PosDbContext db, TimeProvider zaman, CancellationToken ct)
     {
-        var gelAllar = await new MasaSatisServisi(db, zaman).BekleyenGelAlSiparisleriAsync(ct);
+        var gelAllar = await new MasaSatisServisi(db, zaman).GelAlDurumlariAsync(ct);
         return new SiparisDurumuDto(zaman.GetUtcNow().UtcDateTime,
             gelAllar.Where(g => g.Durum == SiparisHazirlikDurumu.Hazirlaniyor).Select(g => g.SiparisNo).ToList(),
             gelAllar.Where(g => g.Durum == SiparisHazirlikDurumu.Hazir).Select(g => g.SiparisNo).ToList());
