@@ -98,7 +98,7 @@ public sealed class KasaBildirimIstemcisi : BackgroundService
                 // One pull on every (re)connect covers jobs whose notices arrived while the
                 // channel was down.
                 await CekAsync(durdur).ConfigureAwait(false);
-                await kapandi.Task.ConfigureAwait(false);
+                await kapandi.Task.WaitAsync(durdur).ConfigureAwait(false);
             }
             catch (OperationCanceledException) when (durdur.IsCancellationRequested)
             {
