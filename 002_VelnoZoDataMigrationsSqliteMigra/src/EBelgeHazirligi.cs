@@ -50,16 +50,16 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                     SatisId = table.Column<Guid>(type: "TEXT", nullable: false),
                     Durum = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
                     BelgeTuru = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
-                    DenemeSayisi = table.Column<int>(type: "INTEGER", nullable: false),
-                    SonHataTuru = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
+                    Deneme = table.Column<int>(type: "INTEGER", nullable: false),
+                    Entegrator = table.Column<string>(type: "TEXT", maxLength: 60, nullable: true),
                     SonDenemeZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    SonrakiDenemeZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    SonHataMesaji = table.Column<string>(type: "TEXT", maxLength: 60, nullable: true),
-                    EktraVeri = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
+                    GonderimZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    SonHata = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
+                    Yanit = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    KaliciHata = table.Column<bool>(type: "INTEGER", nullable: false),
-                    SiraNo = table.Column<long>(type: "INTEGER", nullable: false)
+                    Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {

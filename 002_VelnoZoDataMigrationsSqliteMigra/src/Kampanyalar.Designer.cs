@@ -10,8 +10,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace VelnoZo.Data.Migrations.Sqlite.Migrations
 {
-    [DbContext(typeof(PosDbContext))]
-    [Migration("20261120061850_Kampanyalar")]
     partial class Kampanyalar
     {
         /// <inheritdoc />

@@ -12,8 +12,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace VelnoZo.Data.Migrations.Sqlite.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PosDbContext))]
-    [Migration("20261130132014_MutfakEkrani")]
     public partial class MutfakEkrani : Migration
     {
         /// <inheritdoc />

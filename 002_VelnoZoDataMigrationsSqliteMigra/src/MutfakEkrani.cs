@@ -21,20 +21,20 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                 columns: table => new
                 {
                     Id = table.Column<Guid>(type: "TEXT", nullable: false),
-                    IstasyonAdi = table.Column<string>(type: "TEXT", maxLength: 40, nullable: true),
-                    MasaAdi = table.Column<string>(type: "TEXT", maxLength: 120, nullable: false),
-                    Konum = table.Column<string>(type: "TEXT", maxLength: 100, nullable: true),
+                    Baslik = table.Column<string>(type: "TEXT", maxLength: 120, nullable: false),
+                    Bolum = table.Column<string>(type: "TEXT", maxLength: 40, nullable: true),
+                    Kanal = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
                     AdisyonId = table.Column<Guid>(type: "TEXT", nullable: true),
-                    AgAdresi = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
-                    Not = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
+                    PersonelAdi = table.Column<string>(type: "TEXT", maxLength: 100, nullable: true),
+                    SiparisNotu = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
                     Durum = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
                     GelisZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    HazirlandiZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    PersonelId = table.Column<Guid>(type: "TEXT", nullable: true),
+                    HazirZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    KasaId = table.Column<Guid>(type: "TEXT", nullable: true),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    SilindiMi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    SyncDurumu = table.Column<long>(type: "INTEGER", nullable: false)
+                    Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -50,17 +50,17 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                     MutfakFisiId = table.Column<Guid>(type: "TEXT", nullable: false),
                     UrunAdi = table.Column<string>(type: "TEXT", maxLength: 200, nullable: false),
                     Miktar = table.Column<long>(type: "INTEGER", nullable: false),
-                    Hazirlandi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    Aciklama = table.Column<string>(type: "TEXT", maxLength: 1000, nullable: true),
-                    UlasimTipi = table.Column<string>(type: "TEXT", maxLength: 200, nullable: true),
-                    TavsiyeTipi = table.Column<string>(type: "TEXT", maxLength: 40, nullable: true),
-                    Sira = table.Column<int>(type: "INTEGER", nullable: false),
-                    Iptal = table.Column<bool>(type: "INTEGER", nullable: false),
-                    HazirlandiZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    Hazir = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Kurs = table.Column<string>(type: "TEXT", maxLength: 40, nullable: true),
+                    Not = table.Column<string>(type: "TEXT", maxLength: 200, nullable: true),
+                    Ozellikler = table.Column<string>(type: "TEXT", maxLength: 1000, nullable: true),
+                    SiraNo = table.Column<int>(type: "INTEGER", nullable: false),
+                    OndalikliMi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    HazirZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    SilindiMi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    SyncDurumu = table.Column<long>(type: "INTEGER", nullable: false)
+                    Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {

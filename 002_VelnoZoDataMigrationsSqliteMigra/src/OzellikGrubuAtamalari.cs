@@ -23,7 +23,7 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    RowVersion = table.Column<long>(type: "INTEGER", nullable: false)
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -57,12 +57,12 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                     Id = table.Column<Guid>(type: "TEXT", nullable: false),
                     SablonId = table.Column<Guid>(type: "TEXT", nullable: false),
                     GrupAdi = table.Column<string>(type: "TEXT", maxLength: 60, nullable: false),
-                    MinSecim = table.Column<int>(type: "INTEGER", nullable: false),
-                    MaksSecim = table.Column<int>(type: "INTEGER", nullable: false),
+                    EnAz = table.Column<int>(type: "INTEGER", nullable: false),
+                    EnCok = table.Column<int>(type: "INTEGER", nullable: false),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    RowVersion = table.Column<long>(type: "INTEGER", nullable: false)
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {

@@ -9,8 +9,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace VelnoZo.Data.Migrations.Sqlite.Migrations
 {
-    [DbContext(typeof(PosDbContext))]
-    [Migration("20261130131337_OzellikGrubuVePorsiyon")]
     partial class OzellikGrubuVePorsiyon
     {
         /// <inheritdoc />

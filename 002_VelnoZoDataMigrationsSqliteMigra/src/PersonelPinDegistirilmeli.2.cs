@@ -11,5 +11,23 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
     [Migration("20261130032522_PersonelPinDegistirilmeli")]
     public partial class PersonelPinDegistirilmeli : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<bool>(
+                name: "PinDegistirilmeli",
+                table: "Personeller",
+                type: "INTEGER",
+                nullable: false,
+                defaultValue: false);
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropColumn(
+                name: "PinDegistirilmeli",
+                table: "Personeller");
+        }
     }
 }

@@ -5,8 +5,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace VelnoZo.Data.Migrations.Sqlite.Migrations;
 
-[DbContext(typeof(PosDbContext))]
-[Migration("20261120150132_PlatformSiparisleri")]
 public partial class PlatformSiparisleri : Migration
 {
     /// <summary>

@@ -25,19 +25,19 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                     Platform = table.Column<string>(type: "TEXT", maxLength: 60, nullable: false),
                     DisSiparisNo = table.Column<string>(type: "TEXT", maxLength: 80, nullable: false),
                     Durum = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
-                    Magaza = table.Column<string>(type: "TEXT", maxLength: 120, nullable: true),
-                    MusteriAdi = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
-                    MusteriAdres = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
+                    Adres = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
+                    MusteriAdi = table.Column<string>(type: "TEXT", maxLength: 120, nullable: true),
+                    KalemlerJson = table.Column<string>(type: "TEXT", nullable: false),
                     Toplam = table.Column<long>(type: "INTEGER", nullable: false),
-                    Odeme = table.Column<string>(type: "TEXT", nullable: false),
+                    Not = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
                     GelisZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    HedefZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    RedNedeni = table.Column<string>(type: "TEXT", maxLength: 200, nullable: true),
-                    BirimSiparisId = table.Column<Guid>(type: "TEXT", nullable: true),
-                    OlusturulmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    KararZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    RedSebebi = table.Column<string>(type: "TEXT", maxLength: 200, nullable: true),
+                    AdisyonId = table.Column<Guid>(type: "TEXT", nullable: true),
+                    OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    Guvenilmez = table.Column<long>(type: "INTEGER", nullable: false)
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {

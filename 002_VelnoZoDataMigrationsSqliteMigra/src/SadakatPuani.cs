@@ -42,15 +42,15 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                     Id = table.Column<Guid>(type: "TEXT", nullable: false),
                     MusteriId = table.Column<Guid>(type: "TEXT", nullable: false),
                     SatisId = table.Column<Guid>(type: "TEXT", nullable: true),
-                    Tip = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
-                    Fark = table.Column<long>(type: "INTEGER", nullable: false),
+                    Tur = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
+                    Puan = table.Column<long>(type: "INTEGER", nullable: false),
                     Zaman = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    KullaniciId = table.Column<Guid>(type: "TEXT", nullable: true),
+                    PersonelId = table.Column<Guid>(type: "TEXT", nullable: true),
                     Aciklama = table.Column<string>(type: "TEXT", maxLength: 200, nullable: true),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    SilinmeBayragi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    SenkronId = table.Column<long>(type: "INTEGER", nullable: false)
+                    Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {

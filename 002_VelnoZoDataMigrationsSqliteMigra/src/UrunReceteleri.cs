@@ -45,7 +45,7 @@ public partial class UrunReceteleri : Migration
                 OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                 GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                 Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
-                SurumNo = table.Column<long>(type: "INTEGER", nullable: false)
+                Surum = table.Column<long>(type: "INTEGER", nullable: false)
             },
             constraints: table =>
             {

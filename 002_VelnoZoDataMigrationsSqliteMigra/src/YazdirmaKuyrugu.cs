@@ -8,7 +8,7 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
     /// <inheritdoc />
     [DbContext(typeof(PosDbContext))]
     [Migration("20261120104411_YazdirmaKuyrugu")]
-    public class YazdirmaKuyrugu : Migration
+    public partial class YazdirmaKuyrugu : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
@@ -21,20 +21,20 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                 columns: table => new
                 {
                     Id = table.Column<Guid>(type: "TEXT", nullable: false),
-                    MasaSiparisId = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
-                    HedefYazici = table.Column<string>(type: "TEXT", maxLength: 40, nullable: true),
-                    SablonAdi = table.Column<string>(type: "TEXT", maxLength: 120, nullable: false),
-                    VeriJson = table.Column<string>(type: "TEXT", nullable: false),
-                    Durum = table.Column<int>(type: "INTEGER", nullable: false),
-                    DenemeSayisi = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
+                    Deneme = table.Column<int>(type: "INTEGER", nullable: false),
+                    Baslik = table.Column<string>(type: "TEXT", maxLength: 120, nullable: false),
+                    Hedef = table.Column<string>(type: "TEXT", maxLength: 40, nullable: true),
+                    Tur = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
+                    Durum = table.Column<string>(type: "TEXT", maxLength: 32, nullable: false),
+                    Yuk = table.Column<string>(type: "TEXT", nullable: false),
                     SonHata = table.Column<string>(type: "TEXT", maxLength: 500, nullable: true),
-                    YazdirmaBaslangicZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    TamamlamaZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    NihaiBasarisiz = table.Column<bool>(type: "INTEGER", nullable: false),
+                    BasilmaZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    SonDenemeZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    SilindiMi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    Notlar = table.Column<long>(type: "INTEGER", nullable: false)
+                    YedekKullanildi = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {
