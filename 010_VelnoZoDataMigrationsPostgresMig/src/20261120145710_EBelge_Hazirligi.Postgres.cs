@@ -48,18 +48,18 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                 {
                     Id = table.Column<Guid>(type: "uuid", nullable: false),
                     SatisId = table.Column<Guid>(type: "uuid", nullable: false),
-                    Donem = table.Column<string>(type: "character varying(32)", maxLength: 32, nullable: false),
+                    BelgeTuru = table.Column<string>(type: "character varying(32)", maxLength: 32, nullable: false),
                     Durum = table.Column<string>(type: "character varying(32)", maxLength: 32, nullable: false),
-                    DeneyimSayisi = table.Column<int>(type: "integer", nullable: false),
-                    HataMesaji = table.Column<string>(type: "character varying(500)", maxLength: 500, nullable: true),
+                    Deneme = table.Column<int>(type: "integer", nullable: false),
+                    Entegrator = table.Column<string>(type: "character varying(60)", maxLength: 60, nullable: true),
                     GonderimZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    EnSonKontrolZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    HataKodu = table.Column<string>(type: "character varying(60)", maxLength: 60, nullable: true),
-                    GibYaniti = table.Column<string>(type: "character varying(500)", maxLength: 500, nullable: true),
+                    SonDenemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    SonHata = table.Column<string>(type: "character varying(500)", maxLength: 500, nullable: true),
+                    Yanit = table.Column<string>(type: "character varying(500)", maxLength: 500, nullable: true),
                     OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
-                    ErpFrontEndMaxRenew = table.Column<bool>(type: "boolean", nullable: false),
-                    ChefId = table.Column<long>(type: "bigint", nullable: false)
+                    Silindi = table.Column<bool>(type: "boolean", nullable: false),
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {

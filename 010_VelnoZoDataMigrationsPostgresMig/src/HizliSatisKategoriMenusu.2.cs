@@ -1,5 +1,4 @@
 using System;
-using VelnoZo.Data.Veritabanlar;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;

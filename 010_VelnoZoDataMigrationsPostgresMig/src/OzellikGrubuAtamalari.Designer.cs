@@ -10,8 +10,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace VelnoZo.Data.Migrations.Postgres.Migrations
 {
-    [DbContext(typeof(PosDbContext))]
-    [Migration("20261201050300_OzellikGrubuAtamalari")]
     partial class OzellikGrubuAtamalari
     {
         /// <inheritdoc />

@@ -28,10 +28,10 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                     SablonId = table.Column<Guid>(type: "uuid", nullable: false),
                     KategoriId = table.Column<Guid>(type: "uuid", nullable: true),
                     UrunId = table.Column<Guid>(type: "uuid", nullable: true),
-                    EklenmeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     Silindi = table.Column<bool>(type: "boolean", nullable: false),
-                    Versiyon = table.Column<long>(type: "bigint", nullable: false)
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -70,12 +70,12 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                     Id = table.Column<Guid>(type: "uuid", nullable: false),
                     SablonId = table.Column<Guid>(type: "uuid", nullable: false),
                     GrupAdi = table.Column<string>(type: "character varying(60)", maxLength: 60, nullable: false),
-                    Siralama = table.Column<int>(type: "integer", nullable: false),
-                    Tekil = table.Column<int>(type: "integer", nullable: false),
-                    EklenmeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    EnAz = table.Column<int>(type: "integer", nullable: false),
+                    EnCok = table.Column<int>(type: "integer", nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     Silindi = table.Column<bool>(type: "boolean", nullable: false),
-                    Versiyon = table.Column<long>(type: "bigint", nullable: false)
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {

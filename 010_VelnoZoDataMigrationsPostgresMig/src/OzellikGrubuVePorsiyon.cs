@@ -42,11 +42,11 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                     UrunId = table.Column<Guid>(type: "uuid", nullable: false),
                     GrupAdi = table.Column<string>(type: "character varying(60)", maxLength: 60, nullable: false),
                     EnAz = table.Column<int>(type: "integer", nullable: false),
-                    EnFazla = table.Column<int>(type: "integer", nullable: false),
-                    EklemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    EnCok = table.Column<int>(type: "integer", nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     Silindi = table.Column<bool>(type: "boolean", nullable: false),
-                    XminObsolete = table.Column<long>(type: "bigint", nullable: false)
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {

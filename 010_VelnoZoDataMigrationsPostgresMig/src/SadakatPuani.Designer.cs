@@ -14,5 +14,80 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
     [Migration("20261120095651_SadakatPuani")]
     public partial class SadakatPuani : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "Notlar",
+                table: "Musteriler",
+                type: "character varying(500)",
+                maxLength: 500,
+                nullable: true);
+
+            migrationBuilder.AddColumn<long>(
+                name: "Puan",
+                table: "Musteriler",
+                type: "bigint",
+                nullable: false,
+                defaultValue: 0L);
+
+            migrationBuilder.CreateTable(
+                name: "PuanHareketleri",
+                columns: table => new
+                {
+                    Id = table.Column<Guid>(type: "uuid", nullable: false),
+                    MusteriId = table.Column<Guid>(type: "uuid", nullable: false),
+                    Aciklama = table.Column<string>(type: "character varying(200)", maxLength: 200, nullable: true),
+                    GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    PersonelId = table.Column<Guid>(type: "uuid", nullable: true),
+                    Puan = table.Column<long>(type: "bigint", nullable: false),
+                    SatisId = table.Column<Guid>(type: "uuid", nullable: true),
+                    Silindi = table.Column<bool>(type: "boolean", nullable: false),
+                    Surum = table.Column<long>(type: "bigint", nullable: false),
+                    Tur = table.Column<string>(type: "character varying(32)", maxLength: 32, nullable: false),
+                    Zaman = table.Column<DateTime>(type: "timestamp with time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_PuanHareketleri", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_PuanHareketleri_Musteriler_MusteriId",
+                        column: x => x.MusteriId,
+                        principalTable: "Musteriler",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PuanHareketleri_GuncellemeZamani",
+                table: "PuanHareketleri",
+                column: "GuncellemeZamani");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PuanHareketleri_MusteriId_Zaman",
+                table: "PuanHareketleri",
+                columns: new[] { "MusteriId", "Zaman" });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PuanHareketleri_SatisId",
+                table: "PuanHareketleri",
+                column: "SatisId");
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropTable(
+                name: "PuanHareketleri");
+
+            migrationBuilder.DropColumn(
+                name: "Notlar",
+                table: "Musteriler");
+
+            migrationBuilder.DropColumn(
+                name: "Puan",
+                table: "Musteriler");
+        }
     }
 }

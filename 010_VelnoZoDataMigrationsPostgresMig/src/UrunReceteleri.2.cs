@@ -10,8 +10,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace VelnoZo.Data.Migrations.Postgres.Migrations
 {
-    [DbContext(typeof(PosDbContext))]
-    [Migration("20261120103252_UrunReceteleri")]
     public partial class UrunReceteleri : Migration
     {
         #region Generated Migration Code

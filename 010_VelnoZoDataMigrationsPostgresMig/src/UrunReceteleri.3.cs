@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace VelnoZo.Data.Migrations.Postgres.Migrations
 {
-    [DbContext(typeof(PosDbContext))]
-    [Migration("20261120103252_UrunReceteleri")]
     public partial class UrunReceteleri : Migration
     {
         /// <summary>

@@ -40,11 +40,11 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                     UrunId = table.Column<Guid>(type: "uuid", nullable: false),
                     MalzemeUrunId = table.Column<Guid>(type: "uuid", nullable: false),
                     Miktar = table.Column<long>(type: "bigint", nullable: false),
-                    Sira = table.Column<int>(type: "integer", nullable: false),
+                    SiraNo = table.Column<int>(type: "integer", nullable: false),
                     OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     Silindi = table.Column<bool>(type: "boolean", nullable: false),
-                    RowVersion = table.Column<long>(type: "bigint", nullable: false),
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {
