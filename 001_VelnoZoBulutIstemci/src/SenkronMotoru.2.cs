@@ -97,8 +97,8 @@ public sealed partial class SenkronMotoru
                 u.Barkodlar.Add(new UrunBarkodu { Barkod = Kod, Carpan = gr.Carpan > 0 ? gr.Carpan : 1000, OzelFiyat = gr.OzelFiyat });
         }
 
-        await KategoriUygulaAsync(db, u, g, ct);
-        await KafeAlanlariniUygulaAsync(db, u, g, ct);
+        await KategoriBaglaAsync(db, u, g, ct);
+        await UrunMenuAlanlariUygulaAsync(db, u, g, ct);
         OzellikleriUygula(u, g);
         // Hazırlanma bölümü: panel göndermişse yerele aktarılır; göndermemişse yereldeki atama korunur.
         if (g.HazirlanmaBolumu != null)
@@ -204,7 +204,7 @@ public sealed partial class SenkronMotoru
         {
             Id = g.Id,
             UrunId = urun.Id,
-            Tur = StokHareketTuru.GirisTuzeltmesi,
+            Tur = StokHareketTuru.Duzeltme,
             Miktar = delta,
             BirimMaliyet = urun.AlisFiyati,
             KaynakBelgeTuru = KaynakBelgeTuru.Manuel,
@@ -214,7 +214,7 @@ public sealed partial class SenkronMotoru
         });
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.UrunGuncellendi,
+            Islem = DenetimIslemi.UrunGuncelleme,
             VarlikTuru = nameof(StokHareketi),
             VarlikId = g.Id,
             EskiDeger = mevcut.ToString(CultureInfo.InvariantCulture),
