@@ -256,3 +256,6 @@ public sealed partial class FisOnizlemeViewModel : ObservableObject
     [RelayCommand]
     public void Kapat() => KapatIstendi?.Invoke(this, EventArgs.Empty);
 }
+
+/// <summary>Fiş önizleme sekmeleri (SeciliSekme sırası).</summary>
+public enum FisOnizlemeSekmesi { Rulo80mm = 0, A4 = 1, DegisimFisi = 2 }

@@ -28,6 +28,9 @@ public sealed partial class MiktarGirisViewModel : ObservableObject
     /// <summary>Onaylanan miktar (Tamam'dan sonra dolu); null — vazgeçildi.</summary>
     public decimal? Sonuc { get; private set; }
 
+    /// <summary>Metin geçerli bir miktar mı (Tamam düğmesi buna bağlıdır).</summary>
+    public bool Gecerli => Coz(Metin) is not null;
+
     [ObservableProperty] private string? _hata;
 
     /// <summary>Pencere bunu dinler (Tamam/Vazgeç) ve kapatır.</summary>

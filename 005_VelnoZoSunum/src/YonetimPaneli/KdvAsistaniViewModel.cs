@@ -171,6 +171,8 @@ public sealed partial class KdvAsistaniViewModel : ObservableObject
     }
 
     // Uygula, SorCommand gibi Temizle()'yi çağırmaz: önceki öneri ve mesajlar ekranda kalır.
+    /// <summary>Bir soru sürerken yeni soru sorulmaz.</summary>
+    private bool SorulabilirMi() => !Soruluyor;
     private bool UygulanabilirMi() => !Soruluyor && Oneri is not null && _uygula is not null;
 
     [RelayCommand(CanExecute = nameof(UygulanabilirMi))]
