@@ -1,10 +1,10 @@
 using VelnoZo.Ortak.Belgeler;
 using VelnoZo.Servisler.KatalogVeCari;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using Doc = MigraDoc.DocumentObjectModel.Document;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using Doc = MigraDocCore.DocumentObjectModel.Document;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 
 namespace VelnoZo.Sunum.Belgeler;
 

@@ -1,9 +1,9 @@
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Ortak.Belgeler;
 using VelnoZo.Ortak.Yardim;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.Rendering;
 
 namespace VelnoZo.Sunum.Belgeler;
 

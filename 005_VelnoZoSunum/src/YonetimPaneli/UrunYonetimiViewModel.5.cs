@@ -14,37 +14,6 @@ namespace VelnoZo.Sunum.YonetimPaneli;
 /// <summary>Ürün / tarife yönetimi.</summary>
 public sealed partial class UrunYonetimiViewModel : YonetimBolumu
 {
-    [ObservableProperty]
-    private string _aramaMetni = string.Empty;
-
-    [ObservableProperty]
-    private bool _pasifleriGoster;
-
-    [ObservableProperty]
-    private UrunListeSatiri? _seciliUrun;
-
-    [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(KartBasligi))]
-    [NotifyPropertyChangedFor(nameof(MevcutUrunMu))]
-    private bool _yeniMi;
-
-    [ObservableProperty]
-    private Guid? _duzenlenenUrunId;
-
-    [ObservableProperty]
-    private long _surum;
-
-    [ObservableProperty]
-    private string _formAd = string.Empty;
-
-    [ObservableProperty]
-    private string _formBarkodMetni = string.Empty;
-
-    [ObservableProperty]
-    private string _formKisaAd = string.Empty;
-
-    [ObservableProperty]
-    private KatalogSecenegi? _formKategori;
 
     /// <summary>Ürün özelliklerini kaydeder; ürün önce kaydedilmiş olmalıdır.</summary>
     [RelayCommand]
