@@ -16,6 +16,7 @@ using VelnoZo.Sunum.Oturum;
 using VelnoZo.Sunum.Yasal;
 using VelnoZo.Servisler;
 using VelnoZo.Servisler.Sifirlama;
+using VelnoZo.WPF.Kurulum;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
@@ -243,7 +244,7 @@ public partial class App : System.Windows.Application
             // does. Until this line, the earlier dialogs ran under the default shutdown mode.
             ShutdownMode = ShutdownMode.OnExplicitShutdown;
             await _host.Services.GetRequiredService<IGezinmeServisi>()
-                .GitAsync(Ekran.AnaMenu);
+                .GitAsync(Ekran.Giris);
         }
         catch (OturumHatasi ex)
         {
@@ -538,25 +539,26 @@ public partial class App : System.Windows.Application
     private async Task DuyurulariGosterAsync()
     {
         var api = _host!.Services.GetRequiredService<IBulutApi>();
-        // Abone kimliği yoksa duyuru istenmez.
-        (string AboneAnahtari, string KanalHimayesiAnahtari)? kimlik;
-        try { kimlik = await api.AboneKimligiAlAsync(); }
+        // Cihaz kimliği yoksa duyuru istenmez.
+        (string CihazAnahtari, string Hwid)? kimlik;
+        try { kimlik = await _host.Services.GetRequiredService<LisansKapisi>().CihazKimligiAsync(); }
         catch (Exception) { return; }
         if (kimlik is null)
         {
             return;
         }
         // Abonelik yoksa duyuru denetimine girilmez.
-        var panel = await api.GirisPaneliAsync();
-        // Announcements are fetched only when there is a subscription with a positive id and a
-        // non-empty channel key.
-        if (panel.Deger is null || panel.Deger.AbonelikId <= 0
-            || kimlik.Value.KanalHimayesiAnahtari.Length == 0)
+        GirisPaneliDto? panel;
+        try { panel = await api.GirisPaneliAsync(kimlik.Value.CihazAnahtari, kimlik.Value.Hwid); }
+        catch (Exception) { return; }
+        // Announcements are fetched only when the panel answered and the device has a non-empty
+        // hardware id.
+        if (panel is null || kimlik.Value.Hwid.Length == 0)
         {
             return;
         }
         IReadOnlyList<DuyuruDto> duyurular;
-        try { duyurular = await api.DuyurulariAlAsync(); }
+        try { duyurular = await api.DuyurularAsync(kimlik.Value.CihazAnahtari, kimlik.Value.Hwid); }
         catch (Exception) { return; }
         if (duyurular.Count == 0)
         {
@@ -569,7 +571,7 @@ public partial class App : System.Windows.Application
         foreach (var duyuru in duyurular)
         {
             MesajPenceresi.Goster(sahip,
-                duyuru.Baslik.Length > 0 ? duyuru.Baslik : "Duyuru", duyuru.Icerik,
+                duyuru.Baslik.Length > 0 ? duyuru.Baslik : "Duyuru", duyuru.Mesaj,
                 MesajTuru.Bilgi);
             // Each announcement is acknowledged right after its window closes. A failure partway
             // through leaves the later ones unacknowledged.

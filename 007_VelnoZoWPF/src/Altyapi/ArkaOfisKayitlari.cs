@@ -17,6 +17,7 @@ using VelnoZo.WPF.Pencereler.Diyaloglar;
 using VelnoZo.WPF.Pencereler.Vardiya;
 using VelnoZo.WPF.YonetimPaneli;
 using VelnoZo.Data;
+using VelnoZo.WPF.Kurulum;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 

@@ -1,5 +1,6 @@
 using VelnoZo.Donanim;
 using VelnoZo.Servisler.Ayarlar;
+using VelnoZo.WPF.Kurulum;
 
 namespace VelnoZo.WPF.Altyapi;
 

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using VelnoZo.Donanim;
+using VelnoZo.WPF.Kurulum;
 
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;

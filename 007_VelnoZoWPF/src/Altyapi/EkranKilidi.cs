@@ -101,7 +101,7 @@ internal sealed class EkranKilidi
             _sp.GetService<TimeProvider>())
         {
             KullaniciDegisebilir = kullaniciDegisebilir,
-            KullaniciDegisimEngeli = ekran == Ekran.Adisyon
+            KullaniciDegisimEngeli = ekran == Ekran.MasaSatis
                 ? "Adisyonda kaydedilmemiş değişiklik var: kilidi önce aynı kişi açmalı (siparişi kaydedip sonra kullanıcı değiştirin)."
                 : "Sepette açık satış var: kilidi önce satışı başlatan kişi açmalı (satışı tamamlayıp ya da beklemeye alıp sonra kullanıcı değiştirin)."
         };

@@ -6,6 +6,7 @@ using VelnoZo.Sunum.OnKasa;
 using VelnoZo.Sunum.Ortak;
 using VelnoZo.Sunum.Yazdirma;
 using VelnoZo.WPF.Pencereler.OnKasa;
+using VelnoZo.WPF.Kurulum;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace VelnoZo.WPF.Altyapi;
@@ -24,7 +25,7 @@ internal static class OnKasaKayitlari
         services.AddSingleton<IOnKasaDiyaloglari, WpfOnKasaDiyaloglari>();
         services.AddSingleton<IGorselSecici, WpfGorselSecici>();
 
-        EkranKayitlari.EkranKaydet(services, Ekran.OnKasa, sp =>
+        EkranKayitlari.EkranKaydet(services, Ekran.HizliSatis, sp =>
         {
             // Hesap ekranı: kabuk oturum açmadan pencere üretmez (EkranKilidi), dolayısıyla
             // burada oturum tamamdır ve `KasaOturumu()` güvenlidir.
@@ -39,7 +40,7 @@ internal static class OnKasaKayitlari
                 vm, sp.GetRequiredService<VelnoZo.Donanim.IKlavyeBarkodDinleyici>());
             // Hesap ekranı: boşta ve satır yokken tuş/fare kabuk kilidinede düşülür.
             sp.GetRequiredService<EkranKilidi>().Bagla(
-                pencere, Ekran.OnKasa,
+                pencere, Ekran.HizliSatis,
                 () => vm.Satirlar.Count == 0);
             // Bağlı garsonlardan gelen sipariş bildirimlerini üst saat çubuğundaki zil üzerinde biriktir.
             pencere.BildirimZili.Bagla(sp.GetService<BildirimMerkezi>());
@@ -68,7 +69,7 @@ internal static class OnKasaKayitlari
 
         // Kafe modu: standart hesap ekranıyla aynı HizliSatisViewModel'i kullanarak ayrı
         // tam ekran pencere (KafeModuPenceresi).
-        EkranKayitlari.EkranKaydet(services, Ekran.KafeMod, sp =>
+        EkranKayitlari.EkranKaydet(services, Ekran.KafeModu, sp =>
         {
             var oturum = sp.GetRequiredService<IOturumServisi>().KasaOturumu();
             var vm = ActivatorUtilities.CreateInstance<HizliSatisViewModel>(sp, oturum);
@@ -80,7 +81,7 @@ internal static class OnKasaKayitlari
             var pencere = new Pencereler.KafeModuPenceresi(
                 vm, sp.GetRequiredService<VelnoZo.Donanim.IKlavyeBarkodDinleyici>());
             sp.GetRequiredService<EkranKilidi>().Bagla(
-                pencere, Ekran.KafeMod,
+                pencere, Ekran.KafeModu,
                 () => vm.Satirlar.Count == 0);
             pencere.BildirimZili.Bagla(sp.GetService<BildirimMerkezi>());
             MusteriEkraniniBagla(pencere, vm, ayarYayini);

@@ -1,4 +1,5 @@
 using VelnoZo.Servisler.Sifirlama;
+using VelnoZo.WPF.Kurulum;
 
 namespace VelnoZo.WPF.Altyapi;
 /// <summary>

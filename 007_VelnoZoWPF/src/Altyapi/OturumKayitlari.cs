@@ -9,6 +9,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using VelnoZo.WPF.Pencereler.Bulut;
 using VelnoZo.WPF.Pencereler.Oturum;
+using VelnoZo.WPF.Kurulum;
 
 namespace VelnoZo.WPF.Altyapi;
 
@@ -66,7 +67,7 @@ internal static class OturumKayitlari
 
         // The screen settings feed is optional here; the screen selection view model receives null
         // when it is not registered.
-        EkranKayitlari.EkranKaydet(services, Ekran.Oturum, sp =>
+        EkranKayitlari.EkranKaydet(services, Ekran.EkranSecimi, sp =>
             new EkranSecimiPenceresi(new EkranSecimiViewModel(
                 sp.GetRequiredService<IOturumServisi>(),
                 sp.GetRequiredService<IGezinmeServisi>(),

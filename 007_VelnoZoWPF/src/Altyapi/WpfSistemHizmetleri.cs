@@ -10,6 +10,7 @@ using VelnoZo.Data;
 using VelnoZo.Ortak.Sozlesmeler;
 using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.WPF.Pencereler.Bulut;
+using VelnoZo.WPF.Kurulum;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Win32;
