@@ -1,4 +1,7 @@
 using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Hosting;
+using VelnoZo.Donanim;
 using VelnoZo.WPF.Kurulum;
 using Xunit;
 
@@ -34,5 +37,24 @@ public sealed class KurulumTests
         // /proc/self exists but takes no new files, even for root.
         var ex = Assert.Throws<SqliteException>(() => VeritabaniKlasoru.Hazirla("/proc/self"));
         Assert.True(VeritabaniKlasoru.SaltOkunurHatasiMi(ex));
+    }
+
+    [Fact]
+    public void Appsettings_exe_yanindan_uygulama_ayarlarina_baglanir()
+    {
+        // As App.OnStartup reads it: the host's configuration, content root beside the exe.
+        var builder = Host.CreateApplicationBuilder(new HostApplicationBuilderSettings
+        {
+            ContentRootPath = AppContext.BaseDirectory
+        });
+
+        var ayarlar = builder.Configuration.Get<UygulamaAyarlari>()!;
+
+        Assert.Equal("Sqlite", ayarlar.Veritabani.Saglayici);
+        Assert.Equal("K1", ayarlar.Oturum.KasaKodu);
+        Assert.True(ayarlar.Fis.KdvDokumuGoster);
+        Assert.Equal(YaziciBaglantiTuru.Windows, ayarlar.Donanim.Yazici.Tur);
+        Assert.Equal(BarkodKaynakTuru.KlavyeEmulasyonu, ayarlar.Donanim.BarkodOkuyucu.Tur);
+        Assert.Equal("127.0.0.1", new Uri(ayarlar.Bulut.Adres).Host);
     }
 }
