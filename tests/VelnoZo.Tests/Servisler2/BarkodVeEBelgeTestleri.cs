@@ -1,0 +1,62 @@
+using Microsoft.EntityFrameworkCore;
+using VelnoZo.Data.Varliklar;
+using VelnoZo.Servisler.EBelge;
+using VelnoZo.Servisler.KatalogVeCari;
+using Xunit;
+
+namespace VelnoZo.Tests.Servisler2;
+
+public class BarkodVeEBelgeTestleri
+{
+    private static string Ean13(string govde) => govde + TeraziBarkodu.KontrolHanesi(govde);
+
+    [Fact]
+    public async Task BarkodKoliVeTeraziEtiketleriniCozer()
+    {
+        await using var tv = await Veri.KuruluAsync();
+        await using (var db = tv.Ac())
+        {
+            db.Ayarlar.Add(new Ayar { Anahtar = "Terazi.FiyatOnEkleri", Deger = "21" });
+            await db.SaveChangesAsync();
+        }
+        await using var db2 = tv.Ac();
+        var servis = new BarkodSorguServisi(db2);
+
+        // Su'nun 24'lü koli barkodu: bir okutma 24 adet, koli fiyatı 100,00.
+        var koli = await servis.CozAsync(Ean13("869000000005"));
+        Assert.Equal(("Su 0,5 L", BarkodTuru.Normal, 24000L, 10000L), (koli!.UrunAdi, koli.Tur, koli.Miktar, koli.SatirTutari));
+
+        // Domates (PLU 00123, 40,00/kg): 1,250 kg etiketi.
+        var agirlik = await servis.CozAsync(TeraziBarkodu.Olustur("27", "00123", 1250));
+        Assert.Equal(("Domates", BarkodTuru.TeraziAgirlik, 1250L, 5000L), (agirlik!.UrunAdi, agirlik.Tur, agirlik.Miktar, agirlik.SatirTutari));
+
+        // Muz (PLU 00124, 65,00/kg): 32,50 tutarlı etiket yarım kiloya döner.
+        var fiyat = await servis.CozAsync(TeraziBarkodu.Olustur("21", "00124", 3250));
+        Assert.Equal(("Muz", BarkodTuru.TeraziFiyat, 500L, 3250L), (fiyat!.UrunAdi, fiyat.Tur, fiyat.Miktar, fiyat.SatirTutari));
+
+        Assert.Null(await servis.CozAsync(Ean13("869000000099")));
+    }
+
+    [Fact]
+    public async Task EBelgeKuyruguSimulasyonlaGonderirHatayiYenidenDener()
+    {
+        await using var tv = await Veri.KuruluAsync();
+        await using var db = tv.Ac();
+        var satis = await Veri.SatisAsync(db, DateTime.UtcNow, SatisTuru.Satis, OdemeTuru.Nakit, ("Süt 1 L", 2000));
+        db.EBelgeKuyrugu.Add(new EBelgeKuyrugu { SatisId = satis.Id, BelgeTuru = EBelgeTuru.EArsiv });
+        await db.SaveChangesAsync();
+        var entegrator = new SimulasyonEBelgeEntegratoru { HataVer = true };
+        var servis = new EBelgeServisi(db, entegrator);
+
+        Assert.Equal(0, await servis.IsleAsync());
+        var bekleyen = Assert.Single(await servis.GonderilemeyenlerAsync());
+        Assert.Equal((GibDurumu.Hata, 1), (bekleyen.Durum, bekleyen.Deneme));
+
+        entegrator.HataVer = false;
+        Assert.Equal(1, await servis.IsleAsync());
+        Assert.Empty(await servis.GonderilemeyenlerAsync());
+        var kayit = await db.EBelgeKuyrugu.AsNoTracking().SingleAsync();
+        Assert.Equal((GibDurumu.Gonderildi, 2, "SIM-EArsiv-" + satis.FisNo), (kayit.Durum, kayit.Deneme, kayit.Yanit));
+        Assert.Equal(GibDurumu.Gonderildi, (await db.Satislar.AsNoTracking().SingleAsync()).GibDurumu);
+    }
+}
