@@ -17,7 +17,7 @@ namespace VelnoZo.Servisler.KatalogVeCari;
 public sealed class CariTahsilatServisi
 {
     private static readonly OdemeTuru[] IzinliTurler =
-        { OdemeTuru.Nakit, OdemeTuru.KrediKarti, OdemeTuru.Havale };
+        { OdemeTuru.Nakit, OdemeTuru.Kart, OdemeTuru.Havale };
 
     private readonly PosDbContext _db;
 
@@ -44,8 +44,8 @@ public sealed class CariTahsilatServisi
         // The existing-movement check runs outside the write scope; a match returns the earlier
         // result with Yeniden set instead of writing again.
         return AtomikIslem.CalistirAsync(_db,
-            yazScopeDisinda: c => MevcutAsync(istek, c),
-            yaz: c => YazAsync(istek, c),
+            mevcutSonucuGetir: c => MevcutAsync(istek, c),
+            isle: c => YazAsync(istek, c),
             ct);
     }
 
@@ -105,7 +105,7 @@ public sealed class CariTahsilatServisi
         await _db.SaveChangesAsync(ct);
 
         return new CariTahsilatSonucu(hareket.Id, musteri.Id, istek.Tur, istek.Tutar, musteri.Bakiye,
-            vardiya?.Id, Yeniden: false);
+            vardiya?.Id, ZatenKayitliydi: false);
     }
 
     private async Task<CariTahsilatSonucu?> MevcutAsync(CariTahsilatIstegi istek, CancellationToken ct)
@@ -131,7 +131,7 @@ public sealed class CariTahsilatServisi
         // The balance returned is the customer's current one, so it can differ from the balance
         // right after the first write if other movements followed.
         return new CariTahsilatSonucu(onceki.Id, onceki.MusteriId, istek.Tur, onceki.Tutar, onceki.Bakiye,
-            onceki.VardiyaId, Yeniden: true);
+            onceki.VardiyaId, ZatenKayitliydi: true);
     }
 
     private static CariIslemException Hata(CariHataKodu kod, string mesaj) => new(kod, mesaj);

@@ -377,7 +377,7 @@ public sealed class FavoriEkraniServisi
         var dosemeSayisi = hedef.Sum(h => h.Girdi.Dosemeler?.Count ?? 0);
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.FavoriDuzenlendi, PersonelId = personel.Id, OnaylayanPersonelId = onaylayanId,
+            Islem = DenetimIslemi.UrunGuncelleme, PersonelId = personel.Id, OnaylayanPersonelId = onaylayanId,
             VarlikTuru = "FavoriEkrani", EskiDeger = eskiOzet,
             YeniDeger = Ozet(hedef.Select(h => (h.Sekme.Ad, h.Girdi.Dosemeler?.Count ?? 0))),
             Aciklama = $"Favori ekranı düzenlendi: {hedef.Count} sekme, {dosemeSayisi} döşeme",
@@ -446,8 +446,8 @@ public sealed class FavoriEkraniServisi
         await FavoriEkraniGocu.UygulaAsync(db, ct);
         // Filters are ignored so that deleting a tab or tile still moves the snapshot time
         // forward. With no rows at all, the time is DateTime.MinValue marked as UTC.
-        var sekmeZamani = await db.FavoriSekmeleri.IgnoreQueryFilters().MaxAsync(s => s.GuncellemeZamani, ct);
-        var dosemeZamani = await db.FavoriDosemeleri.IgnoreQueryFilters().MaxAsync(d => d.GuncellemeZamani, ct);
+        var sekmeZamani = await db.FavoriSekmeleri.IgnoreQueryFilters().MaxAsync(s => (DateTime?)s.GuncellemeZamani, ct);
+        var dosemeZamani = await db.FavoriDosemeleri.IgnoreQueryFilters().MaxAsync(d => (DateTime?)d.GuncellemeZamani, ct);
         var sonDegisiklik = new[] { sekmeZamani ?? DateTime.MinValue, dosemeZamani ?? DateTime.MinValue }.Max();
 
         var sekmeler = await db.FavoriSekmeleri.AsNoTracking()
@@ -629,7 +629,7 @@ public sealed class FavoriEkraniServisi
         var aciklama = $"Favori ekranı buluttan güncellendi ({kaynak}): {hedef.Count} sekme, {kalan.Count + eklenecekler.Count} döşeme";
         db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.FavoriDuzenlendi, VarlikTuru = "FavoriEkrani", EskiDeger = eskiOzet,
+            Islem = DenetimIslemi.UrunGuncelleme, VarlikTuru = "FavoriEkrani", EskiDeger = eskiOzet,
             YeniDeger = Ozet(hedef.Select(h => (h.Sekme.Ad, h.Dosemeler.Count(d => urunVar.Contains(d.UrunId))))),
             Aciklama = aciklama.Length <= AzamiDoseme ? aciklama : aciklama[..AzamiDoseme],
         });

@@ -71,7 +71,7 @@ public sealed class KafeServisi
             // Only issued sales of the sale type dated on or after the cut-off count. For example,
             // a call at 2024-05-31 12:00 UTC counts sales from 2024-05-01 12:00 UTC onward.
             var csv = await _db.SatisSatirlari.AsNoTracking()
-                .Where(s => idler.Contains(s.UrunId) && s.Satis.Durum == SatisDurumu.Kesildi && s.Satis.Tur == SatisTuru.Satis && s.Satis.Tarih >= bas)
+                .Where(s => idler.Contains(s.UrunId) && s.Satis.Durum == SatisDurumu.Tamamlandi && s.Satis.Tur == SatisTuru.Satis && s.Satis.Tarih >= bas)
                 .GroupBy(s => s.UrunId)
                 .Select(g => new { g.Key, Miktar = g.Sum(s => s.Miktar) })
                 .ToListAsync(ct);
@@ -273,7 +273,7 @@ public sealed class KafeServisi
     }
 
     private Task<(Personel, Guid?)> YetkiAsync(Guid personelId, Guid? onaylayanId, CancellationToken ct)
-        => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.KafeMenusuDuzenle, "Kafe menüsünü düzenleme yetkiniz yok. Yönetici onayı gerekli.",
+        => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.UrunYonetimi, "Kafe menüsünü düzenleme yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => Hata(yetki ? KatalogHataKodu.YoneticiOnayiGerekli : KatalogHataKodu.YetkiYok, mesaj), ct);
 
     /// <summary>
@@ -283,7 +283,7 @@ public sealed class KafeServisi
     private void Denetim(Guid personelId, Guid? onaylayanId, Guid varlikId, string? eski, string? yeni, string aciklama, string tur = "Urun")
         => _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.Guncellendi,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personelId,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = tur,

@@ -128,7 +128,7 @@ public sealed class FavoriServisi
         // SaveChangesAsync call as the picture change.
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.GorselDegistirildi,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personel.Id,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = nameof(UrunGorseli),

@@ -143,7 +143,7 @@ public sealed class KategoriServisi
         }, ct);
 
     private Task<(Personel Personel, Guid? OnaylayanId)> YetkiAsync(Guid personelId, Guid? onaylayanId, CancellationToken ct)
-        => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.KategoriDuzenle,
+        => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.UrunYonetimi,
             "Kategori düzenleme yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => Hata(yetki ? KatalogHataKodu.YetkiYok : KatalogHataKodu.OnayGerekli, mesaj), ct);
 
@@ -153,7 +153,7 @@ public sealed class KategoriServisi
     private void Denetim(Guid personelId, Guid? onaylayanId, Guid kategoriId, string? eski, string? yeni, string aciklama) =>
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.KategoriDegisti, PersonelId = personelId, OnaylayanPersonelId = onaylayanId,
+            Islem = DenetimIslemi.UrunGuncelleme, PersonelId = personelId, OnaylayanPersonelId = onaylayanId,
             VarlikTuru = "Kategori", VarlikId = kategoriId, EskiDeger = eski, YeniDeger = yeni, Aciklama = aciklama,
         });
 

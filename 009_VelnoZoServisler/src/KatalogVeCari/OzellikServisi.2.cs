@@ -1158,7 +1158,7 @@ public sealed class OzellikServisi
 
     private Task<(Personel Personel, Guid? OnaylayanId)> YetkiAsync(
         Guid personelId, Guid? onaylayanId, CancellationToken ct) =>
-        PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.OzellikDuzenle,
+        PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.UrunYonetimi,
             "Ürün özelliklerini düzenleme yetkiniz yok. Yönetici onayı gerekli.",
             (yetki, mesaj) => Hata(yetki ? KatalogHataKodu.OnayGerekli : KatalogHataKodu.YetkiYok, mesaj),
             ct);
@@ -1168,7 +1168,7 @@ public sealed class OzellikServisi
     {
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.UrunOzellikDegisikligi,
+            Islem = DenetimIslemi.UrunGuncelleme,
             PersonelId = personelId,
             OnaylayanPersonelId = onaylayanId,
             VarlikTuru = varlikTuru,

@@ -120,11 +120,11 @@ public sealed class QrMenuUrunServisi(PosDbContext db)
             return await KategorileriListeleAsync(c);
         }, ct);
 
-    private Task<(Personel Kesin, Guid? Onaylayan)> YetkiAsync(Guid personelId, Guid? onaylayanId, CancellationToken ct) => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.MenuDuzenle, "QR menüyü düzenleme yetkiniz yok. Yönetici onayı gerekli.", static (yetki, mesaj) => Hata(yetki ? KatalogHataKodu.OnayGerekli : KatalogHataKodu.YetkiYok, mesaj), ct);
+    private Task<(Personel Kesin, Guid? Onaylayan)> YetkiAsync(Guid personelId, Guid? onaylayanId, CancellationToken ct) => PersonelYetkileri.DogrulaAsync(_db, personelId, onaylayanId, Yetki.UrunYonetimi, "QR menüyü düzenleme yetkiniz yok. Yönetici onayı gerekli.", static (yetki, mesaj) => Hata(yetki ? KatalogHataKodu.OnayGerekli : KatalogHataKodu.YetkiYok, mesaj), ct);
 
     private void Denetim(Guid personelId, Guid? onaylayanId, Guid varlikId, string tur, string? eski, string? yeni, string aciklama) => _db.DenetimKayitlari.Add(new()
     {
-        Islem = DenetimIslemi.MenuDuzenleme,
+        Islem = DenetimIslemi.UrunGuncelleme,
         PersonelId = personelId,
         OnaylayanPersonelId = onaylayanId,
         VarlikTuru = tur,

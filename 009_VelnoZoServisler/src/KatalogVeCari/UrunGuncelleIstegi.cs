@@ -21,6 +21,8 @@ public sealed class UrunGuncelleIstegi
     /// Carries the version the caller last read; the result reports the version after the update.
     /// </summary>
     public long BeklenenSurum { get; init; }
+    /// <summary>Ürünün yeni barkod listesi; null ise barkodlara dokunulmaz.</summary>
+    public IReadOnlyList<BarkodGirdisi>? Barkodlari { get; init; }
     public Guid PersonelId { get; init; }
     public Guid? OnaylayanPersonelId { get; init; }
 }

@@ -86,7 +86,7 @@ public sealed class UrunServisi
         .FirstOrDefaultAsync(token);
       // The product id is the request id, so a repeated create finds its own earlier row;
       // IgnoreQueryFilters makes filtered-out rows count too.
-      return varolan is { } id ? new UrunTanimlamaSonucu(id, Tekrar: true) : null;
+      return varolan is { } id ? new UrunTanimlamaSonucu(id, ZatenKayitliydi: true) : null;
     }, token => UrunYazAsync(istek, barkodlar, token), ct);
   }
 
@@ -185,11 +185,11 @@ public sealed class UrunServisi
       _db.StokHareketleri.Add(new StokHareketi
       {
         UrunId = urun.Id,
-        Tur = StokHareketTuru.AcilisStok,
+        Tur = StokHareketTuru.AcilisStogu,
         Miktar = istek.AcilisStogu,
         // Bu alan, ürünün maliyet izi olsun diye alış fiyatıyla dolar.
         BirimMaliyet = istek.AlisFiyati,
-        KaynakBelgeTuru = KaynakBelgeTuru.UrunKarti,
+        KaynakBelgeTuru = KaynakBelgeTuru.Manuel,
         KaynakBelgeId = urun.Id,
         PersonelId = personel.Id,
         Tarih = simdi,
@@ -198,7 +198,7 @@ public sealed class UrunServisi
     }
 
     await _db.SaveChangesAsync(ct);
-    return new UrunTanimlamaSonucu(urun.Id, Tekrar: false);
+    return new UrunTanimlamaSonucu(urun.Id, ZatenKayitliydi: false);
   }
 
   // ===================== Barkod ekleme =====================
@@ -247,7 +247,7 @@ public sealed class UrunServisi
     {
       _db.DenetimKayitlari.Add(new DenetimKaydi
       {
-        Islem = DenetimIslemi.FiyatGuncelleme,
+        Islem = DenetimIslemi.FiyatDegisikligi,
         PersonelId = personel.Id,
         OnaylayanPersonelId = onaylayanId,
         VarlikTuru = nameof(UrunBarkodu),
@@ -300,7 +300,7 @@ public sealed class UrunServisi
   private async Task<FiyatGuncellemeSonucu> FiyatYazAsync(FiyatGuncelleIstegi istek, CancellationToken ct)
   {
     var (personel, onaylayanId) = await PersonelDogrulaAsync(
-      istek.PersonelId, istek.OnaylayanPersonelId, Yetki.FiyatGuncelleme, ct);
+      istek.PersonelId, istek.OnaylayanPersonelId, Yetki.FiyatDegistirme, ct);
 
     var urun = await _db.Urunler.FirstOrDefaultAsync(u => u.Id == istek.UrunId, ct)
       ?? throw Hata(KatalogHataKodu.UrunBulunamadi, "Ürün bulunamadı.");
@@ -327,7 +327,7 @@ public sealed class UrunServisi
 
     _db.DenetimKayitlari.Add(new DenetimKaydi
     {
-      Islem = DenetimIslemi.FiyatGuncelleme,
+      Islem = DenetimIslemi.FiyatDegisikligi,
       PersonelId = personel.Id,
       OnaylayanPersonelId = onaylayanId,
       VarlikTuru = nameof(Urun),
@@ -430,7 +430,7 @@ public sealed class UrunServisi
       TedarikciId = tedarikci.Id,
       BelgeNo = belgeNo,
       BelgeTarihi = istek.BelgeTarihi == default ? simdi : istek.BelgeTarihi,
-      Durum = BelgeDurumu.Onaylanmis,
+      Durum = BelgeDurumu.Onaylandi,
       PersonelId = personel.Id,
       OnayZamani = simdi,
       Aciklama = istek.Aciklama,
@@ -456,7 +456,7 @@ public sealed class UrunServisi
       // A rate given on the line overrides the product's own VAT rate for this document only.
       var oran = satir.KdvOrani ?? urun.KdvOrani.Oran;
       var brut = Hesaplama.SatirBrutu(satir.Miktar, satir.BirimFiyat);
-      var kdv = Hesaplama.Oransal(brut, oran);
+      var kdv = Hesaplama.Oransal(brut, oran, 10_000);
 
       belge.Satirlar.Add(new AlisBelgeSatiri
       {
@@ -476,10 +476,10 @@ public sealed class UrunServisi
       _db.StokHareketleri.Add(new StokHareketi
       {
         UrunId = urun.Id,
-        Tur = StokHareketTuru.MalKabul,
+        Tur = StokHareketTuru.Alis,
         Miktar = satir.Miktar,
         BirimMaliyet = satir.BirimFiyat,
-        KaynakBelgeTuru = KaynakBelgeTuru.AlisFaturasi,
+        KaynakBelgeTuru = KaynakBelgeTuru.AlisBelgesi,
         KaynakBelgeId = belge.Id,
         PersonelId = personel.Id,
         Tarih = simdi,
@@ -488,7 +488,7 @@ public sealed class UrunServisi
 
       // Kabul maliyeti KDV dahil birim fiyattır; ortalama, aynı belgede bu ürüne daha önce
       // eklenen miktar da stoğa sayılarak ağırlıklı güncellenir.
-      var kabulFiyati = checked(satir.BirimFiyat + Hesaplama.Oransal(satir.BirimFiyat, oran));
+      var kabulFiyati = checked(satir.BirimFiyat + Hesaplama.Oransal(satir.BirimFiyat, oran, 10_000));
       // When a product appears on several lines, the last line's acceptance price wins; that is
       // the value written to AlisFiyati if updating is requested.
       kabulFiyatlari[urun.Id] = kabulFiyati;
@@ -513,7 +513,7 @@ public sealed class UrunServisi
       _db.TedarikciHareketleri.Add(new TedarikciHareketi
       {
         TedarikciId = tedarikci.Id,
-        Tur = TedarikciHareketTuru.MalAlimi,
+        Tur = TedarikciHareketTuru.Borc,
         Tutar = belge.GenelToplam,
         AlisBelgesiId = belge.Id,
         PersonelId = personel.Id,
@@ -555,7 +555,7 @@ public sealed class UrunServisi
     if (onaylayanId is not null)
       _db.DenetimKayitlari.Add(new DenetimKaydi
       {
-        Islem = DenetimIslemi.OdemeKabul,
+        Islem = DenetimIslemi.YoneticiOnayi,
         PersonelId = personel.Id,
         OnaylayanPersonelId = onaylayanId,
         VarlikTuru = nameof(AlisBelgesi),
@@ -597,7 +597,7 @@ public sealed class UrunServisi
   /// barkodlar) <b>atomik</b> günceller.
   /// <para><b>Satış fiyatı düzenlenmez</b> — o alanın kendi akışı
   /// <see cref="FiyatGuncelleAsync"/>'tir; böylece kart formu fiyata arka kapı açmaz.</para>
-  /// <para><b>Eşzamanlı düzenleme:</b> istekteki <see cref="UrunGuncelleIstegi.Surum"/>
+  /// <para><b>Eşzamanlı düzenleme:</b> istekteki <see cref="UrunGuncelleIstegi.BeklenenSurum"/>
   /// veritabanındakinden farklıysa işlem reddedilir; başkasının düzenlemesi sessizce ezilmez.
   /// Aynı istek kimliğiyle gelen tekrar, kayıt zaten yapılmışsa yeniden yazılmaz.
   /// <see cref="UrunGuncelleIstegi.Barkodlari"/> null ise barkodlara dokunulmaz.</para>
@@ -645,7 +645,7 @@ public sealed class UrunServisi
       ?? throw Hata(KatalogHataKodu.UrunBulunamadi, "Ürün bulunamadı.");
 
     // İyimser kilit — iki eşzamanlı düzenleme birbirinin üstüne sessizce yazmaz.
-    if (istek.Surum != urun.Surum)
+    if (istek.BeklenenSurum != urun.Surum)
       throw Hata(KatalogHataKodu.SurumUyusmazligi,
         "Ürün kartı başkası tarafından değiştirilmiş. Sayfayı yenileyip tekrar deneyin.");
 
@@ -735,7 +735,7 @@ public sealed class UrunServisi
       var tekrar = await _db.DenetimKayitlari.AsNoTracking().IgnoreQueryFilters()
         .FirstOrDefaultAsync(x => x.Id == istek.IstekId, token);
       if (tekrar is null) return null;
-      if (tekrar.Islem != DenetimIslemi.BarkodKaldirma || tekrar.VarlikId != istek.BarkodId)
+      if (tekrar.Islem != DenetimIslemi.BarkodSilme || tekrar.VarlikId != istek.BarkodId)
         throw Hata(KatalogHataKodu.GecersizIstek, "Bu istek kimliği farklı bir işlemde kullanılmış.");
       // IgnoreQueryFilters lets a repeat still find the product of a barcode that was already
       // removed.
@@ -758,7 +758,7 @@ public sealed class UrunServisi
     _db.DenetimKayitlari.Add(new DenetimKaydi
     {
       Id = istek.IstekId,
-      Islem = DenetimIslemi.BarkodKaldirma,
+      Islem = DenetimIslemi.BarkodSilme,
       PersonelId = personel.Id,
       OnaylayanPersonelId = onaylayanId,
       VarlikTuru = nameof(UrunBarkodu),
@@ -792,7 +792,7 @@ public sealed class UrunServisi
 
   /// <summary>
   /// Ürün kartını düzenlemek için bir ürünün alanlarını ve barkodlarını döndürür.
-  /// <see cref="UrunGuncelleIstegi.Surum"/> bu sonucun <see cref="UrunDetayi.Surum"/>'u ile
+  /// <see cref="UrunGuncelleIstegi.BeklenenSurum"/> bu sonucun <see cref="UrunDetayi.Surum"/>'u ile
   /// gönderilmelidir.
   /// </summary>
   public async Task<UrunDetayi?> UrunDetayiGetirAsync(Guid urunId, CancellationToken ct = default)
@@ -875,7 +875,7 @@ public sealed class UrunServisi
       _db, personelId, onaylayanId, yetki,
       yetki switch
       {
-        Yetki.FiyatGuncelleme => "Fiyat değiştirme yetkiniz yok. Yönetici onayı gerekli.",
+        Yetki.FiyatDegistirme => "Fiyat değiştirme yetkiniz yok. Yönetici onayı gerekli.",
         Yetki.StokYonetimi => "Stok yönetimi yetkiniz yok. Yönetici onayı gerekli.",
         _ => "Ürün yönetimi yetkiniz yok. Yönetici onayı gerekli.",
       },

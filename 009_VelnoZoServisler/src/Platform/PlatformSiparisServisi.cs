@@ -388,7 +388,7 @@ public sealed partial class PlatformSiparisServisi
         // A new order may only be cancelled. Every other stage requires acceptance first, which is
         // what creates the bill.
         if (simdi == PlatformSiparisDurumu.Yeni && yeni != PlatformSiparisDurumu.Iptal) throw new PlatformIslemException("Önce siparişi kabul edin.");
-        if (!PlatformAsamalari.GecisIzinli(simdi, yeni)) throw new PlatformIslemException($"{PlatformAsamalari.Ad(simdi)} → {PlatformAsamalari.Ad(yeni)} geçişi yapılamaz.");
+        if (!PlatformAsamalari.GecisIzinli((PlatformSiparisAsamasi)simdi, (PlatformSiparisAsamasi)yeni)) throw new PlatformIslemException($"{PlatformAsamalari.Ad((PlatformSiparisAsamasi)simdi)} → {PlatformAsamalari.Ad((PlatformSiparisAsamasi)yeni)} geçişi yapılamaz.");
         if (yeni == PlatformSiparisDurumu.Iptal && string.IsNullOrWhiteSpace(sebep)) throw new PlatformIslemException("İptal için sebep girin.");
 
         // Asıl iş önce (adisyon/paket durumu), işaretleme ancak başarıda.
@@ -410,10 +410,10 @@ public sealed partial class PlatformSiparisServisi
                     // A courier is assigned through PaketServisi only for deliveries by the
                     // restaurant's own courier when a courier id is given. Otherwise just the
                     // state and the hand-over time are stamped.
-                    if (p.Teslimat == PlatformTeslimatTuru.KendiKuryesi && kuryeId is { } k)
-                        await new PaketServisi(_db, _zaman).DurumAyarlaAsync(aid, PaketDurumu.Yolda, k, ct);
+                    if (p.Teslimat == PlatformTeslimatTuru.RestoranKuryesi && kuryeId is { } k)
+                        await new PaketServisi(_db, _zaman).DurumAyarlaAsync(aid, PaketDurumu.Kuryede, k, ct);
                     else
-                        await PaketDurumuAsync(aid, PaketDurumu.Yolda, Simdi, ct);
+                        await PaketDurumuAsync(aid, PaketDurumu.Kuryede, Simdi, ct);
                     break;
                 case PlatformSiparisDurumu.TeslimEdildi:
                     (fisNo, kapanisUyarisi) = await TeslimdeKapatAsync(p, aid, kasaId, personelId, ct);
@@ -453,10 +453,10 @@ public sealed partial class PlatformSiparisServisi
         if (yeni == PlatformSiparisDurumu.Iptal) p.RedSebebi = Kisalt(sebep!.Trim(), 200);
 
         Denetim(p, personelId, kasaId,
-            $"{Baslik(p)}: {PlatformAsamalari.Ad(simdi)} → {PlatformAsamalari.Ad(yeni)}"
+            $"{Baslik(p)}: {PlatformAsamalari.Ad((PlatformSiparisAsamasi)simdi)} → {PlatformAsamalari.Ad((PlatformSiparisAsamasi)yeni)}"
             + (yeni == PlatformSiparisDurumu.Iptal ? " (" + sebep + ")" : ""));
         await _db.SaveChangesAsync(ct);
-        var bildirimHatasi = await BildirAsync(p, kaynak, yeni, yeni == PlatformSiparisDurumu.Iptal ? sebep : null, ct);
+        var bildirimHatasi = await BildirAsync(p, kaynak, (PlatformSiparisAsamasi)yeni, yeni == PlatformSiparisDurumu.Iptal ? sebep : null, ct);
         return new PlatformAsamaSonucu(yeni, fisNo, bildirimHatasi, kapanisUyarisi);
     }
 
@@ -532,9 +532,9 @@ public sealed partial class PlatformSiparisServisi
         // Remote stages are applied only to orders without a local bill, and only while the
         // current status is new or not final. A finished local record is never reopened by the
         // cloud.
-        if (p.AdisyonId == null && simdi != asama && (simdi == PlatformSiparisDurumu.Yeni || !PlatformAsamalari.SonMu(simdi)))
+        if (p.AdisyonId == null && simdi != (PlatformSiparisDurumu)asama && (simdi == PlatformSiparisDurumu.Yeni || !PlatformAsamalari.SonMu((PlatformSiparisAsamasi)simdi)))
         {
-            p.Durum = asama; p.DurumZamani = Simdi;
+            p.Durum = (PlatformSiparisDurumu)asama; p.DurumZamani = Simdi;
             if (asama is PlatformSiparisAsamasi.Reddedildi or PlatformSiparisAsamasi.Iptal && sebep != null) p.RedSebebi = Kisalt(sebep, 200);
         }
         // The save runs even when nothing changed, so the flag and till-name updates above
@@ -560,7 +560,7 @@ public sealed partial class PlatformSiparisServisi
             if (kaynakBul(p.Platform) is not { } kaynak) continue;
             // RedSebebi is passed for every stage. For stages other than reject or cancel, it is
             // whatever was last stored there.
-            var hata = await BildirAsync(p, kaynak, p.BildirilecekDurum!.Value, p.RedSebebi, ct);
+            var hata = await BildirAsync(p, kaynak, (PlatformSiparisAsamasi)p.BildirilecekDurum!.Value, p.RedSebebi, ct);
             if (hata == null) acilan++;
         }
         return acilan;
@@ -669,6 +669,30 @@ public sealed partial class PlatformSiparisServisi
 
     public static string Baslik(PlatformSiparisi p) =>
         PlatformKatalogu.Ad(p.Platform) + " #" + (p.KisaKod ?? p.DisSiparisNo);
+
+    /// <summary>Aşamayı kaynağa bildirir: kabul ve red karar olarak, diğer aşamalar durum olarak
+    /// gider. Başarıda bekleyen bildirim temizlenir; hata olursa aşama <c>BildirilecekDurum</c>'da
+    /// yeniden gönderilmek üzere kalır ve hata metni döner. Yerel kayıt geri alınmaz.</summary>
+    private async Task<string?> BildirAsync(PlatformSiparisi p, IPlatformSiparisKaynagi kaynak,
+        PlatformSiparisAsamasi asama, string? sebep, CancellationToken ct)
+    {
+        string? hata = null;
+        try
+        {
+            if (asama is PlatformSiparisAsamasi.Onaylandi or PlatformSiparisAsamasi.Reddedildi)
+                await kaynak.KararBildirAsync(p.DisSiparisNo, asama == PlatformSiparisAsamasi.Onaylandi, sebep, ct);
+            else
+                await kaynak.DurumBildirAsync(p.DisSiparisNo, asama, sebep, ct);
+        }
+        catch (Exception e) when (e is not OperationCanceledException)
+        {
+            hata = Kisalt(e.Message, 300);
+        }
+        p.BildirilecekDurum = hata is null ? null : (PlatformSiparisDurumu)asama;
+        p.BildirimHatasi = hata;
+        await _db.SaveChangesAsync(ct);
+        return hata;
+    }
 
     private void Denetim(PlatformSiparisi p, Guid? personelId, Guid? kasaId, string aciklama)
     {

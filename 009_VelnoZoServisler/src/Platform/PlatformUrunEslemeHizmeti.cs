@@ -25,4 +25,7 @@ public sealed record PlatformUrunEslemeSatiri(
     /// platform code.
     /// </summary>
     public string PlatformAdi => PlatformKatalogu.Ad(Platform);
+
+    /// <summary>Kalem bir kasa ürününe eşlenmiş mi.</summary>
+    public bool Eslesti => UrunId is not null;
 }

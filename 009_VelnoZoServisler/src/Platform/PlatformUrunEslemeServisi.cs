@@ -194,7 +194,7 @@ public sealed class PlatformUrunEslemeServisi
 
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.PlatformUrunEslesmesi,
+            Islem = DenetimIslemi.PlatformUrunEslemesi,
             PersonelId = personel.Id,
             VarlikTuru = nameof(PlatformUrunEslemesi),
             VarlikId = esleme.Id,
@@ -227,7 +227,7 @@ public sealed class PlatformUrunEslemeServisi
         _db.PlatformUrunEslemeleri.Remove(esleme);
         _db.DenetimKayitlari.Add(new DenetimKaydi
         {
-            Islem = DenetimIslemi.PlatformUrunEslesmesi,
+            Islem = DenetimIslemi.PlatformUrunEslemesi,
             PersonelId = personel.Id,
             VarlikTuru = nameof(PlatformUrunEslemesi),
             VarlikId = esleme.Id,

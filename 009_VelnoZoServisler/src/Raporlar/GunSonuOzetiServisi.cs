@@ -75,13 +75,13 @@ public sealed class GunSonuOzetiServisi
         // ---- Denetim kütüğü ---- (satış iptali / düzeltme iadesi)
         var denetimler = await _db.DenetimKayitlari.AsNoTracking()
             .Where(d => d.OlusturmaZamani >= bas && d.OlusturmaZamani < bit
-                     && (d.Islem == DenetimIslemi.SatisIptal || d.Islem == DenetimIslemi.DuzeltmeIadesi))
+                     && (d.Islem == DenetimIslemi.FisIptali || d.Islem == DenetimIslemi.SatirSilme))
             .Select(d => d.Islem)
             .ToListAsync(ct);
         // These count audit log records, not distinct sales. An action logged twice is counted
         // twice.
-        var iptaller = denetimler.Count(i => i == DenetimIslemi.SatisIptal);
-        var duzeltmeIadeleri = denetimler.Count(i => i == DenetimIslemi.DuzeltmeIadesi);
+        var iptaller = denetimler.Count(i => i == DenetimIslemi.FisIptali);
+        var duzeltmeIadeleri = denetimler.Count(i => i == DenetimIslemi.SatirSilme);
 
         // ---- Vardiya kapanış farkı toplamı ----
         var vardiyaFarklari = await _db.Vardiyalar.AsNoTracking()
@@ -110,21 +110,21 @@ public sealed class GunSonuOzetiServisi
         // settings. In VardiyaFarkiToplam a shift with a null Fark adds 0 but still counts in
         // VardiyaFarkiKayitSayisi.
         return new GunSonuOzetiDto(
-            Gun: gun.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
-            KasaKodu: kasaKodu,
-            HesaplandiUtc: simdiUtc,
-            SatisSayisi: satislar.Count,
-            SatisTutariToplam: satislar.Sum(f => f.GenelToplam),
-            IadeSayisi: iadeler.Count,
-            IadeTutariToplam: iadeler.Sum(f => f.GenelToplam),
-            KanalDokumu: kanalDokumu,
-            IptalSayisi: iptaller,
-            DuzeltmeIadeSayisi: duzeltmeIadeleri,
-            IndirimSayisi: indirimler.Count,
-            IndirimTutariToplam: indirimler.Sum(),
-            VardiyaFarkiKayitSayisi: vardiyaFarklari.Count,
-            VardiyaFarkiToplam: vardiyaFarklari.Sum(f => f ?? 0),
-            KritikAltiUrunSayisi: kritikAltiUrun,
-            SupheliKayit: supheliKayit);
+            gun.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+            kasaKodu,
+            simdiUtc,
+            satislar.Count,
+            satislar.Sum(f => f.GenelToplam),
+            iadeler.Count,
+            iadeler.Sum(f => f.GenelToplam),
+            kanalDokumu,
+            iptaller,
+            duzeltmeIadeleri,
+            indirimler.Count,
+            indirimler.Sum(),
+            vardiyaFarklari.Count,
+            vardiyaFarklari.Sum(f => f ?? 0),
+            kritikAltiUrun,
+            supheliKayit);
     }
 }
