@@ -46,4 +46,11 @@ internal static class Veri
         await db.SaveChangesAsync();
         return satis;
     }
+
+    /// <summary>Kurulumdaki yönetici (bütün yetkiler).</summary>
+    public static Task<Guid> YoneticiAsync(PosDbContext db) =>
+        db.Personeller.Where(p => p.KullaniciKodu == BaslangicVerileri.YoneticiKodu).Select(p => p.Id).FirstAsync();
+
+    /// <summary>Gövdeye EAN-13 kontrol hanesini ekler.</summary>
+    public static string Ean13(string govde) => govde + VelnoZo.Servisler.KatalogVeCari.TeraziBarkodu.KontrolHanesi(govde);
 }
