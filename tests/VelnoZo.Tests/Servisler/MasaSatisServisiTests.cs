@@ -1,0 +1,59 @@
+using Microsoft.EntityFrameworkCore;
+using VelnoZo.Data;
+using VelnoZo.Data.Varliklar;
+using VelnoZo.Servisler.MasaSatis;
+using Xunit;
+
+namespace VelnoZo.Tests.Servisler;
+
+public sealed class MasaSatisServisiTests
+{
+    [Fact]
+    public async Task Adisyon_acilir_masa_tasinir_parca_odenir_ve_tek_satisla_kapanir()
+    {
+        await using var tv = await TestVeritabani.SqliteAsync();
+        await using var db = tv.Ac();
+        var o = await ServislerOrtami.KurAsync(db);
+        await BaslangicVerileri.VarsayilanMasalariEkleAsync(db);
+        var masalar = await db.Masalar.AsNoTracking().OrderBy(m => m.No).Take(2).ToListAsync();
+        var cikolata = await ServislerOrtami.UrunAsync(db, "Çikolata 80 g");
+        var ekmek = await ServislerOrtami.UrunAsync(db, "Ekmek 250 g");
+        var servis = new MasaSatisServisi(db);
+        var adisyonId = Guid.NewGuid();
+
+        var siparis = await servis.SiparisKaydetAsync(new SiparisKaydetIstegi
+        {
+            MasaId = masalar[0].Id, AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId,
+            Kalemler = [new KalemGirdisi { KalemId = Guid.NewGuid(), UrunId = cikolata.Id, Miktar = 2000 },
+                        new KalemGirdisi { KalemId = Guid.NewGuid(), UrunId = ekmek.Id, Miktar = 1000 }],
+        });
+        var tasinan = await servis.MasaTasiAsync(new MasaTasimaIstegi
+            { AdisyonId = adisyonId, HedefMasaId = masalar[1].Id, KasaId = o.KasaId, PersonelId = o.KasiyerId });
+        await servis.OdemeAlAsync(new AdisyonOdemeIstegi
+        {
+            IstekId = Guid.NewGuid(), AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId,
+            Tur = OdemeTuru.Kart, Tutar = 2000, Kalemler = [],
+        });
+        var kalanVar = await Assert.ThrowsAsync<MasaIslemException>(() => servis.HesapKapatAsync(new HesapKapatIstegi
+            { AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId }));
+        await servis.OdemeAlAsync(new AdisyonOdemeIstegi
+        {
+            IstekId = Guid.NewGuid(), AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId,
+            Tur = OdemeTuru.Nakit, Tutar = 4000, AlinanNakit = 5000, Kalemler = [],
+        });
+        var kapanis = await servis.HesapKapatAsync(new HesapKapatIstegi
+            { AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId });
+        var tekrar = await servis.HesapKapatAsync(new HesapKapatIstegi
+            { AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId });
+
+        Assert.Equal(6000, siparis.Adisyon.Toplam);
+        Assert.Equal(masalar[1].Id, tasinan.MasaId);
+        Assert.Equal(MasaHataKodu.KalanVar, kalanVar.Kod);
+        Assert.Equal((6000L, false), (kapanis.GenelToplam, kapanis.ZatenKapaliydi));
+        Assert.True(tekrar.ZatenKapaliydi);
+        var satis = await db.Satislar.Include(s => s.Odemeler).SingleAsync();
+        Assert.Equal((adisyonId, SatisKanali.Masa), (satis.Id, satis.Kanal));
+        Assert.Equal([OdemeTuru.Nakit, OdemeTuru.Kart], satis.Odemeler.Select(x => x.Tur).Order());
+        Assert.Equal(AdisyonDurumu.Kapandi, (await db.Adisyonlar.AsNoTracking().SingleAsync()).Durum);
+    }
+}
