@@ -69,8 +69,7 @@ public sealed class AyarDegerleri
         .Take(6)
         .ToList();
 
-    /// <summary>Ödeme türü hızlı düğmelerde gösterilsin mi? Bölmeli seçeneği her zaman açıktır;
-    /// diğerleri ilgili ayardan okunur.</summary>
+    /// <summary>Ödeme türü hızlı düğmelerde gösterilsin mi? İlgili ayardan okunur.</summary>
     public bool OdemeTuruAcik(Data.Varliklar.OdemeTuru tur) => tur switch
     {
         Data.Varliklar.OdemeTuru.Nakit => Mantik("Odeme.Nakit"),
