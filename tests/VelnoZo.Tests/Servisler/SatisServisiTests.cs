@@ -86,4 +86,30 @@ public sealed class SatisServisiTests
         Assert.Equal(2000, (await db.CariHareketler.SingleAsync(h => h.Tur == CariHareketTuru.Borc)).Tutar);
         Assert.Equal(o.YoneticiId, (await db.DenetimKayitlari.SingleAsync(d => d.VarlikId == sonuc.SatisId)).OnaylayanPersonelId);
     }
+
+    [Fact]
+    public async Task Gecerli_kampanya_indirimi_yazilir_dusen_kampanya_reddedilir()
+    {
+        await using var tv = await TestVeritabani.SqliteAsync();
+        await using var db = tv.Ac();
+        var o = await ServislerOrtami.KurAsync(db);
+        var su = await ServislerOrtami.UrunAsync(db, "Su 0,5 L");
+        var kampanya = new Kampanya { Ad = "Su %10", Tur = KampanyaTuru.YuzdeIndirim, Deger = 1000, Gunler = 0b111_1111, UrunId = su.Id, Aktif = true };
+        db.Kampanyalar.Add(kampanya);
+        await db.SaveChangesAsync();
+        SatisTamamlaIstegi Istek(long indirim) => new()
+        {
+            IstekId = Guid.NewGuid(), KasaId = o.KasaId, PersonelId = o.KasiyerId,
+            Satirlar = [new SepetSatiri { UrunId = su.Id, Miktar = 2000, KampanyaId = kampanya.Id, KampanyaIndirimi = indirim }],
+            Odemeler = [new OdemeGirdisi { Tur = OdemeTuru.Kart, Tutar = 1000 - indirim }],
+        };
+
+        var dusen = await Assert.ThrowsAsync<SatisIslemException>(() => new SatisServisi(db).SatisiTamamlaAsync(Istek(200)));
+        var sonuc = await new SatisServisi(db).SatisiTamamlaAsync(Istek(100));
+
+        Assert.Equal(SatisHataKodu.KampanyaSepettenDustu, dusen.Kod);
+        var satir = await db.SatisSatirlari.SingleAsync();
+        Assert.Equal(("Su %10", 100L, 900L), (satir.KampanyaAdi, satir.KampanyaIndirimi, satir.SatirToplami));
+        Assert.Equal(900, sonuc.GenelToplam);
+    }
 }
