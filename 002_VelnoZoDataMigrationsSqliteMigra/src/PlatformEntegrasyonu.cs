@@ -135,23 +135,23 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                 {
                     Id = table.Column<Guid>(type: "TEXT", nullable: false),
                     Platform = table.Column<string>(type: "TEXT", maxLength: 60, nullable: false),
-                    Etkin = table.Column<bool>(type: "INTEGER", nullable: false),
-                    AutoConfirm = table.Column<bool>(type: "INTEGER", nullable: false),
-                    PrinterAktif = table.Column<bool>(type: "INTEGER", nullable: false),
-                    VarsayilanHazirlikDakika = table.Column<int>(type: "INTEGER", nullable: false),
-                    Token = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
-                    AdditionalDetails = table.Column<string>(type: "TEXT", maxLength: 4000, nullable: false),
-                    SonHata = table.Column<string>(type: "TEXT", maxLength: 16000, nullable: true),
-                    SahipKasaId = table.Column<Guid>(type: "TEXT", nullable: true),
-                    SonBaglantiZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    SonBaglantiDurumu = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
-                    SonMenuGonderimZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    SonMenuGonderimDurumu = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
-                    MenuSenkronEtkin = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Aktif = table.Column<bool>(type: "INTEGER", nullable: false),
+                    BulutaGonderilecek = table.Column<bool>(type: "INTEGER", nullable: false),
+                    OtomatikKabul = table.Column<bool>(type: "INTEGER", nullable: false),
+                    HazirlikDakika = table.Column<int>(type: "INTEGER", nullable: false),
+                    AcikAlanlarJson = table.Column<string>(type: "TEXT", maxLength: 4000, nullable: false),
+                    GizliAlanlarSifreli = table.Column<string>(type: "TEXT", maxLength: 16000, nullable: true),
+                    SonTestSonucu = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
+                    GizliSurum = table.Column<Guid>(type: "TEXT", nullable: true),
+                    SonTemasZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    TabanAdres = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
+                    SonTestZamani = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    WebhookAdresi = table.Column<string>(type: "TEXT", maxLength: 300, nullable: true),
+                    TestModu = table.Column<bool>(type: "INTEGER", nullable: false),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    Versiyon = table.Column<long>(type: "INTEGER", nullable: false)
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -167,11 +167,11 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                     DisUrunKodu = table.Column<string>(type: "TEXT", maxLength: 120, nullable: false),
                     DisUrunAdi = table.Column<string>(type: "TEXT", maxLength: 200, nullable: false),
                     UrunId = table.Column<Guid>(type: "TEXT", nullable: false),
-                    Secenekler = table.Column<string>(type: "TEXT", maxLength: 8000, nullable: false),
+                    SecenekEslemeleriJson = table.Column<string>(type: "TEXT", maxLength: 8000, nullable: false),
                     OlusturmaZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "TEXT", nullable: false),
                     Silindi = table.Column<bool>(type: "INTEGER", nullable: false),
-                    Versiyon = table.Column<long>(type: "INTEGER", nullable: false)
+                    Surum = table.Column<long>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {

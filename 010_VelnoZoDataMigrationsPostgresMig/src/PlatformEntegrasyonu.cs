@@ -148,23 +148,23 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                 {
                     Id = table.Column<Guid>(type: "uuid", nullable: false),
                     Platform = table.Column<string>(type: "character varying(60)", maxLength: 60, nullable: false),
-                    Etkin = table.Column<bool>(type: "boolean", nullable: false),
-                    SimulasyonModu = table.Column<bool>(type: "boolean", nullable: false),
+                    Aktif = table.Column<bool>(type: "boolean", nullable: false),
+                    BulutaGonderilecek = table.Column<bool>(type: "boolean", nullable: false),
                     OtomatikKabul = table.Column<bool>(type: "boolean", nullable: false),
-                    AcikSiparisSayisi = table.Column<int>(type: "integer", nullable: false),
-                    SonHata = table.Column<string>(type: "character varying(300)", maxLength: 300, nullable: true),
-                    SonHatKayitliAyar = table.Column<string>(type: "character varying(4000)", maxLength: 4000, nullable: false),
-                    GizliBilgiler = table.Column<string>(type: "character varying(16000)", maxLength: 16000, nullable: true),
-                    KasaId = table.Column<Guid>(type: "uuid", nullable: true),
-                    SonBasariliBaglantiZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    SonYoklamaHatasi = table.Column<string>(type: "character varying(300)", maxLength: 300, nullable: true),
-                    SonHataTarihi = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    SonDurumBildirimHatasi = table.Column<string>(type: "character varying(300)", maxLength: 300, nullable: true),
-                    CihazMacAdresi = table.Column<bool>(type: "boolean", nullable: false),
-                    EklemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    HazirlikDakika = table.Column<int>(type: "integer", nullable: false),
+                    AcikAlanlarJson = table.Column<string>(type: "character varying(4000)", maxLength: 4000, nullable: false),
+                    GizliAlanlarSifreli = table.Column<string>(type: "character varying(16000)", maxLength: 16000, nullable: true),
+                    SonTestSonucu = table.Column<string>(type: "character varying(300)", maxLength: 300, nullable: true),
+                    GizliSurum = table.Column<Guid>(type: "uuid", nullable: true),
+                    OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    TabanAdres = table.Column<string>(type: "character varying(300)", maxLength: 300, nullable: true),
+                    SonTemasZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    WebhookAdresi = table.Column<string>(type: "character varying(300)", maxLength: 300, nullable: true),
+                    TestModu = table.Column<bool>(type: "boolean", nullable: false),
+                    SonTestZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
                     GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     Silindi = table.Column<bool>(type: "boolean", nullable: false),
-                    Versiyon = table.Column<long>(type: "bigint", nullable: false)
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -180,11 +180,11 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                     DisUrunKodu = table.Column<string>(type: "character varying(120)", maxLength: 120, nullable: false),
                     DisUrunAdi = table.Column<string>(type: "character varying(200)", maxLength: 200, nullable: false),
                     UrunId = table.Column<Guid>(type: "uuid", nullable: false),
-                    Notlar = table.Column<string>(type: "character varying(8000)", maxLength: 8000, nullable: false),
-                    EklemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    SecenekEslemeleriJson = table.Column<string>(type: "character varying(8000)", maxLength: 8000, nullable: false),
+                    OlusturmaZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     GuncellemeZamani = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
                     Silindi = table.Column<bool>(type: "boolean", nullable: false),
-                    Versiyon = table.Column<long>(type: "bigint", nullable: false)
+                    Surum = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {
