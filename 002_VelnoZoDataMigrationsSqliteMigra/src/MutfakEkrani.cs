@@ -65,7 +65,7 @@ namespace VelnoZo.Data.Migrations.Sqlite.Migrations
                 constraints: table =>
                 {
                     table.PrimaryKey("PK_MutfakFisiKalemleri", x => x.Id);
-                    // Physically deleting a ticket deletes its line items; setting SilindiMi only
+                    // Physically deleting a ticket deletes its line items; setting Silindi only
                     // marks rows and cascades nothing.
                     table.ForeignKey(
                         name: "FK_MutfakFisiKalemleri_MutfakFisleri_MutfakFisiId",

@@ -17,7 +17,7 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // A ticket has no foreign key to a bill or room here; AdisyonId and OdaId are plain
+            // A ticket has no foreign key to a bill or till here; AdisyonId and KasaId are plain
             // columns, so they can hold ids with no matching row.
             migrationBuilder.CreateTable(
                 name: "MutfakFisleri",

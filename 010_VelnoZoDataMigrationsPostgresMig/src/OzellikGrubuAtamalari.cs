@@ -61,8 +61,7 @@ namespace VelnoZo.Data.Migrations.Postgres.Migrations
                         onDelete: ReferentialAction.Cascade);
                 });
 
-            // The rules for a template are ordered by Siralama. GrupAdi holds at most 60
-            // characters, and longer values are rejected by the column type.
+            // GrupAdi holds at most 60 characters, and longer values are rejected by the column type.
             migrationBuilder.CreateTable(
                 name: "OzellikSablonKurallari",
                 columns: table => new
