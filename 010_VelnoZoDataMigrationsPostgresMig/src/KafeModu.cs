@@ -1,5 +1,4 @@
 using System;
-using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
@@ -7,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace VelnoZo.Data.Migrations.Postgres.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(PosDbContext))]
-    [Migration("20261116022737_KafeModu")]
     public partial class KafeModu : Migration
     {
         /// <inheritdoc />
