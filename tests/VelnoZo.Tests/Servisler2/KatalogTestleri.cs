@@ -55,4 +55,29 @@ public class KatalogTestleri
             AlisRaporuServisi.ExcelUret(satirlar, DateTime.Today.AddDays(-1), DateTime.Today)));
         Assert.Equal(2, kitap.Worksheets.Count);
     }
+
+    [Fact]
+    public async Task KatalogKurallariAyniFiyatiBaskaUrununBarkodunuVeKesirliAdediReddeder()
+    {
+        await using var tv = await Veri.KuruluAsync();
+        await using var db = tv.Ac();
+        var yonetici = await Veri.YoneticiAsync(db);
+        var sut = await db.Urunler.AsNoTracking().FirstAsync(u => u.Ad == "Süt 1 L");
+        var servis = new UrunServisi(db);
+        async Task<KatalogHataKodu> Kod(Func<Task> islem) => (await Assert.ThrowsAsync<KatalogIslemException>(islem)).Kod;
+
+        Assert.Equal(KatalogHataKodu.FiyatAyni, await Kod(() => servis.FiyatGuncelleAsync(new FiyatGuncelleIstegi
+            { IstekId = Guid.NewGuid(), UrunId = sut.Id, PersonelId = yonetici, YeniFiyat = sut.SatisFiyati })));
+        Assert.Equal(KatalogHataKodu.BarkodZatenKayitli, await Kod(() => servis.UrunTanimlaAsync(new UrunTanimlaIstegi
+        {
+            IstekId = Guid.NewGuid(), PersonelId = yonetici, Ad = "Süt 1 L (yeni)", BirimId = sut.BirimId, KdvOraniId = sut.KdvOraniId,
+            SatisFiyati = 3000, Barkodlar = [new BarkodGirdisi { Barkod = Veri.Ean13("869000000001") }]
+        })));
+        Assert.Equal(KatalogHataKodu.MiktarGecersiz, await Kod(() => servis.MalKabulAsync(new MalKabulIstegi
+        {
+            IstekId = Guid.NewGuid(), TedarikciId = db.Tedarikciler.First().Id, BelgeNo = "A-2", BelgeTarihi = DateTime.UtcNow,
+            PersonelId = yonetici, Satirlar = [new MalKabulSatiri { UrunId = sut.Id, Miktar = 1500, BirimFiyat = 2600 }]
+        })));
+        Assert.Equal(0, await db.AlisBelgeleri.CountAsync());
+    }
 }
