@@ -308,7 +308,7 @@ public sealed partial class PlatformSiparisServisi
             // ". Blanks are dropped and the result is capped at 200 characters. If nothing is
             // left, Not becomes null rather than an empty string.
             var ktuNot = PlatformSiparisServisi.Kisalt(string.Join(" · ",
-                (IEnumerable<string>)[k.Not, .. eslenmedi].Where(x => !string.IsNullOrWhiteSpace(x))), 200);
+                ((IEnumerable<string>)[k.Not, .. eslenmedi]).Where(x => !string.IsNullOrWhiteSpace(x))), 200);
             var adlari = ktuOzellikleri.Select(x => ozellikler[x].Ad).Concat(eslenmedi).ToList();
             girdiler.Add((new KalemGirdisi
             {
