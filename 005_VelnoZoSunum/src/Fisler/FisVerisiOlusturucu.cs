@@ -90,15 +90,15 @@ public sealed class FisVerisiOlusturucu
             FisNo: satis.FisNo,
             // Satış tarihi UTC olarak işaretlenir.
             Tarih: DateTime.SpecifyKind(satis.Tarih, DateTimeKind.Utc),
-            KasiyerAdi: _ayarlar.KasiyerGoster ? satis.Personel.AdSoyad : string.Empty,
+            Kasiyer: _ayarlar.KasiyerGoster ? satis.Personel.AdSoyad : string.Empty,
             IadeMi: satis.Tur == SatisTuru.Iade,
-            IadeSatisFisNo: satis.IadeKaynakSatis?.FisNo,
-            satis.Musteri?.Ad,
+            KaynakFisNo: satis.IadeKaynakSatis?.FisNo,
+            MusteriAdi: satis.Musteri?.Ad,
             Satirlar: satirlar,
-            FaturaToplami: satis.AraToplam,
-            IndirimToplami: satis.IndirimToplam,
+            AraToplam: satis.AraToplam,
+            IndirimToplam: satis.IndirimToplam,
             GenelToplam: satis.GenelToplam,
-            KdvDokumu: _ayarlar.KdvDokumuGoster ? kdv : [],
+            Kdvler: _ayarlar.KdvDokumuGoster ? kdv : [],
             Odemeler: odemeler,
             ParaUstu: satis.Odemeler.Sum(o => o.ParaUstu ?? 0),
             AltBilgiSatirlari: _ayarlar.AltBilgiSatirlari.ToList())
@@ -141,10 +141,10 @@ public sealed class FisVerisiOlusturucu
     public static string OdemeTuruAdi(OdemeTuru tur) => tur switch
     {
         OdemeTuru.Nakit => "NAKİT",
-        OdemeTuru.KrediKarti => "KREDİ KARTI",
+        OdemeTuru.Kart => "KREDİ KARTI",
         OdemeTuru.Veresiye => "VERESİYE",
         OdemeTuru.YemekKarti => "YEMEK KARTI",
-        OdemeTuru.HavaleEft => "HAVALE/EFT",
+        OdemeTuru.Havale => "HAVALE/EFT",
         _ => tur.ToString().ToUpper(Bicim.Tr),
     };
 }

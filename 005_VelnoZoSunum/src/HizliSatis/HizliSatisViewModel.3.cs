@@ -91,9 +91,9 @@ namespace VelnoZo.Sunum.HizliSatis
                     // For a customer sale whose cashier lacks the quantity/price correction right,
                     // approval is asked for that right; in every other case it is asked for sale
                     // cancellation.
-                    var yetki = musteriId != null && !await PersonelinYetkisiVarMiAsync(Yetki.SatistaMiktarFiyatDuzeltme)
-                        ? Yetki.SatistaMiktarFiyatDuzeltme
-                        : Yetki.SatisIptali;
+                    var yetki = musteriId != null && !await PersonelinYetkisiVarMiAsync(Yetki.FiyatDegistirme)
+                        ? Yetki.FiyatDegistirme
+                        : Yetki.FisIptali;
                     var onaylayan = await _onay.OnayIsteAsync(ex.Message, yetki);
                     if (onaylayan is null)
                     {

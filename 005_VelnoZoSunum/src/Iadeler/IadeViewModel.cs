@@ -309,7 +309,7 @@ public sealed partial class IadeViewModel : ObservableObject
             {
                 // Politika izin veriyor ama bu iade için manuel onay gerekli (model §14.3):
                 // yönetici şifresi/parmağı aynen burada istenir, sonra iade tekrar denenir.
-                var onayci = await _onay.OnayIsteAsync(ex.Message, Yetki.IadeYap);
+                var onayci = await _onay.OnayIsteAsync(ex.Message, Yetki.Iade);
                 if (onayci is null)
                 {
                     Bildir(ex.Message, MesajTuru.Hata);

@@ -885,7 +885,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
                 }
                 catch (MasaIslemException ex) when (ex.Kod == MasaHataKodu.YetkisizIslem && deneme < 3)
                 {
-                    onaylayan = await _onay.OnayIsteAsync(ex.Message, ex.GerekenYetki ?? Yetki.Azaltici);
+                    onaylayan = await _onay.OnayIsteAsync(ex.Message, ex.GerekenYetki ?? Yetki.SatirSilme);
                     if (onaylayan is null)
                     {
                         Bildir("Sipariş kaydedilmedi: yönetici onayı alınamadı.", MesajTuru.Uyari);
@@ -1526,7 +1526,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
                 }
                 catch (MasaIslemException ex) when (ex.Kod == MasaHataKodu.YetkisizIslem && deneme < 2)
                 {
-                    onaylayan = await _onay.OnayIsteAsync(ex.Message, ex.GerekenYetki ?? Yetki.AdisyonIptal);
+                    onaylayan = await _onay.OnayIsteAsync(ex.Message, ex.GerekenYetki ?? Yetki.FisIptali);
                     if (onaylayan is null)
                     {
                         Bildir("Masa iptal edilmedi: yönetici onayı alınamadı.", MesajTuru.Uyari);

@@ -51,14 +51,14 @@ public sealed record AktifKullanici(Guid PersonelId, string KullaniciKodu, strin
     public bool YetkisiVar(Yetki yetki) => Yetkiler.Contains(yetki);
 
     /// <summary>Yönetim paneline erişim veren yetkilerden biri varsa true.</summary>
-    public bool YonetimPaneliGorebilir => YetkisiVar(Yetki.Personel)
-        || YetkisiVar(Yetki.Stok)
-        || YetkisiVar(Yetki.Gelir)
-        || YetkisiVar(Yetki.Yonetici)
-        || YetkisiVar(Yetki.Admin);
+    public bool YonetimPaneliGorebilir => YetkisiVar(Yetki.PersonelYonetimi)
+        || YetkisiVar(Yetki.StokYonetimi)
+        || YetkisiVar(Yetki.RaporGorme)
+        || YetkisiVar(Yetki.PersonelYonetimi)
+        || YetkisiVar(Yetki.AyarYonetimi);
 
     /// <summary>Kullanıcı yönetici yetkisine sahip mi.</summary>
-    public bool YoneticiMi => YetkisiVar(Yetki.Yonetici) || YetkisiVar(Yetki.Admin);
+    public bool YoneticiMi => YetkisiVar(Yetki.PersonelYonetimi) || YetkisiVar(Yetki.AyarYonetimi);
 }
 
 /// <summary>Aktif kasayı ve oturumdaki kullanıcıyı tutar.</summary>

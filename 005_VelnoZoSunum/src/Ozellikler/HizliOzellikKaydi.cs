@@ -23,7 +23,7 @@ public static class HizliOzellikKaydi {
       try {
         return await Kaydet(null);
       } catch (KatalogIslemException ex) when (ex.Kod == KatalogHataKodu.KisitAsildi) {
-        Guid? onaylayan = await onay.OnayIsteAsync(ex.Message, Yetki.EtiketIslemi);
+        Guid? onaylayan = await onay.OnayIsteAsync(ex.Message, Yetki.UrunYonetimi);
         // A declined approval returns null without saving; approval retries once in a fresh
         // context with the approver recorded.
         return onaylayan is null ? null : await Kaydet(onaylayan);

@@ -24,7 +24,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         // shows the stored names, including a newly created brand.
         await MarkalariYenileAsync(db);
         return new object();
-    }, Yetki.UrunDuzenle);
+    }, Yetki.UrunYonetimi);
 
     private async Task<AyarKaydetSonucu> AyarlariKaydetAsync(IReadOnlyDictionary<string, string> degisenler) => await YetkiyleCalistirAsync(async onaylayan =>
     {
@@ -38,14 +38,14 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
             KasaId = Baglam.KasaId,
             Degerler = degisenler
         });
-    }, Yetki.AyarDuzenle);
+    }, Yetki.AyarYonetimi);
 
     private async Task<AyarKaydetSonucu> VarsayilanlaraDonAsync(AyarGrubu grup) => await YetkiyleCalistirAsync(async onaylayan =>
     {
         await using var db = await Baglam.Fabrika.CreateDbContextAsync();
         // A reset is recorded like a save, with the same staff, approver and register.
         return await Baglam.Ayarlar.Servis(db).VarsayilanlaraDonAsync(grup, Baglam.PersonelId, onaylayan, Baglam.KasaId);
-    }, Yetki.AyarDuzenle);
+    }, Yetki.AyarYonetimi);
 
     // Category service calls (bodies from AyarlarMerkeziViewModel.Kategoriler.cs), each under the
     // category permission and in its own context.
@@ -62,17 +62,17 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
             PersonelId = Baglam.PersonelId,
             OnaylayanPersonelId = onaylayan,
         });
-    }, Yetki.KategoriYonetimi);
+    }, Yetki.UrunYonetimi);
 
     private Task<IReadOnlyList<KategoriKarti>> KategoriyiTasiAsync(Guid id, int yon) => YetkiyleCalistirAsync(async onaylayan =>
     {
         await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
         return await new KategoriServisi(baglam).TasiAsync(id, yon, Baglam.PersonelId, onaylayan);
-    }, Yetki.KategoriYonetimi);
+    }, Yetki.UrunYonetimi);
 
     private Task<IReadOnlyList<KategoriKarti>> KategoriyiSilAsync(Guid id) => YetkiyleCalistirAsync(async onaylayan =>
     {
         await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
         return await new KategoriServisi(baglam).SilAsync(id, Baglam.PersonelId, onaylayan);
-    }, Yetki.KategoriYonetimi);
+    }, Yetki.UrunYonetimi);
 }

@@ -117,7 +117,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         Yonlendirme = new(baglam, baglam.PlatformKanali);
         // Without brand management authority Personel stays null, and PersonelYetkisiVar and
         // loading both depend on that.
-        if (baglam.Oturum.Aktif?.YetkisiVar(Yetki.MarkaYonetimi) ?? false)
+        if (baglam.Oturum.Aktif?.YetkisiVar(Yetki.UrunYonetimi) ?? false)
             Personel = new PersonelYetkiViewModel(baglam);
         if (SifirlamaViewModel.Yetkili(baglam.Oturum.Aktif))
         {

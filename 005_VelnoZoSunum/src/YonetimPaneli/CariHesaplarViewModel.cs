@@ -367,7 +367,7 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
                     Ad = MusteriAd, Telefon = MusteriTelefon, VknTckn = MusteriVkn,
                     Adres = MusteriAdres, VeresiyeLimiti = limit.Value, Aktif = MusteriAktif,
                 });
-        }, Yetki.MusteriDuzenle)) || sonuc is null)
+        }, Yetki.VeresiyeSatis)) || sonuc is null)
         {
             return;
         }
@@ -526,7 +526,7 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
                     VergiDairesi = TedarikciVergiDairesi, VergiNo = TedarikciVergiNo,
                     Adres = TedarikciAdres, Aktif = TedarikciAktif,
                 });
-        }, Yetki.TedarikciDuzenle)) || sonuc is null)
+        }, Yetki.StokYonetimi)) || sonuc is null)
         {
             return;
         }
@@ -579,7 +579,7 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
                 KasaId = tur == OdemeTuru.Nakit ? Baglam.KasaId : null,
                 Aciklama = aciklama,
             });
-        }, Yetki.TedarikciOdemeYap)) || sonuc is null)
+        }, Yetki.FinansYonetimi)) || sonuc is null)
         {
             return;
         }

@@ -141,7 +141,7 @@ public sealed partial class EFaturaViewModel : YonetimBolumu {
                 async onaylayan => {
                     await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                     return await new EFaturaServisi(db, Baglam.Zaman).StogaIsleAsync(f.Id, personel, onaylayan);
-                }, Yetki.StokGirisIscilikGorebilir)) || sonuc is null)
+                }, Yetki.StokYonetimi)) || sonuc is null)
             return;
         // A full reload brings back the changed invoice status, which turns off StogaIslenebilir
         // for this invoice.

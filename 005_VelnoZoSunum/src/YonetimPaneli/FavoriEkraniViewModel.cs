@@ -17,7 +17,7 @@ public sealed class FavoriEkraniViewModel : YonetimBolumu
     {
         Duzenleyici = new FavoriEkraniDuzenleyiciViewModel(
             baglam.Fabrika, baglam.PersonelId, amacId: null, baglam.GorselSecici,
-            baslik => baglam.Onay.OnayIsteAsync(baslik, VelnoZo.Data.Varliklar.Yetki.FavoriEkrani),
+            baslik => baglam.Onay.OnayIsteAsync(baslik, VelnoZo.Data.Varliklar.Yetki.UrunYonetimi),
             (baslik, soru) => baglam.Diyalog.OnaylaAsync(baslik, soru));
     }
 

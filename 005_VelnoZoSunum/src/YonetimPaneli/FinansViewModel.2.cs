@@ -134,7 +134,7 @@ public sealed partial class FinansViewModel : YonetimBolumu
 
     /// <summary>Yetki onayı alınarak servis işlemi yeni bir veritabanı bağlamında çalıştırılır; onaylayan işlem süresince
     /// <see cref="OnaylayanId"/> olarak verilir. <c>true</c> = yazıldı.</summary>
-    private async Task<bool> YazAsync(Func<FinansServisi, Task> islem, Yetki yetki = Yetki.Yonetim)
+    private async Task<bool> YazAsync(Func<FinansServisi, Task> islem, Yetki yetki = Yetki.FinansYonetimi)
     {
         bool tamam = false;
         await CalistirAsync(async () =>
@@ -336,7 +336,7 @@ public sealed partial class FinansViewModel : YonetimBolumu
         // on the previous UTC day.
         var tarih = DateTime.SpecifyKind(GiderTarihi.Date.AddHours(12), DateTimeKind.Local).ToUniversalTime();
         if (!await YazAsync(s => s.GiderEkleAsync(tarih, GiderKategori, GiderAciklama, tutar, hesap,
-            Baglam.PersonelId, OnaylayanId), Yetki.Satis))
+            Baglam.PersonelId, OnaylayanId), Yetki.FinansYonetimi))
             return;
         Bildir($"{GiderKategori} gideri eklendi: {Bicim.Para(tutar)}.", MesajTuru.Basari);
         GiderTutarMetni = string.Empty;
@@ -350,7 +350,7 @@ public sealed partial class FinansViewModel : YonetimBolumu
         // A row passed by the command takes precedence over the list selection.
         if ((satir ?? SeciliGider) is not { } secim) { Bildir("Silinecek gideri seçin.", MesajTuru.Uyari); return; }
         if (!await Baglam.Diyalog.OnaylaAsync("Gider sil", $"{secim.Kategori} — {secim.TutarMetni} silinsin mi?")) return;
-        if (!await YazAsync(s => s.GiderSilAsync(secim.Gider.Id, Baglam.PersonelId, OnaylayanId), Yetki.Satis)) return;
+        if (!await YazAsync(s => s.GiderSilAsync(secim.Gider.Id, Baglam.PersonelId, OnaylayanId), Yetki.FinansYonetimi)) return;
         await YukleAsync();
         Bildir("Gider silindi.", MesajTuru.Basari);
     }

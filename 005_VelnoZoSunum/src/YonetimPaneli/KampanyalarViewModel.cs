@@ -215,7 +215,7 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
             {
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 return await new KampanyaServisi(db).KaydetAsync(kural, Baglam.PersonelId, onaylayan);
-            }, Yetki.PerakendeUrunYonetimi);
+            }, Yetki.UrunYonetimi);
         })) return;
         // A null result here means the authorization step gave nothing back, so the form is left
         // as it was.
@@ -245,7 +245,7 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 await new KampanyaServisi(db).SilAsync(id, Baglam.PersonelId, onaylayan);
                 return new object();
-            }, Yetki.PerakendeUrunYonetimi) is not null;
+            }, Yetki.UrunYonetimi) is not null;
         })) return;
         if (!silindi) return;
 

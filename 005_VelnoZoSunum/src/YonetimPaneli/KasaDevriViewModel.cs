@@ -334,7 +334,7 @@ public sealed partial class KasaDevriViewModel : YonetimBolumu
                         Aciklama = string.IsNullOrWhiteSpace(DevirAciklama) ? null : DevirAciklama.Trim()
                     });
                 },
-                Yetki.NakitIslemi);
+                Yetki.KasaHareketi);
         });
         // A failed run, or a permission check that yields no result, leaves the request id
         // unchanged so a repeated attempt reuses it.

@@ -232,7 +232,7 @@ public sealed partial class KdvSorgulaViewModel : YonetimBolumu
                         Aktif = d.Aktif,
                         HizliTusSirasi = d.HizliTusSirasi,
                     });
-                }, Yetki.DiyaloglariAtlayabilir);
+                }, Yetki.AyarYonetimi);
             }))
         {
             return (false, Mesaj);

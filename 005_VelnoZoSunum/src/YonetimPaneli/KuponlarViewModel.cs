@@ -130,7 +130,7 @@ public sealed partial class KuponlarViewModel : YonetimBolumu
                     await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                     return await new KuponServisi(db).KaydetAsync(
                         tanim, Baglam.PersonelId, onaylayan);
-                }, Yetki.YonetimIslemleri);
+                }, Yetki.AyarYonetimi);
             }) || sonuc is null)
         {
             return;
@@ -213,7 +213,7 @@ public sealed partial class KuponlarViewModel : YonetimBolumu
                 {
                     await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                     return await new DamgaServisi(db).KaydetAsync(tanim, Baglam.PersonelId, onaylayan);
-                }, Yetki.YonetimIslemleri);
+                }, Yetki.AyarYonetimi);
             }) || sonuc is null)
         {
             return;

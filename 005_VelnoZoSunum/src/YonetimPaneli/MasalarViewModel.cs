@@ -415,7 +415,7 @@ public sealed partial class MasalarViewModel : YonetimBolumu
 
     /// <summary>
     /// Runs the action once with no approver; only when the service throws MasaIslemException with
-    /// YetkiGerekli does it ask for a manager's approval (falling back to Yetki.MasaYonetimi) and
+    /// YetkiGerekli does it ask for a manager's approval (falling back to Yetki.AyarYonetimi) and
     /// run the same action again with that approver's id. Any other exception propagates to the
     /// caller.
     /// </summary>
@@ -431,7 +431,7 @@ public sealed partial class MasalarViewModel : YonetimBolumu
         {
             var onaylayan = await Baglam.Onay.OnayIsteAsync(
                 x.Message,
-                x.GerekenYetki ?? Yetki.MasaYonetimi);
+                x.GerekenYetki ?? Yetki.AyarYonetimi);
             if (onaylayan is null)
             {
                 Bildir("İşlem yapılmadı: yönetici onayı alınamadı.", MesajTuru.Uyari);

@@ -292,7 +292,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
             {
                 SablonId = s.Id, PersonelId = personel, OnaylayanPersonelId = onaylayan
             });
-        }, Yetki.OzellikDuzenleme))) return false;
+        }, Yetki.UrunYonetimi))) return false;
         if (sonuc is null) return false;
         // The reload refreshes product rows and counts. The assignment list for the selected group
         // is then read fresh after it.
@@ -322,7 +322,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
             // Any non-null value marks success. Null means the operation did not complete, and
             // then the screen is not reloaded.
             return new object();
-        }, Yetki.OzellikDuzenleme)) || tamam is null) return;
+        }, Yetki.UrunYonetimi)) || tamam is null) return;
         await YukleAsync();
         await AtamalariYenileAsync();
         Bildir($"'{s.Ad}' grubu '{urun.Ad}' ürününden kaldırıldı.", MesajTuru.Basari);
@@ -340,7 +340,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             await new OzellikServisi(db).KategoriBaginiKaldirAsync(s.Id, kategori.KategoriId, personel, onaylayan);
             return new object();
-        }, Yetki.OzellikDuzenleme)) || tamam is null) return;
+        }, Yetki.UrunYonetimi)) || tamam is null) return;
         await AtamalariYenileAsync();
         Bildir($"'{kategori.Ad}' kategorisinin bağı kaldırıldı; yeni ürünler bu grubu artık otomatik almaz.", MesajTuru.Basari);
     }
@@ -430,7 +430,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
                         PersonelId = personel,
                         OnaylayanPersonelId = onaylayan
                     });
-                }, Yetki.OzellikDuzenleme)) || kayit is null) return;
+                }, Yetki.UrunYonetimi)) || kayit is null) return;
             // This is cleared before the reload and reselect, so `DegisiklikleriBirakAsync` does
             // not warn about edits that were just saved.
             Duzenleyici.Degisti = false;
@@ -461,7 +461,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
                     PersonelId = personel,
                     OnaylayanPersonelId = onaylayan
                 });
-            }, Yetki.OzellikDuzenleme)) || sonuc is null) return;
+            }, Yetki.UrunYonetimi)) || sonuc is null) return;
         Duzenleyici.Yukle(sonuc);
         await YukleAsync();
         Bildir($"'{urun.Ad}' özellikleri kaydedildi · {Duzenleyici.OzetMetni}", MesajTuru.Basari);
@@ -498,7 +498,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
         {
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             return (object)await new OzellikServisi(db).UrunlereKopyalaAsync(kaynak.UrunId, idler, personel, onaylayan);
-        }, Yetki.OzellikDuzenleme)) || sonuc is null) return;
+        }, Yetki.UrunYonetimi)) || sonuc is null) return;
         HedefleriTemizle();
         await YukleAsync();
         Bildir($"'{kaynak.Ad}' özellikleri {sonuc} ürüne kopyalandı.", MesajTuru.Basari);
@@ -546,7 +546,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
                 PersonelId = personel,
                 OnaylayanPersonelId = onaylayan
             });
-        }, Yetki.OzellikDuzenleme)) || kayit is null) return;
+        }, Yetki.UrunYonetimi)) || kayit is null) return;
         // Şablon oluşturma seçili ürün formunu değiştirmemeli — kullanıcı kaydedilmemiş
         // değişiklikleriyle çalışmaya devam edebilmeli.
         bool degisti = Duzenleyici.Degisti;
@@ -571,7 +571,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
         {
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             return await new OzellikServisi(db).SablonSilAsync(s.Id, personel, onaylayan);
-        }, Yetki.OzellikDuzenleme)) || kalan is null) return;
+        }, Yetki.UrunYonetimi)) || kalan is null) return;
         // The flag is reset before the reload, so reselecting a product shows no unsaved-change
         // prompt for the deleted group.
         Duzenleyici.Degisti = false;

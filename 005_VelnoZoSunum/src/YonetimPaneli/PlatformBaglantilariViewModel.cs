@@ -57,7 +57,7 @@ public sealed partial class PlatformBaglantilariViewModel : YonetimBolumu
         // save failed or was not authorized, and the card keeps its edited values.
         var kaydedildi = await CalistirAsync(async () =>
         {
-            // The save runs only after an authorization check for Yetki.SikiMaliAyarDegistirme.
+            // The save runs only after an authorization check for Yetki.AyarYonetimi.
             // The approving person is passed along with the staff id so both are recorded.
             ozet = await Baglam.YetkiyleCalistirAsync(
                 async onaylayan =>
@@ -79,7 +79,7 @@ public sealed partial class PlatformBaglantilariViewModel : YonetimBolumu
                         },
                         Baglam.PersonelId, onaylayan);
                 },
-                Yetki.SikiMaliAyarDegistirme);
+                Yetki.AyarYonetimi);
         });
         if (!kaydedildi || ozet is null)
         {

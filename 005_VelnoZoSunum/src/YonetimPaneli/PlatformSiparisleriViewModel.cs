@@ -346,7 +346,7 @@ public sealed partial class PlatformSiparisleriViewModel : YonetimBolumu
                 return await new PlatformSiparisServisi(db, Baglam.Zaman).AsamaAyarlaAsync(
                     s.Siparis.Id, yeni, Baglam.KasaId, Baglam.PersonelId, Kaynak(s.Siparis.Platform), sebep: sebep,
                     onaylayan: onaylayan);
-            }, Yetki.PlatformSiparisleri);
+            }, Yetki.AyarYonetimi);
         });
         await ListeyiYenileAsync();
         if (tamam && sonuc is not null)

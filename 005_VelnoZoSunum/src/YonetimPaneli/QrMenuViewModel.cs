@@ -182,8 +182,8 @@ public sealed partial class QrMenuViewModel : YonetimBolumu
         // the context the save goes ahead without asking. A null result from OnayIsteAsync means
         // approval was refused or cancelled.
         if (Baglam.Kullanici is { } kullanici
-            && !kullanici.YetkisiVar(Yetki.UrunYonet) && !kullanici.YetkisiVar(Yetki.AyarYonet)
-            && (await Baglam.Onay.OnayIsteAsync("QR menüyü düzenlemek için ürün ya da ayar yönetimi yetkisi gerekir.", Yetki.AyarYonet)) is null)
+            && !kullanici.YetkisiVar(Yetki.UrunYonetimi) && !kullanici.YetkisiVar(Yetki.AyarYonetimi)
+            && (await Baglam.Onay.OnayIsteAsync("QR menüyü düzenlemek için ürün ya da ayar yönetimi yetkisi gerekir.", Yetki.AyarYonetimi)) is null)
         {
             Bildir("Kaydedilmedi: yönetici onayı alınamadı.", MesajTuru.Uyari);
             return false;
@@ -297,7 +297,7 @@ public sealed partial class QrMenuViewModel : YonetimBolumu
             // callback so that it runs only once permission is granted.
             await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
             return await islem(new QrMenuUrunServisi(baglam), k, personel, onaylayan);
-        }, Yetki.UrunYonet)) || liste is null)
+        }, Yetki.UrunYonetimi)) || liste is null)
         {
             return;
         }

@@ -22,7 +22,7 @@ public sealed record RolSatiri(RolOzeti Ozet)
     /// <summary>Rol bilgisinin personel sayısı.</summary>
     public int PersonelSayisi => Ozet.PersonelSayisi;
     /// <summary>Yönetici.</summary>
-    public bool YoneticiMi => Ozet.Yetkiler.Contains(Yetki.RolYonetimi);
+    public bool YoneticiMi => Ozet.Yetkiler.Contains(Yetki.PersonelYonetimi);
 
     /// <summary>Rolün adını döndürür.</summary>
     public override string ToString() => Ad;

@@ -42,10 +42,10 @@ public sealed partial class SifirlamaViewModel : ObservableObject
         _seciliSecenek = Secenekler[0];
     }
 
-    /// <summary>Yalnız <see cref="Yetki.FactoryReset"/> ve <see cref="Yetki.Yonetici"/>
+    /// <summary>Yalnız <see cref="Yetki.AyarYonetimi"/> ve <see cref="Yetki.PersonelYonetimi"/>
     /// yetkilerinin ikisine de sahip kullanıcı.</summary>
     public static bool Yetkili(AktifKullanici? k) =>
-        k is not null && k.YetkisiVar(Yetki.FactoryReset) && k.YetkisiVar(Yetki.Yonetici);
+        k is not null && k.YetkisiVar(Yetki.AyarYonetimi) && k.YetkisiVar(Yetki.PersonelYonetimi);
 
     [RelayCommand]
     public async Task SifirlaAsync()

@@ -14,7 +14,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         // The session's staff id is read before approval. The approver is passed separately as
         // onaylayan.
         var personel = OturumuAl().PersonelId;
-        var sonuc = await YetkiyleCalistirAsync(onaylayan => TedarikciOlusturYazmaAsync(ad, istekId, personel, onaylayan), Yetki.ProduktYonetimi);
+        var sonuc = await YetkiyleCalistirAsync(onaylayan => TedarikciOlusturYazmaAsync(ad, istekId, personel, onaylayan), Yetki.UrunYonetimi);
         // Null means the authorised write did not run, so the supplier list is left as it is.
         if (sonuc is null)
         {
@@ -58,7 +58,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         string gerekce)
     {
         // The result is null when the write was not run under approval.
-        return await YetkiyleCalistirAsync(onaylayan => StokDuzeltmesiYazmaAsync(istekId, urun, personel, miktar, hedef, gerekce, onaylayan), Yetki.ProduktYonetimi);
+        return await YetkiyleCalistirAsync(onaylayan => StokDuzeltmesiYazmaAsync(istekId, urun, personel, miktar, hedef, gerekce, onaylayan), Yetki.UrunYonetimi);
     }
 
     private async Task<StokDuzeltmeSonucu> StokDuzeltmesiYazmaAsync(
@@ -125,7 +125,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         await YetkiyleCalistirAsync<object>(onaylayan =>
         {
             return NasilAsync(onaylayan);
-        }, Yetki.ProduktYonetimi);
+        }, Yetki.UrunYonetimi);
 
         async Task<object> NasilAsync(Guid? onaylayan)
         {

@@ -40,6 +40,6 @@ public sealed partial class StokYonetimiViewModel
             }
 
             return new object();
-        }, Yetki.StokDuzeltme);
+        }, Yetki.StokYonetimi);
     }
 }

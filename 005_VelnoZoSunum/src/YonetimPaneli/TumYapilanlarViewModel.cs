@@ -255,7 +255,7 @@ public sealed partial class TumYapilanlarViewModel : YonetimBolumu
                     KasaId = Baglam.KasaId,
                     Degerler = degerler,
                 });
-            }, Yetki.AyarDegistir);
+            }, Yetki.AyarYonetimi);
         }))
         {
             return;

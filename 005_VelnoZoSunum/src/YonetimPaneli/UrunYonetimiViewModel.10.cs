@@ -36,7 +36,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             {
                 IstekId=istekId, Ad=ad, PersonelId=Baglam.PersonelId,
                 OnaylayanPersonelId=onaylayan});
-        }, Yetki.KatalogDuzenle);
+        }, Yetki.UrunYonetimi);
 
     private async Task<UrunOzellikleri> OzellikleriKaydetAsync(Guid urunId,
         IReadOnlyList<OzellikSatiri> liste, Guid personel) =>
@@ -66,5 +66,5 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                 ZorunluMu=Ozellik.ZorunluMu,
                 Ozellikler=birlesik, Gruplar=grup, PersonelId=personel,
                 OnaylayanPersonelId=onaylayan});
-        }, Yetki.KatalogDuzenle);
+        }, Yetki.UrunYonetimi);
 }

@@ -29,7 +29,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                     OnaylayanPersonelId = onaylayan,
                 });
             },
-            Yetki.UrunleriYonet);
+            Yetki.UrunYonetimi);
     }
 
     /// <summary>Ürün stok kartının görselini yetki (gerekirse onay) ile kaydeder.</summary>
@@ -51,7 +51,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                     OnaylayanPersonelId = onaylayan,
                 });
             },
-            Yetki.UrunleriYonet);
+            Yetki.UrunYonetimi);
     }
 
     /// <summary>Ürünün QR menü ayarlarını formdaki değerlerle yetki (gerekirse onay) ile kaydeder.</summary>
@@ -78,7 +78,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                     Kalori = KaloriCoz(),
                 });
             },
-            Yetki.UrunleriYonet);
+            Yetki.UrunYonetimi);
     }
 
     /// <summary>Grup efektif özelliklerde geçiyor ve henüz kurallar arasında yoksa true.</summary>

@@ -39,7 +39,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             // Applying uses a new context, separate from the one that built the preview.
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             return await new AkilliUrunAktarimi(db, Baglam.Zaman).UygulaAsync(onizleme, personel, onaylayan);
-        }, Yetki.UrunTanimlama);
+        }, Yetki.UrunYonetimi);
     }
 
     public async Task<UrunTanimlamaSonucu> UrunKaydetAsync(
@@ -76,6 +76,6 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                     HizliTus = hizliTus,
                     AcilisStogu = acilis
                 }, personel, onaylayan),
-            Yetki.UrunTanimlama);
+            Yetki.UrunYonetimi);
     }
 }

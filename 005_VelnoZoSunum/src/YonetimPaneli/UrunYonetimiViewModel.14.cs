@@ -32,7 +32,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                         }
                     });
                 },
-                Yetki.ProTarifeYonetebilir)
+                Yetki.UrunYonetimi)
             ;
     }
 
@@ -54,7 +54,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                         OnaylayanPersonelId = onaylayan
                     });
                 },
-                Yetki.ProTarifeYonetebilir)
+                Yetki.UrunYonetimi)
             ;
         // A null product name means nothing was removed, so the panel is not refreshed.
         if (sonuc.UrunAdi is null)
@@ -85,7 +85,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                     await using var veri = await Baglam.Fabrika.CreateDbContextAsync();
                     return await new UrunAktarimServisi(veri, Baglam.Zaman).IceAktarAsync(satirlar, personel, onaylayan);
                 },
-                Yetki.ProTarifeYonetebilir)
+                Yetki.UrunYonetimi)
             ;
         // Rows and errors are attached after the import so the caller sees what was read, and
         // empty lists stand in when either is null.

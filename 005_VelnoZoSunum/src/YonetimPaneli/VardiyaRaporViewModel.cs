@@ -195,7 +195,7 @@ public sealed partial class VardiyaRaporViewModel : YonetimBolumu
                     Kupurler = kupurler,
                     Aciklama = "Yönetim panelinden kapatıldı",
                 });
-            }, Yetki.VardiyaKapat);
+            }, Yetki.VardiyaKapatma);
         }) || sonuc is null) return;
 
         // The list is reloaded before the summary so the closed shift shows as closed. The
