@@ -19,7 +19,7 @@ internal static class DonanimAyarEslemesi
         ["Yazici.Adres"] = d.Yazici.Tur == YaziciBaglantiTuru.SeriPort ? d.Yazici.SeriPortAdi : d.Yazici.Adres ?? string.Empty,
         ["Yazici.KagitGenisligi"] = d.Yazici.KagitGenisligi == KagitGenisligi.Mm58 ? "58" : "80",
         ["Yazici.OtomatikKesim"] = d.Yazici.KesimYap ? "true" : "false",
-        ["Barkod.OkuyucuTuru"] = d.BarkodOkuyucu.Tur == BarkodKaynakTuru.ComPort ? "COM" : "Klavye",
+        ["Barkod.OkuyucuTuru"] = d.BarkodOkuyucu.Tur == BarkodKaynakTuru.SeriPort ? "COM" : "Klavye",
         ["Barkod.ComPort"] = string.IsNullOrWhiteSpace(d.BarkodOkuyucu.PortAdi) ? "COM3" : d.BarkodOkuyucu.PortAdi,
         ["Barkod.BaudHizi"] = d.BarkodOkuyucu.BaudRate.ToString(System.Globalization.CultureInfo.InvariantCulture),
     };
@@ -50,7 +50,7 @@ internal static class DonanimAyarEslemesi
     /// </summary>
     public static void OkuyucuyuUygula(BarkodOkuyucuSecenekleri hedef, AyarDegerleri d)
     {
-        hedef.Tur = d.Metin("Barkod.OkuyucuTuru") == "COM" ? BarkodKaynakTuru.ComPort : BarkodKaynakTuru.Klavye;
+        hedef.Tur = d.Metin("Barkod.OkuyucuTuru") == "COM" ? BarkodKaynakTuru.SeriPort : BarkodKaynakTuru.KlavyeEmulasyonu;
         hedef.PortAdi = d.Metin("Barkod.ComPort");
         // The numeric setting is truncated to int, so 9600.7 becomes 9600.
         hedef.BaudRate = (int)d.Sayi("Barkod.BaudHizi");
