@@ -2,6 +2,8 @@ using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Hosting;
 using VelnoZo.Donanim;
+using VelnoZo.Servisler.Ayarlar;
+using VelnoZo.WPF.Altyapi;
 using VelnoZo.WPF.Kurulum;
 using Xunit;
 
@@ -56,5 +58,27 @@ public sealed class KurulumTests
         Assert.Equal(YaziciBaglantiTuru.Windows, ayarlar.Donanim.Yazici.Tur);
         Assert.Equal(BarkodKaynakTuru.KlavyeEmulasyonu, ayarlar.Donanim.BarkodOkuyucu.Tur);
         Assert.Equal("127.0.0.1", new Uri(ayarlar.Bulut.Adres).Host);
+    }
+
+    [Fact]
+    public void Donanim_ayarlari_ayar_degerlerine_ve_geri_esler()
+    {
+        var donanim = new DonanimAyarlari
+        {
+            Yazici = new YaziciSecenekleri { Tur = YaziciBaglantiTuru.SeriPort, SeriPortAdi = "COM5", KagitGenisligi = KagitGenisligi.Mm58 },
+            BarkodOkuyucu = new BarkodOkuyucuSecenekleri { Tur = BarkodKaynakTuru.SeriPort, PortAdi = "COM7", BaudRate = 19200 }
+        };
+        var degerler = new AyarDegerleri(DonanimAyarEslemesi.Taban(donanim));
+
+        var yazici = DonanimAyarEslemesi.Yazici(new YaziciSecenekleri(), degerler);
+        var okuyucu = new BarkodOkuyucuSecenekleri();
+        DonanimAyarEslemesi.OkuyucuyuUygula(okuyucu, degerler);
+
+        Assert.Equal((YaziciBaglantiTuru.SeriPort, "COM5", KagitGenisligi.Mm58, true), (yazici.Tur, yazici.SeriPortAdi, yazici.KagitGenisligi, yazici.KesimYap));
+        Assert.Equal((BarkodKaynakTuru.SeriPort, "COM7", 19200), (okuyucu.Tur, okuyucu.PortAdi, okuyucu.BaudRate));
+
+        // Any other reader type is keyboard input.
+        DonanimAyarEslemesi.OkuyucuyuUygula(okuyucu, new AyarDegerleri(new Dictionary<string, string> { ["Barkod.OkuyucuTuru"] = "Klavye" }));
+        Assert.Equal(BarkodKaynakTuru.KlavyeEmulasyonu, okuyucu.Tur);
     }
 }
