@@ -93,13 +93,6 @@ public sealed class TestVeritabani : IAsyncDisposable
     private async Task HazirlaAsync()
     {
         await using var db = Ac();
-        // Fallback until the migrations of 002/010 build: with no migration in the migrations
-        // assembly the model is created directly. It goes once the migrations land.
-        if (!db.Database.GetMigrations().Any())
-        {
-            await db.Database.EnsureCreatedAsync();
-            return;
-        }
         await db.VeritabaniniHazirlaAsync();
     }
 
