@@ -68,4 +68,16 @@ public class RaporTestleri
         Assert.Equal([20, 13, 10, 20, 13], puan.Kalemler.Select(k => k.Puan));
         Assert.Equal((76, "İyi"), (puan.Toplam, puan.Seviye));
     }
+
+    [Fact]
+    public async Task GunSonuOzetiGununSatisVeIadesiniToplar()
+    {
+        await using var tv = await GunAsync();
+        await using var db = tv.Ac();
+
+        var ozet = await new GunSonuOzetiServisi(db, TimeZoneInfo.Utc).HesaplaAsync(DateOnly.FromDateTime(Gun), "K1", DateTime.UtcNow);
+
+        Assert.Equal((1, 9000L, 1, 3250L, 5750L), (ozet.SatisAdedi, ozet.Ciro, ozet.IadeAdedi, ozet.IadeTutari, ozet.NetCiro));
+        Assert.Equal(9000L, Assert.Single(ozet.Kanallar).Tutar);
+    }
 }
