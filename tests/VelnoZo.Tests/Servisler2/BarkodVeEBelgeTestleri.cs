@@ -59,4 +59,24 @@ public class BarkodVeEBelgeTestleri
         Assert.Equal((GibDurumu.Gonderildi, 2, "SIM-EArsiv-" + satis.FisNo), (kayit.Durum, kayit.Deneme, kayit.Yanit));
         Assert.Equal(GibDurumu.Gonderildi, (await db.Satislar.AsNoTracking().SingleAsync()).GibDurumu);
     }
+
+    [Fact]
+    public async Task EBelgeBesHatadanSonraOtomatikDenenmezElleGonderilir()
+    {
+        await using var tv = await Veri.KuruluAsync();
+        await using var db = tv.Ac();
+        var satis = await Veri.SatisAsync(db, DateTime.UtcNow, SatisTuru.Satis, OdemeTuru.Kart, ("Su 0,5 L", 1000));
+        var kuyruk = db.EBelgeKuyrugu.Add(new EBelgeKuyrugu { SatisId = satis.Id, BelgeTuru = EBelgeTuru.EArsiv }).Entity;
+        await db.SaveChangesAsync();
+        var entegrator = new SimulasyonEBelgeEntegratoru { HataVer = true };
+        var servis = new EBelgeServisi(db, entegrator);
+
+        for (var i = 0; i < EBelgeServisi.AzamiOtomatikDeneme + 1; i++) await servis.IsleAsync();
+        Assert.Equal(EBelgeServisi.AzamiOtomatikDeneme, (await db.EBelgeKuyrugu.AsNoTracking().SingleAsync()).Deneme);
+
+        entegrator.HataVer = false;
+        Assert.Equal(0, await servis.IsleAsync());
+        Assert.True(await servis.GonderAsync(kuyruk.Id));
+        Assert.False(await servis.GonderAsync(kuyruk.Id));
+    }
 }

@@ -55,6 +55,28 @@ public class PlatformTestleri
         Assert.All(sunucu.Istekler, i => Assert.Equal("gizli-anahtar", i.ApiAnahtari));
     }
 
+    [Fact]
+    public async Task EslesmeyenUrunluSiparisKabulEdilmezKararIkinciKezVerilemez()
+    {
+        await using var tv = await Veri.KuruluAsync();
+        await using var db = tv.Ac();
+        var kasa = await db.Kasalar.FirstAsync();
+        var yonetici = await Veri.YoneticiAsync(db);
+        var kaynak = new ManuelPlatformKaynagi();
+        kaynak.TestSiparisiEkle([new PlatformSiparisKalemi("Lahmacun", 1000, 9000)]);
+        kaynak.TestSiparisiEkle([new PlatformSiparisKalemi("Su 0,5 L", 2000, 500)]);
+        var servis = new PlatformSiparisServisi(db);
+        var yeniler = await servis.YoklaVeGetirAsync(kaynak);
+
+        var hata = await Assert.ThrowsAsync<PlatformIslemException>(() => servis.KabulEtAsync(yeniler[0], kasa.Id, yonetici, kaynak));
+        Assert.Contains("Lahmacun", hata.Message);
+        Assert.Equal(0, await db.Adisyonlar.CountAsync());
+
+        await servis.KabulEtAsync(yeniler[1], kasa.Id, yonetici, kaynak);
+        await Assert.ThrowsAsync<PlatformIslemException>(() => servis.RedAsync(yeniler[1], null, kaynak));
+        Assert.Equal([true], kaynak.Kararlar.Select(k => k.Kabul));
+    }
+
     /// <summary>Windows DPAPI yerine testte geri çevrilebilir koruyucu.</summary>
     private sealed class DuzKoruyucu : IGizliVeriKoruyucu
     {
