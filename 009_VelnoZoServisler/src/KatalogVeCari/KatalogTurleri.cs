@@ -39,11 +39,11 @@ public enum DosemeResimIslemi
     Kaldir
 }
 
-/// <summary>Toplu fiyat değişiminin yöntemi; Sabitle verilen TL tutarını fiyat yapar.</summary>
+/// <summary>Toplu fiyat değişiminin yöntemi: yüzde artır / azalt; Sabitle verilen TL tutarını fiyat yapar.</summary>
 public enum TopluFiyatYontemi
 {
-    YuzdeArtir,
-    YuzdeAzalt,
+    Artir,
+    Azalt,
     Sabitle
 }
 

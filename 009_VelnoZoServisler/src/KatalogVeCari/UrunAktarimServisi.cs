@@ -374,8 +374,8 @@ public sealed class UrunAktarimServisi
         {
             long yeni = yontem switch
             {
-                TopluFiyatYontemi.YuzdeArtir => (long)Math.Round(fiyat * (1 + deger / 100m), MidpointRounding.AwayFromZero),
-                TopluFiyatYontemi.YuzdeAzalt => (long)Math.Round(fiyat * (1 - deger / 100m), MidpointRounding.AwayFromZero),
+                TopluFiyatYontemi.Artir => (long)Math.Round(fiyat * (1 + deger / 100m), MidpointRounding.AwayFromZero),
+                TopluFiyatYontemi.Azalt => (long)Math.Round(fiyat * (1 - deger / 100m), MidpointRounding.AwayFromZero),
                 _ => (long)Math.Round(deger * 100m),
             };
             // Results that are zero or negative (for example, lowering by 100% or more) and
