@@ -654,7 +654,7 @@ public sealed partial class FavoriEkraniDuzenleyiciViewModel : ObservableObject
         doseme.OzelResim = resim;
         // ResimIslemi tells the save what to do with the image. Only OzelResim sends the bytes in
         // the request.
-        doseme.ResimIslemi = DosemeResimIslemi.OzelResim;
+        doseme.ResimIslemi = DosemeResimIslemi.Ayarla;
         Degisti = true;
         Bildir($"“{doseme.GorunenEtiket}” döşemesine özel resim verildi.", false);
     }
@@ -750,7 +750,7 @@ public sealed partial class FavoriEkraniDuzenleyiciViewModel : ObservableObject
                     DosemeId = d.DosemeId,
                     Etiket = d.Etiket,
                     ResimIslemi = d.ResimIslemi,
-                    Resim = d.ResimIslemi == DosemeResimIslemi.OzelResim ? d.OzelResim : null
+                    Resim = d.ResimIslemi == DosemeResimIslemi.Ayarla ? d.OzelResim : null
                 }).ToList()
             }).ToList()
         };

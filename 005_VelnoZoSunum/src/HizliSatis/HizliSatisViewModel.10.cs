@@ -86,7 +86,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             long adet = miktar.GetValueOrDefault(1000L);
             // Stock at or below zero counts as sold out, at or below the critical level as
             // critical; e.g. stock 3000 with critical 5000 is critical.
-            StokDurumu stokDurumu = urun.MevcutStok <= 0L ? StokDurumu.Tukendi
+            StokDurumu stokDurumu = urun.MevcutStok <= 0L ? StokDurumu.Yok
                 : urun.MevcutStok <= urun.KritikStok ? StokDurumu.Kritik
                 : StokDurumu.Yeterli;
             // With no usable barcode the resolution is built from the product record, with an

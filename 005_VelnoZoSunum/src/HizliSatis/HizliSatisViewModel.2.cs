@@ -37,7 +37,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             }
 
             BarkodTuru tur = c.Tur;
-            bool terazi = tur is BarkodTuru.Agirlik or BarkodTuru.FiyatAgirlik;
+            bool terazi = tur is BarkodTuru.TeraziAgirlik or BarkodTuru.TeraziFiyat;
             long miktar = c.Miktar;
 
             // Üste girilen çarpan/adet: tartılı üründe gramaj barkodda — çarpan olmaz

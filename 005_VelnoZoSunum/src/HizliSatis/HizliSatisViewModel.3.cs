@@ -677,7 +677,7 @@ namespace VelnoZo.Sunum.HizliSatis
 
                     db.DenetimKayitlari.Add(new DenetimKaydi
                     {
-                        Islem = DenetimIslemi.AyarDegisti,
+                        Islem = DenetimIslemi.AyarDegisikligi,
                         PersonelId = _oturum.PersonelId,
                         KasaId = _oturum.KasaId,
                         VarlikTuru = "Ayar",

@@ -308,7 +308,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         // be null.
         if (hedef is null)
             return (true, carpan);
-        var vm = new OnKasa.MiktarGirisViewModel($"{c.UrunAdi} miktarı", true, c.MiktarKisaAd);
+        var vm = new OnKasa.MiktarGirisViewModel($"{c.UrunAdi} miktarı", true, c.BirimKisaAd);
         await hedef.MiktarIsteAsync(vm);
         // A cancelled prompt returns Devam = false, so the caller adds nothing.
         return vm.Sonuc is null ? (false, (decimal?)null) : (true, vm.Sonuc);

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Globalization;
 using VelnoZo.Data;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Donanim;
 using VelnoZo.Servisler.Kampanyalar;

@@ -57,7 +57,7 @@ public sealed partial class HizliSatisViewModel
             {
                 "OzelSira" => KafeSiralama.OzelSira,
                 "EnCokSatan" => KafeSiralama.EnCokSatan,
-                _ => KafeSiralama.Isime
+                _ => KafeSiralama.Alfabetik
             };
             _kafeMenusu = await new KafeServisi(db, _zaman).MenuGetirAsync(siralama, true);
         }
@@ -147,7 +147,7 @@ public sealed partial class HizliSatisViewModel
             Bildir($"Nakit tutar 0 ile {GenelToplamMetni} arasında olmalı.", MesajTuru.Uyari);
             return;
         }
-        await ParcaliTamamlaAsync(nakit);
+        await ParcaliTamamlaAsync(nakit, null);
     }
 
     private bool CagriNoIstenir => KafeModu && Ayar.Mantik("Kafe.CagriNo");

@@ -41,7 +41,7 @@ public sealed partial class SepetSatiriViewModel : ObservableObject
         IReadOnlyList<Ozellikler.SepetOzelligi>? ozellikler = null) =>
         new(c.UrunId, c.UrunAdi, string.IsNullOrWhiteSpace(c.Barkod) ? null : c.Barkod,
             miktar, c.BirimFiyat, c.Carpan, c.PaketFiyati, c.KdvOrani, c.BirimKisaAd,
-            c.OndalikliMi, c.Tur is BarkodTuru.TeraziEan13 or BarkodTuru.TeraziEan8, c.MevcutStok,
+            c.OndalikliMi, c.Tur is BarkodTuru.TeraziAgirlik or BarkodTuru.TeraziFiyat, c.MevcutStok,
             c.OzellikAktifMi, ozellikler) { KategoriId = c.KategoriId };
 
     public Guid UrunId { get; }

@@ -140,23 +140,26 @@ public sealed partial class HizliUrunEkleViewModel : ObservableObject
         Mesgul = true;
         try
         {
-            UrunTanimlamaSonucu? sonuc = await TanimlaAsync(ad, fiyat, birimId, kdvId);
-
-            // Yönetici onayı gerekiyorsa onay alınıp istek aynı istek kimliğiyle yeniden gönderilir.
-            int onaycilarSayisi = sonuc.PendingIds.Count;
-            if (onaycilarSayisi > 0)
+            UrunTanimlamaSonucu sonuc;
+            try
             {
-                _onaylayanId = await _onay.OnayIsteAsync(onaycilarSayisi, sonuc.PendingAt);
+                sonuc = await TanimlaAsync(ad, fiyat, birimId, kdvId);
+            }
+            catch (KatalogIslemException ex) when (ex.Kod == KatalogHataKodu.YoneticiOnayiGerekli)
+            {
+                // Yönetici onayı gerekiyorsa onay alınıp istek aynı istek kimliğiyle yeniden gönderilir.
+                _onaylayanId = await _onay.OnayIsteAsync(ex.Message, Yetki.UrunYonetimi)
+                    ?? throw new KatalogIslemException(ex.Kod, ex.Message + " (onay verilmedi)");
                 sonuc = await TanimlaAsync(ad, fiyat, birimId, kdvId);
             }
 
             // On a replay no new product was created here, so KaydedilenUrunId stays null and
             // callers can tell a fresh save from a repeated one.
-            KaydedilenUrunId = sonuc.IdempotentReplay ? null : sonuc.UrunId;
+            KaydedilenUrunId = sonuc.ZatenKayitliydi ? null : sonuc.UrunId;
             // The approver applies to this request only; clearing it on every exit path keeps a
             // later save from reusing an old approval.
             _onaylayanId = null;
-            MesajVer(sonuc.IdempotentReplay ? "Bu ürün zaten tanımlanmış (Ö1: Enter iki kez basıldı korunarak tek kayıt)." : $"\"{ad}\" tanımlandı.", hata: false);
+            MesajVer(sonuc.ZatenKayitliydi ? "Bu ürün zaten tanımlanmış (Ö1: Enter iki kez basıldı korunarak tek kayıt)." : $"\"{ad}\" tanımlandı.", hata: false);
             KapatmaIstendi?.Invoke(this, EventArgs.Empty);
             return true;
         }

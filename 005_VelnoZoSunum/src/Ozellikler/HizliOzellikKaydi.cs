@@ -18,11 +18,11 @@ public static class HizliOzellikKaydi {
         return await new OzellikServisi(db).OzellikEkleAsync(urunId, grup, ad, ekFiyat, personelId(), onaylayan);
       }
 
-      // Saving is tried first with no approver; only a catalog limit error asks a manager, and
+      // Saving is tried first with no approver; only an approval-needed error asks a manager, and
       // other errors propagate unchanged.
       try {
         return await Kaydet(null);
-      } catch (KatalogIslemException ex) when (ex.Kod == KatalogHataKodu.KisitAsildi) {
+      } catch (KatalogIslemException ex) when (ex.Kod == KatalogHataKodu.OnayGerekli) {
         Guid? onaylayan = await onay.OnayIsteAsync(ex.Message, Yetki.UrunYonetimi);
         // A declined approval returns null without saving; approval retries once in a fresh
         // context with the approver recorded.

@@ -148,7 +148,7 @@ public sealed partial class TartimViewModel : ObservableObject, IDisposable
         }
 		// Scale events may arrive on another thread, so when a dispatcher is given the update is
 		// marshalled onto it.
-		_ = _dagitici.Calistir(() =>
+		_dagitici.Calistir(() =>
 		{
 			Uygula(d);
 			return Task.CompletedTask;

@@ -74,7 +74,7 @@ public sealed partial class YazdirilamayanlarViewModel : ObservableObject
     {
         // Snapshot taken first, because YenileAsync later clears and refills Isler.
         var sorunlu = Isler
-            .Where(i => i.Durum is YazdirmaDurumu.Yeni or YazdirmaDurumu.Basarisiz)
+            .Where(i => i.Durum is YazdirmaDurumu.Bekliyor or YazdirmaDurumu.Basarisiz)
             .ToList();
         if (sorunlu.Count == 0)
         {

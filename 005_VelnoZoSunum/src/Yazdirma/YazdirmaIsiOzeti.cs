@@ -29,7 +29,7 @@ public sealed record YazdirmaIsiOzeti(
     {
         YazdirmaDurumu.Bekliyor => $"Bekliyor ({Deneme}. deneme)",
         YazdirmaDurumu.Basarisiz => "Basılamadı",
-        YazdirmaDurumu.Tamamlandi => YedekKullanildi ? "Basıldı (yedek yazıcı)" : "Basıldı",
+        YazdirmaDurumu.Basildi => YedekKullanildi ? "Basıldı (yedek yazıcı)" : "Basıldı",
         _ => "İptal"
     };
 

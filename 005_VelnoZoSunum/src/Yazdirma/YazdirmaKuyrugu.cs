@@ -114,6 +114,38 @@ public sealed partial class YazdirmaKuyrugu
     }
 
     /// <summary>
+    /// İşi hedef bölümün yazıcısına basar; o basamazsa bölümün yedek yazıcısı denenir. Basıldıysa
+    /// null, basılamadıysa hata mesajı döner.
+    /// </summary>
+    private async Task<string?> BasAsync(YazdirmaIsi is_, CancellationToken ct)
+    {
+        var bolum = is_.Hedef ?? string.Empty;
+        if (_saglayici.YaziciGetir(bolum) is not { } yazici)
+            return $"'{bolum}' bölümü için yazıcı tanımlı değil.";
+        try
+        {
+            await TekYaziciylaBasAsync(yazici, is_, ct);
+            is_.YedekKullanildi = false;
+            return null;
+        }
+        catch (Exception ex) when (YaziciHatasi(ex))
+        {
+            if (_saglayici.YedekYaziciGetir(bolum) is not { } yedek)
+                return ex.Message;
+            try
+            {
+                await TekYaziciylaBasAsync(yedek, is_, ct);
+                is_.YedekKullanildi = true;
+                return null;
+            }
+            catch (Exception ex2) when (YaziciHatasi(ex2))
+            {
+                return ex.Message + " · Yedek yazıcı: " + ex2.Message;
+            }
+        }
+    }
+
+    /// <summary>
     /// The payload is read back from JSON on every attempt. A JsonException from a bad payload is
     /// listed in YaziciHatasi alongside printer errors.
     /// </summary>
