@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Media;
 using VelnoZo.Donanim;
+using VelnoZo.Servisler.Ayarlar;
 using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.WPF.Tema;
 

@@ -1,5 +1,4 @@
 using System.Windows;
-using VelnoZo.Servisler.Kullanicilar;
 using VelnoZo.Sunum.Garson;
 using VelnoZo.WPF.Pencereler.Garson;
 using MediaColor = System.Windows.Media.Color;
@@ -44,7 +43,7 @@ internal sealed class WpfGarsonBildirimGosterici : IGarsonBildirimGosterici
             // triggers a re-stack.
             var yukseklik = p.ActualHeight > 0 ? p.ActualHeight : 200;
 
-            p.Left = alan.Right - p.Width - Bosluk;
+            p.Left = alan.Right - p.ActualWidth - Bosluk;
             // Example: bottom 1040, gap 10, heights 200 and 150 put tops at 830 and 670.
             p.Top = Math.Max(alan.Top, alt - yukseklik);   // Çalışma alanının üstünü aşmaz.
             alt = p.Top - Bosluk;

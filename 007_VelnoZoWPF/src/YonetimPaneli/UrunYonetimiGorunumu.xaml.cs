@@ -1,4 +1,3 @@
-using VelnoZo.Data.Modeller;
 using VelnoZo.Sunum.YonetimPaneli;
 using VelnoZo.WPF.Pencereler.OnKasa;
 using System.IO;
