@@ -10,7 +10,6 @@ using VelnoZo.Sunum.MasaSatis;
 using VelnoZo.Sunum.Ortak;
 using VelnoZo.Sunum.OnKasa;
 using VelnoZo.Sunum.Platform;
-using VelnoZo.Sunum.Vardiya;
 using VelnoZo.Sunum.YonetimPaneli;
 using VelnoZo.WPF.Pencereler.Bulut;
 using VelnoZo.WPF.Pencereler.Diyaloglar;
