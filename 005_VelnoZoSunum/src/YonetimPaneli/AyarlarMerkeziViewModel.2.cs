@@ -71,6 +71,9 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         return true;
     }
 
+    /// <summary>Yalnız bir ayar grubuna bağlı sekme varsayılanlara döndürülebilir.</summary>
+    public bool VarsayilanaDonulebilir => SeciliSekme?.Grup is not null;
+
     [RelayCommand]
     public async Task<bool> VarsayilanlaraDonAsync()
     {
@@ -219,7 +222,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
             await KategorileriYenileAsync(db);
         // Selection moves to the saved card, which is how a newly added category becomes the
         // selected one.
-        SeciliKategori = Kategoriler.FirstOrDefault(k => k.Id == kart!.Id);
+        SeciliKategori = Kategoriler.FirstOrDefault(k => k.Id == kart!.KategoriId);
         Bildir(duzenlenen is null ? $"'{kart!.Ad}' kategorisi eklendi." : $"'{kart!.Ad}' kategorisi güncellendi.", MesajTuru.Basari);
         return true;
     }
@@ -362,7 +365,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
             .Where(t => t.Secenekler is not null)
             .ToDictionary(
                 t => t.Anahtar,
-                t => (System.Collections.Generic.IReadOnlyList<SecenekOgesi>)t.Secenekler!.Select(d => new SecenekOgesi(d, SecenekEtiketi(d))).ToList(),
+                t => (System.Collections.Generic.IReadOnlyList<SecenekOgesi>)t.Secenekler!.Select(d => new SecenekOgesi(d, AyarDegeriMetni(d) ?? d)).ToList(),
                 StringComparer.Ordinal);
 
     public bool KafeKategoriSecili => SeciliKafeKategori is not null;

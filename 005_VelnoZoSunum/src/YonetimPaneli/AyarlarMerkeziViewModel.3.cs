@@ -13,10 +13,9 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
     [RelayCommand] public async Task<bool> KafeKategoriKaydetAsync()
     {
         var k = SeciliKafeKategori; if (k is null) { Bildir("Önce listeden bir kategori seçin.", MesajTuru.Uyari); return false; }
-        int? personel = Baglam.PersonelId; List<KafeKategoriSatiri>? liste = null;
-        // The list is re-read after saving. False is returned if either step fails or the list was
-        // never read.
-        if (!await CalistirAsync(async () => { await YonetimPaneliCore.KafeKategoriKaydetAsync(k.Id, KafeKategoriRenk, personel); liste = await YonetimPaneliCore.KafeKategorileriOkuAsync(); })
+        Guid personel = Baglam.PersonelId; IReadOnlyList<KafeKategoriOzeti>? liste = null;
+        // The service returns the re-read list after saving. False is returned if the save fails.
+        if (!await CalistirAsync(async () => { await using var db = await Baglam.Fabrika.CreateDbContextAsync(); liste = await new KafeServisi(db, Baglam.Zaman).KategoriKaydetAsync(k.Id, KafeKategoriGoster, KafeKategoriRenk, KafeKategoriIkon, personel); })
             || liste is null) return false;
         KafeKategorileriGoster(liste);
         Bildir($"'{k.Ad}' kafe menüsü kaydedildi.", MesajTuru.Basari);
@@ -29,10 +28,10 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
     public async Task<bool> KafeKategoriTasiAsync(int yon)
     {
         var k = SeciliKafeKategori; if (k is null) return false;
-        int? personel = Baglam.PersonelId; List<KafeKategoriSatiri>? liste = null;
-        // yon is -1 to move up and 1 to move down. The list is re-read so the shown order matches
-        // what was stored.
-        if (!await CalistirAsync(async () => { await YonetimPaneliCore.KafeKategoriTasiAsync(k.Id, yon, personel); liste = await YonetimPaneliCore.KafeKategorileriOkuAsync(); })
+        Guid personel = Baglam.PersonelId; IReadOnlyList<KafeKategoriOzeti>? liste = null;
+        // yon is -1 to move up and 1 to move down. The service returns the re-read list, so the
+        // shown order matches what was stored.
+        if (!await CalistirAsync(async () => { await using var db = await Baglam.Fabrika.CreateDbContextAsync(); liste = await new KafeServisi(db, Baglam.Zaman).KategoriTasiAsync(k.Id, yon, personel); })
             || liste is null) return false;
         KafeKategorileriGoster(liste);
         return true;
@@ -101,7 +100,7 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         bool ok = await CalistirAsync(Kaydet);
         if (ok) Bildir($"'{ad.Trim()}' markası kaydedildi.", MesajTuru.Basari);
         return ok;
-        async Task Kaydet() { _sonKaydedilenMarka = await new UrunKartiServisi(DbAc()).MarkaKaydetAsync(id, ad); await MarkalariYenileAsync(DbAc()); }
+        Task Kaydet() => MarkaYazAsync(id, ad);
     }
 
     public bool KdsAcik => Taslak.Metin("Mutfak.EkranAcik") == "true";

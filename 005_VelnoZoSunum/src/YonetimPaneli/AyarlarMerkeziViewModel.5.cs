@@ -14,7 +14,7 @@ namespace VelnoZo.Sunum.YonetimPaneli;
 public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
 {
     /// <summary>Ürün markalarından ad güncelle / yeni marka ekle.</summary>
-    public async Task MarkaKaydetAsync(Guid? id, string ad) => await YetkiyleCalistirAsync<object>(async onaylayan =>
+    public async Task MarkaYazAsync(Guid? id, string ad) => await YetkiyleCalistirAsync<object>(async onaylayan =>
     {
         // Each action opens its own context from the factory and disposes it when the delegate
         // ends, so no tracked state carries over between saves.

@@ -92,12 +92,12 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
     {
         Sekmeler =
         [
-            new(4, "Hızlı Satış & Favoriler", "★", "Favori ızgarası, eksi stok, fiş ve banknot düğmeleri.", AyarGrubu.Hizli),
-            new(9, "Kafe Modu Ayarları", "☕", "Kafe kart ölçüleri, kafe menüsü, çağrı no ve hazırlık fişi.", AyarGrubu.KafeMod),
-            new(5, "Kategoriler & Ürün", "▦", "Kategoriler, yeni ürün varsayılanları, dahili barkod.", AyarGrubu.Urun),
-            new(6, "Cari, Veresiye & Ödeme", "₺", "Ödeme türleri ve veresiye kuralları.", AyarGrubu.CariOdeme),
-            new(3, "Yazıcı, Fiş & Donanım", "⎙", "Fiş yazıcısı, fiş tasarımı, barkod okuyucu, terazi.", AyarGrubu.Yazici),
-            new(2, "Dükkan & İşletme", "⌂", "Ticari kimlik, vergi, fiyat girişi ve gün sonu.", AyarGrubu.Dukkan),
+            new(4, "Hızlı Satış & Favoriler", "★", "Favori ızgarası, eksi stok, fiş ve banknot düğmeleri.", AyarGrubu.HizliSatis),
+            new(9, "Kafe Modu Ayarları", "☕", "Kafe kart ölçüleri, kafe menüsü, çağrı no ve hazırlık fişi.", AyarGrubu.Kafe),
+            new(5, "Kategoriler & Ürün", "▦", "Kategoriler, yeni ürün varsayılanları, dahili barkod.", AyarGrubu.UrunVarsayilan),
+            new(6, "Cari, Veresiye & Ödeme", "₺", "Ödeme türleri ve veresiye kuralları.", AyarGrubu.Odeme),
+            new(3, "Yazıcı, Fiş & Donanım", "⎙", "Fiş yazıcısı, fiş tasarımı, barkod okuyucu, terazi.", AyarGrubu.YaziciFis),
+            new(2, "Dükkan & İşletme", "⌂", "Ticari kimlik, vergi, fiyat girişi ve gün sonu.", AyarGrubu.Isletme),
             new(1, "Genel & Görünüm", "◐", "Tema, yazı ölçeği, sesler ve açılış davranışı.", AyarGrubu.Genel),
             new(7, "Personel & Yetkilendirme", "☺", "Personel, PIN ve rol yetki matrisi.", null),
             new(8, "Hesap, Lisans & Sistem", "⚙", "Lisans, bulut eşitleme, yedek ve güncelleme.", null),

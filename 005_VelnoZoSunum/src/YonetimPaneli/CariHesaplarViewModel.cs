@@ -116,7 +116,7 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
         : base(baglam)
     {
         // Only these three payment methods are offered; both pickers start on the first one, cash.
-        foreach (var odeme in new[] { OdemeTuru.Nakit, OdemeTuru.BankaKarti, OdemeTuru.Havale })
+        foreach (var odeme in new[] { OdemeTuru.Nakit, OdemeTuru.Kart, OdemeTuru.Havale })
             OdemeTurleri.Add(new OdemeTuruSecenegi(YonetimBicim.OdemeTuruAdi(odeme), odeme));
 
         _tahsilatTuru = OdemeTurleri[0];
@@ -402,7 +402,7 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
         if (!await CalistirAsync(async () =>
         {
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            sonuc = await new MusteriServisi(db).TahsilatAlAsync(new MusteriTahsilatIstegi
+            sonuc = await new CariTahsilatServisi(db).TahsilEtAsync(new CariTahsilatIstegi
             {
                 IstekId = istekId, MusteriId = musteriId, PersonelId = personel,
                 Tur = tur, Tutar = tutar.Value,

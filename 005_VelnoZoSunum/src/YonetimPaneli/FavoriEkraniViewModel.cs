@@ -16,7 +16,7 @@ public sealed class FavoriEkraniViewModel : YonetimBolumu
         : base(baglam)
     {
         Duzenleyici = new FavoriEkraniDuzenleyiciViewModel(
-            baglam.Fabrika, baglam.PersonelId, amacId: null, baglam.GorselSecici,
+            baglam.Fabrika, baglam.PersonelId, onaylayanId: null, baglam.GorselSecici,
             baslik => baglam.Onay.OnayIsteAsync(baslik, VelnoZo.Data.Varliklar.Yetki.UrunYonetimi),
             (baslik, soru) => baglam.Diyalog.OnaylaAsync(baslik, soru));
     }

@@ -69,7 +69,7 @@ public sealed partial class FinansViewModel : YonetimBolumu
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             var s = new FinansServisi(db, Baglam.Zaman);
             OdemeTurleri.Clear();
-            foreach (var t in await s.OdemeTurleriAsync(pasifleriDahil: true)) OdemeTurleri.Add(t);
+            foreach (var t in await s.OdemeTurleriAsync(pasiflerDahil: true)) OdemeTurleri.Add(t);
             VarsayilanSecenekleri.Clear();
             VarsayilanSecenekleri.Add(new SecimOgesi("Nakit", "Nakit"));
             VarsayilanSecenekleri.Add(new SecimOgesi("Kart", "Kart"));
@@ -371,11 +371,11 @@ public sealed partial class FinansViewModel : YonetimBolumu
         if (r is null) return;
         // The maximum is at least 1 so a period with no receipts gives bar heights of 0 instead of
         // dividing by zero. Max would throw if the service returned an empty hour list.
-        var maksSaat = Math.Max(1, r.SaatToplamlari.Max(s => s.Fis));
+        var maksSaat = Math.Max(1, r.SaatToplamlari.Max(s => s.FisSayisi));
         SaatCubuklari.Clear();
         foreach (var (Saat, Fis, Ciro) in r.SaatToplamlari)
             SaatCubuklari.Add(new YogunlukCubugu($"{Saat:00}", Fis, Ciro, (double)Fis / maksSaat, Saat == r.EnYogunSaat));
-        var maksGun = Math.Max(1, r.GunToplamlari.Max(g => g.Fis));
+        var maksGun = Math.Max(1, r.GunToplamlari.Max(g => g.FisSayisi));
         GunCubuklari.Clear();
         foreach (var (Gun, Fis, Ciro) in r.GunToplamlari)
             GunCubuklari.Add(new YogunlukCubugu(FinansServisi.GunAdlari[Gun][..3], Fis, Ciro, (double)Fis / maksGun, Gun == r.EnYogunGun));

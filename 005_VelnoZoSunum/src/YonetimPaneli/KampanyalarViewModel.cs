@@ -23,7 +23,7 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
         new KampanyaTuruSecenegi(KampanyaTuru.YuzdeIndirim, "Yüzde indirim (happy hour)", "İndirim yüzdesi (%)"),
         new KampanyaTuruSecenegi(KampanyaTuru.SabitFiyat, "Sabit fiyat", "Kampanya fiyatı (₺)"),
         new KampanyaTuruSecenegi(KampanyaTuru.XAlYOde, "X al Y öde", "—"),
-        new KampanyaTuruSecenegi(KampanyaTuru.MiktarIndirimi, "X adet ve üzeri % indirim", "İndirim yüzdesi (%)"),
+        new KampanyaTuruSecenegi(KampanyaTuru.AdetUstuYuzde, "X adet ve üzeri % indirim", "İndirim yüzdesi (%)"),
     };
 
     [ObservableProperty, NotifyPropertyChangedFor(nameof(KartBasligi))] private Guid? _duzenlenenId;      // null → yeni
@@ -45,7 +45,7 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
     public string KartBasligi => DuzenlenenId is null ? "Yeni kampanya" : "Kampanya düzenle";
     public bool DegerGorunur => FormTur.Tur != KampanyaTuru.XAlYOde;
     public bool XAlYOdeGorunur => FormTur.Tur == KampanyaTuru.XAlYOde;
-    public bool EsikGorunur => FormTur.Tur == KampanyaTuru.MiktarIndirimi;
+    public bool EsikGorunur => FormTur.Tur == KampanyaTuru.AdetUstuYuzde;
     public string DegerEtiketi => FormTur.DegerEtiketi;
 
     public KampanyalarViewModel(YonetimBaglami baglam) : base(baglam)

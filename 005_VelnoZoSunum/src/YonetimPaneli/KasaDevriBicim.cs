@@ -15,12 +15,12 @@ public static class KasaDevriBicim
     /// </summary>
     public static string KasaHareketAdi(KasaHareketTuru tur) => tur switch
     {
-        KasaHareketTuru.GirisNakit => "Para girişi",
-        KasaHareketTuru.CikisMasraf => "Masraf",
-        KasaHareketTuru.CikisBankaya => "Bankaya yatırma",
-        KasaHareketTuru.CikisAvans => "Avans",
-        KasaHareketTuru.CikisDiger => "Diğer çıkış",
-        KasaHareketTuru.CikisTedarikci => "Tedarikçi ödemesi",
+        KasaHareketTuru.ParaGirisi => "Para girişi",
+        KasaHareketTuru.Masraf => "Masraf",
+        KasaHareketTuru.BankayaYatirma => "Bankaya yatırma",
+        KasaHareketTuru.Avans => "Avans",
+        KasaHareketTuru.DigerCikis => "Diğer çıkış",
+        KasaHareketTuru.TedarikciOdemesi => "Tedarikçi ödemesi",
         _ => tur.ToString()
     };
 
@@ -30,23 +30,23 @@ public static class KasaDevriBicim
     /// </summary>
     public static string DenetimAdi(DenetimIslemi islem) => islem switch
     {
-        DenetimIslemi.KalemSilindi => "Satır silme",
-        DenetimIslemi.FisIptal => "Fiş iptali",
-        DenetimIslemi.IskontoUygulandi => "İndirim",
-        DenetimIslemi.IadeYapildi => "İade",
-        DenetimIslemi.FiyatManuel => "Fiyat değişikliği",
-        DenetimIslemi.CekmeceAcildi => "Çekmece açma",
-        DenetimIslemi.VardiyaAcildi => "Vardiya açılış",
-        DenetimIslemi.VardiyaKapandi => "Vardiya kapanış",
+        DenetimIslemi.SatirSilme => "Satır silme",
+        DenetimIslemi.FisIptali => "Fiş iptali",
+        DenetimIslemi.Indirim => "İndirim",
+        DenetimIslemi.Iade => "İade",
+        DenetimIslemi.FiyatDegisikligi => "Fiyat değişikliği",
+        DenetimIslemi.CekmeceAcma => "Çekmece açma",
+        DenetimIslemi.VardiyaAcilis => "Vardiya açılış",
+        DenetimIslemi.VardiyaKapanis => "Vardiya kapanış",
         DenetimIslemi.YoneticiOnayi => "Yönetici onayı",
-        DenetimIslemi.NegatifStok => "Negatif stok",
-        DenetimIslemi.CalisanGirisi => "Personel girişi",
-        DenetimIslemi.AyarDegisti => "Ayar değişikliği",
-        DenetimIslemi.StokGuncellendi => "Ürün güncelleme",
-        DenetimIslemi.BarkodSilindi => "Barkod silme",
-        DenetimIslemi.StokManuelDegisti => "Stok düzeltme",
-        DenetimIslemi.VeresiyeLimitiDegisti => "Veresiye limiti",
-        DenetimIslemi.CariKartGuncellendi => "Cari kart",
+        DenetimIslemi.NegatifStokUyarisi => "Negatif stok",
+        DenetimIslemi.PersonelGirisi => "Personel girişi",
+        DenetimIslemi.AyarDegisikligi => "Ayar değişikliği",
+        DenetimIslemi.UrunGuncelleme => "Ürün güncelleme",
+        DenetimIslemi.BarkodSilme => "Barkod silme",
+        DenetimIslemi.StokDuzeltme => "Stok düzeltme",
+        DenetimIslemi.VeresiyeLimitiDegisikligi => "Veresiye limiti",
+        DenetimIslemi.CariKartGuncelleme => "Cari kart",
         DenetimIslemi.TedarikciOdemesi => "Tedarikçi ödemesi",
         _ => islem.ToString()
     };

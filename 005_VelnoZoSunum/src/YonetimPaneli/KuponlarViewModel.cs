@@ -56,7 +56,7 @@ public sealed partial class KuponlarViewModel : YonetimBolumu
             }
 
             DamgaKartlari.Clear();
-            foreach (var d in await new DamgaServisi(db).KartlarAsync(hepsi: true))
+            foreach (var d in await new DamgaServisi(db).KartlarAsync(pasiflerDahil: true))
             {
                 DamgaKartlari.Add(d);
             }

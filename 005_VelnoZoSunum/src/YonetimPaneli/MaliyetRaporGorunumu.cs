@@ -29,8 +29,8 @@ public sealed record MaliyetRaporGorunumu(MaliyetRaporSatiri Satir)
     public string KaynakMetni => Satir.Kaynak switch
     {
         MaliyetKaynagi.Recete => $"Reçete ({Satir.MalzemeSayisi} malzeme)",
-        MaliyetKaynagi.Ortalama => "Ortalama maliyet",
-        MaliyetKaynagi.Alis => "Son alış fiyatı",
+        MaliyetKaynagi.Elle => "Ortalama maliyet",
+        MaliyetKaynagi.Fatura => "Son alış fiyatı",
         _ => "Maliyet yok"
     };
 

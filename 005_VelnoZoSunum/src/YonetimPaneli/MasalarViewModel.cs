@@ -67,8 +67,8 @@ public sealed partial class MasalarViewModel : YonetimBolumu
         {
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             var servis = new MasaSatisServisi(db, Baglam.Zaman);
-            liste = await servis.MasalariGetirAsync(tumu: true);
-            alanlar = await servis.AlanlariGetirAsync(tumu: true);
+            liste = await servis.MasalariGetirAsync(pasiflerDahil: true);
+            alanlar = await servis.AlanlariGetirAsync(pasiflerDahil: true);
         }))
         {
             return;

@@ -68,7 +68,7 @@ public sealed record FisDetaySatiriGorunumu(FisDetaySatiri Satir)
     /// Miktar is checked against multiples of 1000. For example, 2000 is shown without decimals,
     /// while 1500 is shown with them.
     /// </summary>
-    public string MiktarMetni => Bicim.Miktar(Satir.Miktar, ondalik: Satir.Miktar % 1000 != 0);
+    public string MiktarMetni => Bicim.Miktar(Satir.Miktar, ondalikli: Satir.Miktar % 1000 != 0);
     public string BirimFiyatMetni => Bicim.Para(Satir.BirimFiyat);
     /// <summary>
     /// A zero discount is shown as an empty string rather than a formatted zero amount.

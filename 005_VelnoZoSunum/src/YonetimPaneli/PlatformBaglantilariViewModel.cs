@@ -59,7 +59,7 @@ public sealed partial class PlatformBaglantilariViewModel : YonetimBolumu
         {
             // The save runs only after an authorization check for Yetki.AyarYonetimi.
             // The approving person is passed along with the staff id so both are recorded.
-            ozet = await Baglam.YetkiyleCalistirAsync(
+            ozet = await YetkiyleCalistirAsync(
                 async onaylayan =>
                 {
                     await using var db = await Baglam.Fabrika.CreateDbContextAsync();
@@ -132,7 +132,7 @@ public sealed partial class PlatformBaglantilariViewModel : YonetimBolumu
                 db, Baglam.GizliKoruyucu, Baglam.Zaman);
             kart.Yukle(await servis.GetirAsync(kart.Platform));
         }
-        Bildir(mesaj, basarili ? MesajTuru.Basari : MesajTuru.HataUyari);
+        Bildir(mesaj, basarili ? MesajTuru.Basari : MesajTuru.Uyari);
     }
 
     [RelayCommand]

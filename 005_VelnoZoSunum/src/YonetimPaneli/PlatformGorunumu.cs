@@ -39,7 +39,7 @@ public sealed record PlatformSiparisGorunumu(PlatformSiparisOzeti Siparis)
             .Where(s => !string.IsNullOrWhiteSpace(s)));
 
     public string KalemMetni =>
-        string.Join(", ", Siparis.Kalemler.Select(k => $"{Bicim.Miktar(k.Miktar)} × {k.Ad}"));
+        string.Join(", ", Siparis.Kalemler.Select(k => $"{Bicim.Miktar(k.Miktar, k.Miktar % 1000 != 0)} × {k.Ad}"));
 
     public string ToplamMetni => Bicim.Para(Siparis.Toplam);
 
@@ -56,7 +56,7 @@ public sealed record PlatformSiparisGorunumu(PlatformSiparisOzeti Siparis)
     /// </summary>
     public bool IslenebilirMi => !Siparis.BaskaKasada
         && Siparis.Durum is PlatformSiparisDurumu.Kabul or PlatformSiparisDurumu.Hazirlaniyor
-            or PlatformSiparisDurumu.Hazir or PlatformSiparisDurumu.Yolda;
+            or PlatformSiparisDurumu.Hazir or PlatformSiparisDurumu.Kuryede;
 
     /// <summary>Katalog eşlemesi olmayan ürün var mı?</summary>
     public bool EslesmeyenVar => Siparis.EslesmeyenKalemler.Count > 0;

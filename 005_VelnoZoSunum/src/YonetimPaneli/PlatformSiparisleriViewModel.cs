@@ -167,9 +167,9 @@ public sealed partial class PlatformSiparisleriViewModel : YonetimBolumu
         var sessiz = await servis.SessizPlatformlarAsync(yoklanan, uyarDk);
         UyariVar = sessiz.Count > 0;
         UyariMetni = string.Join(" · ", sessiz.Select(s =>
-            s.SonSiparisDk == int.MaxValue
+            s.Dakika == int.MaxValue
                 ? $"{PlatformKatalogu.Ad(s.Platform)} hiç bildirim göndermedi"
-                : $"{PlatformKatalogu.Ad(s.Platform)} {s.SonSiparisDk} dakikadır sipariş bildirmedi — bağlantıyı kontrol edin"));
+                : $"{PlatformKatalogu.Ad(s.Platform)} {s.Dakika} dakikadır sipariş bildirmedi — bağlantıyı kontrol edin"));
     }
 
     [RelayCommand]
@@ -341,16 +341,16 @@ public sealed partial class PlatformSiparisleriViewModel : YonetimBolumu
             {
                 if (Otomasyon is { } a)
                     return await a.AsamaAsync(s.Siparis.Id, yeni, Baglam.KasaId, Baglam.PersonelId, sebep,
-                        onaylayan: onaylayan);
+                        onaylayanId: onaylayan);
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 return await new PlatformSiparisServisi(db, Baglam.Zaman).AsamaAyarlaAsync(
                     s.Siparis.Id, yeni, Baglam.KasaId, Baglam.PersonelId, Kaynak(s.Siparis.Platform), sebep: sebep,
-                    onaylayan: onaylayan);
+                    onaylayanId: onaylayan);
             }, Yetki.AyarYonetimi);
         });
         await ListeyiYenileAsync();
         if (tamam && sonuc is not null)
-            Bildir($"{s.Baslik}: {PlatformAsamalari.Ad(yeni)}."
+            Bildir($"{s.Baslik}: {PlatformAsamalari.Ad((PlatformSiparisAsamasi)yeni)}."
                 + (sonuc.FisNo is { } fisNo ? $" Hesap kapandı (fiş {fisNo})." : string.Empty)
                 + (sonuc.Uyari is { } uyari ? $" {uyari}" : string.Empty)
                 + (sonuc.BildirimHatasi is { } bildirim ? $" {bildirim}" : string.Empty),

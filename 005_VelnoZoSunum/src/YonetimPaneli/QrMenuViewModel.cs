@@ -64,7 +64,7 @@ public sealed partial class QrMenuViewModel : YonetimBolumu
     public bool MenuAdresiVar => MenuAdresi.Length > 0;
 
     /// <summary>Geçerli bir #RRGGBB ise kutunun göstermelik arka planı.</summary>
-    public string? TemaRengiGorunen => QrMenuKurallari.RenkGecerli(TemaRengi) ? TemaRengi : null;
+    public string? TemaRengiGorunen => FavoriEkraniKurallari.RenkGecerli(TemaRengi) ? TemaRengi : null;
 
     protected override void OnPropertyChanged(PropertyChangedEventArgs e)
     {
@@ -172,7 +172,7 @@ public sealed partial class QrMenuViewModel : YonetimBolumu
             Bildir("Menü başlığı boş olamaz.", MesajTuru.Uyari);
             return false;
         }
-        if (!QrMenuKurallari.RenkGecerli(renk))
+        if (!FavoriEkraniKurallari.RenkGecerli(renk))
         {
             Bildir("Tema rengi #RRGGBB biçiminde olmalı (ör. #D97706).", MesajTuru.Uyari);
             return false;

@@ -204,7 +204,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         if (string.IsNullOrWhiteSpace(BelgeNo)) { Bildir("Fatura / irsaliye numarasını girin.", MesajTuru.Uyari); return; }
         if (MalKabulSatirlari.Count == 0) { Bildir("Belgeye en az bir ürün ekleyin.", MesajTuru.Uyari); return; }
 
-        int personel = Baglam.PersonelId;
+        Guid personel = Baglam.PersonelId;
         // The same request id is reused until a save succeeds, so retrying after a failure resends
         // the same id. It is renewed only on success.
         Guid istekId = _malKabulIstekId;
@@ -216,12 +216,12 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
             UrunId = s.UrunId, Miktar = s.Miktar, BirimFiyat = s.BirimFiyat
         }).ToList();
 
-        MalKabulSonuc? sonuc = null;
+        MalKabulSonucu? sonuc = null;
         if (!await CalistirAsync(async () =>
         {
             await using PosDbContext db = await Baglam.Fabrika.CreateDbContextAsync();
-            var servis = new MalKabulServisi(db);
-            sonuc = await servis.KaydetAsync(new MalKabulIstegi
+            var servis = new UrunServisi(db, Baglam.Zaman);
+            sonuc = await servis.MalKabulAsync(new MalKabulIstegi
             {
                 TedarikciId = tedarikci.TedarikciId, BelgeNo = BelgeNo.Trim(),
                 BelgeTarihi = belgeTarihi, PersonelId = personel,
@@ -298,14 +298,14 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         // Every adjustment must carry a reason text.
         if (string.IsNullOrWhiteSpace(DuzeltmeAciklama)) { Bildir("Gerekçe yazın (denetim kaydına girer).", MesajTuru.Uyari); return; }
 
-        int personel = Baglam.PersonelId;
+        Guid personel = Baglam.PersonelId;
         Guid istekId = _duzeltmeIstekId;
-        StokHareketSonuc? sonuc = null;
+        StokDuzeltmeSonucu? sonuc = null;
         if (!await CalistirAsync(async () =>
         {
             await using PosDbContext db = await Baglam.Fabrika.CreateDbContextAsync();
             var servis = new StokServisi(db, Baglam.Zaman);
-            sonuc = await servis.KaydetAsync(new StokHareketiIstegi
+            sonuc = await servis.StokDuzeltAsync(new StokDuzeltmeIstegi
             {
                 UrunId = urun.UrunId, Tur = tur, Miktar = miktar.Value,
                 PersonelId = personel, Aciklama = DuzeltmeAciklama, IstekId = istekId

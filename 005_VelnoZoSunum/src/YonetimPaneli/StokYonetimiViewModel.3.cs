@@ -162,15 +162,9 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         // The id is read before the await, so closing or reopening the form during the save does
         // not change which request is sent.
         var istekId = _yeniTedarikciIstekId;
-        TedarikciOzeti? sonuc = null;
-        if (!await CalistirAsync(async () =>
-        {
-            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            sonuc = await new TedarikciServisi(db).OlusturAsync(ad,
-                string.IsNullOrWhiteSpace(YeniTedarikciTelefon) ? null : YeniTedarikciTelefon!.Trim(),
-                string.IsNullOrWhiteSpace(YeniTedarikciVergiNo) ? null : YeniTedarikciVergiNo!.Trim(), personel, istekId);
-        })) return;
-        if (sonuc is null) return;
+        var sonuc = false;
+        if (!await CalistirAsync(async () => sonuc = await TedarikciOlusturAsync(ad, istekId))) return;
+        if (!sonuc) return;
 
         YeniTedarikciVazgec();
         Bildir("'" + ad + "' tedarikçi olarak eklendi ve mal kabul için seçildi.", MesajTuru.Basari);
@@ -347,11 +341,10 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         // A fresh id per attempt lets the service detect a repeated submission of the same update.
         var istekId = UuidV7.Yeni();
         var personel = Baglam.PersonelId;
-        StokSonucu? sonuc = null;
+        StokDuzeltmeSonucu? sonuc = null;
         if (!await CalistirAsync(async () =>
         {
-            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            sonuc = await new StokServisi(db, Baglam.Zaman).StokGuncelleAsync(urun.UrunId, miktar!.Value, personel, gerekce, hedef, istekId);
+            sonuc = await StokDuzeltmesiYazAsync(istekId, urun, personel, miktar, hedef, gerekce);
         })) return;
         if (sonuc is null) return;
 

@@ -36,7 +36,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
             istekler.Add((urun, new()
             {
                 IstekId = UuidV7.Yeni(), UrunId = urun.UrunId, PersonelId = Baglam.PersonelId,
-                Tur = StokHareketTuru.DuzeltmeGiris,
+                Tur = StokHareketTuru.Duzeltme,
                 // Yön miktarın işaretiyle taşınır: düşürmede miktar eksi gider, eklemede artı gelir
                 Miktar = islem == StokPaneliIslemi.Cikar ? -deger.Value : deger.Value,
                 Aciklama = gerekce,
@@ -50,7 +50,8 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
             // islenen lists exactly those.
             foreach ((UrunOzeti urun, StokDuzeltmeIstegi istek) in istekler)
             {
-                await Stok.DuzeltAsync(istek);
+                await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+                await new StokServisi(db, Baglam.Zaman).StokDuzeltAsync(istek);
                 islenen.Add(urun.Ad);
             }
         });

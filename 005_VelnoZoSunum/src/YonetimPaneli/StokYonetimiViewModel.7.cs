@@ -9,22 +9,23 @@ namespace VelnoZo.Sunum.YonetimPaneli;
 
 public sealed partial class StokYonetimiViewModel : YonetimBolumu
 {
-    private async Task TedarikciOlusturAsync(string ad, Guid istekId)
+    private async Task<bool> TedarikciOlusturAsync(string ad, Guid istekId)
     {
         // The session's staff id is read before approval. The approver is passed separately as
         // onaylayan.
-        var personel = OturumuAl().PersonelId;
+        var personel = Baglam.PersonelId;
         var sonuc = await YetkiyleCalistirAsync(onaylayan => TedarikciOlusturYazmaAsync(ad, istekId, personel, onaylayan), Yetki.UrunYonetimi);
         // Null means the authorised write did not run, so the supplier list is left as it is.
         if (sonuc is null)
         {
-            return;
+            return false;
         }
 
         // The list is reloaded in a new context so it reads the committed supplier, with the new
         // id passed along.
         await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
         await TedarikcileriDoldurAsync(baglam, sonuc.Id);
+        return true;
     }
 
     private async Task<CariKayitSonucu> TedarikciOlusturYazmaAsync(
@@ -82,78 +83,5 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
             HedefStok = hedef,
             Aciklama = gerekce
         });
-    }
-
-    /// <summary>
-    /// Son değerle aynı değere ikinci kez basış yeni hareket yazmaz.
-    /// </summary>
-    public async Task StokSayisiniKaydetAsync(IEnumerable<UrunYazmaTablosuSatiri> satirlar)
-    {
-        // One request id is shared by every correction in this save, so the whole batch is one
-        // request.
-        var istekId = StokDuzeltmeIstekIdOlustur();
-        var personel = OturumuAl().PersonelId;
-        var istekler = new List<(UrunOzeti Urun, StokDuzeltmeIstegi Istek)>();
-        foreach (var satir in satirlar)
-        {
-            var urun = bulunanUrunler.FirstOrDefault(u => u.UrunId == satir.Id && u.Silindi == null);
-            // Unparsable counts become null and the row is skipped. Negative counts are clamped to
-            // zero, so "-5" is saved as 0.
-            long? miktar = long.TryParse(satir.StokMiktari, out var m) ? Math.Max(0, m) : null;
-            var birim = string.IsNullOrWhiteSpace(satir.Birim) ? "adet" : satir.Birim.Trim();
-            // A row is written only if it has a live product, a valid count, open stock tracking,
-            // a name and a positive threshold. It is also skipped when both count and unit equal
-            // the stored values, so saving the same value twice adds no new movement.
-            if (urun is null || miktar is null || satir.StokKapali || string.IsNullOrWhiteSpace(satir.Ad) ||
-                satir.StokEsigi <= 0 || urun.Adet == miktar && urun.Birim == birim)
-            {
-                continue;
-            }
-            istekler.Add((urun, new StokDuzeltmeIstegi
-            {
-                IstekId = istekId,
-                UrunId = urun.UrunId,
-                PersonelId = personel,
-                Tur = StokHareketTuru.Duzeltme,
-                Miktar = miktar.Value,
-                HedefStok = miktar,
-                Aciklama = "Stok yönetimi sayım düzeltmesi"
-            }));
-        }
-        var islenen = new List<string>();
-        // Approval is asked once for the whole filtered batch, not once per row.
-        await YetkiyleCalistirAsync<object>(onaylayan =>
-        {
-            return NasilAsync(onaylayan);
-        }, Yetki.UrunYonetimi);
-
-        async Task<object> NasilAsync(Guid? onaylayan)
-        {
-            foreach (var (urun, istek) in istekler)
-            {
-                if (islenen.Contains(urun.Ad))
-                {
-                    continue; // yerel satıra işlendi sayılan ürünü DB'ye tekrar yazma
-                }
-                // Each product gets its own context, so tracked state from one write does not
-                // carry into the next.
-                await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
-                var stokServisi = new StokServisi(baglam, Baglam.Zaman);
-                await stokServisi.StokDuzeltAsync(new StokDuzeltmeIstegi
-                {
-                    IstekId = istek.IstekId,
-                    UrunId = istek.UrunId,
-                    PersonelId = istek.PersonelId,
-                    OnaylayanPersonelId = onaylayan,
-                    Tur = istek.Tur,
-                    Miktar = istek.Miktar,
-                    Aciklama = istek.Aciklama
-                });
-                // The name is recorded only after the write returns. A product whose write throws
-                // is not marked as processed.
-                islenen.Add(urun.Ad);
-            }
-            return new object();
-        }
     }
 }

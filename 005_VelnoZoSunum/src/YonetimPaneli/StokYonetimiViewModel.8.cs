@@ -57,7 +57,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
                 IstekId = UuidV7.Yeni(),
                 UrunId = s.UrunId,
                 PersonelId = Baglam.PersonelId,
-                Tur = StokHareketTuru.ElleDuzeltme,
+                Tur = StokHareketTuru.Duzeltme,
                 Miktar = islem == TopluStokIslemi.Azalt ? -miktar.Value : miktar.Value,
                 HedefStok = islem == TopluStokIslemi.Ayarla ? miktar.Value : null,
                 Aciklama = string.IsNullOrWhiteSpace(TopluGerekce) ? VarsayilanGerekce : TopluGerekce.Trim()
@@ -75,12 +75,16 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
                 var sonuc = await YetkiyleCalistirAsync(async onaylayan =>
                 {
                     await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
-                    return await new StokServisi(baglam, Baglam.Zaman).StokDuzeltAsync(
-                        istek with { OnaylayanPersonelId = onaylayan });
-                });
+                    return await new StokServisi(baglam, Baglam.Zaman).StokDuzeltAsync(new StokDuzeltmeIstegi
+                    {
+                        IstekId = istek.IstekId, UrunId = istek.UrunId, PersonelId = istek.PersonelId,
+                        OnaylayanPersonelId = onaylayan, Tur = istek.Tur, Miktar = istek.Miktar,
+                        HedefStok = istek.HedefStok, Aciklama = istek.Aciklama
+                    });
+                }, Yetki.StokYonetimi);
                 // Throws on failure, which ends the loop inside CalistirAsync. Rows already added
                 // to islenen stay committed and are listed in the summary.
-                sonuc.Deger(); // başarısız olursa fırlatır; diğerleri atlanır
+                if (sonuc is null) throw new InvalidOperationException(Mesaj); // onay yoksa diğerleri atlanır
                 islenen.Add(satir.Ad);
             }
         });

@@ -328,7 +328,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
 
         // Only waste and correction can be chosen here; waste is the default.
         DuzeltmeTurleri.Add(new SecimOgesi<StokHareketTuru>("Fire (kayıp, stoktan düşer)", StokHareketTuru.Fire));
-        DuzeltmeTurleri.Add(new SecimOgesi<StokHareketTuru>("Düzeltme (+ giriş / − çıkış)", StokHareketTuru.StokDuzeltme));
+        DuzeltmeTurleri.Add(new SecimOgesi<StokHareketTuru>("Düzeltme (+ giriş / − çıkış)", StokHareketTuru.Duzeltme));
         _duzeltmeTuru = DuzeltmeTurleri[0];
 
         var hizli = baglam.Ayarlar.Guncel.StokHizliMiktarlar;
@@ -406,13 +406,13 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
             // Türkçe alfabetik sıralama istemci tarafında yapılır.
             _tumUrunler = urunler.OrderBy(u => u.Ad, TurkceArama.Siralayici).ToList();
 
-            await TedarikcileriDoldurAsync(db);
+            await TedarikcileriDoldurAsync(db, null);
 
             // Hızlı miktar düğmeleri veritabanındaki ortak ayardan okunur.
             var ayar = await Baglam.Ayarlar.Servis(db).GetirAsync();
             // On reload the open receipt's document fields are kept; only the quick amounts
             // change.
-            HizliMiktarlariUygula(ayar.StokHizliMiktarlar, belgeAlanlariniSifirla: false);
+            HizliMiktarlariUygula(ayar.StokHizliMiktarlar, metniYaz: false);
             // Rebuilt from the sorted list so the picker shows the same order.
             TumUrunSecenekleri.Clear();
             foreach (var u in _tumUrunler)

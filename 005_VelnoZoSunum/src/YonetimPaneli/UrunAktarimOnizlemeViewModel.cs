@@ -34,7 +34,7 @@ public sealed partial class UrunAktarimOnizlemeViewModel : ObservableObject
     /// </summary>
     public string Ozet =>
         $"{Onizleme.Yeni} yeni · {Onizleme.Guncellenecek} güncellenecek · " +
-        $"{Onizleme.Satirlar.Count(s => s.Durum == AktarimDurumu.Degismedi)} değişiksiz · " +
+        $"{Onizleme.Satirlar.Count(s => s.Durum == AktarimDurumu.Degisiksiz)} değişiksiz · " +
         $"{Onizleme.Hatali} hatalı" +
         (Onizleme.DosyaHatalari.Count > 0 ? $" · {Onizleme.DosyaHatalari.Count} dosya uyarısı" : string.Empty);
     /// <summary>

@@ -34,6 +34,8 @@ public sealed record UrunListeSatiri(UrunOzeti Ozet)
 public sealed partial record BarkodSatiri(System.Guid? BarkodId, string Barkod, long Carpan, long? OzelFiyat, bool OndalikliMi)
 {
     public string CarpanMetni => Bicim.Miktar(Carpan, OndalikliMi);
+    /// <summary>Çarpanı bir birimden (1000) büyük barkod koli/paket barkodudur.</summary>
+    public bool KoliMi => Carpan > 1000;
     public string TurMetni => KoliMi ? "Koli / paket" : "Tekil";
     public string OzelFiyatMetni => OzelFiyat is { } fiyat ? Bicim.Para(fiyat) : "—";
 }

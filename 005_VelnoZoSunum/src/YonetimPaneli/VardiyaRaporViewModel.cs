@@ -326,7 +326,7 @@ public sealed partial class VardiyaRaporViewModel : YonetimBolumu
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             var servis = new RaporServisi(db);
             // Tüm sayfalar — 500'e kırpma yok (DATA-04).
-            var sonuc = await servis.FislerSayfalaAsync(new FisSorgusu
+            var sonuc = await servis.FisleriGetirAsync(new FisSorgusu
             {
                 Baslangic = bas,
                 Bitis = bit,

@@ -46,7 +46,7 @@ public sealed record FisKaydiGorunumu(VardiyaFisKaydi Kayit)
 public sealed record KasaHareketGorunumu(VardiyaKasaHareketKaydi Kayit)
 {
     public string Saat => YonetimBicim.Tarih(Kayit.Tarih);
-    public bool GirisMi => Kayit.Tur == KasaHareketTuru.Giris;
+    public bool GirisMi => Kayit.Tur == KasaHareketTuru.ParaGirisi;
     public string TurMetni => KasaDevriBicim.KasaHareketAdi(Kayit.Tur);
     /// <summary>
     /// Every non-entry movement type is shown with a minus sign.

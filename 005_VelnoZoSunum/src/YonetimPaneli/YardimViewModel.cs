@@ -10,7 +10,7 @@ namespace VelnoZo.Sunum.YonetimPaneli;
 
 /// <summary>
 /// Yönetim panelindeki Yardım bölümü. Arama:
-/// YardimMerkezi.Ara(metin, YardimKitlesi.Esnaf).
+/// YardimMerkezi.Ara(metin, YardimKitlesi.Isletme).
 /// </summary>
 public sealed partial class YardimViewModel : YonetimBolumu
 {
@@ -71,7 +71,7 @@ public sealed partial class YardimViewModel : YonetimBolumu
         string? onceki = SeciliMakale?.Kod;
         // Clearing before filling means bound lists briefly see an empty collection.
         Sonuclar.Clear();
-        foreach (YardimMakalesi m in YardimMerkezi.Ara(AramaMetni, YardimKitlesi.Esnaf))
+        foreach (YardimMakalesi m in YardimMerkezi.Ara(AramaMetni, YardimKitlesi.Isletme))
             Sonuclar.Add(m);
 
         // With an empty search the text reports the total topic count; the "no results" hint
