@@ -153,8 +153,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         // These run in order after the loading flag is cleared, each awaited before the next.
         await ResimYukleAsync(detay.UrunId);
         await OzellikYukleAsync(detay.UrunId);
-        await KafeYukleAsync(detay.UrunId);
-        await QrYukleAsync(detay.UrunId);
+        await KafeAyariniYukleAsync(detay.UrunId);
+        await QrAlanlariYukleAsync(detay.UrunId);
         await KartYukleAsync(detay.UrunId);
         await ReceteYukleAsync(detay.UrunId);
     }
@@ -205,8 +205,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             _formYukleniyor = false;
         }
         Ozellik.Yukle(null);
-        _ = KafeYukleAsync(null);
-        _ = QrYukleAsync(null);
+        _ = KafeAyariniYukleAsync(null);
+        _ = QrAlanlariYukleAsync(null);
         _ = KartYukleAsync(null);
         _ = ReceteYukleAsync(null);
     }
@@ -518,7 +518,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
 
         // The café panel is reloaded only when the open product was among those moved.
         if (DuzenlenenUrunId is { } seciliId && idler.Contains(seciliId))
-            await KafeYukleAsync(seciliId);
+            await KafeAyariniYukleAsync(seciliId);
 
         // The first number counts all selected products, the second only newly added ones; for
         // example, 5 selected and 2 new.

@@ -139,12 +139,11 @@ public abstract partial class YonetimBolumu : ObservableObject
     /// </summary>
     internal static bool YetkiHatasiMi(Exception ex) => ex switch
     {
-        KatalogIslemException kat => kat.Kod == KatalogHataKodu.YetkiYok,
+        KatalogIslemException kat => kat.Kod is KatalogHataKodu.YetkiYok or KatalogHataKodu.YoneticiOnayiGerekli or KatalogHataKodu.OnayGerekli,
         CariIslemException cari => cari.Kod == CariHataKodu.YetkiYok,
         StokIslemException stok => stok.Kod == StokHataKodu.YetkiYok,
         VardiyaIslemException vardiya => vardiya.Kod == VardiyaHataKodu.YetkiYok,
         PersonelIslemException personel => personel.Kod == PersonelHataKodu.YetkiYok,
-        AyarIslemException ayar => ayar.Kod == AyarHataKodu.YetkiYok,
         MasaIslemException masa => masa.Kod == MasaHataKodu.YetkiYok,
         FinansIslemException finans => finans.Kod == FinansHataKodu.YetkiYok,
         ReceteIslemException recete => recete.YetkiYok,
@@ -214,7 +213,7 @@ public static class YonetimBicim
     public static string OdemeTuruAdi(OdemeTuru tur) => tur switch
     {
         OdemeTuru.Nakit => "Nakit",
-        OdemeTuru.KrediKarti => "Kart",
+        OdemeTuru.Kart => "Kart",
         OdemeTuru.Veresiye => "Veresiye",
         OdemeTuru.YemekKarti => "Yemek kartı",
         OdemeTuru.Havale => "Havale / EFT",
@@ -224,9 +223,9 @@ public static class YonetimBicim
     public static string StokHareketTuruAdi(StokHareketTuru tur) => tur switch
     {
         StokHareketTuru.Satis => "Satış",
-        StokHareketTuru.SatisIadesi => "Satış iadesi",
+        StokHareketTuru.SatisIade => "Satış iadesi",
         StokHareketTuru.Alis => "Alış (mal kabul)",
-        StokHareketTuru.AlisIadesi => "Alış iadesi",
+        StokHareketTuru.AlisIade => "Alış iadesi",
         StokHareketTuru.Sayim => "Sayım",
         StokHareketTuru.Fire => "Fire",
         StokHareketTuru.Duzeltme => "Düzeltme",

@@ -77,11 +77,6 @@ public sealed partial class YonetimPaneliViewModel : ObservableObject
     public string KullaniciMetni { get; }
     public string Mesaj { get; }
 
-    /// <summary>
-    /// Yönetim Paneli'nin bir sonraki açılışında uygulanacak hedef;
-    /// <c>BaslatAsync</c> ilk okumada tüketir.
-    /// </summary>
-    public static YonetimAcilisHedefi SonrakiAcilis { get; set; }
 
     /// <summary>
     /// Bölümleri grup sırasıyla kurar; paketinde olmayan modülün bölümü menüye eklenmez.
@@ -296,8 +291,3 @@ public sealed partial class YonetimPaneliViewModel : ObservableObject
     [RelayCommand]
     public Task CikisAsync() => _gezinme.CikisYapAsync();
 }
-
-/// <summary>
-/// Yönetim Paneli açılış hedefi (bkz. <see cref="YonetimPaneliViewModel.SonrakiAcilis"/>).
-/// </summary>
-public sealed record YonetimAcilisHedefi(string UrunArama = null);

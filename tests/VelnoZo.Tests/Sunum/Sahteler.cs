@@ -59,12 +59,13 @@ internal sealed class SahteYazici : IFisYazici
     public Task HazirlikFisiYazdirAsync(HazirlikFisi fis, CancellationToken ct = default) { Hazirliklar.Add(fis); return Task.CompletedTask; }
 }
 
-/// <summary>Onayı hep verilen yöneticiyle (ya da hiç) döner.</summary>
-internal sealed class SahteOnay(Guid? onaylayan) : IYoneticiOnayiSaglayici
+/// <summary>Onayı <see cref="Onaylayan"/> yöneticiyle verir (null: onay yok).</summary>
+internal sealed class SahteOnay(Guid? onaylayan = null) : IYoneticiOnayiSaglayici
 {
+    public Guid? Onaylayan { get; set; } = onaylayan;
     public List<Yetki> Istenen { get; } = [];
     public Task<Guid?> OnayIsteAsync(string neden, Yetki gerekenYetki, CancellationToken ct = default)
-    { Istenen.Add(gerekenYetki); return Task.FromResult(onaylayan); }
+    { Istenen.Add(gerekenYetki); return Task.FromResult(Onaylayan); }
 }
 
 internal sealed class HemenDagitici : IArayuzDagitici

@@ -1,0 +1,120 @@
+using Microsoft.EntityFrameworkCore;
+using VelnoZo.Data.Varliklar;
+using VelnoZo.Servisler.Oturum;
+using VelnoZo.Sunum.Ayarlar;
+using VelnoZo.Sunum.HizliSatis;
+using VelnoZo.Sunum.OnKasa;
+using VelnoZo.Sunum.Ortak;
+using Xunit;
+
+namespace VelnoZo.Tests.Sunum;
+
+/// <summary>Hızlı satış ekranı, 007'nin kurduğu gibi (gerçek servisler, SQLite, kayıt tutan sahte pencereler).</summary>
+public class HizliSatisTests
+{
+    private sealed record Kurulum(TestVeritabani Tv, HizliSatisViewModel Vm, SahteYazici Yazici, SahteDiyalog Diyalog, SahteOnay Onay);
+
+    private static async Task<Kurulum> KurAsync(string kod, string pin, IOnKasaDiyaloglari? onKasa = null)
+    {
+        var tv = await SunumOrtami.KurAsync();
+        var oturum = await SunumOrtami.OturumAsync(tv);
+        var kimlik = new KimlikDogrulama(tv.Fabrika, new GirisKilitTakibi(TimeProvider.System), oturum);
+        oturum.GirisYap(GirisBilgisiDonusumu.AktifKullaniciya((await kimlik.GirisAsync(kod, pin)).Kullanici!));
+        var fis = new FisAyarlari { IsletmeAdi = "Test Market" };
+        var yazici = new SahteYazici();
+        var diyalog = new SahteDiyalog();
+        var onay = new SahteOnay();
+        await using (var db = tv.Ac()) onay.Onaylayan = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
+        var vm = new HizliSatisViewModel(tv.Fabrika, oturum.KasaOturumu(), yazici, diyalog, onay, fis,
+            dagitici: new HemenDagitici(), oturumServisi: oturum, gezinme: new SahteGezinme(), onKasaDiyaloglari: onKasa);
+        vm.AyarlariBagla(new AyarYayini(null, fis), null!);
+        await vm.BaslatAsync();
+        return new Kurulum(tv, vm, yazici, diyalog, onay);
+    }
+
+    private static async Task<string> BarkodAsync(TestVeritabani tv, string urunAdi)
+    {
+        await using var db = tv.Ac();
+        return await db.UrunBarkodlari.Where(b => b.Urun.Ad == urunAdi && b.Carpan == 1000).Select(b => b.Barkod).FirstAsync();
+    }
+
+    [Fact]
+    public async Task Iki_barkod_miktar_indirim_ve_parcali_odeme_ile_satis_yazilir_fis_basilir()
+    {
+        var k = await KurAsync("900", "9000");
+        await using var _ = k.Tv;
+        var vm = k.Vm;
+        Assert.True(vm.VardiyaAcik); // yöneticide vardiya açılışta kendiliğinden açılır
+
+        await vm.BarkodIsleAsync(await BarkodAsync(k.Tv, "Süt 1 L"));
+        await vm.BarkodIsleAsync(await BarkodAsync(k.Tv, "Ekmek 250 g"));
+        await vm.BarkodIsleAsync(await BarkodAsync(k.Tv, "Süt 1 L"));
+        Assert.Equal(2, vm.Satirlar.Count);
+        Assert.Equal(2 * 3250 + 1000, vm.GenelToplam);
+
+        vm.SeciliSatir = vm.Satirlar.Single(s => s.UrunAdi == "Ekmek 250 g");
+        Assert.True(vm.SeciliSatirMiktariniAyarla("3"));
+        Assert.True(vm.FisIndirimiUygula(500));
+        Assert.Equal(6500 + 3000 - 500, vm.GenelToplam);
+
+        Assert.True(await vm.ParcaliTamamlaAsync(5000, null));
+        Assert.Empty(vm.Satirlar);
+        Assert.Single(k.Yazici.Fisler);
+
+        await using var db = k.Tv.Ac();
+        var satis = await db.Satislar.Include(s => s.Odemeler).Include(s => s.Satirlar).SingleAsync();
+        Assert.Equal(9000, satis.GenelToplam);
+        Assert.Equal(2, satis.Satirlar.Count);
+        Assert.Equal(5000, satis.Odemeler.Single(o => o.Tur == OdemeTuru.Nakit).Tutar);
+        Assert.Equal(4000, satis.Odemeler.Single(o => o.Tur == OdemeTuru.Kart).Tutar);
+        Assert.Equal(satis.FisNo, k.Yazici.Fisler[0].FisNo);
+    }
+
+    [Fact]
+    public async Task Vardiya_yokken_barkod_sepete_girmez_bekletilen_sepet_geri_cagrilir()
+    {
+        var k = await KurAsync("101", "1234");
+        await using var _ = k.Tv;
+        var vm = k.Vm;
+        var sut = await BarkodAsync(k.Tv, "Süt 1 L");
+        await vm.BarkodIsleAsync(sut);
+        Assert.Empty(vm.Satirlar);
+        Assert.Equal(HizliSatisViewModel.VardiyaYokMesaji, vm.Mesaj);
+
+        await vm.VardiyayiAcAsync(0);
+        await vm.BarkodIsleAsync("2*" + sut);
+        Assert.Equal(2000, vm.Satirlar.Single().Miktar);
+        k.Diyalog.Metinler.Enqueue("Mavi montlu");
+        await vm.SepetiBekletAsync();
+        Assert.Empty(vm.Satirlar);
+
+        Guid id;
+        await using (var db = k.Tv.Ac()) id = await db.BekleyenFisler.Select(f => f.Id).SingleAsync();
+        Assert.True(await vm.BekleyenFisGeriAlAsync(id));
+        Assert.Equal(2000, vm.Satirlar.Single().Miktar);
+        Assert.Equal(6500, vm.GenelToplam);
+    }
+
+    /// <summary>Kasada tanımsız barkod okununca açılan hızlı ürün ekleme penceresi (007'de HizliUrunEklePenceresi).</summary>
+    private sealed class SahteOnKasa(Action<HizliUrunEkleViewModel> doldur) : IOnKasaDiyaloglari
+    {
+        public Task MusteriSecAsync(MusteriSecimViewModel vm) => Task.CompletedTask;
+        public async Task HizliUrunEkleAsync(HizliUrunEkleViewModel vm) { doldur(vm); await vm.KaydetAsync(); }
+        public Task FavorileriDuzenleAsync(VelnoZo.Sunum.FavoriEkrani.FavoriEkraniDuzenleyiciViewModel vm) => Task.CompletedTask;
+    }
+
+    [Fact]
+    public async Task Bilinmeyen_barkod_yonetici_onayiyla_urun_olarak_tanimlanip_sepete_girer()
+    {
+        var k = await KurAsync("101", "1234", new SahteOnKasa(vm => { vm.Ad = "Limonata"; vm.SatisFiyatiMetni = "15,00"; }));
+        await using var _ = k.Tv;
+        await k.Vm.VardiyayiAcAsync(0);
+        await k.Vm.BarkodIsleAsync("8690000999990");
+        var satir = k.Vm.Satirlar.Single();
+        Assert.Equal("Limonata", satir.UrunAdi);
+        Assert.Equal(1500, k.Vm.GenelToplam);
+        Assert.Contains(Yetki.UrunYonetimi, k.Onay.Istenen);
+        await using var db = k.Tv.Ac();
+        Assert.True(await db.UrunBarkodlari.AnyAsync(b => b.Barkod == "8690000999990" && b.Urun.Ad == "Limonata"));
+    }
+}
