@@ -66,7 +66,7 @@ public abstract partial class YonetimBolumu : ObservableObject
     }
 
     /// <summary>Z raporu notunu bildirir; tür verilmezse mevcut tür korunur.</summary>
-    internal void ZRaporuBildir(string mesaj, MesajTuru? tur)
+    internal void ZRaporuBildir(string mesaj, MesajTuru? tur = null)
         => Bildir(mesaj, tur ?? MesajTuru);
 
     /// <summary>
