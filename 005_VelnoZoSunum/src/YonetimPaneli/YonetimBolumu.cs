@@ -139,7 +139,7 @@ public abstract partial class YonetimBolumu : ObservableObject
     /// </summary>
     internal static bool YetkiHatasiMi(Exception ex) => ex switch
     {
-        KatalogIslemException kat => kat.Kod == KatalogHataKodu.YetkiYok,
+        KatalogIslemException kat => kat.Kod is KatalogHataKodu.YetkiYok or KatalogHataKodu.YoneticiOnayiGerekli or KatalogHataKodu.OnayGerekli,
         CariIslemException cari => cari.Kod == CariHataKodu.YetkiYok,
         StokIslemException stok => stok.Kod == StokHataKodu.YetkiYok,
         VardiyaIslemException vardiya => vardiya.Kod == VardiyaHataKodu.YetkiYok,
