@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
+using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Sunum.Ortak;
 
@@ -41,24 +42,23 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
 
     /// <summary>Sağ panel kaydet: yeni kartta ürünü barkodlarıyla ekler, düzenlemede kartı
     /// günceller; ardından özellik, kafe, QR ve kart ayarlarını yazar.</summary>
-    [RelayCommand]
-    private async Task<bool> KaydetAsync()
+    private async Task<bool> KaydetVeSonucAsync()
     {
         HataTakibiniBagla();
         HatalariTemizle();
-        if (string.IsNullOrWhiteSpace(FormAd)) return AlanHatasi(h => FormAdHatasi = h, "Ürün adı boş olamaz.");
+        if (string.IsNullOrWhiteSpace(FormAd)) return AlanHatasi(h => AdHatasi = h, "Ürün adı boş olamaz.");
         if (FormKdv is null) { FormHatasi = "KDV oranı seçin."; Bildir(FormHatasi, MesajTuru.Uyari); return false; }
         if (FormBirim is null) { FormHatasi = "Birim seçin (Adet / Kg / Litre)."; Bildir(FormHatasi, MesajTuru.Uyari); return false; }
         // Blank or a literal "0" skips parsing and means no critical-stock level. Any other text
         // that fails to parse gives null and stops the save.
         var kritik = string.IsNullOrWhiteSpace(FormKritikStokMetni) || FormKritikStokMetni.Trim() == "0"
             ? 0L : Bicim.MiktarCoz(FormKritikStokMetni, Ondalikli);
-        if (kritik is null) return AlanHatasi(h => FormKritikStokHatasi = h, "Kritik stok miktarı geçersiz.");
+        if (kritik is null) return AlanHatasi(h => KritikStokHatasi = h, "Kritik stok miktarı geçersiz.");
         int? hizliTus = default;
         if (!string.IsNullOrWhiteSpace(FormHizliTusMetni))
         {
             if (!int.TryParse(FormHizliTusMetni.Trim(), out int sira) || sira < 1)
-                return AlanHatasi(h => FormHizliTusHatasi = h, "Hızlı tuş sırası 1 ya da daha büyük bir tam sayı olmalı.");
+                return AlanHatasi(h => HizliTusHatasi = h, "Hızlı tuş sırası 1 ya da daha büyük bir tam sayı olmalı.");
             hizliTus = sira;
         }
         long? satis = default, alis = default, acilis = default;
@@ -67,11 +67,11 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             satis = Bicim.TutarCoz(FormSatisFiyatiMetni);
             // A sale price of zero is rejected along with unparseable text. Purchase price and
             // opening stock may be blank, and blank means 0.
-            if (satis is null or 0) return AlanHatasi(h => FormSatisFiyatiHatasi = h, "Satış fiyatı geçersiz (ör. 12,50).");
+            if (satis is null or 0) return AlanHatasi(h => SatisFiyatiHatasi = h, "Satış fiyatı geçersiz (ör. 12,50).");
             alis = string.IsNullOrWhiteSpace(FormAlisFiyatiMetni) ? 0 : Bicim.TutarCoz(FormAlisFiyatiMetni);
-            if (alis is null) return AlanHatasi(h => FormAlisFiyatiHatasi = h, "Alış fiyatı geçersiz (ör. 9,90).");
+            if (alis is null) return AlanHatasi(h => AlisFiyatiHatasi = h, "Alış fiyatı geçersiz (ör. 9,90).");
             acilis = string.IsNullOrWhiteSpace(FormAcilisStoguMetni) ? 0 : Bicim.MiktarCoz(FormAcilisStoguMetni, Ondalikli);
-            if (acilis is null) return AlanHatasi(h => FormAcilisStokHatasi = h, "Açılış stoğu geçersiz.");
+            if (acilis is null) return AlanHatasi(h => AcilisStoguHatasi = h, "Açılış stoğu geçersiz.");
         }
         // All pre-checks run before anything is written, so a failed check leaves the database
         // untouched.
@@ -95,13 +95,21 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             // the current decimal scale. If parsing fails, 1000 is used.
             if (ustBarkod is not null)
                 barkodlar.Add(new BarkodGirdisi { Barkod = ustBarkod, Carpan = Bicim.MiktarCoz("1", Ondalikli) ?? 1000 });
-            KatalogSonuc? sonuc = null;
-            if (!await CalistirAsync(async () =>
-                sonuc = await _katalog.TopluUrunKaydederVeyaGuncelleAsync(personel,
-                    FormAd, FormKod, FormOzelNot, (int)(FormKdv!.Deger), (int)(FormBirim!.Deger),
-                    kritik!.Value, hizliTus, FormKasaSinifi, FormStokTakip, FormKartli, FormAktif,
-                    FormKdvDahil, FormSatistaKapali, satis!.Value, alis!.Value, acilis!.Value,
-                    barkodlar, istekId)) || sonuc is null)
+            UrunTanimlamaSonucu? sonuc = null;
+            if (!await CalistirAsync(async () => sonuc = await YetkiyleCalistirAsync(async onaylayan =>
+                {
+                    await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+                    return await new UrunServisi(db, Baglam.Zaman).UrunTanimlaAsync(new UrunTanimlaIstegi
+                    {
+                        IstekId = istekId, PersonelId = personel, OnaylayanPersonelId = onaylayan,
+                        Ad = FormAd, KisaAd = NullIfBos(FormKisaAd), KategoriId = FormKategori?.Id,
+                        BirimId = FormBirim!.Id, KdvOraniId = FormKdv!.Id,
+                        SatisFiyati = KdvDahilFiyat(satis!.Value), AlisFiyati = alis!.Value,
+                        KritikStok = kritik!.Value, TeraziliMi = FormTeraziliMi,
+                        TeraziUrunKodu = FormTeraziliMi ? NullIfBos(FormTeraziKodu) : null,
+                        HizliTusSirasi = hizliTus, AcilisStogu = acilis!.Value, Barkodlar = barkodlar,
+                    });
+                }, Yetki.UrunYonetimi)) || sonuc is null)
             {
                 KayitHatasiniFormaYaz();
                 return false;
@@ -136,12 +144,19 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         }
 
         var urunId = DuzenlenenUrunId!.Value;
-        KatalogSonuc? sonuc2 = null;
-        if (!await CalistirAsync(async () =>
-            sonuc2 = await _katalog.TopluUrunGuncelleAsync(personel, urunId,
-                FormAd, FormKod, FormOzelNot, (int)(FormKdv!.Deger), (int)(FormBirim!.Deger),
-                kritik!.Value, hizliTus, FormKasaSinifi, FormStokTakip, FormKartli, FormAktif,
-                FormKdvDahil, FormSatistaKapali, istekId)) || sonuc2 is null)
+        UrunGuncellemeSonucu? sonuc2 = null;
+        if (!await CalistirAsync(async () => sonuc2 = await YetkiyleCalistirAsync(async onaylayan =>
+            {
+                await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+                return await new UrunServisi(db, Baglam.Zaman).UrunGuncelleAsync(new UrunGuncelleIstegi
+                {
+                    IstekId = istekId, UrunId = urunId, BeklenenSurum = Surum,
+                    PersonelId = personel, OnaylayanPersonelId = onaylayan,
+                    Ad = FormAd, KisaAd = NullIfBos(FormKisaAd), KategoriId = FormKategori?.Id,
+                    KdvOraniId = FormKdv!.Id, KritikStok = kritik!.Value, Aktif = FormAktif,
+                    HizliTusSirasi = hizliTus,
+                });
+            }, Yetki.UrunYonetimi)) || sonuc2 is null)
         {
             KayitHatasiniFormaYaz();
             return false;

@@ -128,8 +128,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
     public ObservableCollection<UrunOzeti> MalzemeSecenekleri { get; } = new();
     public IReadOnlyList<SecimOgesi<ReceteStokModu>> ReceteModlari { get; } =
     [
-        new("Satışta yalnızca malzemelerin stoğu düşsün", ReceteStokModu.MalzemelerDussun),
-        new("Ürünün kendi stoğu da düşsün", ReceteStokModu.UrunStogunDusur),
+        new("Satışta yalnızca malzemelerin stoğu düşsün", ReceteStokModu.YalnizMalzemeler),
+        new("Ürünün kendi stoğu da düşsün", ReceteStokModu.UrunVeMalzemeler),
     ];
     [ObservableProperty] private string _malzemeAramaMetni = string.Empty;
     [ObservableProperty] private string _receteMiktarMetni = string.Empty;

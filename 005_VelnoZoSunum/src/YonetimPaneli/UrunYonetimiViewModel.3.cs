@@ -153,8 +153,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         // These run in order after the loading flag is cleared, each awaited before the next.
         await ResimYukleAsync(detay.UrunId);
         await OzellikYukleAsync(detay.UrunId);
-        await KafeYukleAsync(detay.UrunId);
-        await QrYukleAsync(detay.UrunId);
+        await KafeAyariniYukleAsync(detay.UrunId);
+        await QrAlanlariYukleAsync(detay.UrunId);
         await KartYukleAsync(detay.UrunId);
         await ReceteYukleAsync(detay.UrunId);
     }
@@ -205,8 +205,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             _formYukleniyor = false;
         }
         Ozellik.Yukle(null);
-        _ = KafeYukleAsync(null);
-        _ = QrYukleAsync(null);
+        _ = KafeAyariniYukleAsync(null);
+        _ = QrAlanlariYukleAsync(null);
         _ = KartYukleAsync(null);
         _ = ReceteYukleAsync(null);
     }
@@ -275,12 +275,12 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         // The card's request id is reused, so a retry after a failure sends the same id. A
         // successful update reopens the card, and the reopen issues a new id.
         Guid istekId = _fiyatIstekId;
-        FiyatGuncelleSonucu? sonuc = null;
+        FiyatGuncellemeSonucu? sonuc = null;
         if (!await CalistirAsync(async () =>
             {
                 await using PosDbContext db = await Baglam.Fabrika.CreateDbContextAsync();
-                sonuc = await new UrunServisi(db, Baglam.Zaman)
-                    .SatisFiyatiGuncelleAsync(urunId, yeni.Value, personel, istekId);
+                sonuc = await new UrunServisi(db, Baglam.Zaman).FiyatGuncelleAsync(new FiyatGuncelleIstegi
+                    { IstekId = istekId, UrunId = urunId, PersonelId = personel, YeniFiyat = yeni.Value });
             })
             || sonuc is null)
             return;
@@ -303,7 +303,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         }
 
         // An empty multiplier means 1. It is parsed according to Ondalikli.
-        decimal? carpan = Bicim.MiktarCoz(string.IsNullOrWhiteSpace(YeniBarkodCarpanMetni) ? "1" : YeniBarkodCarpanMetni, Ondalikli);
+        long? carpan = Bicim.MiktarCoz(string.IsNullOrWhiteSpace(YeniBarkodCarpanMetni) ? "1" : YeniBarkodCarpanMetni, Ondalikli);
         if (carpan is null)
         {
             Bildir("Barkod çarpanı (paket içi miktar) geçersiz.", MesajTuru.Uyari);
@@ -344,13 +344,13 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         Guid personel = Baglam.PersonelId;
         // Unlike price changes, every barcode add gets a fresh request id.
         Guid istekId = UuidV7.Yeni();
-        UrunBarkoduSonucu? sonuc = null;
+        BarkodEklemeSonucu? sonuc = null;
         if (!await CalistirAsync(async () =>
             {
                 await using PosDbContext db = await Baglam.Fabrika.CreateDbContextAsync();
-                var girdi = new BarkodEkleGirdisi(urunId, barkod, carpan.Value, ozel);
-                sonuc = await new UrunServisi(db, Baglam.Zaman)
-                    .BarkodEkleAsync(girdi, personel, istekId);
+                var girdi = new BarkodGirdisi { Barkod = barkod, Carpan = carpan.Value, OzelFiyat = ozel };
+                sonuc = await new UrunServisi(db, Baglam.Zaman).BarkodEkleAsync(new BarkodEkleIstegi
+                    { IstekId = istekId, UrunId = urunId, PersonelId = personel, Barkod = girdi });
             })
             || sonuc is null)
             return;
@@ -386,12 +386,12 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         Guid urunId = DuzenlenenUrunId!.Value;
         Guid personel = Baglam.PersonelId;
         Guid istekId = UuidV7.Yeni();
-        UrunBarkoduSonucu? sonuc = null;
+        BarkodKaldirmaSonucu? sonuc = null;
         if (!await CalistirAsync(async () =>
             {
                 await using PosDbContext db = await Baglam.Fabrika.CreateDbContextAsync();
-                sonuc = await new UrunServisi(db, Baglam.Zaman)
-                    .BarkodKaldirAsync(barkodId, personel, istekId);
+                sonuc = await new UrunServisi(db, Baglam.Zaman).BarkodKaldirAsync(new BarkodKaldirIstegi
+                    { IstekId = istekId, BarkodId = barkodId, PersonelId = personel });
             })
             || sonuc is null)
             return;
@@ -469,14 +469,9 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         }
 
         Guid personel = Baglam.PersonelId;
-        UrunKafeAyarSonucu? sonuc = null;
-        bool ok = await CalistirAsync(async () =>
-        {
-            await using PosDbContext db = await Baglam.Fabrika.CreateDbContextAsync();
-            // A blank colour is sent as null.
-            sonuc = await new UrunServisi(db, Baglam.Zaman)
-                .KafeAyarKaydetAsync(urunId, NullIfBos(FormKafeRengi), sira, personel);
-        });
+        KafeUrunAyari? sonuc = null;
+        // A blank colour is sent as null.
+        bool ok = await CalistirAsync(async () => sonuc = await KafeUrunAyariKaydetAsync(urunId, sira, personel));
         // The changed flag stays set on failure, so the next save tries again.
         if (ok && sonuc is not null)
         {
@@ -507,18 +502,13 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
 
         Guid personel = Baglam.PersonelId;
         int? sayi = null;
-        if (!await CalistirAsync(async () =>
-            {
-                await using PosDbContext db = await Baglam.Fabrika.CreateDbContextAsync();
-                sayi = await new UrunServisi(db, Baglam.Zaman)
-                    .KafeyeAktarAsync(idler, null, personel);
-            })
+        if (!await CalistirAsync(async () => sayi = (int?)await KafeyeTopluAktarAsync(idler, personel))
             || sayi is null)
             return;
 
         // The café panel is reloaded only when the open product was among those moved.
         if (DuzenlenenUrunId is { } seciliId && idler.Contains(seciliId))
-            await KafeYukleAsync(seciliId);
+            await KafeAyariniYukleAsync(seciliId);
 
         // The first number counts all selected products, the second only newly added ones; for
         // example, 5 selected and 2 new.

@@ -100,17 +100,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
     private async Task<bool> MukerrerKontrolAsync()
     {
         IReadOnlyList<string> engeller = [], uyarilar = [];
-        await CalistirAsync(async () =>
-        {
-            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            (engeller, uyarilar) = await new UrunKartiServisi(db).MukerrerKontrolAsync(new MukerrerKontrolIstegi(
-                Ad: FormAd,
-                Barkodlar: Barkodlar.Select(b => b.Barkod).ToList(),
-                Sku: FormSku,
-                Gramaj: Gramaj ? 1 : 0,
-                Ondalikli: Ondalikli,
-                HaricId: _duzenlenenId));
-        });
+        await CalistirAsync(async () => (engeller, uyarilar) = await MukerrerKontrolEtAsync());
         // Blocking duplicates always stop the save, whatever the warnings say.
         if (engeller.Count > 0)
         {
@@ -160,12 +150,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         // The request id is generated once, before the call, and is passed to the service together
         // with the name.
         var istekId = UuidV7.Yeni();
-        UrunKategoriKarti? kart = null;
-        if (!await CalistirAsync(async () =>
-        {
-            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            kart = await new UrunKartiServisi(db).KategoriAcAsync(ad, Baglam.PersonelId, istekId);
-        }) || kart == null)
+        KategoriKarti? kart = null;
+        if (!await CalistirAsync(async () => kart = await YeniKategoriyiKaydetAsync(istekId, ad)) || kart == null)
             return false;
         KatalogSecenegi secenek = new(kart.KategoriId, kart.Ad, 0, false);
         KategoriSecenekleri.Add(secenek);
@@ -351,12 +337,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         if (liste == null) { Bildir(Ozellik.Hata, MesajTuru.Uyari); return false; }
         UrunOzellikleri? sonuc = null;
         var personel = Baglam.PersonelId;
-        if (!await CalistirAsync(async () =>
-        {
-            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            sonuc = await new OzellikServisi(db).UrunOzellikleriniKaydetAsync(urunId, new UrunOzellikleriKaydetIstegi(
-                Ozellik.ZorunluMu, Ozellik.CokluMu, 1, 1, liste, personel));
-        }) || sonuc == null) return false;
+        if (!await CalistirAsync(async () => sonuc = await OzellikleriKaydetAsync(urunId, liste, personel)) || sonuc == null) return false;
         // The editor is reloaded from what the service returned, so it reflects the stored state.
         Ozellik.Yukle(sonuc);
         return true;

@@ -118,50 +118,12 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         }
 
         var personel = Baglam.PersonelId;
-        // The flags are built up inside the delegate from whichever options are ticked at that
-        // moment; both start at zero, so an unticked list gives zero.
-        AlerjenBayraklari alerjenler = 0;
-        DiyetBayraklari diyet = 0;
-        var kalori = KaloriCoz();
         var yazilan = false;
+        // Form fields, allergen and diet flags are read by the QR service call.
         var calisti = await CalistirAsync(async () =>
         {
-            // A fresh context is created per write, so each save works on its own tracked entity
-            // and nothing leaks between commands.
-            using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            var udm = await db.Urunler.FirstAsync(u => u.Id == urunId);
-            udm.QrAciklama = string.IsNullOrWhiteSpace(FormQrAciklama) ? null : FormQrAciklama.Trim();
-            udm.QrEtiketler = string.IsNullOrWhiteSpace(FormQrEtiketler) ? null : FormQrEtiketler.Trim();
-            udm.Icindekiler = string.IsNullOrWhiteSpace(FormIcindekiler) ? null : FormIcindekiler.Trim();
-            udm.KaloriKcal = kalori;
-            foreach (var secenek in AlerjenSecenekleri)
-            {
-                if (secenek.Isaretli)
-                {
-                    alerjenler |= (AlerjenBayraklari)secenek.Deger;
-                }
-            }
-
-            foreach (var secenek in DiyetSecenekleri)
-            {
-                if (secenek.Isaretli)
-                {
-                    diyet |= (DiyetBayraklari)secenek.Deger;
-                }
-            }
-
-            // An empty flag set is stored as null rather than zero, so "no allergens" and "no
-            // diets" read the same as never having set them.
-            udm.Alerjenler = alerjenler == 0 ? null : alerjenler;
-            udm.Diyet = diyet == 0 ? null : diyet;
-
-            // The day log entry is added only after the product row is saved, and yazilan is set
-            // in between, so a failure while saving leaves the QR fields marked as changed for
-            // another attempt.
-            await db.SaveChangesAsync();
+            await UrunQrAyariKaydetAsync(urunId, personel);
             yazilan = true;
-            GunAcikDefteri.Ekle(db, personel, GunDefterOlayTuru.UrunOzellik, "Ürün özellik: " + FormAd.Trim(),
-                "açıklama/etiket/içindekiler/kalori/alerjen/diyet");
         });
         // The changed mark is cleared only when the delegate ran and reached the save; if either
         // fails, the form keeps its edits marked as unsaved.
@@ -214,9 +176,9 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                 ReceteSatirlari.Add(new ReceteSatirGorunumu(s.MalzemeUrunId, s.MalzemeAdi, s.BirimKisaAd,
                     s.OndalikliMi, s.Miktar, s.Maliyet));
             }
-            // With no saved recipe, the mode falls back to Dusun; First throws if ReceteModlari
+            // With no saved recipe, the mode falls back to YalnizMalzemeler; First throws if ReceteModlari
             // has no entry for that value.
-            SeciliReceteModu = ReceteModlari.First(m => m.Deger == (detay?.Mod ?? ReceteStokModu.Dusun));
+            SeciliReceteModu = ReceteModlari.First(m => m.Deger == (detay?.Mod ?? ReceteStokModu.YalnizMalzemeler));
             ReceteOzetMetni = Ozet(detay);
             MalzemeAramaMetni = string.Empty;
             ReceteMiktarMetni = string.Empty;
@@ -307,13 +269,9 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         var personel = Baglam.PersonelId;
         // An empty list is still sent; the success message treats it as removing the recipe.
         var kalemler = ReceteSatirlari.Select(s => new ReceteKalemi(s.MalzemeUrunId, s.Miktar)).ToList();
-        var mod = SeciliReceteModu?.Deger ?? ReceteStokModu.Dusun;
-        ReceteSonucu? sonuc = null;
-        if (!await CalistirAsync(async () =>
-        {
-            await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            sonuc = await new ReceteServisi(db).KaydetAsync(urunId, mod, kalemler, personel);
-        }) || sonuc is null)
+        var mod = SeciliReceteModu?.Deger ?? ReceteStokModu.YalnizMalzemeler;
+        ReceteDetayi? sonuc = null;
+        if (!await CalistirAsync(async () => sonuc = await ReceteKaydetAsync(urunId, mod, kalemler, personel)) || sonuc is null)
         {
             return;
         }
@@ -461,12 +419,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
     /// <summary>Görsel depoya yazar ya da siler.</summary>
     private async Task<bool> ResimKaydetAsync(Guid urunId, byte[]? veri)
     {
-        ResmiKullanmaSonucu? sonuc = null;
-        if (!await CalistirAsync(async () =>
-        {
-            using var db = await Baglam.Fabrika.CreateDbContextAsync();
-            sonuc = await new FavoriServisi(db).GorselKaydetAsync(urunId, veri);
-        }) || sonuc is null)
+        GorselAyarlaSonucu? sonuc = null;
+        if (!await CalistirAsync(async () => sonuc = await GorselAyarlaAsync(urunId, veri!)) || sonuc is null)
         {
             return false;
         }

@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.KatalogVeCari;
+using VelnoZo.Ortak.Aktarim;
 using VelnoZo.Servisler.Raporlar;
 using VelnoZo.Sunum.Ortak;
 
@@ -108,11 +109,9 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         // for finished content.
         if (!await CalistirAsync(async () =>
                                        {
-                                           var rapor = await new RaporServisi(Donanim.CalistigiVt).UrunCetveliAsync(idler);
-                                           // The count comes from the returned report, which may
+                                           // The count comes from the returned rows, which may
                                            // differ from the number of selected rows.
-                                           sayi = rapor.Satirlar.Count;
-                                           icerik = pdf ? DisaAktarim.Pdf(rapor) : DisaAktarim.Excel(rapor);
+                                           (icerik, sayi) = await CatalogExportAsync(idler, pdf);
                                        }) || icerik is null)
         {
             return;
@@ -165,10 +164,12 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         AktarimOnizlemesi? onizleme = null;
         // File reading and parsing run inside CalistirAsync so that a bad or locked file ends here
         // instead of reaching the preview.
-        if (!await CalistirAsync(() =>
+        if (!await CalistirAsync(async () =>
                                      {
-                                         onizleme = new AkilliUrunAktarimi(Donanim.CalistigiVt).Coz(AkilliUrunAktarimi.BicimiBul(yol), File.ReadAllBytes(yol));
-                                         return Task.CompletedTask;
+                                         await using var akis = File.OpenRead(yol);
+                                         var (girdiler, hatalar) = AkilliUrunAktarimi.Oku(akis, yol.EndsWith(".csv", StringComparison.OrdinalIgnoreCase));
+                                         await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+                                         onizleme = await new AkilliUrunAktarimi(db, Baglam.Zaman).OnizleAsync(girdiler, hatalar);
                                      }) || onizleme is null)
         {
             return;
@@ -205,8 +206,12 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         // The staff id is read before the background call so the saved changes carry the user who
         // confirmed.
         var personel = Baglam.PersonelId;
-        AktarimSonucu? sonuc = null;
-        if (!await CalistirAsync(async () => sonuc = await new AkilliUrunAktarimi(Donanim.CalistigiVt).UygulaAsync(onizleme.Satirlar, personel)) || sonuc is null)
+        AktarimUygulamaSonucu? sonuc = null;
+        if (!await CalistirAsync(async () =>
+            {
+                await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+                sonuc = await new AkilliUrunAktarimi(db, Baglam.Zaman).UygulaAsync(onizleme, personel);
+            }) || sonuc is null)
         {
             return;
         }
@@ -232,13 +237,9 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         IReadOnlyList<string> hatalar = Array.Empty<string>();
         if (!await CalistirAsync(async () =>
                                        {
-                                           // The extension decides the format case-insensitively;
-                                           // CSV is read as text and Excel as bytes, and the
-                                           // unused input is passed empty or null.
-                                           var bicim = Path.GetExtension(yol).Equals(".csv", StringComparison.OrdinalIgnoreCase) ? AktarimBicimi.Csv : AktarimBicimi.Excel;
-                                           var metin = bicim is AktarimBicimi.Csv ? await File.ReadAllTextAsync(yol) : null;
-                                           var bytes = bicim is AktarimBicimi.Csv ? [] : await File.ReadAllBytesAsync(yol);
-                                           (satirlar, hatalar) = new UrunAktarimServisi(Donanim.CalistigiVt).ExceldenParse(bytes, bicim, metin);
+                                           await using var akis = File.OpenRead(yol);
+                                           (satirlar, hatalar) = UrunAktarimServisi.ExcelOku(akis);
+                                           await Task.CompletedTask;
                                        }))
         {
             return;
@@ -257,16 +258,20 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         }
 
         var personel = Baglam.PersonelId;
-        AktarimSonucu? sonuc = null;
-        if (!await CalistirAsync(async () => sonuc = await new UrunAktarimServisi(Donanim.CalistigiVt).UygulaAsync(satirlar, personel)) || sonuc is null)
+        IceAktarimSonucu? sonuc = null;
+        if (!await CalistirAsync(async () =>
+            {
+                await using var db = await Baglam.Fabrika.CreateDbContextAsync();
+                sonuc = await new UrunAktarimServisi(db, Baglam.Zaman).IceAktarAsync(satirlar, personel);
+            }) || sonuc is null)
         {
             return;
         }
 
         await ListeyiYenileAsync();
         // Parse errors and rows the service skipped are reported together as one skipped list.
-        var toplamAtlanan = hatalar.Concat(sonuc.Atlananlar).ToList();
-        Bildir($"{sonuc.Eklenen} ürün eklendi" + (toplamAtlanan.Count > 0 ? $", {toplamAtlanan.Count} satır atlandı." : "."),
+        var toplamAtlanan = hatalar.Concat(sonuc.Sorunlar).ToList();
+        Bildir($"{sonuc.BasariliSayisi} ürün eklendi" + (toplamAtlanan.Count > 0 ? $", {toplamAtlanan.Count} satır atlandı." : "."),
                toplamAtlanan.Count > 0 ? MesajTuru.Uyari : MesajTuru.Basari);
         if (toplamAtlanan.Count > 0)
         {
@@ -314,7 +319,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         int? sayi = null;
         // A null count after the call means the work did not finish, so the list is not refreshed
         // and no success message is shown.
-        if (!await CalistirAsync(async () => sayi = await islem(new UrunAktarimServisi(Donanim.CalistigiVt), idler, personel, null)) || sayi is null)
+        if (!await CalistirAsync(async () => sayi = (int?)await UrunAktarimiCalistirAsync(islem, idler, personel)) || sayi is null)
         {
             return;
         }
