@@ -23,7 +23,7 @@ public sealed record DestekTalebiSatiri(DestekTalebiOzetiDto Ozet)
     public string OncelikMetni => DestekKurallari.OncelikAdi(Ozet.Oncelik);
     public string DurumMetni => DestekKurallari.DurumAdi(Ozet.Durum);
     public bool YeniYanit => Ozet.YeniYanit;
-    public bool Kapali => Ozet.Durum == DestekDurumu.Kapali;
+    public bool Kapali => Ozet.Durum == DestekDurumu.Kapandi;
     public string ZamanMetni
         => DateTime.SpecifyKind(Ozet.SonGuncellemeUtc, DateTimeKind.Utc)
             .ToLocalTime().ToString("dd.MM.yyyy HH:mm", Ortak.Bicim.Tr);

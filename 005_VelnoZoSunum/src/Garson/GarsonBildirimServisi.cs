@@ -81,18 +81,18 @@ public sealed class GarsonBildirimServisi(
         IReadOnlyList<string> hatalar = [];
         // Printing happens before the settings check and the source filter, so kitchen slips still
         // print when notifications are switched off or hidden.
-        if (b.Tur == GarsonBildirimTuru.YeniSiparis && yazdirici is not null && b.Kalemler.Count > 0)
+        if (b.Tur == GarsonBildirimTuru.Siparis && yazdirici is not null && b.Kalemler.Count > 0)
         {
             try
             {
                 hatalar = await yazdirici.YazdirAsync(
                     [.. b.Kalemler.Select(k => new YonlendirilecekKalem(k.UrunId, k.UrunAdi, k.Miktar,
                         k.OndalikliMi, k.Ozellikler, k.Not) { Bolum = k.Bolum })],
-                    baslik: b.MasaAdi + " · Garson " + b.GarsonAdi,
-                    zaman: b.ZamanUtc,
-                    not: b.Not,
-                    kaynak: "Garson " + b.GarsonAdi,
-                    hedef: b.MasaAdi);
+                    baslikNo: b.MasaAdi + " · Garson " + b.GarsonAdi,
+                    zamanUtc: b.ZamanUtc,
+                    siparisNotu: b.Not,
+                    personelAdi: b.GarsonAdi,
+                    ekranBasligi: b.MasaAdi);
             }
             catch (Exception ex) when (ex is not OperationCanceledException)
             { hatalar = ["Bölüm fişleri basılamadı: " + ex.Message]; }

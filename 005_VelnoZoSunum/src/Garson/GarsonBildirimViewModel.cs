@@ -98,14 +98,14 @@ public sealed partial class GarsonBildirimViewModel : ObservableObject
         var fisYazdirilamadi = yazdirmaHatalari is { Count: > 0 };
         var uyariSeridi = fisYazdirilamadi ? string.Join(" ", yazdirmaHatalari!) : null;
 
-        if (b.Tur is GarsonBildirimTuru.QrGarsonIstegi or GarsonBildirimTuru.QrHesapIstegi)
+        if (b.Tur is GarsonBildirimTuru.GarsonCagrisi or GarsonBildirimTuru.HesapIstegi)
         {
             // Müşteri QR menüden garson ya da hesap istiyor; kalem satırı yok.
             var qrAltBaslik = string.Join(" · ", new[] { "QR menüden", b.MasaBolumu, zaman }
                 .Where(s => !string.IsNullOrWhiteSpace(s)));
             // Only the two QR kinds reach this point, so any kind other than QrHesapIstegi is a
             // waiter call.
-            return b.Tur != GarsonBildirimTuru.QrHesapIstegi
+            return b.Tur != GarsonBildirimTuru.HesapIstegi
                 ? new GarsonBildirimViewModel(
                     b.MasaAdi + ": garson çağırıyor", qrAltBaslik, MesajTuru.Uyari, [],
                     null, "Müşteri masaya garson çağırdı.")
@@ -136,7 +136,7 @@ public sealed partial class GarsonBildirimViewModel : ObservableObject
                       + (b.Mesaj == null ? string.Empty : " · " + b.Mesaj));
         }
 
-        if (b.Tur == GarsonBildirimTuru.PlatformSiparis)
+        if (b.Tur == GarsonBildirimTuru.PlatformSiparisi)
         {
             // Online platformdan gelen yeni sipariş; kabul Yönetim ekranından yapılır.
             var siparisAltBilgi = string.Join(" · ", new[]
@@ -148,7 +148,7 @@ public sealed partial class GarsonBildirimViewModel : ObservableObject
             var kalemSatirlari = b.Kalemler.Select(k => new GarsonBildirimSatiri(
                 Bicim.Miktar(k.Miktar, k.OndalikliMi) + " ×", k.UrunAdi,
                 k.Ozellikler.Count == 0 ? null : string.Join(", ", k.Ozellikler),
-                string.IsNullOrWhiteSpace(k.Not) ? null : k.Not.Trim())).ToList();
+                string.IsNullOrWhiteSpace(k.Not) ? null : k.Not.Trim(), string.Empty)).ToList();
             return new GarsonBildirimViewModel(
                 "Yeni platform siparişi · " + b.MasaAdi, siparisAltBilgi, MesajTuru.Uyari, kalemSatirlari,
                 string.IsNullOrWhiteSpace(b.Not) ? null : b.Not.Trim(),

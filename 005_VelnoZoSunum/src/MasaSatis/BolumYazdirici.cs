@@ -31,13 +31,13 @@ public sealed class VeritabaniMutfakKaydedici : IMutfakEkraniKaydedici
         // Each call opens its own context from the factory and disposes it on return, so no
         // tracked state is shared between sections or calls.
         await using var db = await _fabrika.CreateDbContextAsync(ct);
-        var kanal = SatisKanali.Anlik;
+        var kanal = SatisKanali.Tezgah;
         // Without an adisyon id the channel stays Anlik; a missing row yields the enum default,
         // which the next check maps back to Anlik.
         if (adisyonId is Guid aid)
             kanal = await db.Adisyonlar.Where(a => a.Id == aid).Select(a => a.Kanal).FirstOrDefaultAsync(ct);
         // Adisyon bulunamadıysa varsayılan kanal.
-        if (kanal == default) kanal = SatisKanali.Anlik;
+        if (kanal == default) kanal = SatisKanali.Tezgah;
         // The till id is read when the slip is written, so a changed value applies to the next
         // slip without rebuilding this object.
         await new MutfakEkraniServisi(db, _zaman).FisOlusturAsync(grup, baslik, personelAdi, adisyonId, kanal, siparisNotu, _kasaId?.Invoke(), ct);
@@ -127,8 +127,8 @@ public sealed class BolumYazdirici
             var (bolum, fis) = fisler[i];
             // Çıktı modu bölüm ayarından gelir: mutfak ekranına kayıt, yerel fiş ya da ikisi birden.
             // Mutfak ekranı kaydedicisi yoksa yalnız yerel fiş basılır.
-            var mod = _ekran == null ? BolumCiktiModu.Fisli : MutfakEkraniServisi.ModGetir(ayar, bolum);
-            if (mod.HasFlag(BolumCiktiModu.Mutfak))
+            var mod = _ekran == null ? BolumCiktiModu.Yazici : MutfakEkraniServisi.ModGetir(ayar, bolum);
+            if (mod.HasFlag(BolumCiktiModu.Ekran))
             {
                 try
                 {
@@ -143,7 +143,7 @@ public sealed class BolumYazdirici
                     hatalar.Add(fis.Baslik + " mutfak ekranına gönderilemedi: " + ex.Message);
                 }
             }
-            if (mod.HasFlag(BolumCiktiModu.Fisli))
+            if (mod.HasFlag(BolumCiktiModu.Yazici))
             {
                 try
                 {
