@@ -404,7 +404,7 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
             await using var db = await Baglam.Fabrika.CreateDbContextAsync();
             sonuc = await new CariTahsilatServisi(db).TahsilEtAsync(new CariTahsilatIstegi
             {
-                IstekId = istekId, MusteriId = musteriId, PersonelId = personel,
+                IstekId = istekId, MusteriId = musteriId, PersonelId = personel, KasaId = Baglam.KasaId,
                 Tur = tur, Tutar = tutar.Value,
             });
         }) || sonuc is null)
