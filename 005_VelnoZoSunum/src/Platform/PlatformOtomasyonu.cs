@@ -253,7 +253,7 @@ public sealed class PlatformOtomasyonu
         // Orders flagged as handled on another register are excluded; the oldest arrival is
         // accepted first.
         var adaylar = await db.PlatformSiparisleri.AsNoTracking()
-            .Where(x => x.Durum == PlatformSiparisDurumu.Bekliyor && !x.BaskaKasada &&
+            .Where(x => x.Durum == PlatformSiparisDurumu.Yeni && !x.BaskaKasada &&
                         otomatikPlatformlar.Contains(x.Platform))
             .OrderBy(x => x.GelisZamani)
             .Select(x => new { x.Id, x.Platform })
@@ -353,7 +353,7 @@ public sealed class PlatformOtomasyonu
         // informed afterwards; its reply is ignored.
         var sonuc = await servis.AsamaAyarlaAsync(id, yeni, kasaId, personelId, Adaptor(ozet.Platform), sebep, kuryeId, onaylayanId, ct);
         if (ozet.BulutId is { } bulutId && _kanal is not null)
-            await _kanal.DurumAsync(bulutId, yeni, sebep, ct);
+            await _kanal.DurumAsync(bulutId, (PlatformSiparisAsamasi)yeni, sebep, ct);
         return sonuc;
     }
 
@@ -417,8 +417,8 @@ public sealed class PlatformOtomasyonu
                 ayarlar().Mantik("Siparis.BolumYonlendirme"))
                 return await bolumler.YazdirAsync(
                     s.Kalemler, s.Baslik ?? "", DateTime.UtcNow,
-                    masaId: null, ct: default,
-                    adisyonId: s.AdisyonId, onEk: onEk);
+                    ct: default,
+                    adisyonId: s.AdisyonId, ekranBasligi: onEk);
             await yazici.HazirlikFisiYazdirAsync(new HazirlikFisi(onEk, s.Baslik, null, DateTime.UtcNow,
                 s.Kalemler.Select(k => new HazirlikSatiri(k.UrunAdi, Bicim.Miktar(k.Miktar, k.OndalikliMi),
                     k.Ozellikler.Concat(k.Not is { } n ? new[] { n } : Array.Empty<string>()).ToList())).ToList()));
