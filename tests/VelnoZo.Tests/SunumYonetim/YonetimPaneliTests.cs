@@ -1,0 +1,298 @@
+using VelnoZo.Servisler.Oturum;
+using VelnoZo.Sunum.Ortak;
+using VelnoZo.Sunum.YonetimPaneli;
+using VelnoZo.Tests.Sunum;
+using Microsoft.EntityFrameworkCore;
+using Xunit;
+
+namespace VelnoZo.Tests.SunumYonetim;
+
+/// <summary>Dosya penceresi yerine: kaydedileni klasöre yazar, açılacak dosyayı sıradan verir.</summary>
+internal sealed class SahteDosya(string klasor) : IDosyaDiyalogu
+{
+    public Queue<string> Acilacak { get; } = new();
+    public List<string> Kaydedilen { get; } = [];
+    public async Task<string?> KaydetAsync(string varsayilanAd, string filtre, byte[] icerik)
+    {
+        var yol = Path.Combine(klasor, varsayilanAd);
+        await File.WriteAllBytesAsync(yol, icerik);
+        Kaydedilen.Add(yol);
+        return yol;
+    }
+    public Task<string?> AcAsync(string filtre) => Task.FromResult(Acilacak.Count > 0 ? Acilacak.Dequeue() : null);
+}
+
+/// <summary>Yönetim Paneli, 007'nin kurduğu gibi: yönetici oturumu, gerçek servisler, gerçek SQLite.</summary>
+public class YonetimPaneliTests
+{
+    private sealed record Ortam(TestVeritabani Tv, YonetimPaneliViewModel Panel, SahteDiyalog Diyalog, SahteDosya Dosya) : IAsyncDisposable
+    {
+        public ValueTask DisposeAsync() => Tv.DisposeAsync();
+    }
+
+    private static async Task<Ortam> KurAsync()
+    {
+        var tv = await SunumOrtami.KurAsync();
+        var oturum = await SunumOrtami.OturumAsync(tv);
+        var kimlik = new KimlikDogrulama(tv.Fabrika, new GirisKilitTakibi(TimeProvider.System), oturum);
+        oturum.GirisYap(GirisBilgisiDonusumu.AktifKullaniciya((await kimlik.GirisAsync("900", "9000")).Kullanici!));
+        var diyalog = new SahteDiyalog();
+        var dosya = new SahteDosya(tv.Klasor);
+        var baglam = new YonetimBaglami(tv.Fabrika, oturum, diyalog, new SahteOnay(null), new SahteYazici(), new FisAyarlari { IsletmeAdi = "Test" })
+        { Dosya = dosya };
+        return new Ortam(tv, new YonetimPaneliViewModel(baglam, new SahteGezinme()), diyalog, dosya);
+    }
+
+    [Fact]
+    public async Task Urun_karti_barkodla_kaydedilir_fiyati_degisir_bos_ad_reddedilir()
+    {
+        await using var o = await KurAsync();
+        var u = o.Panel.Urunler;
+        await o.Panel.BolumSecAsync(u);
+
+        u.YeniUrun();
+        u.FormAd = "Ayran";
+        u.FormBarkodMetni = "8690000000017";
+        u.FormSatisFiyatiMetni = "12,50";
+        await u.KaydetAsync();
+        Assert.Equal(MesajTuru.Basari, u.MesajTuru);
+        await using (var db = o.Tv.Ac())
+        {
+            var urun = await db.Urunler.Include(x => x.Barkodlar).SingleAsync(x => x.Ad == "Ayran");
+            Assert.Contains(urun.Barkodlar, b => b.Barkod == "8690000000017");
+        }
+
+        u.YeniFiyatMetni = "15,00";
+        await u.FiyatGuncelleAsync();
+        Assert.Equal(MesajTuru.Basari, u.MesajTuru);
+        await using (var db = o.Tv.Ac())
+            Assert.Equal(1500, (await db.Urunler.SingleAsync(x => x.Ad == "Ayran")).SatisFiyati);
+
+        u.YeniUrun();
+        u.FormSatisFiyatiMetni = "5";
+        await u.KaydetAsync();
+        Assert.Equal("Ürün adı boş olamaz.", u.Mesaj);
+    }
+
+    [Fact]
+    public async Task Urunler_excele_aktarilip_geri_yuklenir()
+    {
+        await using var o = await KurAsync();
+        var u = o.Panel.Urunler;
+        await o.Panel.BolumSecAsync(u);
+        u.YeniUrun();
+        u.FormAd = "Su";
+        u.FormSatisFiyatiMetni = "5";
+        await u.KaydetAsync();
+
+        await u.ExcelAktarAsync(null);
+        Assert.Single(o.Dosya.Kaydedilen);
+
+        // Başka bir kasanın veritabanına geri yüklenir (kurulumda olan ürünler atlanır).
+        await using var o2 = await KurAsync();
+        await o2.Panel.BolumSecAsync(o2.Panel.Urunler);
+        o2.Dosya.Acilacak.Enqueue(o.Dosya.Kaydedilen[0]);
+        await o2.Panel.Urunler.ExcelYukleAsync();
+        await using var db = o2.Tv.Ac();
+        Assert.True(await db.Urunler.AnyAsync(x => x.Ad == "Su"));
+    }
+
+    [Fact]
+    public async Task Mal_kabul_ve_elle_duzeltme_stoga_yazilir()
+    {
+        await using var o = await KurAsync();
+        var u = o.Panel.Urunler;
+        await o.Panel.BolumSecAsync(u);
+        u.YeniUrun();
+        u.FormAd = "Çay";
+        u.FormSatisFiyatiMetni = "10";
+        await u.KaydetAsync();
+
+        var s = o.Panel.Stok;
+        await o.Panel.BolumSecAsync(s);
+        s.YeniTedarikciAc();
+        s.YeniTedarikciAdi = "Toptancı";
+        await s.YeniTedarikciKaydetAsync();
+        Assert.Equal("Toptancı", s.SeciliTedarikci?.Ad);
+
+        var cay = s.TumUrunSecenekleri.Single(x => x.Ad == "Çay");
+        s.DuzeltmeUrunu = cay;
+        s.DuzeltmeTuru = s.DuzeltmeTurleri.Single(t => t.Deger == VelnoZo.Data.Varliklar.StokHareketTuru.Duzeltme);
+        s.DuzeltmeMiktarMetni = "7";
+        s.DuzeltmeAciklama = "Sayım";
+        await s.DuzeltAsync();
+        Assert.Equal(MesajTuru.Basari, s.MesajTuru);
+        await using var db = o.Tv.Ac();
+        Assert.Equal(7000, (await db.Urunler.SingleAsync(x => x.Ad == "Çay")).MevcutStok);
+    }
+
+    [Fact]
+    public async Task Alan_ve_masa_eklenir()
+    {
+        await using var o = await KurAsync();
+        var m = o.Panel.Masalar;
+        await o.Panel.BolumSecAsync(m);
+        m.YeniAlan();
+        m.AlanFormAd = "Bahçe";
+        await m.AlanKaydetAsync();
+        Assert.Contains(m.Alanlar, a => a.Ad == "Bahçe");
+
+        m.YeniMasa();
+        m.FormNoMetni = "42";
+        m.FormAlan = m.AlanSecenekleri.First(a => a.Ad == "Bahçe");
+        await m.KaydetAsync();
+        Assert.Equal(MesajTuru.Basari, m.MesajTuru);
+        await using var db = o.Tv.Ac();
+        Assert.True(await db.Masalar.AnyAsync(x => x.No == 42));
+    }
+
+    [Fact]
+    public async Task Ayar_degistirilip_kaydedilir()
+    {
+        await using var o = await KurAsync();
+        var a = o.Panel.Ayarlar;
+        await o.Panel.BolumSecAsync(a);
+        a.Taslak["Gorunum.Tema"] = "Acik";
+        Assert.True(await a.KaydetAsync());
+        await using var db = o.Tv.Ac();
+        Assert.Equal("Acik", (await db.Ayarlar.SingleAsync(x => x.Anahtar == "Gorunum.Tema")).Deger);
+    }
+
+    [Fact]
+    public async Task Kampanya_ve_kupon_olusturulur()
+    {
+        await using var o = await KurAsync();
+        var k = o.Panel.Kampanyalar;
+        await o.Panel.BolumSecAsync(k);
+        k.YeniKampanya();
+        k.FormAd = "Çay saati";
+        k.FormDeger = "10";
+        await k.KaydetAsync();
+        Assert.True(k.MesajTuru == MesajTuru.Basari, k.Mesaj);
+        Assert.Contains(k.Kampanyalar, x => x.Ad == "Çay saati");
+
+        var c = o.Panel.Kuponlar;
+        await o.Panel.BolumSecAsync(c);
+        c.YeniKupon();
+        c.KuponKodu = "HOSGELDIN";
+        c.KuponDeger = "10";
+        await c.KuponKaydetAsync();
+        Assert.True(c.MesajTuru == MesajTuru.Basari, c.Mesaj);
+    }
+
+    [Fact]
+    public async Task Personel_eklenir_rol_yetkisi_degisir_ve_yapilanlarda_gorunur()
+    {
+        await using var o = await KurAsync();
+        var p = o.Panel.PersonelYetki;
+        await o.Panel.BolumSecAsync(p);
+        p.YeniPersonel();
+        p.PersonelAd = "Ayşe Kasa";
+        p.PersonelKod = "205";
+        p.YeniPin = p.YeniPinTekrar = "4826";
+        Assert.True(await p.PersonelKaydetAsync(), p.Mesaj);
+
+        p.SeciliRol = p.Roller.First(r => !r.YoneticiMi);
+        var iade = p.YetkiGruplari.SelectMany(g => g.Ogeler).Single(y => y.Yetki == VelnoZo.Data.Varliklar.Yetki.Iade);
+        iade.Secili = !iade.Secili;
+        Assert.True(await p.RolKaydetAsync(), p.Mesaj);
+        await using (var db = o.Tv.Ac())
+            Assert.True(await db.Personeller.AnyAsync(x => x.KullaniciKodu == "205"));
+
+        var t = o.Panel.TumYapilanlar;
+        await o.Panel.BolumSecAsync(t);
+        await t.ListeleAsync();
+        Assert.NotEmpty(t.Kayitlar);
+    }
+
+    [Fact]
+    public async Task Finans_gideri_ve_odeme_turu_eklenir()
+    {
+        await using var o = await KurAsync();
+        var f = o.Panel.Finans;
+        await o.Panel.BolumSecAsync(f);
+        f.YeniOdemeAdi = "Ticket";
+        await f.OdemeTuruEkleAsync();
+        Assert.Contains(f.OdemeTurleri, t => t.Ad == "Ticket");
+        f.GiderTutarMetni = "150";
+        await f.GiderEkleAsync();
+        Assert.True(f.MesajTuru == MesajTuru.Basari, f.Mesaj);
+        Assert.Contains(f.Giderler, g => g.Gider.Tutar == 15000);
+    }
+
+    [Fact]
+    public async Task Musteri_kaydedilir_borcu_yokken_tahsilat_reddedilir()
+    {
+        await using var o = await KurAsync();
+        var c = o.Panel.Cariler;
+        await o.Panel.BolumSecAsync(c);
+        c.YeniMusteri();
+        c.MusteriAd = "Ali Veli";
+        await c.MusteriKaydetAsync();
+        Assert.True(c.MesajTuru == MesajTuru.Basari, c.Mesaj);
+        c.TahsilatTutariMetni = "40";
+        await c.TahsilatAlAsync();
+        Assert.Equal("'Ali Veli' müşterisinin borcu yok.", c.Mesaj);
+    }
+
+    [Fact]
+    public async Task Recete_maliyeti_alis_fiyatindan_gelir()
+    {
+        await using var o = await KurAsync();
+        var u = o.Panel.Urunler;
+        await o.Panel.BolumSecAsync(u);
+        u.YeniUrun();
+        u.FormAd = "Kola";
+        u.FormSatisFiyatiMetni = "20";
+        u.FormAlisFiyatiMetni = "9,90";
+        await u.KaydetAsync();
+
+        var r = o.Panel.ReceteMaliyet;
+        await o.Panel.BolumSecAsync(r);
+        r.YalnizReceteliler = false;
+        var kola = r.Satirlar.Single(x => x.Satir.UrunAdi == "Kola");
+        Assert.Equal(990, kola.Satir.Maliyet);
+        Assert.NotEqual("Maliyet yok", kola.KaynakMetni);
+    }
+
+    [Fact]
+    public async Task Elle_kaynaktan_gelen_platform_siparisi_kabul_edilir()
+    {
+        await using var o = await KurAsync();
+        var p = o.Panel.PlatformSiparisleri;
+        await o.Panel.BolumSecAsync(p);
+        await p.TestSiparisiOlusturAsync();
+        var yeni = p.Siparisler.First(x => x.YeniMi);
+        await p.KabulEtAsync(yeni);
+        Assert.NotEqual(MesajTuru.Hata, p.MesajTuru);
+        await using var db = o.Tv.Ac();
+        Assert.Equal(VelnoZo.Data.Varliklar.PlatformSiparisDurumu.Kabul,
+            (await db.PlatformSiparisleri.SingleAsync(x => x.Id == yeni.Siparis.Id)).Durum);
+    }
+
+    [Fact]
+    public async Task Vardiya_acilip_kor_sayimla_kapatilir()
+    {
+        await using var o = await KurAsync();
+        var k = o.Panel.KasaDevri;
+        await o.Panel.BolumSecAsync(k);
+        k.AcilisNakdiMetni = "100";
+        Assert.True(await k.VardiyaAcAsync(), k.Mesaj);
+
+        var v = o.Panel.Vardiyalar;
+        await o.Panel.BolumSecAsync(v);
+        v.SeciliVardiya = v.Vardiyalar.First(x => x.AcikMi);
+        o.Diyalog.Metinler.Enqueue("100");
+        await v.VardiyaKapatAsync();
+        await using var db = o.Tv.Ac();
+        Assert.False(await db.Vardiyalar.AnyAsync(x => x.Durum == VelnoZo.Data.Varliklar.VardiyaDurumu.Acik), v.Mesaj);
+    }
+
+    [Fact]
+    public async Task Yardim_bolumu_makaleleri_listeler()
+    {
+        await using var o = await KurAsync();
+        await o.Panel.BolumSecAsync(o.Panel.Yardim);
+        Assert.NotEmpty(o.Panel.Yardim.Sonuclar);
+    }
+}
