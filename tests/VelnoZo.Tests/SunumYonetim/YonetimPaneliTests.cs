@@ -1,4 +1,6 @@
+using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Oturum;
+using VelnoZo.Servisler.Satislar;
 using VelnoZo.Sunum.Ortak;
 using VelnoZo.Sunum.YonetimPaneli;
 using VelnoZo.Tests.Sunum;
@@ -286,6 +288,31 @@ public class YonetimPaneliTests
         await v.VardiyaKapatAsync();
         await using var db = o.Tv.Ac();
         Assert.False(await db.Vardiyalar.AnyAsync(x => x.Durum == VelnoZo.Data.Varliklar.VardiyaDurumu.Acik), v.Mesaj);
+    }
+
+    [Fact]
+    public async Task Gosterge_iki_satistan_sonra_ciro_ve_fis_sayisini_gosterir()
+    {
+        await using var o = await KurAsync();
+        await o.Panel.BolumSecAsync(o.Panel.KasaDevri);
+        Assert.True(await o.Panel.KasaDevri.VardiyaAcAsync());
+        await using (var db = o.Tv.Ac())
+        {
+            var kasa = await db.Kasalar.Select(k => k.Id).FirstAsync();
+            var yonetici = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
+            var urun = await db.Urunler.Where(u => u.Aktif && u.SatisFiyati > 0 && !u.Birim.OndalikliMi).FirstAsync();
+            foreach (var tur in new[] { OdemeTuru.Nakit, OdemeTuru.Kart })
+                await new SatisServisi(db).SatisiTamamlaAsync(new SatisTamamlaIstegi
+                {
+                    IstekId = Guid.NewGuid(), KasaId = kasa, PersonelId = yonetici,
+                    Satirlar = [new SepetSatiri { UrunId = urun.Id, Miktar = 1000 }],
+                    Odemeler = [new OdemeGirdisi { Tur = tur, Tutar = urun.SatisFiyati }],
+                });
+        }
+        var g = o.Panel.Gosterge;
+        await o.Panel.BolumSecAsync(g);
+        Assert.Equal(2, g.Ozet!.SatisFisSayisi);
+        Assert.True(g.Ozet.NetCiro > 0);
     }
 
     [Fact]
