@@ -290,25 +290,54 @@ public class YonetimPaneliTests
         Assert.False(await db.Vardiyalar.AnyAsync(x => x.Durum == VelnoZo.Data.Varliklar.VardiyaDurumu.Acik), v.Mesaj);
     }
 
+    /// <summary>Vardiya panelden açılır; iki satış (nakit, kart) satış servisinden yazılır.</summary>
+    private static async Task IkiSatisAsync(Ortam o)
+    {
+        await o.Panel.BolumSecAsync(o.Panel.KasaDevri);
+        Assert.True(await o.Panel.KasaDevri.VardiyaAcAsync());
+        await using var db = o.Tv.Ac();
+        var kasa = await db.Kasalar.Select(k => k.Id).FirstAsync();
+        var yonetici = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
+        var urun = await db.Urunler.Where(u => u.Aktif && u.SatisFiyati > 0 && !u.Birim.OndalikliMi).FirstAsync();
+        foreach (var tur in new[] { OdemeTuru.Nakit, OdemeTuru.Kart })
+            await new SatisServisi(db).SatisiTamamlaAsync(new SatisTamamlaIstegi
+            {
+                IstekId = Guid.NewGuid(), KasaId = kasa, PersonelId = yonetici,
+                Satirlar = [new SepetSatiri { UrunId = urun.Id, Miktar = 1000 }],
+                Odemeler = [new OdemeGirdisi { Tur = tur, Tutar = urun.SatisFiyati }],
+            });
+    }
+
+    [Fact]
+    public async Task Satis_ozeti_fisleri_ve_fis_ayrintisini_gosterir()
+    {
+        await using var o = await KurAsync();
+        await IkiSatisAsync(o);
+        var s = o.Panel.SatisOzeti;
+        await o.Panel.BolumSecAsync(s);
+        Assert.Equal(2, s.Fisler.Count);
+        s.SeciliFis = s.Fisler[0];
+        for (var i = 0; i < 50 && s.FisKalemleri.Count == 0; i++) await Task.Delay(100);
+        Assert.Single(s.FisKalemleri);
+        Assert.Single(s.FisOdemeleri);
+    }
+
+    [Fact]
+    public async Task Kar_zarar_gunun_satisini_hesaplar()
+    {
+        await using var o = await KurAsync();
+        await IkiSatisAsync(o);
+        var k = o.Panel.KarZarar;
+        await o.Panel.BolumSecAsync(k);
+        await k.HesaplaAsync();
+        Assert.NotEqual(Bicim.Para(0), k.NetSatisMetni);
+    }
+
     [Fact]
     public async Task Gosterge_iki_satistan_sonra_ciro_ve_fis_sayisini_gosterir()
     {
         await using var o = await KurAsync();
-        await o.Panel.BolumSecAsync(o.Panel.KasaDevri);
-        Assert.True(await o.Panel.KasaDevri.VardiyaAcAsync());
-        await using (var db = o.Tv.Ac())
-        {
-            var kasa = await db.Kasalar.Select(k => k.Id).FirstAsync();
-            var yonetici = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
-            var urun = await db.Urunler.Where(u => u.Aktif && u.SatisFiyati > 0 && !u.Birim.OndalikliMi).FirstAsync();
-            foreach (var tur in new[] { OdemeTuru.Nakit, OdemeTuru.Kart })
-                await new SatisServisi(db).SatisiTamamlaAsync(new SatisTamamlaIstegi
-                {
-                    IstekId = Guid.NewGuid(), KasaId = kasa, PersonelId = yonetici,
-                    Satirlar = [new SepetSatiri { UrunId = urun.Id, Miktar = 1000 }],
-                    Odemeler = [new OdemeGirdisi { Tur = tur, Tutar = urun.SatisFiyati }],
-                });
-        }
+        await IkiSatisAsync(o);
         var g = o.Panel.Gosterge;
         await o.Panel.BolumSecAsync(g);
         Assert.Equal(2, g.Ozet!.SatisFisSayisi);
