@@ -77,6 +77,24 @@ public class YonetimPaneliTests
     }
 
     [Fact]
+    public async Task Secili_urunlere_toplu_fiyat_uygulanir()
+    {
+        await using var o = await KurAsync();
+        var u = o.Panel.Urunler;
+        await o.Panel.BolumSecAsync(u);
+        u.YeniUrun();
+        u.FormAd = "Gazoz";
+        u.FormSatisFiyatiMetni = "10";
+        await u.KaydetAsync();
+
+        o.Diyalog.Metinler.Enqueue("=24,90");
+        await u.TopluFiyatAsync(u.Urunler.Where(x => x.Ad == "Gazoz").ToList<object>());
+        Assert.True(u.MesajTuru == MesajTuru.Basari, u.Mesaj);
+        await using var db = o.Tv.Ac();
+        Assert.Equal(2490, (await db.Urunler.SingleAsync(x => x.Ad == "Gazoz")).SatisFiyati);
+    }
+
+    [Fact]
     public async Task Urunler_excele_aktarilip_geri_yuklenir()
     {
         await using var o = await KurAsync();
