@@ -5,6 +5,7 @@ using VelnoZo.Donanim;
 using VelnoZo.Servisler.Ayarlar;
 using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.Sunum.Fisler;
+using VelnoZo.WPF.Sunum;
 using VelnoZo.Sunum.Ortak;
 using VelnoZo.WPF.Pencereler.Fisler;
 using Microsoft.EntityFrameworkCore;

@@ -102,8 +102,8 @@ internal sealed class WpfSesCalici : ISesCalici
     /// </summary>
     internal static (string SesAnahtari, string DosyaAnahtari, (double Hz, int Ms)[] Tonlar) Eslesme(SesTuru tur) => tur switch
     {
-        SesTuru.Kabul => ("Ses.BarkodOkundu", "Ses.Dosya.BarkodOkundu", new[] { (1800.0, 70) }),
-        SesTuru.Hata => ("Ses.BarkodHatasi", "Ses.Dosya.BarkodHatasi", new[] { (300.0, 160), (220.0, 220) }),
+        SesTuru.BarkodOkundu => ("Ses.BarkodOkundu", "Ses.Dosya.BarkodOkundu", new[] { (1800.0, 70) }),
+        SesTuru.BarkodHatasi => ("Ses.BarkodHatasi", "Ses.Dosya.BarkodHatasi", new[] { (300.0, 160), (220.0, 220) }),
         SesTuru.GarsonBildirimi => ("Garson.BildirimSesi", "Garson.BildirimSesDosyasi", new[] { (1320.0, 110), (990.0, 110), (1320.0, 180) }),
         SesTuru.SiparisGeldi => ("Ses.SiparisGeldi", "Ses.Dosya.SiparisGeldi", new[] { (1568.0, 90), (1568.0, 90), (2093.0, 160) }),
         SesTuru.OdemeOnaylandi => ("Ses.OdemeOnaylandi", "Ses.Dosya.OdemeOnaylandi", new[] { (988.0, 80), (1319.0, 140) }),

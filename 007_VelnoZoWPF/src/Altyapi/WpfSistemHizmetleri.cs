@@ -90,11 +90,11 @@ internal sealed class WpfSistemHizmetleri : ISistemHizmetleri
         return s.Durum switch
         {
             LisansYenilemeDurumu.Yenilendi => "Lisans sunucuyla doğrulandı ve yenilendi.",
-            LisansYenilemeDurumu.OfflineKullanildi =>
+            LisansYenilemeDurumu.Cevrimdisi =>
                 $"Sunucuya ({_bulut.Adres}) ulaşılamadı; çevrimdışı süre içinde çalışmaya devam ediliyor."
                 + (s.Mesaj is null ? "" : $" ({s.Mesaj})")
                 + (SunucuYerelMi ? " Bu kasa sunucudan farklı bir bilgisayardaysa Ayarlar → Hesap & Lisans'tan sunucu adresine 'localhost' yerine sunucunun IP adresini yazın." : ""),
-            LisansYenilemeDurumu.GecersizLisans => "Sunucu lisansı reddetti: " + (s.Mesaj ?? "lisans geçersiz."),
+            LisansYenilemeDurumu.Reddedildi => "Sunucu lisansı reddetti: " + (s.Mesaj ?? "lisans geçersiz."),
             _ => "Bu bilgisayarda lisans kaydı yok. \"Lisans Anahtarını Değiştir\" ile etkinleştirin."
         };
     }

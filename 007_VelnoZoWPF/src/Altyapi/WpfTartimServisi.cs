@@ -18,7 +18,7 @@ internal sealed class WpfTartimServisi : ITartimServisi
         // A scale is made only when the request asks for weighing by scale. Otherwise the view
         // model runs with none.
         ITerazi? terazi = istek.TeraziyleTartilir ? TeraziOlustur(_ayarlar.Guncel) : null;
-        Sunum.Terazi.TartimViewModel vm = new(istek, terazi, _dagitici);
+        TartimViewModel vm = new(istek, terazi, _dagitici);
         new TartimPenceresi(vm) { Owner = MasaSatisKayitlari.Sahip() }.ShowDialog();
         // Read after the modal dialog closes. A null Sonuc means nothing was weighed.
         return Task.FromResult(vm.Sonuc);
