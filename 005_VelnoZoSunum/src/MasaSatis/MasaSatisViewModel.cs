@@ -98,7 +98,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
     private string? _yazdirmaUyarisi;
     private VelnoZo.Servisler.MasaSatis.AdisyonDetayi? _adisyon;
     private Guid _yeniAdisyonId = VelnoZo.Data.Ortak.UuidV7.Yeni();
-    private SatisKanali _kanal = SatisKanali.MasaServis;
+    private SatisKanali _kanal = SatisKanali.Masa;
     private bool _kapanisOnaylandi;
     private string? _paketMusteriAdi;
     private string? _paketMusteriTelefon;
@@ -273,13 +273,13 @@ public sealed partial class MasaSatisViewModel : ObservableObject
         try
         {
             await using var db = await _fabrika.CreateDbContextAsync();
-            _katalog = await new MasaKatalogServisi(db).GetirAsync(aktiflerDahil: true);
+            _katalog = await new MasaKatalogServisi(db).GetirAsync();
             _kampanyalar = await VelnoZo.Servisler.Kampanyalar.KampanyaServisi.AktifKurallarAsync(db);
 
             Kategoriler.Clear();
-            Kategoriler.Add(new KategoriSekmesi(null, "Tümü"));
+            Kategoriler.Add(new KategoriSekmesi(null, "Tümü", string.Empty));
             if (_katalog.Urunler.Any(u => u.HizliTusSirasi is not null))
-                Kategoriler.Add(new KategoriSekmesi(null, "Favoriler", Favoriler: true));
+                Kategoriler.Add(new KategoriSekmesi(null, "Favoriler", string.Empty, Favoriler: true));
             foreach (var k in _katalog.Kategoriler.Where(k => _katalog.Urunler.Any(u => u.KategoriId == k.KategoriId)))
                 Kategoriler.Add(new KategoriSekmesi(k.KategoriId, k.Ad, k.Renk));
 
@@ -411,7 +411,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             var adisyon = await new MasaSatisServisi(db, _zaman).AcikAdisyonGetirAsync(masa.MasaId);
             _adisyon = adisyon;
             _yeniAdisyonId = VelnoZo.Data.Ortak.UuidV7.Yeni();
-            _kanal = SatisKanali.MasaServis;
+            _kanal = SatisKanali.Masa;
             AktifMasa = masa;
             KalemleriYukle();
             GirisHatasi = string.Empty;
@@ -479,7 +479,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
         foreach (var u in filtreli.Take(300))
             Urunler.Add(new FavoriKutucugu(
                 u.UrunId, u.Etiket, u.SatisFiyati, u.BirimKisaAd,
-                Miktarli: u.TeraziliMi || u.OndalikliMi, Resim: u.Resim, KategoriRengi: u.KategoriRengi));
+                TeraziliMi: u.TeraziliMi || u.OndalikliMi, Resim: u.Resim, KategoriRengi: u.KategoriRengi));
     }
 
     /// <summary>Ürün kutucuğuna dokunma: ondalıklı üründe miktar teraziden ya da miktar diyaloğundan alınır,
@@ -943,8 +943,8 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             var hedefler = await SiparisYonlendirici.BolumleriIsleAsync(db, kalemler);
             var garson = _oturum.Aktif?.AdSoyad;
             var yayinlanan = await yazdirici.YazdirAsync(hedefler, garson is null ? masaAdi : $"{masaAdi} · {garson}",
-                _zaman.GetUtcNow().UtcDateTime, adisyonId: _adisyon?.AdisyonId, garson: garson,
-                masaAdi: _adisyon?.MasaAdi ?? masaAdi);
+                _zaman.GetUtcNow().UtcDateTime, adisyonId: _adisyon?.AdisyonId, personelAdi: garson,
+                ekranBasligi: _adisyon?.MasaAdi ?? masaAdi);
             if (yayinlanan.Count > 0)
                 _yazdirmaUyarisi = string.Join(" ", yayinlanan);
         }
@@ -969,7 +969,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
     private async Task MasaGirisineDonAsync(string? mesaj, MesajTuru tur = MesajTuru.Bilgi)
     {
         _adisyon = null;
-        _kanal = SatisKanali.MasaServis;
+        _kanal = SatisKanali.Masa;
         _paketMusteriAdi = _paketMusteriTelefon = _paketTeslimatAdresi = null;
         _paketMusteriId = null;
         AktifMasa = null;
@@ -1705,7 +1705,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
     public Func<PaketServisViewModel>? PaketServisOlustur { get; set; }
 
     /// <summary>Aktif satış masa servisi dışında bir kanaldaysa (paket, gel-al vb.) <c>true</c>.</summary>
-    public bool PaketModu => _kanal != SatisKanali.MasaServis;
+    public bool PaketModu => _kanal != SatisKanali.Masa;
 
     private async Task PaketSiparisleriniYenileAsync(PosDbContext db)
     {
@@ -1725,7 +1725,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
     [RelayCommand]
     public Task YeniPaketAsync()
         => PaketServisOlustur is null || _diyaloglar is null
-            ? YeniPaketSiparisiAsync(SatisKanali.PaketServis)
+            ? YeniPaketSiparisiAsync(SatisKanali.Paket)
             : PaketServisAcAsync();
 
     /// <summary>Paket servis ekranını açar; bir sipariş başlangıcı seçildiyse onu sepete taşır.</summary>
@@ -1753,7 +1753,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
     /// kalemleri sepete eklenir.</summary>
     public void PaketBaslat(PaketSiparisBaslangici s)
     {
-        _kanal = SatisKanali.PaketServis;
+        _kanal = SatisKanali.Paket;
         _paketMusteriAdi = s.MusteriAdi;
         _paketMusteriTelefon = string.IsNullOrWhiteSpace(s.Telefon) ? null : s.Telefon;
         _paketMusteriId = s.MusteriId;
@@ -1863,6 +1863,9 @@ public sealed partial class MasaSatisViewModel : ObservableObject
         var başlik = _adisyon.MasaAdi;
         AktifMasa = new MasaOzeti(_adisyon.MasaId, _adisyon.MasaNo, başlik, null, true, _adisyon.AdisyonId, _adisyon.Toplam, _adisyon.Kalan, _adisyon.AcilisZamani, null, null);
     }
+
+    /// <summary>Açık adisyonda hesap istendi mi (saklanan zamandan okunur).</summary>
+    public bool AktifHesapIstendi => _adisyon?.HesapIstendiZamani is not null;
 
     /// <summary>Hesap durumu butonu etiketi (<see cref="HesapIstendiDegistirAsync"/>).</summary>
     public string HesapIstendiDugmeMetni => AktifHesapIstendi ? "Hesap İsteğini Kaldır" : "Hesap İstendi";

@@ -26,7 +26,7 @@ public sealed record PaketPanoDugmesi(PaketPanoSatiri Satir)
 
     public string DurumMetni =>
         PaketServisViewModel.DurumAdi(Satir.Durum) +
-        (Satir.AdisyonDurumu == AdisyonDurumu.Odendi
+        (Satir.AdisyonDurumu == AdisyonDurumu.Kapandi
             ? " · ödendi" : " · kalan " + Bicim.Para(Satir.Kalan));
 
     /// <summary>
@@ -35,9 +35,9 @@ public sealed record PaketPanoDugmesi(PaketPanoSatiri Satir)
     /// </summary>
     public string SonrakiMetni => Satir.Durum switch
     {
-        PaketDurumu.Bekliyor => "Hazırlanıyor",
+        PaketDurumu.Alindi => "Hazırlanıyor",
         PaketDurumu.Hazirlaniyor => "Kuryeye Ver",
-        PaketDurumu.KuryedeYolda => "Teslim Edildi",
+        PaketDurumu.Kuryede => "Teslim Edildi",
         _ => "—",
     };
 }

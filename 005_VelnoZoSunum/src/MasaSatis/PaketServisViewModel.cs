@@ -189,7 +189,7 @@ public sealed partial class PaketServisViewModel : ObservableObject, IDisposable
                 await using var db = await _fabrika.CreateDbContextAsync();
                 _musteriId = await new PaketServisi(db, _zaman)
                     .MusteriVeAdresKaydetAsync(_musteriId, MusteriAdi, Telefon, YeniAdresBasligi,
-                        YeniAdres.Trim().Length > 0 ? YeniAdres : null);
+                        YeniAdres.Trim().Length > 0 ? YeniAdres : string.Empty, null);
             }
             Sonuc = new PaketSiparisBaslangici(_musteriId,
                 string.IsNullOrWhiteSpace(MusteriAdi) ? null : MusteriAdi.Trim(),
