@@ -1,6 +1,7 @@
 using System.Runtime.ExceptionServices;
 using System.Windows;
 using VelnoZo.WPF.Altyapi;
+using VelnoZo.WPF.Sunum;
 using VelnoZo.WPF.Pencereler;
 using VelnoZo.WPF.Pencereler.Bulut;
 using VelnoZo.BulutIstemci;
@@ -177,7 +178,7 @@ public partial class App : System.Windows.Application
 
                 // The register is resolved only after seeding, because on first run the register
                 // code may only exist once the starter data is loaded.
-                oturum.KasaAta(await KasaCozucu.CozAsync(db, kasaKodu));
+                oturum.KasaAta(await OturumCozucu.CozAsync(db, kasaKodu));
 
                 _host.Services.GetRequiredService<KasaKoduAtamasi>().KasaKoduDegisti += (_, d) =>
                     _host.Services.GetRequiredService<ILogger<App>>().LogInformation(

@@ -16,6 +16,17 @@ public static class OturumCozucu
     /// Kasa kodu ve kullanıcı koduna karşılık gelen aktif kasa ve personelle <see cref="KasaOturumu"/> döndürür;
     /// bulunamaz ya da pasifse <see cref="OturumHatasi"/> fırlatır.
     /// </summary>
+    public static async Task<Guid> CozAsync(PosDbContext db, string kasaKodu, CancellationToken ct = default)
+    {
+        kasaKodu = (kasaKodu ?? string.Empty).Trim().ToUpperInvariant();
+        var kasaKarti = await db.Kasalar.AsNoTracking().Where(k => k.KasaKodu == kasaKodu)
+            .Select(k => new { k.Id, k.Aktif, k.Ad }).FirstOrDefaultAsync(ct)
+            ?? throw new OturumHatasi($"'{kasaKodu}' kodlu kasa tanımlı değil. appsettings.json → Oturum:KasaKodu ayarını kontrol edin.");
+        if (!kasaKarti.Aktif) throw new OturumHatasi($"'{kasaKarti.Ad}' kasası pasif durumda.");
+        return kasaKarti.Id;
+    }
+
+    /// <summary>Kasa ve personel birlikte çözülür.</summary>
     public static async Task<KasaOturumu> CozAsync(PosDbContext db, string kasaKodu, string kullaniciKodu,
         CancellationToken ct = default)
     {

@@ -1,3 +1,4 @@
+using VelnoZo.WPF.Sunum;
 using System.Net.Http;
 using VelnoZo.BulutIstemci;
 using VelnoZo.Donanim;

@@ -2,6 +2,7 @@ using VelnoZo.BulutIstemci;
 using VelnoZo.Data;
 using VelnoZo.Donanim;
 using VelnoZo.Servisler.Platform;
+using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.Sunum.Garson;
 using VelnoZo.Sunum.MasaSatis;
 using VelnoZo.Sunum.Ortak;
@@ -36,12 +37,12 @@ internal static class PlatformKayitlari
             PlatformHttp.Value,
             sp.GetService<TimeProvider>(),
             sp.GetService<IPlatformBulutKanali>(),
-            ayarOku: () => sp.GetRequiredService<Sunum.Ayarlar.AyarYayini>().Guncel)
+            ayarlar: () => sp.GetRequiredService<AyarYayini>().Guncel)
         {
             // Mutfak yazıcısına gönderim.
             MutfagaGonder = (s, platform) =>
                 PlatformOtomasyonu.MutfagaGonderAsync(s, platform, sp.GetService<BolumYazdirici>(),
-                    sp.GetRequiredService<IFisYazici>(), () => sp.GetRequiredService<Sunum.Ayarlar.AyarYayini>().Guncel),
+                    sp.GetRequiredService<IFisYazici>(), () => sp.GetRequiredService<AyarYayini>().Guncel),
             // Motorun her turda kontrol ettiği OnlineSiparis modül bayrağı.
             ModulAcik = () => sp.GetService<IModulYetkisi>()?.AcikMi("OnlineSiparis") ?? true,
         });

@@ -16,7 +16,7 @@ public partial class QrMenuGorunumu : UserControl
     private void NormalYazdir_Click(object sender, RoutedEventArgs e)
     {
         // Without a menu address there is nothing meaningful on the card, so printing is skipped.
-        if (DataContext is not Sunum.YonetimPaneli.QrMenuViewModel vm || !vm.MenuAdresiVar)
+        if (DataContext is not global::VelnoZo.Sunum.YonetimPaneli.QrMenuViewModel vm || !vm.MenuAdresiVar)
         {
             return;
         }
@@ -33,7 +33,7 @@ public partial class QrMenuGorunumu : UserControl
     private void Kopyala_Click(object sender, RoutedEventArgs e)
     {
         // Copying is skipped when no address exists, leaving the clipboard untouched.
-        if (DataContext is Sunum.YonetimPaneli.QrMenuViewModel vm && vm.MenuAdresiVar)
+        if (DataContext is global::VelnoZo.Sunum.YonetimPaneli.QrMenuViewModel vm && vm.MenuAdresiVar)
         {
             Clipboard.SetText(vm.MenuAdresi);
         }
