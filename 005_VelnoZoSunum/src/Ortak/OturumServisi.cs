@@ -12,10 +12,7 @@ public sealed class OturumHatasi(string mesaj) : Exception(mesaj);
 /// <summary>Kasa kodu ve kullanıcı kodundan kasa oturumunu çözer.</summary>
 public static class OturumCozucu
 {
-    /// <summary>
-    /// Kasa kodu ve kullanıcı koduna karşılık gelen aktif kasa ve personelle <see cref="KasaOturumu"/> döndürür;
-    /// bulunamaz ya da pasifse <see cref="OturumHatasi"/> fırlatır.
-    /// </summary>
+    /// <summary>Kasa kodundaki aktif kasanın kimliği; bulunamaz ya da pasifse <see cref="OturumHatasi"/>.</summary>
     public static async Task<Guid> CozAsync(PosDbContext db, string kasaKodu, CancellationToken ct = default)
     {
         kasaKodu = (kasaKodu ?? string.Empty).Trim().ToUpperInvariant();
@@ -26,22 +23,21 @@ public static class OturumCozucu
         return kasaKarti.Id;
     }
 
-    /// <summary>Kasa ve personel birlikte çözülür.</summary>
+    /// <summary>
+    /// Kasa kodu ve kullanıcı koduna karşılık gelen aktif kasa ve personelle <see cref="KasaOturumu"/> döndürür;
+    /// bulunamaz ya da pasifse <see cref="OturumHatasi"/> fırlatır.
+    /// </summary>
     public static async Task<KasaOturumu> CozAsync(PosDbContext db, string kasaKodu, string kullaniciKodu,
         CancellationToken ct = default)
     {
         // The till code is trimmed and upper-cased but the user code is only trimmed, so till
         // codes match case-insensitively only if stored in upper case, while user codes must match
         // case exactly. Null becomes an empty string and then simply finds no row.
-        kasaKodu = (kasaKodu ?? string.Empty).Trim().ToUpperInvariant();
         kullaniciKodu = (kullaniciKodu ?? string.Empty).Trim();
 
-        var kasaKarti = await db.Kasalar.AsNoTracking().Where(k => k.KasaKodu == kasaKodu)
-            .Select(k => new { k.Id, k.Aktif, k.Ad }).FirstOrDefaultAsync(ct)
-            ?? throw new OturumHatasi($"'{kasaKodu}' kodlu kasa tanımlı değil. appsettings.json → Oturum:KasaKodu ayarını kontrol edin.");
         // The till is checked first, so a wrong till code is reported even when the user code is
         // also wrong.
-        if (!kasaKarti.Aktif) throw new OturumHatasi($"'{kasaKarti.Ad}' kasası pasif durumda.");
+        var kasaId = await CozAsync(db, kasaKodu, ct);
 
         var personel = await db.Personeller.AsNoTracking().Where(p => p.KullaniciKodu == kullaniciKodu)
             .Select(p => new { p.Id, p.Aktif, p.AdSoyad }).FirstOrDefaultAsync(ct)
@@ -50,7 +46,7 @@ public static class OturumCozucu
         // name the person.
         if (!personel.Aktif) throw new OturumHatasi($"'{personel.AdSoyad}' pasif durumda; bu kasada çalışamaz.");
 
-        return new KasaOturumu(kasaKarti.Id, personel.Id);
+        return new KasaOturumu(kasaId, personel.Id);
     }
 }
 
