@@ -75,7 +75,7 @@ public static class KilavuzUretici
             var kisim = kisimlar[i];
             // Kısım başlığı — PDF yer imi ve içindekilerden hedef.
             s.AddParagraph($"{i + 1}. {kisim.Baslik}", "Heading1")
-                .AddBookmark(Yer(i, -1), true);
+                .AddBookmark(Yer(i, -1));
 
             for (var b = 0; b < kisim.Bolumler.Count; b++)
                 BolumYaz(s, kisim.Bolumler[b], $"{i + 1}.{b + 1}", Yer(i, b), gorselKlasoru, hedefler);
@@ -163,7 +163,7 @@ public static class KilavuzUretici
 
         var p = s.AddParagraph();
         p.Format.SpaceBefore = Unit.FromCentimeter(2.2);
-        var logo = p.AddImage(MarkaGorseli.MigraDocKaynagi);
+        var logo = p.AddImage(MigraGorsel.Kaynak(MarkaGorseli.MigraDocKaynagi));
         logo.Width = Unit.FromCentimeter(9);
         logo.LockAspectRatio = true;
 
@@ -242,7 +242,7 @@ public static class KilavuzUretici
     private static void BolumYaz(Section s, KilavuzBolumu bolum, string no, string yer,
         string? klasor, IReadOnlyDictionary<string, (string Numara, string Yer)> hedefler)
     {
-        s.AddParagraph(no + "  " + bolum.Baslik, "Heading2").AddBookmark(yer, true);
+        s.AddParagraph(no + "  " + bolum.Baslik, "Heading2").AddBookmark(yer);
 
         var giris = s.AddParagraph(bolum.Giris);
         giris.Format.SpaceAfter = Unit.FromPoint(8);
@@ -362,7 +362,7 @@ public static class KilavuzUretici
             if (yuk > AzamiGorselYuksekligiCm) { yuk = AzamiGorselYuksekligiCm; en = yuk * dg / dy; }
             var dik = gs.Cells[0].AddParagraph();
             dik.Format.LineSpacingRule = LineSpacingRule.Single;
-            var dikImg = dik.AddImage(yol!);
+            var dikImg = dik.AddImage(MigraGorsel.Kaynak(yol!));
             dikImg.Width = Unit.FromCentimeter(en);
             dikImg.Height = Unit.FromCentimeter(yuk);
             dikImg.LockAspectRatio = true;
@@ -396,7 +396,7 @@ public static class KilavuzUretici
             var yuk = gen * ks.Y / ks.G;
             if (yuk > AzamiGorselYuksekligiCm) { yuk = AzamiGorselYuksekligiCm; gen = yuk * ks.G / ks.Y; }
             p.Format.Alignment = ParagraphAlignment.Center;
-            var img = p.AddImage(yol!);
+            var img = p.AddImage(MigraGorsel.Kaynak(yol!));
             img.Width = Unit.FromCentimeter(gen);
             img.Height = Unit.FromCentimeter(yuk);
             img.LockAspectRatio = true;

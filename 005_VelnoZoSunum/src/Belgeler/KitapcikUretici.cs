@@ -11,7 +11,7 @@ namespace VelnoZo.Sunum.Belgeler;
 /// Kullanıcı kitapçığı üreticisi — yardım kartlarıyla aynı veriyi (<see cref="YardimMerkezi"/>) kullanan,
 /// Türkçe, sade bir PDF.
 /// <para>
-/// İki kitap: <b>İşletme kasasında</b> çalışan kullanıcı için kitle <c>KasaYoneticisi</c>; <b>Kurucu panelinde</b>
+/// İki kitap: <b>İşletme kasasında</b> çalışan kullanıcı için kitle <c>Isletme</c>; <b>Kurucu panelinde</b>
 /// (müşteri, lisans, sürüm yayını, bakım, yasal) çalışan ekip için <c>Kurucu</c>. Yazı tipleri
 /// <see cref="PdfYaziTipleri"/> sağlayıcısından gelir.
 /// </para>
@@ -24,7 +24,7 @@ public static class KitapcikUretici
 {
     /// <summary>
     /// Fixed file names so each audience's manual always saves under the same name; the
-    /// KasaYoneticisi audience maps to the first, every other audience to the second.
+    /// Isletme audience maps to the first, every other audience to the second.
     /// </summary>
     public const string IsletmeDosyaAdi = "VelnoZo_Isletme_Kullanim_Kitapcigi.pdf";
     public const string KurucuDosyaAdi = "VelnoZo_Kurucu_Yonetim_Kitapcigi.pdf";
@@ -44,7 +44,7 @@ public static class KitapcikUretici
 
     /// <summary>
     /// Builds the whole manual in memory and returns the PDF bytes. Any audience other than
-    /// KasaYoneticisi gets the founder layout, closing with the checklist instead of shortcuts and
+    /// Isletme gets the founder layout, closing with the checklist instead of shortcuts and
     /// legal notes.
     /// </summary>
     public static byte[] Uret(YardimKitlesi kitle, string surum, DateTime tarih)
@@ -53,7 +53,7 @@ public static class KitapcikUretici
         // the other fonts.
         PdfYaziTipleri.Kaydet(); // PDF yazı tipi sağlayıcısını kaydeder.
         var belge = new Document();
-        belge.Info.Title = kitle == YardimKitlesi.KasaYoneticisi ? "VelnoZo İşletme Kullanım Kitapçığı" : "VelnoZo Kurucu Yönetim Kitapçığı";
+        belge.Info.Title = kitle == YardimKitlesi.Isletme ? "VelnoZo İşletme Kullanım Kitapçığı" : "VelnoZo Kurucu Yönetim Kitapçığı";
         belge.Info.Author = "VelnoZo";
 
         var normal = belge.Styles["Normal"];
@@ -93,12 +93,12 @@ public static class KitapcikUretici
         Kenarlar(kapak);
         var ilgi = kapak.AddParagraph();
         ilgi.Format.SpaceBefore = Unit.FromCentimeter(6);
-        var logo = ilgi.AddImage(MarkaGorseli.MigraDocKaynagi);
+        var logo = ilgi.AddImage(MigraGorsel.Kaynak(MarkaGorseli.MigraDocKaynagi));
         logo.Width = Unit.FromCentimeter(9);
         logo.LockAspectRatio = true;
-        var baslik = kapak.AddParagraph(kitle == YardimKitlesi.KasaYoneticisi ? "İşletme Kullanım Kitapçığı" : "Kurucu Yönetim Kitapçığı");
+        var baslik = kapak.AddParagraph(kitle == YardimKitlesi.Isletme ? "İşletme Kullanım Kitapçığı" : "Kurucu Yönetim Kitapçığı");
         baslik.Format.Font.Size = 22;
-        var bas = kapak.AddParagraph(kitle == YardimKitlesi.KasaYoneticisi
+        var bas = kapak.AddParagraph(kitle == YardimKitlesi.Isletme
             ? "Kasa programı (hızlı satış, masa, kafe), yönetim paneli, web paneli, QR menü ve garson ekranı için adım adım rehber."
             : "Kurucu paneli: müşteri ve lisans yönetimi, sürüm yayınlama, duyurular, güvenlik, bakım ve yasal ayarlar.");
         bas.Format.Font.Color = Soluk;
@@ -127,7 +127,7 @@ public static class KitapcikUretici
             foreach (var m in makaleler.Where(m => m.Kategori == kat))
                 icSection.AddParagraph("    • " + m.Baslik).Format.Font.Color = Soluk;
         }
-        if (kitle == YardimKitlesi.KasaYoneticisi)
+        if (kitle == YardimKitlesi.Isletme)
         {
             // n was already advanced past the last category, so this is the chapter after it, e.g.
             // with 4 categories it becomes "5.".
@@ -177,7 +177,7 @@ public static class KitapcikUretici
                 }
             }
         }
-        if (kitle == YardimKitlesi.KasaYoneticisi)
+        if (kitle == YardimKitlesi.Isletme)
         {
             icerik.AddParagraph($"{n}. Klavye kısayolları ve yasal bilgiler", "Heading1");
             icerik.AddParagraph("Hızlı satış ekranı kısayolları", "Heading2");
@@ -201,7 +201,7 @@ public static class KitapcikUretici
         else
         {
             // Uses the same n as the contents page, although the contents only list this chapter
-            // for the KasaYoneticisi audience.
+            // for the Isletme audience.
             icerik.AddParagraph($"{n}. Yayın öncesi kontrol listesi", "Heading1");
             foreach (var madde in new[]
             {
@@ -245,7 +245,7 @@ public static class KitapcikUretici
         var p = s.Footers.Primary.AddParagraph();
         p.Format.Font.Size = 8.5;
         p.Format.Font.Color = Soluk;
-        p.AddText(kitle == YardimKitlesi.KasaYoneticisi ? "VelnoZo İşletme Kullanım Kitapçığı · Sayfa " : "VelnoZo Kurucu Yönetim Kitapçığı · Sayfa ");
+        p.AddText(kitle == YardimKitlesi.Isletme ? "VelnoZo İşletme Kullanım Kitapçığı · Sayfa " : "VelnoZo Kurucu Yönetim Kitapçığı · Sayfa ");
         p.AddPageField();
         p.AddText(" / ");
         p.AddNumPagesField();
