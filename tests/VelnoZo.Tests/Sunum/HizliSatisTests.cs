@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data.Varliklar;
+using VelnoZo.Servisler.Kampanyalar;
 using VelnoZo.Servisler.Oturum;
 using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.Sunum.HizliSatis;
@@ -14,7 +15,8 @@ public class HizliSatisTests
 {
     private sealed record Kurulum(TestVeritabani Tv, HizliSatisViewModel Vm, SahteYazici Yazici, SahteDiyalog Diyalog, SahteOnay Onay);
 
-    private static async Task<Kurulum> KurAsync(string kod, string pin, IOnKasaDiyaloglari? onKasa = null)
+    private static async Task<Kurulum> KurAsync(string kod, string pin, IOnKasaDiyaloglari? onKasa = null,
+        Dictionary<string, string>? ayarlar = null)
     {
         var tv = await SunumOrtami.KurAsync();
         var oturum = await SunumOrtami.OturumAsync(tv);
@@ -27,7 +29,7 @@ public class HizliSatisTests
         await using (var db = tv.Ac()) onay.Onaylayan = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
         var vm = new HizliSatisViewModel(tv.Fabrika, oturum.KasaOturumu(), yazici, diyalog, onay, fis,
             dagitici: new HemenDagitici(), oturumServisi: oturum, gezinme: new SahteGezinme(), onKasaDiyaloglari: onKasa);
-        vm.AyarlariBagla(new AyarYayini(null, fis), null!);
+        vm.AyarlariBagla(new AyarYayini(ayarlar, fis), null!);
         await vm.BaslatAsync();
         return new Kurulum(tv, vm, yazici, diyalog, onay);
     }
@@ -57,16 +59,24 @@ public class HizliSatisTests
         Assert.True(vm.FisIndirimiUygula(500));
         Assert.Equal(6500 + 3000 - 500, vm.GenelToplam);
 
+        await using (var kdb = k.Tv.Ac())
+            await new KuponServisi(kdb).KaydetAsync(new KuponTanimi(Guid.Empty, "hos10", null, KuponTuru.Tutar, 1000,
+                0, 0, null, null, 0, false, true), k.Onay.Onaylayan!.Value);
+        Assert.False(await vm.KuponUygulaAsync("YOK1"));
+        Assert.True(await vm.KuponUygulaAsync("hos10"));
+        Assert.Equal(9000 - 1000, vm.GenelToplam);
+
         Assert.True(await vm.ParcaliTamamlaAsync(5000, null));
         Assert.Empty(vm.Satirlar);
         Assert.Single(k.Yazici.Fisler);
 
         await using var db = k.Tv.Ac();
         var satis = await db.Satislar.Include(s => s.Odemeler).Include(s => s.Satirlar).SingleAsync();
-        Assert.Equal(9000, satis.GenelToplam);
+        Assert.Equal(8000, satis.GenelToplam);
         Assert.Equal(2, satis.Satirlar.Count);
         Assert.Equal(5000, satis.Odemeler.Single(o => o.Tur == OdemeTuru.Nakit).Tutar);
-        Assert.Equal(4000, satis.Odemeler.Single(o => o.Tur == OdemeTuru.Kart).Tutar);
+        Assert.Equal(3000, satis.Odemeler.Single(o => o.Tur == OdemeTuru.Kart).Tutar);
+        Assert.Equal(satis.Id, (await db.KuponKullanimlari.SingleAsync()).SatisId);
         Assert.Equal(satis.FisNo, k.Yazici.Fisler[0].FisNo);
     }
 
@@ -116,5 +126,33 @@ public class HizliSatisTests
         Assert.Contains(Yetki.UrunYonetimi, k.Onay.Istenen);
         await using var db = k.Tv.Ac();
         Assert.True(await db.UrunBarkodlari.AnyAsync(b => b.Barkod == "8690000999990" && b.Urun.Ad == "Limonata"));
+    }
+
+    [Fact]
+    public async Task Kafe_modunda_menuden_secilen_urun_odenir_cagri_no_ve_hazirlik_fisi_cikar()
+    {
+        var k = await KurAsync("900", "9000", ayarlar: new() { ["Kafe.CagriNo"] = "true", ["Kafe.HazirlikFisi"] = "true" });
+        await using var _ = k.Tv;
+        await using (var db = k.Tv.Ac())
+        {
+            await db.Kategoriler.ExecuteUpdateAsync(x => x.SetProperty(c => c.KafeModundaGoster, true));
+            await db.Urunler.Where(u => u.Ad == "Su 0,5 L" || u.Ad == "Muz").ExecuteUpdateAsync(x => x.SetProperty(u => u.KafeModundaGoster, true));
+        }
+        var vm = k.Vm;
+        await vm.KafeModunuBaslatAsync();
+        Assert.Equal(["Genel", "Manav"], vm.KafeMenuleri.Select(m => m.Menu.Ad));
+        vm.KafeMenuSec(vm.KafeMenuleri[1]);
+        Assert.Equal("Muz", vm.KafeKartlari.Single().Etiket);
+        vm.KafeMenuSec(vm.KafeMenuleri[0]);
+        await vm.KafeUrunEkleAsync(vm.KafeKartlari.Single());
+        await vm.KafeUrunEkleAsync(vm.KafeKartlari.Single());
+        Assert.Equal(1000, vm.GenelToplam);
+
+        Assert.True(await vm.NakitTamamlaAsync(2000));
+        Assert.Equal(1, vm.SonCagriNo);
+        var hazirlik = Assert.Single(k.Yazici.Hazirliklar);
+        Assert.Equal(1, hazirlik.CagriNo);
+        Assert.Equal("Su 0,5 L", hazirlik.Satirlar.Single().UrunAdi);
+        Assert.Equal("2", hazirlik.Satirlar.Single().MiktarMetni);
     }
 }
