@@ -5,6 +5,7 @@ using VelnoZo.Sunum.Iadeler;
 using VelnoZo.Sunum.Ortak;
 using VelnoZo.Sunum.Oturum;
 using VelnoZo.Sunum.UrunArama;
+using VelnoZo.Servisler.Oturum;
 using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Tests.Sunum;
@@ -92,5 +93,20 @@ internal static class SunumOrtami
         var oturum = new OturumServisi();
         oturum.KasaAta(await db.Kasalar.Select(k => k.Id).FirstAsync());
         return oturum;
+    }
+
+    /// <summary>Kasası atanmış, <paramref name="kod"/> ile giriş yapılmış oturum (GirisViewModel'in sonu gibi).</summary>
+    public static async Task<OturumServisi> GirisAsync(TestVeritabani tv, string kod, string pin)
+    {
+        var oturum = await OturumAsync(tv);
+        var kimlik = new KimlikDogrulama(tv.Fabrika, new GirisKilitTakibi(TimeProvider.System), oturum);
+        oturum.GirisYap(GirisBilgisiDonusumu.AktifKullaniciya((await kimlik.GirisAsync(kod, pin)).Kullanici!));
+        return oturum;
+    }
+
+    public static async Task<Guid> PersonelIdAsync(TestVeritabani tv, string kod)
+    {
+        await using var db = tv.Ac();
+        return await db.Personeller.Where(p => p.KullaniciKodu == kod).Select(p => p.Id).SingleAsync();
     }
 }
