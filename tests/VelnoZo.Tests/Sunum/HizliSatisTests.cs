@@ -155,4 +155,35 @@ public class HizliSatisTests
         Assert.Equal("Su 0,5 L", hazirlik.Satirlar.Single().UrunAdi);
         Assert.Equal("2", hazirlik.Satirlar.Single().MiktarMetni);
     }
+
+    [Fact]
+    public async Task Satisin_bir_kismi_iade_edilir_iade_fisi_basilir_kalan_miktar_duser()
+    {
+        var k = await KurAsync("900", "9000");
+        await using var _ = k.Tv;
+        var vm = k.Vm;
+        await vm.BarkodIsleAsync("2*" + await BarkodAsync(k.Tv, "Süt 1 L"));
+        await vm.BarkodIsleAsync(await BarkodAsync(k.Tv, "Ekmek 250 g"));
+        Assert.True(await vm.NakitTamamlaAsync(null));
+        var fisNo = k.Yazici.Fisler.Single().FisNo;
+
+        k.Diyalog.Iade = async iade =>
+        {
+            iade.FisNo = " " + fisNo.ToLowerInvariant();
+            await iade.FisBulAsync();
+            var sut = iade.Satirlar.Single(s => s.UrunAdi == "Süt 1 L");
+            sut.IadeMiktariMetni = "3";
+            Assert.False(await iade.IadeEtAsync());
+            sut.IadeMiktariMetni = "1";
+            Assert.True(await iade.IadeEtAsync());
+            Assert.Equal(1000, iade.Satirlar.Single(s => s.UrunAdi == "Süt 1 L").KalanMiktar);
+        };
+        await vm.IptalVeyaIadeCommand.ExecuteAsync(null);
+        Assert.StartsWith("İade tamamlandı", vm.Mesaj);
+
+        await using var db = k.Tv.Ac();
+        var iadeSatisi = await db.Satislar.Include(s => s.Satirlar).SingleAsync(s => s.Tur == SatisTuru.Iade);
+        Assert.Equal(3250, iadeSatisi.Satirlar.Single().SatirToplami);
+        Assert.Equal(iadeSatisi.FisNo, k.Yazici.Fisler[1].FisNo);
+    }
 }

@@ -26,7 +26,8 @@ internal sealed class SahteDiyalog : IDiyalogServisi
     public Task<string?> SecimIsteAsync(string baslik, string etiket, IReadOnlyList<string> secenekler, bool serbestMetin = true)
         => Task.FromResult(secenekler.FirstOrDefault());
     public Task UrunAramaGosterAsync(UrunAramaViewModel vm) => Task.CompletedTask;
-    public Task IadeEkraniGosterAsync(IadeViewModel vm) => Task.CompletedTask;
+    public Func<IadeViewModel, Task>? Iade { get; set; }
+    public Task IadeEkraniGosterAsync(IadeViewModel vm) => Iade?.Invoke(vm) ?? Task.CompletedTask;
     public Task RaporGosterAsync(string baslik, IReadOnlyList<string> satirlar) { Kayit.Add(baslik); return Task.CompletedTask; }
 }
 
