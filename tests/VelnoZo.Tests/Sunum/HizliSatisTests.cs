@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data.Varliklar;
+using VelnoZo.Donanim;
 using VelnoZo.Servisler.Kampanyalar;
 using VelnoZo.Servisler.Oturum;
 using VelnoZo.Sunum.Ayarlar;
@@ -13,10 +14,10 @@ namespace VelnoZo.Tests.Sunum;
 /// <summary>Hızlı satış ekranı, 007'nin kurduğu gibi (gerçek servisler, SQLite, kayıt tutan sahte pencereler).</summary>
 public class HizliSatisTests
 {
-    private sealed record Kurulum(TestVeritabani Tv, HizliSatisViewModel Vm, SahteYazici Yazici, SahteDiyalog Diyalog, SahteOnay Onay);
+    internal sealed record Kurulum(TestVeritabani Tv, HizliSatisViewModel Vm, SahteYazici Yazici, SahteDiyalog Diyalog, SahteOnay Onay);
 
-    private static async Task<Kurulum> KurAsync(string kod, string pin, IOnKasaDiyaloglari? onKasa = null,
-        Dictionary<string, string>? ayarlar = null)
+    internal static async Task<Kurulum> KurAsync(string kod, string pin, IOnKasaDiyaloglari? onKasa = null,
+        Dictionary<string, string>? ayarlar = null, Func<TestVeritabani, SahteYazici, IFisYazici>? yaziciSar = null)
     {
         var tv = await SunumOrtami.KurAsync();
         var oturum = await SunumOrtami.OturumAsync(tv);
@@ -27,14 +28,14 @@ public class HizliSatisTests
         var diyalog = new SahteDiyalog();
         var onay = new SahteOnay();
         await using (var db = tv.Ac()) onay.Onaylayan = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
-        var vm = new HizliSatisViewModel(tv.Fabrika, oturum.KasaOturumu(), yazici, diyalog, onay, fis,
+        var vm = new HizliSatisViewModel(tv.Fabrika, oturum.KasaOturumu(), yaziciSar?.Invoke(tv, yazici) ?? yazici, diyalog, onay, fis,
             dagitici: new HemenDagitici(), oturumServisi: oturum, gezinme: new SahteGezinme(), onKasaDiyaloglari: onKasa);
         vm.AyarlariBagla(new AyarYayini(ayarlar, fis), null!);
         await vm.BaslatAsync();
         return new Kurulum(tv, vm, yazici, diyalog, onay);
     }
 
-    private static async Task<string> BarkodAsync(TestVeritabani tv, string urunAdi)
+    internal static async Task<string> BarkodAsync(TestVeritabani tv, string urunAdi)
     {
         await using var db = tv.Ac();
         return await db.UrunBarkodlari.Where(b => b.Urun.Ad == urunAdi && b.Carpan == 1000).Select(b => b.Barkod).FirstAsync();

@@ -56,7 +56,14 @@ internal sealed class SahteYazici : IFisYazici
     public List<FisVerisi> Fisler { get; } = [];
     public List<HazirlikFisi> Hazirliklar { get; } = [];
     public int Cekmece { get; private set; }
-    public Task YazdirAsync(FisVerisi fis, CancellationToken ct = default) { Fisler.Add(fis); return Task.CompletedTask; }
+    /// <summary>Doluyken yazıcı kapalı gibi hata verir.</summary>
+    public string? Hata { get; set; }
+    public Task YazdirAsync(FisVerisi fis, CancellationToken ct = default)
+    {
+        if (Hata is not null) throw new FisYazdirmaException(Hata);
+        Fisler.Add(fis);
+        return Task.CompletedTask;
+    }
     public Task CekmeceAcAsync(CancellationToken ct = default) { Cekmece++; return Task.CompletedTask; }
     public Task HazirlikFisiYazdirAsync(HazirlikFisi fis, CancellationToken ct = default) { Hazirliklar.Add(fis); return Task.CompletedTask; }
 }
