@@ -7,6 +7,7 @@ using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.Sunum.HizliSatis;
 using VelnoZo.Sunum.OnKasa;
 using VelnoZo.Sunum.Ortak;
+using VelnoZo.Sunum.Terazi;
 using Xunit;
 
 namespace VelnoZo.Tests.Sunum;
@@ -17,7 +18,8 @@ public class HizliSatisTests
     internal sealed record Kurulum(TestVeritabani Tv, HizliSatisViewModel Vm, SahteYazici Yazici, SahteDiyalog Diyalog, SahteOnay Onay);
 
     internal static async Task<Kurulum> KurAsync(string kod, string pin, IOnKasaDiyaloglari? onKasa = null,
-        Dictionary<string, string>? ayarlar = null, Func<TestVeritabani, SahteYazici, IFisYazici>? yaziciSar = null)
+        Dictionary<string, string>? ayarlar = null, Func<TestVeritabani, SahteYazici, IFisYazici>? yaziciSar = null,
+        ITartimServisi? tartim = null)
     {
         var tv = await SunumOrtami.KurAsync();
         var oturum = await SunumOrtami.OturumAsync(tv);
@@ -29,7 +31,7 @@ public class HizliSatisTests
         var onay = new SahteOnay();
         await using (var db = tv.Ac()) onay.Onaylayan = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
         var vm = new HizliSatisViewModel(tv.Fabrika, oturum.KasaOturumu(), yaziciSar?.Invoke(tv, yazici) ?? yazici, diyalog, onay, fis,
-            dagitici: new HemenDagitici(), oturumServisi: oturum, gezinme: new SahteGezinme(), onKasaDiyaloglari: onKasa);
+            dagitici: new HemenDagitici(), oturumServisi: oturum, gezinme: new SahteGezinme(), onKasaDiyaloglari: onKasa, tartim: tartim);
         vm.AyarlariBagla(new AyarYayini(ayarlar, fis), null!);
         await vm.BaslatAsync();
         return new Kurulum(tv, vm, yazici, diyalog, onay);
@@ -186,5 +188,41 @@ public class HizliSatisTests
         var iadeSatisi = await db.Satislar.Include(s => s.Satirlar).SingleAsync(s => s.Tur == SatisTuru.Iade);
         Assert.Equal(3250, iadeSatisi.Satirlar.Single().SatirToplami);
         Assert.Equal(iadeSatisi.FisNo, k.Yazici.Fisler[1].FisNo);
+    }
+
+    /// <summary>007'nin WpfTartimServisi'si gibi: terazi bağlı değilken tartım penceresi elle girişle açılır.</summary>
+    private sealed class ElleTartim : ITartimServisi
+    {
+        public TartimViewModel? Pencere { get; private set; }
+        public string? HataMesaji { get; private set; }
+        public Task<long?> TartAsync(TartimIstegi istek)
+        {
+            var vm = Pencere = new TartimViewModel(istek, null);
+            vm.ElleMiktarMetni = "yarım";
+            vm.Onayla();
+            HataMesaji = vm.Sonuc is null ? vm.Mesaj : null;
+            vm.ElleMiktarMetni = "750 g";
+            vm.Onayla();
+            return Task.FromResult(vm.Sonuc);
+        }
+    }
+
+    [Fact]
+    public async Task Tartili_urun_elle_girilen_agirlikla_fiyatlanip_sepete_girer()
+    {
+        var tartim = new ElleTartim();
+        var k = await KurAsync("900", "9000", tartim: tartim);
+        await using var _ = k.Tv;
+        await using (var db = k.Tv.Ac())
+            await db.Urunler.Where(u => u.Ad == "Domates").ExecuteUpdateAsync(x => x.SetProperty(u => u.HizliTusSirasi, 4));
+        await k.Vm.FavorileriYukleAsync();
+
+        await k.Vm.FavoriEkleAsync(k.Vm.Favoriler.Single(f => f.Etiket == "Domates"));
+        Assert.True(tartim.Pencere!.ElleGiris);
+        Assert.False(string.IsNullOrEmpty(tartim.HataMesaji));
+        Assert.Equal(Bicim.Para(3000), tartim.Pencere.TutarMetni);
+        var satir = k.Vm.Satirlar.Single();
+        Assert.Equal(750, satir.Miktar);
+        Assert.Equal(3000, k.Vm.GenelToplam);
     }
 }
