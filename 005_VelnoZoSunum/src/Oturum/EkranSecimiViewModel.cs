@@ -39,7 +39,7 @@ public sealed partial class EkranSecimiViewModel : ObservableObject
     public bool YonetimPaneliGorebilir => _oturum.Aktif?.YonetimPaneliGorebilir ?? false;
 
     [RelayCommand]
-    public Task HizliSatisAsync() => _gezinme.GitAsync(KafeAcilisModu ? Ekran.MasaSatis : Ekran.HizliSatis);
+    public Task HizliSatisAsync() => _gezinme.GitAsync(KafeAcilisModu ? Ekran.KafeModu : Ekran.HizliSatis);
 
     [RelayCommand]
     public Task KafeModuAsync() => _gezinme.GitAsync(Ekran.KafeModu);

@@ -1,4 +1,5 @@
 using VelnoZo.Servisler.Oturum;
+using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.Sunum.Ortak;
 using VelnoZo.Sunum.Oturum;
 using Xunit;
@@ -70,9 +71,11 @@ public class OturumTests
         Assert.Equal("900", oturum.Aktif!.KullaniciKodu);
 
         var gezinme = new SahteGezinme();
-        var secim = new EkranSecimiViewModel(oturum, gezinme);
+        var secim = new EkranSecimiViewModel(oturum, gezinme,
+            new AyarYayini(new Dictionary<string, string> { ["Satis.AcilisModu"] = "Kafe" }, null));
         await secim.MasaSatisAsync();
         await secim.YonetimPaneliAsync();
-        Assert.Equal([Ekran.MasaSatis, Ekran.YonetimPaneli], gezinme.Gidilen);
+        await secim.HizliSatisAsync(); // açılış modu Kafe: satış düğmesi kafe ekranını açar
+        Assert.Equal([Ekran.MasaSatis, Ekran.YonetimPaneli, Ekran.KafeModu], gezinme.Gidilen);
     }
 }
