@@ -10,11 +10,11 @@ public interface IBolumYaziciSaglayici
 {
     /// <summary>O bölüme atanmış, aktif yapılandırılmış yazıcı; yoksa
     /// <c>null</c>.</summary>
-    IFisYazici? YaziciGetir(string bolum);
+    IFisYazici? YaziciGetir(string? bolum);
 
     /// <summary>Bölümün ana yazıcısı arızalıysa geçilen yedek yazıcı; varsayılan
     /// olarak yedek yoktur (<c>null</c>).</summary>
-    public virtual IFisYazici? YedekYaziciGetir(string bolum) => null;
+    public virtual IFisYazici? YedekYaziciGetir(string? bolum) => null;
 }
 
 /// <summary>Tek-yazıcı adaptörü — aynı <see cref="IFisYazici"/> örneği her bölüm
@@ -35,5 +35,5 @@ public sealed class TekYaziciBolumSaglayici : IBolumYaziciSaglayici
     /// The section name is ignored. The default YedekYaziciGetir is not overridden, so there is
     /// never a fallback printer either.
     /// </summary>
-    public IFisYazici? YaziciGetir(string bolum) => _yazici;
+    public IFisYazici? YaziciGetir(string? bolum) => _yazici;
 }

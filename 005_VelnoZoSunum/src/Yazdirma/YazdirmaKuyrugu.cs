@@ -130,7 +130,7 @@ public sealed partial class YazdirmaKuyrugu
         }
         catch (Exception ex) when (YaziciHatasi(ex))
         {
-            if (_saglayici.YedekYaziciGetir(bolum) is not { } yedek)
+            if (_saglayici.YedekYaziciGetir(is_.Hedef) is not { } yedek)
                 return ex.Message;
             try
             {

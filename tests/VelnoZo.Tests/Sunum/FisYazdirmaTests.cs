@@ -1,6 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using UglyToad.PdfPig;
 using VelnoZo.Data.Varliklar;
+using VelnoZo.Donanim;
 using VelnoZo.Sunum.Fisler;
 using VelnoZo.Sunum.MasaSatis;
 using VelnoZo.Sunum.Ortak;
@@ -87,5 +88,27 @@ public class FisYazdirmaTests
         Assert.Equal(0, kuyruk.Durum.Basarisiz);
         await using var db = k.Tv.Ac();
         Assert.Equal(await db.Satislar.Select(s => s.FisNo).SingleAsync(), k.Yazici.Fisler.Single().FisNo);
+    }
+
+    /// <summary>007'nin WpfBolumYaziciSaglayici'si gibi: bölümsüz (null) iş ana yazıcıya, yedeği "Ana" eşlemesine gider.</summary>
+    private sealed class YedekliSaglayici(IFisYazici ana, IFisYazici yedek) : IBolumYaziciSaglayici
+    {
+        public IFisYazici? YaziciGetir(string? bolum) => ana;
+        public IFisYazici? YedekYaziciGetir(string? bolum) => bolum is null ? yedek : null;
+    }
+
+    [Fact]
+    public async Task Ana_yazici_basamayinca_satis_fisi_yedek_yaziciya_gider()
+    {
+        SahteYazici yedek = new();
+        var k = await HizliSatisTests.KurAsync("900", "9000",
+            yaziciSar: (tv, y) => new KuyrukluFisYazici(y, new YazdirmaKuyrugu(tv.Fabrika, new YedekliSaglayici(y, yedek))));
+        await using var _ = k.Tv;
+        k.Yazici.Hata = "Kağıt bitti";
+        await k.Vm.BarkodIsleAsync(await HizliSatisTests.BarkodAsync(k.Tv, "Su 0,5 L"));
+        Assert.True(await k.Vm.NakitTamamlaAsync(null));
+        Assert.Single(yedek.Fisler);
+        await using var db = k.Tv.Ac();
+        Assert.True((await db.YazdirmaIsleri.SingleAsync()).YedekKullanildi);
     }
 }
