@@ -2,7 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Donanim;
 using VelnoZo.Servisler.Kampanyalar;
-using VelnoZo.Servisler.Oturum;
 using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.Sunum.HizliSatis;
 using VelnoZo.Sunum.OnKasa;
@@ -22,14 +21,11 @@ public class HizliSatisTests
         ITartimServisi? tartim = null)
     {
         var tv = await SunumOrtami.KurAsync();
-        var oturum = await SunumOrtami.OturumAsync(tv);
-        var kimlik = new KimlikDogrulama(tv.Fabrika, new GirisKilitTakibi(TimeProvider.System), oturum);
-        oturum.GirisYap(GirisBilgisiDonusumu.AktifKullaniciya((await kimlik.GirisAsync(kod, pin)).Kullanici!));
+        var oturum = await SunumOrtami.GirisAsync(tv, kod, pin);
         var fis = new FisAyarlari { IsletmeAdi = "Test Market" };
         var yazici = new SahteYazici();
         var diyalog = new SahteDiyalog();
-        var onay = new SahteOnay();
-        await using (var db = tv.Ac()) onay.Onaylayan = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
+        var onay = new SahteOnay(await SunumOrtami.PersonelIdAsync(tv, "900"));
         var vm = new HizliSatisViewModel(tv.Fabrika, oturum.KasaOturumu(), yaziciSar?.Invoke(tv, yazici) ?? yazici, diyalog, onay, fis,
             dagitici: new HemenDagitici(), oturumServisi: oturum, gezinme: new SahteGezinme(), onKasaDiyaloglari: onKasa, tartim: tartim);
         vm.AyarlariBagla(new AyarYayini(ayarlar, fis), null!);
