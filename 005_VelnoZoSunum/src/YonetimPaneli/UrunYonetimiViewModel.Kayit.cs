@@ -47,22 +47,25 @@ public sealed partial class UrunYonetimiViewModel
     /// <summary>Kaydı yapar; başarılıysa kart yeniden açılır ve true döner.</summary>
     private async Task<bool> KaydetVeSonucAsync()
     {
+        HataTakibiniBagla();
+        HatalariTemizle();
         var ad = (FormAd ?? string.Empty).Trim();
-        if (ad.Length == 0) { Bildir("Ürün adı boş olamaz.", MesajTuru.Uyari); return false; }
-        if (FormKdv is null) { Bildir("KDV oranı seçin.", MesajTuru.Uyari); return false; }
-        if (FormBirim is null) { Bildir("Birim seçin (Adet / Kg / Litre).", MesajTuru.Uyari); return false; }
+        if (ad.Length == 0) return AlanHatasi(h => AdHatasi = h, "Ürün adı boş olamaz.");
+        if (FormKdv is null) return AlanHatasi(h => FormHatasi = h, "KDV oranı seçin.");
+        if (FormBirim is null) return AlanHatasi(h => FormHatasi = h, "Birim seçin (Adet / Kg / Litre).");
         var kritik = string.IsNullOrWhiteSpace(FormKritikStokMetni) || FormKritikStokMetni.Trim() == "0"
             ? 0L : Bicim.MiktarCoz(FormKritikStokMetni, Ondalikli);
-        if (kritik is null) { Bildir("Kritik stok miktarı geçersiz.", MesajTuru.Uyari); return false; }
+        if (kritik is null) return AlanHatasi(h => KritikStokHatasi = h, "Kritik stok miktarı geçersiz.");
         int? hizliTus = null;
         if (!string.IsNullOrWhiteSpace(FormHizliTusMetni))
         {
             if (!int.TryParse(FormHizliTusMetni.Trim(), out int sira) || sira < 1)
-            { Bildir("Hızlı tuş sırası 1 ya da daha büyük bir tam sayı olmalı.", MesajTuru.Uyari); return false; }
+                return AlanHatasi(h => HizliTusHatasi = h, "Hızlı tuş sırası 1 ya da daha büyük bir tam sayı olmalı.");
             hizliTus = sira;
         }
-        if (!OzellikleriOnDogrula() || !KafeOnDogrula(out _) || !QrOnDogrula() || !KartOnDogrula())
-            return false;
+        if (!OzellikleriOnDogrula() || !KafeOnDogrula(out _) || !QrOnDogrula() || !KartOnDogrula()
+            || !await MukerrerKontrolAsync())
+        { KayitHatasiniFormaYaz(); return false; }
 
         var personel = Baglam.PersonelId;
         var istekId = _kaydetIstekId;
@@ -71,11 +74,11 @@ public sealed partial class UrunYonetimiViewModel
         if (YeniMi)
         {
             var satis = Bicim.TutarCoz(FormSatisFiyatiMetni);
-            if (satis is null or 0) { Bildir("Satış fiyatı geçersiz (ör. 12,50).", MesajTuru.Uyari); return false; }
+            if (satis is null or 0) return AlanHatasi(h => SatisFiyatiHatasi = h, "Satış fiyatı geçersiz (ör. 12,50).");
             var alis = string.IsNullOrWhiteSpace(FormAlisFiyatiMetni) ? 0 : Bicim.TutarCoz(FormAlisFiyatiMetni);
-            if (alis is null) { Bildir("Alış fiyatı geçersiz (ör. 9,90).", MesajTuru.Uyari); return false; }
+            if (alis is null) return AlanHatasi(h => AlisFiyatiHatasi = h, "Alış fiyatı geçersiz (ör. 9,90).");
             var acilis = string.IsNullOrWhiteSpace(FormAcilisStoguMetni) ? 0 : Bicim.MiktarCoz(FormAcilisStoguMetni, Ondalikli);
-            if (acilis is null) { Bildir("Açılış stoğu geçersiz.", MesajTuru.Uyari); return false; }
+            if (acilis is null) return AlanHatasi(h => AcilisStoguHatasi = h, "Açılış stoğu geçersiz.");
             var kartResim = FormResim;
             var ustBarkod = UstBarkod();
             var barkodlar = Barkodlar.Select(b => new BarkodGirdisi { Barkod = b.Barkod, Carpan = b.Carpan, OzelFiyat = b.OzelFiyat }).ToList();
@@ -106,7 +109,7 @@ public sealed partial class UrunYonetimiViewModel
                         QrMenudeGoster = FormQrGoster,
                     });
                 }, Yetki.UrunYonetimi)) || sonuc is null)
-                return false;
+            { KayitHatasiniFormaYaz(); return false; }
             urunId = sonuc.UrunId;
             if (ustBarkod is not null)
             {
@@ -152,7 +155,7 @@ public sealed partial class UrunYonetimiViewModel
                     HizliTusSirasi = hizliTus,
                 });
             }, Yetki.UrunYonetimi)) || guncellendi is null)
-            return false;
+        { KayitHatasiniFormaYaz(); return false; }
         _kaydetIstekId = Data.Ortak.UuidV7.Yeni();
         var hepsi = await OzellikleriYazAsync(urunId) && await KafeYazAsync(urunId) && await QrYazAsync(urunId) && await KartYazAsync(urunId);
         await ListeyiYenileAsync();
