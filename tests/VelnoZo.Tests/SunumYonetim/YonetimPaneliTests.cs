@@ -1,4 +1,8 @@
+using System.Reflection;
+using System.Text;
 using VelnoZo.Data.Varliklar;
+using VelnoZo.Servisler.Sifirlama;
+using VelnoZo.Sunum.Ayarlar;
 using VelnoZo.Servisler.Oturum;
 using VelnoZo.Servisler.Satislar;
 using VelnoZo.Sunum.Ortak;
@@ -24,6 +28,18 @@ internal sealed class SahteDosya(string klasor) : IDosyaDiyalogu
     public Task<string?> AcAsync(string filtre) => Task.FromResult(Acilacak.Count > 0 ? Acilacak.Dequeue() : null);
 }
 
+/// <summary>Sistem hizmetleri yerine: yalnız otomatik yedeği "alır" ve etiketini tutar.</summary>
+public class SahteSistem : DispatchProxy
+{
+    public List<string> Yedekler { get; } = [];
+    protected override object? Invoke(MethodInfo? yontem, object?[]? argumanlar)
+    {
+        if (yontem!.Name != nameof(ISistemHizmetleri.OtomatikYedekAlAsync)) throw new NotSupportedException(yontem.Name);
+        Yedekler.Add((string)argumanlar![0]!);
+        return Task.FromResult("yedek.db");
+    }
+}
+
 /// <summary>Yönetim Paneli, 007'nin kurduğu gibi: yönetici oturumu, gerçek servisler, gerçek SQLite.</summary>
 public class YonetimPaneliTests
 {
@@ -32,7 +48,8 @@ public class YonetimPaneliTests
         public ValueTask DisposeAsync() => Tv.DisposeAsync();
     }
 
-    private static async Task<Ortam> KurAsync()
+    private static async Task<Ortam> KurAsync(ISistemHizmetleri? sistem = null,
+        Func<UrunAktarimOnizlemeViewModel, Task>? onizleme = null)
     {
         var tv = await SunumOrtami.KurAsync();
         var oturum = await SunumOrtami.OturumAsync(tv);
@@ -41,7 +58,7 @@ public class YonetimPaneliTests
         var diyalog = new SahteDiyalog();
         var dosya = new SahteDosya(tv.Klasor);
         var baglam = new YonetimBaglami(tv.Fabrika, oturum, diyalog, new SahteOnay(null), new SahteYazici(), new FisAyarlari { IsletmeAdi = "Test" })
-        { Dosya = dosya };
+        { Dosya = dosya, Sistem = sistem, AktarimOnizlemeGoster = onizleme };
         return new Ortam(tv, new YonetimPaneliViewModel(baglam, new SahteGezinme()), diyalog, dosya);
     }
 
@@ -74,6 +91,7 @@ public class YonetimPaneliTests
         u.FormSatisFiyatiMetni = "5";
         await u.KaydetAsync();
         Assert.Equal("Ürün adı boş olamaz.", u.Mesaj);
+        Assert.Equal("Ürün adı boş olamaz.", u.AdHatasi);
     }
 
     [Fact]
@@ -368,5 +386,117 @@ public class YonetimPaneliTests
         await using var o = await KurAsync();
         await o.Panel.BolumSecAsync(o.Panel.Yardim);
         Assert.NotEmpty(o.Panel.Yardim.Sonuclar);
+    }
+
+    [Fact]
+    public async Task Ozellik_grubu_kategoriye_uygulanir()
+    {
+        await using var o = await KurAsync();
+        var oz = o.Panel.Ozellikler;
+        await o.Panel.BolumSecAsync(oz);
+        await oz.YeniSablonAsync();
+        oz.SablonAdi = "Şeker";
+        oz.Duzenleyici.YeniGrup = "Şeker";
+        oz.Duzenleyici.YeniAd = "Şekersiz";
+        oz.Duzenleyici.SatirEkle();
+        await oz.KaydetAsync();
+        Assert.True(oz.MesajTuru == MesajTuru.Basari, oz.Mesaj);
+
+        oz.AtamaKategorisi = oz.AtamaKategorileri.Single(k => k.Ad == "Genel");
+        oz.KategoriyeBagla = true;
+        await oz.KategoriyeUygulaAsync();
+        Assert.True(oz.MesajTuru == MesajTuru.Basari, oz.Mesaj);
+        await using var db = o.Tv.Ac();
+        var genel = await db.Urunler.Where(u => u.Kategori!.Ad == "Genel").Select(u => u.Id).ToListAsync();
+        Assert.All(genel, id => Assert.True(db.UrunOzellikleri.Any(x => x.UrunId == id && x.Ad == "Şekersiz")));
+        Assert.True(await db.OzellikSablonAtamalari.AnyAsync(x => x.KategoriId != null));
+    }
+
+    [Fact]
+    public async Task Favori_ekrani_duzenlenip_kaydedilir()
+    {
+        await using var o = await KurAsync();
+        await o.Panel.BolumSecAsync(o.Panel.FavoriEkrani);
+        var d = o.Panel.FavoriEkrani.Duzenleyici;
+        d.SekmeEkle();
+        d.SeciliSekme!.Ad = "İçecek";
+        d.UrunEkle(d.Urunler.Single(u => u.Ad == "Su 0,5 L"));
+        Assert.True(await d.KaydetAsync(), d.Mesaj);
+        await using var db = o.Tv.Ac();
+        var sekme = await db.FavoriSekmeleri.Include(x => x.Dosemeler).ThenInclude(x => x.Urun).SingleAsync(x => x.Ad == "İçecek");
+        Assert.Equal("Su 0,5 L", Assert.Single(sekme.Dosemeler).Urun.Ad);
+    }
+
+    [Fact]
+    public async Task Akilli_aktarim_onizler_ve_onayla_uygular()
+    {
+        UrunAktarimOnizlemeViewModel? gosterilen = null;
+        await using var o = await KurAsync(onizleme: vm => { gosterilen = vm; vm.Uygula(); return Task.CompletedTask; });
+        var u = o.Panel.Urunler;
+        await o.Panel.BolumSecAsync(u);
+        var yol = Path.Combine(o.Tv.Klasor, "urunler.csv");
+        await File.WriteAllTextAsync(yol, "Ürün Adı;Barkod;Satış Fiyatı\nSüt 1 L;8690000000012;34,50\nGazoz;8690000000999;12\n", Encoding.UTF8);
+        await u.AkilliYukleAsync(yol);
+        Assert.Equal((1, 1, 0), (gosterilen!.Onizleme.Yeni, gosterilen.Onizleme.Guncellenecek, gosterilen.Onizleme.Hatali));
+        Assert.True(u.MesajTuru == MesajTuru.Basari, u.Mesaj);
+        await using var db = o.Tv.Ac();
+        Assert.Equal(3450, (await db.Urunler.SingleAsync(x => x.Ad == "Süt 1 L")).SatisFiyati);
+        Assert.True(await db.Urunler.AnyAsync(x => x.Ad == "Gazoz"));
+    }
+
+    [Fact]
+    public async Task Sifirlama_parasal_kapsamda_yedek_alip_yalniz_giderleri_siler()
+    {
+        var sistem = DispatchProxy.Create<ISistemHizmetleri, SahteSistem>();
+        await using var o = await KurAsync(sistem);
+        var f = o.Panel.Finans;
+        await o.Panel.BolumSecAsync(f);
+        f.GiderTutarMetni = "150";
+        await f.GiderEkleAsync();
+        // Varsayılan PIN'le onay verilmez: yönetici önce PIN'ini değiştirir.
+        await using (var db0 = o.Tv.Ac())
+            await new KimlikDogrulamaServisi(db0, new GirisKilitTakibi(TimeProvider.System)).PinDegistirAsync(
+                await db0.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync(), "9000", "4826");
+
+        var s = o.Panel.Ayarlar.Sifirlama!;
+        s.SeciliSecenek = s.Secenekler.Single(x => x.Kapsam == SifirlamaKapsami.ParasalIslemler);
+        s.KullaniciKodu = "900";
+        s.Pin = "4826";
+        s.Anladim = true;
+        await s.SifirlaAsync();
+        Assert.True(s.MesajTuru == MesajTuru.Basari, s.Mesaj);
+        Assert.Equal(["sifirlama-ParasalIslemler"], ((SahteSistem)(object)sistem).Yedekler);
+        await using var db = o.Tv.Ac();
+        Assert.False(await db.IsletmeGiderleri.AnyAsync());
+        Assert.True(await db.Urunler.AnyAsync());
+    }
+
+    [Fact]
+    public async Task Musteri_veresiye_borcunu_oder_ekstrede_gorunur()
+    {
+        await using var o = await KurAsync();
+        await o.Panel.BolumSecAsync(o.Panel.KasaDevri);
+        Assert.True(await o.Panel.KasaDevri.VardiyaAcAsync());
+        await using (var db = o.Tv.Ac())
+        {
+            var ekmek = await db.Urunler.SingleAsync(u => u.Ad == "Ekmek 250 g");
+            await new SatisServisi(db).SatisiTamamlaAsync(new SatisTamamlaIstegi
+            {
+                IstekId = Guid.NewGuid(), KasaId = await db.Kasalar.Select(k => k.Id).FirstAsync(),
+                PersonelId = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync(),
+                MusteriId = await db.Musteriler.Select(m => m.Id).SingleAsync(),
+                Satirlar = [new SepetSatiri { UrunId = ekmek.Id, Miktar = 1000 }],
+                Odemeler = [new OdemeGirdisi { Tur = OdemeTuru.Veresiye, Tutar = ekmek.SatisFiyati }],
+            });
+        }
+
+        var c = o.Panel.Cariler;
+        await o.Panel.BolumSecAsync(c);
+        await c.MusteriAcAsync(c.Musteriler.Single().MusteriId);
+        c.TahsilatTutariMetni = "4";
+        await c.TahsilatAlAsync();
+        Assert.True(c.MesajTuru == MesajTuru.Basari, c.Mesaj);
+        Assert.Equal(2, c.MusteriEkstresi.Count);
+        Assert.Contains(c.MusteriEkstresi, x => x.Satir.Alacak == 400 && x.Satir.Bakiye == 600);
     }
 }
