@@ -4,6 +4,7 @@ using VelnoZo.Ortak.Platform;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 
 namespace VelnoZo.Sunum.YonetimPaneli;
 
@@ -169,4 +170,13 @@ public sealed partial class BildirimYonlendirmeViewModel(YonetimBaglami baglam, 
             Sahipler.Where(s => s.SeciliCihazId == t.CihazId).Select(s => s.Platform).ToList()) { KabulEdebilir = t.KabulEdebilir })
             .ToList(),
         DateTime.UtcNow);
+
+    /// <summary>Ekrandaki matrisi bulutta saklar ve bulutun sakladığı hâli yeniden gösterir.</summary>
+    [RelayCommand]
+    public async Task KaydetAsync()
+    {
+        if (!BulutVar || !await CalistirAsync(() => kanal.YonlendirmeKaydetAsync(Matris())))
+            return;
+        await YukleAsync();
+    }
 }

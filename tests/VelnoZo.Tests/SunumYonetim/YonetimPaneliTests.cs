@@ -40,6 +40,23 @@ public class SahteSistem : DispatchProxy
     }
 }
 
+/// <summary>Bulut kanalı yerine: tek terminal verir, kaydedilen yönlendirmeyi tutup geri verir.</summary>
+internal sealed class SahteKanal : VelnoZo.BulutIstemci.IPlatformBulutKanali
+{
+    public static readonly Guid Cihaz = Guid.NewGuid();
+    public VelnoZo.Ortak.Platform.BildirimYonlendirmeDto? Kaydedilen { get; private set; }
+    public Task<VelnoZo.Ortak.Platform.PlatformKasaAyarlariDto> AyarlarAsync(CancellationToken ct = default)
+        => Task.FromResult(new VelnoZo.Ortak.Platform.PlatformKasaAyarlariDto(Cihaz, [],
+            Kaydedilen ?? VelnoZo.Ortak.Platform.BildirimYonlendirmeDto.Bos, [new(Cihaz, "Kasa", "K1", DateTime.UtcNow)]));
+    public Task<VelnoZo.Ortak.Platform.BildirimYonlendirmeDto> YonlendirmeKaydetAsync(VelnoZo.Ortak.Platform.BildirimYonlendirmeDto m, CancellationToken ct = default)
+        => Task.FromResult(Kaydedilen = m);
+    public Task<Guid?> KendiCihazIdAsync(CancellationToken ct = default) => throw new NotSupportedException();
+    public Task<VelnoZo.Ortak.Platform.BildirimYonlendirmeDto> YonlendirmeAsync(CancellationToken ct = default) => throw new NotSupportedException();
+    public Task<VelnoZo.Ortak.Platform.PlatformKabulYaniti> KabulAsync(Guid bulutId, CancellationToken ct = default) => throw new NotSupportedException();
+    public Task<VelnoZo.Ortak.Platform.PlatformKabulYaniti> DurumAsync(Guid bulutId, VelnoZo.Ortak.Platform.PlatformSiparisAsamasi asama, string? sebep, CancellationToken ct = default) => throw new NotSupportedException();
+    public Task<Guid?> SiparisKaydetAsync(VelnoZo.Ortak.Platform.PlatformSiparisDto s, CancellationToken ct = default) => throw new NotSupportedException();
+}
+
 /// <summary>Yönetim Paneli, 007'nin kurduğu gibi: yönetici oturumu, gerçek servisler, gerçek SQLite.</summary>
 public class YonetimPaneliTests
 {
@@ -49,7 +66,7 @@ public class YonetimPaneliTests
     }
 
     private static async Task<Ortam> KurAsync(ISistemHizmetleri? sistem = null,
-        Func<UrunAktarimOnizlemeViewModel, Task>? onizleme = null)
+        Func<UrunAktarimOnizlemeViewModel, Task>? onizleme = null, VelnoZo.BulutIstemci.IPlatformBulutKanali? kanal = null)
     {
         var tv = await SunumOrtami.KurAsync();
         var oturum = await SunumOrtami.OturumAsync(tv);
@@ -58,7 +75,7 @@ public class YonetimPaneliTests
         var diyalog = new SahteDiyalog();
         var dosya = new SahteDosya(tv.Klasor);
         var baglam = new YonetimBaglami(tv.Fabrika, oturum, diyalog, new SahteOnay(null), new SahteYazici(), new FisAyarlari { IsletmeAdi = "Test" })
-        { Dosya = dosya, Sistem = sistem, AktarimOnizlemeGoster = onizleme };
+        { Dosya = dosya, Sistem = sistem, AktarimOnizlemeGoster = onizleme, PlatformKanali = kanal };
         return new Ortam(tv, new YonetimPaneliViewModel(baglam, new SahteGezinme()), diyalog, dosya);
     }
 
@@ -194,6 +211,22 @@ public class YonetimPaneliTests
         Assert.True(await a.KaydetAsync());
         await using var db = o.Tv.Ac();
         Assert.Equal("Acik", (await db.Ayarlar.SingleAsync(x => x.Anahtar == "Gorunum.Tema")).Deger);
+    }
+
+    [Fact]
+    public async Task Bildirim_yonlendirmesi_ekrandaki_matrisle_kaydedilir()
+    {
+        var kanal = new SahteKanal();
+        await using var o = await KurAsync(kanal: kanal);
+        await o.Panel.BolumSecAsync(o.Panel.Ayarlar);
+        var y = o.Panel.Ayarlar.Yonlendirme;
+        y.Terminaller[0].Kaynaklar[0].Secili = false;
+        y.Sahipler[0].SeciliCihazId = SahteKanal.Cihaz;
+        await y.KaydetCommand.ExecuteAsync(null);
+        var t = Assert.Single(kanal.Kaydedilen!.Terminaller);
+        Assert.DoesNotContain(y.Terminaller[0].Kaynaklar[0].Kaynak, t.Kaynaklar);
+        Assert.Equal([y.Sahipler[0].Platform], t.SiparisSahibiPlatformlar);
+        Assert.False(y.Terminaller[0].Kaynaklar[0].Secili);
     }
 
     [Fact]
