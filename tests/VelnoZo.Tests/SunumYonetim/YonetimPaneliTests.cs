@@ -66,7 +66,8 @@ public class YonetimPaneliTests
     }
 
     private static async Task<Ortam> KurAsync(ISistemHizmetleri? sistem = null,
-        Func<UrunAktarimOnizlemeViewModel, Task>? onizleme = null, VelnoZo.BulutIstemci.IPlatformBulutKanali? kanal = null)
+        Func<UrunAktarimOnizlemeViewModel, Task>? onizleme = null, VelnoZo.BulutIstemci.IPlatformBulutKanali? kanal = null,
+        Func<KupurSayimViewModel, Task>? kupurSayimi = null)
     {
         var tv = await SunumOrtami.KurAsync();
         var oturum = await SunumOrtami.OturumAsync(tv);
@@ -75,7 +76,7 @@ public class YonetimPaneliTests
         var diyalog = new SahteDiyalog();
         var dosya = new SahteDosya(tv.Klasor);
         var baglam = new YonetimBaglami(tv.Fabrika, oturum, diyalog, new SahteOnay(null), new SahteYazici(), new FisAyarlari { IsletmeAdi = "Test" })
-        { Dosya = dosya, Sistem = sistem, AktarimOnizlemeGoster = onizleme, PlatformKanali = kanal };
+        { Dosya = dosya, Sistem = sistem, AktarimOnizlemeGoster = onizleme, PlatformKanali = kanal, KupurSayimiGoster = kupurSayimi };
         return new Ortam(tv, new YonetimPaneliViewModel(baglam, new SahteGezinme()), diyalog, dosya);
     }
 
@@ -342,21 +343,33 @@ public class YonetimPaneliTests
     }
 
     [Fact]
-    public async Task Vardiya_acilip_kor_sayimla_kapatilir()
+    public async Task Kasa_devri_yeni_vardiyayi_acar_vardiya_kupur_sayimiyla_kapatilir()
     {
-        await using var o = await KurAsync();
+        await using var o = await KurAsync(kupurSayimi: s =>
+        {
+            s.Satirlar.Single(x => x.Deger == 2000).AdetMetni = "2";
+            s.Onayla();
+            return Task.CompletedTask;
+        });
         var k = o.Panel.KasaDevri;
         await o.Panel.BolumSecAsync(k);
         k.AcilisNakdiMetni = "100";
         Assert.True(await k.VardiyaAcAsync(), k.Mesaj);
+        k.SayilanNakitMetni = "100";
+        k.DevredilenNakitMetni = "40";
+        Assert.True(await k.KasaDevriYapAsync(), k.Mesaj);
 
         var v = o.Panel.Vardiyalar;
         await o.Panel.BolumSecAsync(v);
-        v.SeciliVardiya = v.Vardiyalar.First(x => x.AcikMi);
-        o.Diyalog.Metinler.Enqueue("100");
+        v.SeciliVardiya = v.Vardiyalar.Single(x => x.AcikMi);
         await v.VardiyaKapatAsync();
         await using var db = o.Tv.Ac();
-        Assert.False(await db.Vardiyalar.AnyAsync(x => x.Durum == VelnoZo.Data.Varliklar.VardiyaDurumu.Acik), v.Mesaj);
+        var vardiyalar = await db.Vardiyalar.OrderBy(x => x.AcilisZamani).ToListAsync();
+        Assert.Equal(2, vardiyalar.Count);
+        Assert.All(vardiyalar, x => Assert.Equal(VelnoZo.Data.Varliklar.VardiyaDurumu.Kapali, x.Durum));
+        Assert.Equal(4000, vardiyalar[1].AcilisNakdi);
+        Assert.Equal(4000, vardiyalar[1].SayilanNakit);
+        Assert.NotNull(vardiyalar[1].SayimDokumu);
     }
 
     /// <summary>Vardiya panelden açılır; iki satış (nakit, kart) satış servisinden yazılır.</summary>
