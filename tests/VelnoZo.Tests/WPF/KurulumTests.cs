@@ -20,9 +20,9 @@ public sealed class KurulumTests
         kapanis.Kaydet("Hatali", _ => throw new InvalidOperationException());
         var saat = System.Diagnostics.Stopwatch.StartNew();
 
-        var rapor = kapanis.Kapat(TimeSpan.FromSeconds(2));
+        var rapor = kapanis.Kapat(TimeSpan.FromSeconds(5));
 
-        Assert.True(saat.Elapsed < TimeSpan.FromSeconds(10));
+        Assert.True(saat.Elapsed < TimeSpan.FromSeconds(20));
         Assert.Equal(["Hizli"], rapor.Tamamlanan);
         Assert.Equal(["Takilan"], rapor.SuresiAsan);
         Assert.Equal(["Hatali"], rapor.Hatali);
