@@ -70,9 +70,7 @@ public class YonetimPaneliTests
         Func<KupurSayimViewModel, Task>? kupurSayimi = null)
     {
         var tv = await SunumOrtami.KurAsync();
-        var oturum = await SunumOrtami.OturumAsync(tv);
-        var kimlik = new KimlikDogrulama(tv.Fabrika, new GirisKilitTakibi(TimeProvider.System), oturum);
-        oturum.GirisYap(GirisBilgisiDonusumu.AktifKullaniciya((await kimlik.GirisAsync("900", "9000")).Kullanici!));
+        var oturum = await SunumOrtami.GirisAsync(tv, "900", "9000");
         var diyalog = new SahteDiyalog();
         var dosya = new SahteDosya(tv.Klasor);
         var baglam = new YonetimBaglami(tv.Fabrika, oturum, diyalog, new SahteOnay(null), new SahteYazici(), new FisAyarlari { IsletmeAdi = "Test" })
@@ -379,7 +377,7 @@ public class YonetimPaneliTests
         Assert.True(await o.Panel.KasaDevri.VardiyaAcAsync());
         await using var db = o.Tv.Ac();
         var kasa = await db.Kasalar.Select(k => k.Id).FirstAsync();
-        var yonetici = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync();
+        var yonetici = await SunumOrtami.PersonelIdAsync(o.Tv, "900");
         var urun = await db.Urunler.Where(u => u.Aktif && u.SatisFiyati > 0 && !u.Birim.OndalikliMi).FirstAsync();
         foreach (var tur in new[] { OdemeTuru.Nakit, OdemeTuru.Kart })
             await new SatisServisi(db).SatisiTamamlaAsync(new SatisTamamlaIstegi
@@ -502,7 +500,7 @@ public class YonetimPaneliTests
         // Varsayılan PIN'le onay verilmez: yönetici önce PIN'ini değiştirir.
         await using (var db0 = o.Tv.Ac())
             await new KimlikDogrulamaServisi(db0, new GirisKilitTakibi(TimeProvider.System)).PinDegistirAsync(
-                await db0.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync(), "9000", "4826");
+                await SunumOrtami.PersonelIdAsync(o.Tv, "900"), "9000", "4826");
 
         var s = o.Panel.Ayarlar.Sifirlama!;
         s.SeciliSecenek = s.Secenekler.Single(x => x.Kapsam == SifirlamaKapsami.ParasalIslemler);
@@ -529,7 +527,7 @@ public class YonetimPaneliTests
             await new SatisServisi(db).SatisiTamamlaAsync(new SatisTamamlaIstegi
             {
                 IstekId = Guid.NewGuid(), KasaId = await db.Kasalar.Select(k => k.Id).FirstAsync(),
-                PersonelId = await db.Personeller.Where(p => p.KullaniciKodu == "900").Select(p => p.Id).SingleAsync(),
+                PersonelId = await SunumOrtami.PersonelIdAsync(o.Tv, "900"),
                 MusteriId = await db.Musteriler.Select(m => m.Id).SingleAsync(),
                 Satirlar = [new SepetSatiri { UrunId = ekmek.Id, Miktar = 1000 }],
                 Odemeler = [new OdemeGirdisi { Tur = OdemeTuru.Veresiye, Tutar = ekmek.SatisFiyati }],
