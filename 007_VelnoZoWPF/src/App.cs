@@ -472,6 +472,7 @@ public partial class App : System.Windows.Application
         services.AddSingleton<IYerelYedekleyici>(new OtomatikYerelYedekleyici(ayarlar));
         services.AddSingleton<ISesCalici, WpfSesCalici>();
         services.AddSingleton<SatisKilidi>();
+        services.AddSingleton<DuyuruDenetcisi>();
         services.AddSingleton<ISistemHizmetleri, WpfSistemHizmetleri>();
         services.AddSingleton(sp => new AyarUygulayici(
             sp.GetRequiredService<AyarYayini>(),
