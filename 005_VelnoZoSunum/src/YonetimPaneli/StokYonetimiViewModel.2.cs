@@ -293,7 +293,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
         StokHareketTuru tur = DuzeltmeTuru?.Deger ?? StokHareketTuru.Duzeltme;
         // Correction quantities are signed, with negative values meaning stock goes out. Other
         // movement types take an unsigned quantity.
-        long? miktar = tur == StokHareketTuru.Duzeltme ? Bicim.MiktarCoz(DuzeltmeMiktarMetni, urun.OndalikliMi) : YonetimBicim.IsaretliMiktarCoz(DuzeltmeMiktarMetni, urun.OndalikliMi);
+        long? miktar = tur == StokHareketTuru.Duzeltme ? YonetimBicim.IsaretliMiktarCoz(DuzeltmeMiktarMetni, urun.OndalikliMi) : Bicim.MiktarCoz(DuzeltmeMiktarMetni, urun.OndalikliMi);
         if (miktar is null) { Bildir("Miktar geçersiz. Düzeltmede çıkış için eksi işareti kullanın (ör. -2).", MesajTuru.Uyari); return; }
         // Every adjustment must carry a reason text.
         if (string.IsNullOrWhiteSpace(DuzeltmeAciklama)) { Bildir("Gerekçe yazın (denetim kaydına girer).", MesajTuru.Uyari); return; }

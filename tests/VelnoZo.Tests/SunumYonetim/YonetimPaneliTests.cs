@@ -176,8 +176,16 @@ public class YonetimPaneliTests
         s.DuzeltmeAciklama = "Sayım";
         await s.DuzeltAsync();
         Assert.Equal(MesajTuru.Basari, s.MesajTuru);
+        // A correction takes stock out with a minus sign.
+        s.DuzeltmeMiktarMetni = "-3";
+        s.DuzeltmeAciklama = "Kırık";
+        await s.DuzeltAsync();
+        Assert.Equal(MesajTuru.Basari, s.MesajTuru);
         await using var db = o.Tv.Ac();
-        Assert.Equal(7000, (await db.Urunler.SingleAsync(x => x.Ad == "Çay")).MevcutStok);
+        var urun = await db.Urunler.SingleAsync(x => x.Ad == "Çay");
+        Assert.Equal(4000, urun.MevcutStok);
+        Assert.Contains(await db.StokHareketleri.Where(h => h.UrunId == urun.Id).ToListAsync(),
+            h => h.Tur == VelnoZo.Data.Varliklar.StokHareketTuru.Duzeltme && h.Miktar == -3000);
     }
 
     [Fact]
