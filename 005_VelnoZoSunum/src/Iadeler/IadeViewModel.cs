@@ -307,7 +307,7 @@ public sealed partial class IadeViewModel : ObservableObject
             }
             catch (IadeIslemException ex) when (ex.Kod == IadeHataKodu.YoneticiOnayiGerekli)
             {
-                // Politika izin veriyor ama bu iade için manuel onay gerekli (model §14.3):
+                // İsteyenin iade yetkisi yok, istekte onaylayan da yok (model §14.3):
                 // yönetici şifresi/parmağı aynen burada istenir, sonra iade tekrar denenir.
                 var onayci = await _onay.OnayIsteAsync(ex.Message, Yetki.Iade);
                 if (onayci is null)

@@ -134,7 +134,7 @@ public sealed class IadeServisi
         else if (onaylayan is not null && YetkisiVar(onaylayan, Yetki.Iade))
             onaylayanId = onaylayan.Id;
         else
-            throw Hata(IadeHataKodu.YetkiYok,
+            throw Hata(onaylayan is null ? IadeHataKodu.YoneticiOnayiGerekli : IadeHataKodu.YetkiYok,
                 "İade yetkiniz yok. Yönetici onayı gerekli.");
 
         // ── Kaynak satış + şimdiye kadarki iadeler ──────────────────────────

@@ -186,6 +186,39 @@ public class HizliSatisTests
         Assert.Equal(iadeSatisi.FisNo, k.Yazici.Fisler[1].FisNo);
     }
 
+    [Fact]
+    public async Task Kasiyerin_kismi_iadesi_yonetici_onayiyla_kaydedilir_onaysiz_kaydedilmez()
+    {
+        var k = await KurAsync("101", "1234");
+        await using var _ = k.Tv;
+        await k.Vm.VardiyayiAcAsync(0);
+        await k.Vm.BarkodIsleAsync("2*" + await BarkodAsync(k.Tv, "Süt 1 L"));
+        Assert.True(await k.Vm.NakitTamamlaAsync(null));
+        var yonetici = k.Onay.Onaylayan;
+
+        k.Diyalog.Iade = async iade =>
+        {
+            iade.FisNo = k.Yazici.Fisler.Single().FisNo;
+            await iade.FisBulAsync();
+            iade.Satirlar.Single().IadeMiktariMetni = "1";
+            k.Onay.Onaylayan = null; // onay verilmedi
+            Assert.False(await iade.IadeEtAsync());
+            k.Onay.Onaylayan = await SunumOrtami.PersonelIdAsync(k.Tv, "101"); // onaylayanın da yetkisi yok
+            Assert.False(await iade.IadeEtAsync());
+            Assert.Equal("İade yetkiniz yok. Yönetici onayı gerekli.", iade.Mesaj);
+            await using (var kdb = k.Tv.Ac()) Assert.False(await kdb.Satislar.AnyAsync(s => s.Tur == SatisTuru.Iade));
+            k.Onay.Onaylayan = yonetici;
+            Assert.True(await iade.IadeEtAsync());
+        };
+        await k.Vm.IptalVeyaIadeCommand.ExecuteAsync(null);
+
+        Assert.Equal([Yetki.Iade, Yetki.Iade, Yetki.Iade], k.Onay.Istenen);
+        await using var db = k.Tv.Ac();
+        var iadeSatisi = await db.Satislar.SingleAsync(s => s.Tur == SatisTuru.Iade);
+        Assert.Equal(yonetici, (await db.DenetimKayitlari.SingleAsync(d => d.Islem == DenetimIslemi.Iade)).OnaylayanPersonelId);
+        Assert.Equal(iadeSatisi.FisNo, k.Yazici.Fisler[1].FisNo);
+    }
+
     /// <summary>007'nin WpfTartimServisi'si gibi: terazi bağlı değilken tartım penceresi elle girişle açılır.</summary>
     private sealed class ElleTartim : ITartimServisi
     {
