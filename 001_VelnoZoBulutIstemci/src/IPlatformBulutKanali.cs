@@ -4,7 +4,10 @@ namespace VelnoZo.BulutIstemci;
 
 public interface IPlatformBulutKanali
 {
-    Task<PlatformKasaAyarlariDto> AyarlarAsync(CancellationToken ct = default);
+    /// <summary>
+    /// Null when this device has no identity or the cloud can't be reached or refuses.
+    /// </summary>
+    Task<PlatformKasaAyarlariDto?> AyarlarAsync(CancellationToken ct = default);
 
     /// <summary>
     /// Null when the cloud has no identifier for this device.

@@ -27,29 +27,29 @@ public sealed class PlatformBulutKanali : IPlatformBulutKanali
     private async Task<(string CihazAnahtari, string Hwid)> KimlikAsync(CancellationToken ct) =>
         await _kapi.CihazKimligiAsync(ct) ?? throw new BulutLisansReddi(LisansKapisi.LisansAktifDegilMesaji);
 
-    /// <summary>Ayarları çeker; kendi cihaz kimliği ve yönlendirme yerelde de saklanır.</summary>
-    public async Task<PlatformKasaAyarlariDto> AyarlarAsync(CancellationToken ct = default)
+    /// <summary>Ayarları çeker; kendi cihaz kimliği ve yönlendirme yerelde de saklanır. Cihaz kimliği yoksa ya da bulut ulaşılamaz/reddederse null.</summary>
+    public async Task<PlatformKasaAyarlariDto?> AyarlarAsync(CancellationToken ct = default)
     {
-        var k = await KimlikAsync(ct);
-        var ayarlar = await _api.PlatformAyarlariAsync(k.CihazAnahtari, k.Hwid, ct);
-        await _depo.YazAsync(KendiCihazIdAnahtari, ayarlar.KendiCihazId.ToString(), ct);
-        if (ayarlar.Yonlendirme is { } y)
-            await _depo.YazAsync(YonlendirmeAnahtari, JsonSerializer.Serialize(y, Json), ct);
-        return ayarlar;
-    }
-
-    public async Task<Guid?> KendiCihazIdAsync(CancellationToken ct = default)
-    {
-        if (Guid.TryParse(await _depo.OkuAsync(KendiCihazIdAnahtari, ct), out var id)) return id;
         try
         {
-            var kendi = (await AyarlarAsync(ct)).KendiCihazId;
-            return kendi == Guid.Empty ? null : kendi;
+            var k = await KimlikAsync(ct);
+            var ayarlar = await _api.PlatformAyarlariAsync(k.CihazAnahtari, k.Hwid, ct);
+            await _depo.YazAsync(KendiCihazIdAnahtari, ayarlar.KendiCihazId.ToString(), ct);
+            if (ayarlar.Yonlendirme is { } y)
+                await _depo.YazAsync(YonlendirmeAnahtari, JsonSerializer.Serialize(y, Json), ct);
+            return ayarlar;
         }
         catch (Exception ex) when (ex is BulutErisimHatasi or BulutIstekHatasi or BulutLisansReddi or NotSupportedException)
         {
             return null;
         }
+    }
+
+    public async Task<Guid?> KendiCihazIdAsync(CancellationToken ct = default)
+    {
+        if (Guid.TryParse(await _depo.OkuAsync(KendiCihazIdAnahtari, ct), out var id)) return id;
+        var kendi = (await AyarlarAsync(ct))?.KendiCihazId;
+        return kendi == Guid.Empty ? null : kendi;
     }
 
     /// <summary>Yerelde saklanan yönlendirme; yoksa buluttan çekilir.</summary>
@@ -61,7 +61,7 @@ public sealed class PlatformBulutKanali : IPlatformBulutKanali
             try { if (JsonSerializer.Deserialize<BildirimYonlendirmeDto>(ham, Json) is { } y) return y; }
             catch (JsonException) { }
         }
-        return (await AyarlarAsync(ct)).Yonlendirme ?? BildirimYonlendirmeDto.Bos;
+        return (await AyarlarAsync(ct))?.Yonlendirme ?? BildirimYonlendirmeDto.Bos;
     }
 
     public async Task<PlatformKabulYaniti> KabulAsync(Guid bulutId, CancellationToken ct = default)

@@ -22,5 +22,6 @@ internal sealed class Kasa(TestVeritabani tv, BulutIstemciAyarlari ayar)
     public BulutAyarDeposu Depo => _sp.GetRequiredService<BulutAyarDeposu>();
     public LisansKapisi Kapi => _sp.GetRequiredService<LisansKapisi>();
     public SenkronMotoru Motor => _sp.GetRequiredService<SenkronMotoru>();
+    public IPlatformBulutKanali Kanal => _sp.GetRequiredService<IPlatformBulutKanali>();
     public static Task<(string, string)?> KimlikAsync(CancellationToken _) => Task.FromResult<(string, string)?>(Kimlik);
 }

@@ -67,14 +67,17 @@ public class YonetimPaneliTests
 
     private static async Task<Ortam> KurAsync(ISistemHizmetleri? sistem = null,
         Func<UrunAktarimOnizlemeViewModel, Task>? onizleme = null, VelnoZo.BulutIstemci.IPlatformBulutKanali? kanal = null,
-        Func<KupurSayimViewModel, Task>? kupurSayimi = null)
+        Func<KupurSayimViewModel, Task>? kupurSayimi = null, VelnoZo.BulutIstemci.BulutIstemciAyarlari? bulut = null)
     {
         var tv = await SunumOrtami.KurAsync();
         var oturum = await SunumOrtami.GirisAsync(tv, "900", "9000");
+        // Bulut verilirse kanal ve platform otomasyonu 007'deki gibi: BulutIstemciEkle'nin kanalı, PlatformKayitlari'nın otomasyonu.
+        kanal ??= bulut is null ? null : new Bulut.Kasa(tv, bulut).Kanal;
+        var platformlar = bulut is null ? null : new VelnoZo.Sunum.Platform.PlatformOtomasyonu(tv.Fabrika, new VelnoZo.Servisler.Platform.DpapiGizliVeriKoruyucu(), kanal: kanal);
         var diyalog = new SahteDiyalog();
         var dosya = new SahteDosya(tv.Klasor);
         var baglam = new YonetimBaglami(tv.Fabrika, oturum, diyalog, new SahteOnay(null), new SahteYazici(), new FisAyarlari { IsletmeAdi = "Test" })
-        { Dosya = dosya, Sistem = sistem, AktarimOnizlemeGoster = onizleme, PlatformKanali = kanal, KupurSayimiGoster = kupurSayimi };
+        { Dosya = dosya, Sistem = sistem, AktarimOnizlemeGoster = onizleme, PlatformKanali = kanal, Platformlar = platformlar, KupurSayimiGoster = kupurSayimi };
         return new Ortam(tv, new YonetimPaneliViewModel(baglam, new SahteGezinme()), diyalog, dosya);
     }
 
@@ -226,6 +229,43 @@ public class YonetimPaneliTests
         Assert.DoesNotContain(y.Terminaller[0].Kaynaklar[0].Kaynak, t.Kaynaklar);
         Assert.Equal([y.Sahipler[0].Platform], t.SiparisSahibiPlatformlar);
         Assert.False(y.Terminaller[0].Kaynaklar[0].Secili);
+    }
+
+    [Fact]
+    public async Task Lisanssiz_kasada_ayarlar_yuklenir_yonlendirme_bulut_uyarisi_gosterir()
+    {
+        await using var sunucu = await Bulut.BulutSunucusu.BaslatAsync();
+        await using var o = await KurAsync(bulut: sunucu.Ayarlar);
+        var a = o.Panel.Ayarlar;
+        await o.Panel.BolumSecAsync(a);
+        Assert.False(a.Yonlendirme.BulutVar);
+        Assert.Equal(MesajTuru.Uyari, a.Yonlendirme.MesajTuru);
+        Assert.Contains("VelnoZo'a bağlı değil", a.Yonlendirme.Mesaj);
+        Assert.NotEmpty(a.Secenekler!["Urun.VarsayilanKdv"]);
+        Assert.NotEmpty(a.Platformlar.Kartlar);
+    }
+
+    [Fact]
+    public async Task Lisanssiz_kasada_test_modundaki_platformun_test_siparisi_kaydedilir_paket_olarak_kabul_edilir()
+    {
+        await using var sunucu = await Bulut.BulutSunucusu.BaslatAsync();
+        await using var o = await KurAsync(bulut: sunucu.Ayarlar);
+        await o.Panel.BolumSecAsync(o.Panel.Ayarlar);
+        var kart = o.Panel.Ayarlar.Platformlar.Kartlar[0];
+        kart.Aktif = kart.TestModu = true;
+        await o.Panel.Ayarlar.Platformlar.KaydetAsync(kart);
+        Assert.Equal(MesajTuru.Basari, o.Panel.Ayarlar.Platformlar.MesajTuru);
+
+        var p = o.Panel.PlatformSiparisleri;
+        await o.Panel.BolumSecAsync(p);
+        Assert.Equal(kart.Platform, p.TestPlatformu);
+        await p.TestSiparisiOlusturAsync();
+        var yeni = Assert.Single(p.Siparisler);
+        await p.KabulEtAsync(yeni);
+        Assert.True(p.MesajTuru == MesajTuru.Basari, p.Mesaj);
+        await using var db = o.Tv.Ac();
+        Assert.Equal(PlatformSiparisDurumu.Kabul, (await db.PlatformSiparisleri.SingleAsync()).Durum);
+        Assert.Equal(SatisKanali.Paket, (await db.Adisyonlar.SingleAsync()).Kanal);
     }
 
     [Fact]
