@@ -45,7 +45,7 @@ internal sealed class SahteKanal : VelnoZo.BulutIstemci.IPlatformBulutKanali
 {
     public static readonly Guid Cihaz = Guid.NewGuid();
     public VelnoZo.Ortak.Platform.BildirimYonlendirmeDto? Kaydedilen { get; private set; }
-    public Task<VelnoZo.Ortak.Platform.PlatformKasaAyarlariDto> AyarlarAsync(CancellationToken ct = default)
+    public Task<VelnoZo.Ortak.Platform.PlatformKasaAyarlariDto?> AyarlarAsync(CancellationToken ct = default)
         => Task.FromResult(new VelnoZo.Ortak.Platform.PlatformKasaAyarlariDto(Cihaz, [],
             Kaydedilen ?? VelnoZo.Ortak.Platform.BildirimYonlendirmeDto.Bos, [new(Cihaz, "Kasa", "K1", DateTime.UtcNow)]));
     public Task<VelnoZo.Ortak.Platform.BildirimYonlendirmeDto> YonlendirmeKaydetAsync(VelnoZo.Ortak.Platform.BildirimYonlendirmeDto m, CancellationToken ct = default)
