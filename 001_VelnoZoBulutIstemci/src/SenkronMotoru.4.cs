@@ -50,6 +50,19 @@ public sealed partial class SenkronMotoru
 
             // Sayfa doluysa bu turun üst sınırı son fişin zamanıdır; diğer tablolar da aynı pencereyle okunur.
             var turUstu = fisler.Count == FisSayfasi ? fisler[^1].GuncellemeZamani : ust;
+            if (fisler.Count == FisSayfasi)
+            {
+                // Receipts sharing the last timestamp that did not fit in the page are added to this page.
+                var sonIdler = fisler.Where(s => s.GuncellemeZamani == turUstu).Select(s => s.Id).ToList();
+                fisler.AddRange(await ctx.Satislar.AsNoTracking()
+                    .Where(s => s.Durum == SatisDurumu.Tamamlandi && s.GuncellemeZamani == turUstu && !sonIdler.Contains(s.Id))
+                    .Include(s => s.Kasa)
+                    .Include(s => s.Personel)
+                    .Include(s => s.Satirlar)
+                    .Include(s => s.Odemeler)
+                    .AsSplitQuery()
+                    .ToListAsync(ct));
+            }
 
             // Products are also picked up when only a barcode, image or category changed in the
             // window; these subqueries ignore query filters so that rows hidden by those filters
