@@ -308,7 +308,8 @@ internal static class WebKomutUygulayici
                     Kalemler = [.. (mevcutAdisyon?.Kalemler ?? Array.Empty<AdisyonKalemiDetayi>()).Select(x => new KalemGirdisi
                     {
                         KalemId = x.KalemId, UrunId = x.UrunId, Miktar = x.Miktar,
-                        Indirim = x.Indirim, Ikram = x.Ikram, Not = x.Not, Kurs = x.Kurs
+                        Indirim = x.Indirim, Ikram = x.Ikram, Not = x.Not, Kurs = x.Kurs,
+                        IkramSebebi = x.IkramSebebi
                     }).Concat(v.Kalemler.Select(x => new KalemGirdisi
                     {
                         KalemId = x.KalemId, UrunId = x.UrunId, Miktar = x.Miktar,
