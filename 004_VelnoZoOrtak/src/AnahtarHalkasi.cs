@@ -28,7 +28,7 @@ public sealed class AnahtarHalkasi
             _anahtarlar.TryAdd(kid, new GuvenilirAnahtar(kid, pem));
         }
 
-        KidsizAnahtarKid = kidsizAnahtarPem is null ? null : AnahtarKimligi.Hesapla(kidsizAnahtarPem);
+        KidsizAnahtarKid = string.IsNullOrWhiteSpace(kidsizAnahtarPem) ? null : AnahtarKimligi.Hesapla(kidsizAnahtarPem);
         KidsizGecerlilikSonuUtc = kidsizGecerlilikSonuUtc;
     }
 
