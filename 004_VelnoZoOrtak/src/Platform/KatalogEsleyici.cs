@@ -98,6 +98,7 @@ namespace VelnoZo.Ortak.Platform
                 Platform = Platform,
                 Kalemler = (s.Kalemler ?? []).Select(k => k with { Secenekler = k.Secenekler ?? [] }).ToList(),
                 ZamanUtc = s.ZamanUtc == default ? DateTime.UtcNow
+                         : s.ZamanUtc.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(s.ZamanUtc, DateTimeKind.Utc)
                          : DateTime.SpecifyKind(s.ZamanUtc.ToUniversalTime(), DateTimeKind.Utc),
             };
             return J.Tamamla(duz);
