@@ -78,10 +78,10 @@ public static class PlatformAdresDenetimi
         // A blank or whitespace-only entry falls back to the platform default, and only an entry
         // that is not blank is trimmed.
         var ad = string.IsNullOrWhiteSpace(taban) ? tanim.TabanAdres : taban.Trim();
-        ad = ad.TrimEnd('/');
+        ad = ad?.TrimEnd('/');
         // An address made only of slashes, or an empty default, becomes null rather than an empty
         // string.
-        return ad.Length > 0 ? ad : null;
+        return string.IsNullOrEmpty(ad) ? null : ad;
     }
 
     /// <summary>
