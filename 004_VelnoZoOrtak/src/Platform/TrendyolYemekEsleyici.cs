@@ -40,9 +40,10 @@ internal sealed class TrendyolYemekEsleyici : IPlatformEsleyici
         {
             // Siparişle birlikte iptal edilmiş satırlar gelebilir: onları saymayız.
             int adet = Dizi(l, "items").Count(i => Mantik(i, "isCancelled") != true);
-            // Quantity is the count of non-cancelled entries in "items"; only when that is zero
-            // does "quantity" apply, truncated to int, else 1. So a line whose items are all
-            // cancelled still counts as its "quantity".
+            // Quantity is the count of non-cancelled entries in "items"; only when "items" is empty
+            // does "quantity" apply, truncated to int, else 1. A line whose items are all
+            // cancelled is skipped.
+            if (adet == 0 && Dizi(l, "items").Any()) continue;
             if (adet == 0) adet = Ondalik(l, "quantity") is decimal k ? (int)k : 1;
 
             // Seçenekler modifierProducts içinde (iç içe) gelir; ekstra ve çıkarılacak
