@@ -55,6 +55,7 @@ public sealed partial class DestekViewModel : ObservableObject
     private readonly DestekAktivasyonIstemcisi _istemci;
     private readonly LisansKiraYapilandirmasi _kullanici;
     private readonly AppConfig _magaza;
+    private int _mesajYuklemeSirasi;
 
     public OncelikSecenegi[] OncelikSecenekleriListesi { get; }
 
@@ -340,10 +341,15 @@ public sealed partial class DestekViewModel : ObservableObject
     {
         // The old messages are cleared before the fetch, so a failed load leaves the view empty
         // rather than showing another ticket's messages.
+        var sira = ++_mesajYuklemeSirasi;
         Mesajlar.Clear();
         try
         {
             var (_, mesajlar) = await _istemci.DestekTalebiAsync(talepId);
+            if (sira != _mesajYuklemeSirasi)
+            {
+                return;
+            }
             foreach (var mesaj in mesajlar)
             {
                 Mesajlar.Add(new DestekMesajiSatiri(mesaj));
