@@ -574,9 +574,17 @@ namespace VelnoZo.Sunum.HizliSatis
             IReadOnlyList<OdemeTuruOzeti> turler;
             // The context is closed before any dialog is shown, so it is not held open while the
             // user is choosing.
-            await using (var db = await _fabrika.CreateDbContextAsync())
+            try
             {
-                turler = await new FinansServisi(db).OdemeTurleriAsync();
+                await using (var db = await _fabrika.CreateDbContextAsync())
+                {
+                    turler = await new FinansServisi(db).OdemeTurleriAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                Bildir("Ödeme şekilleri okunamadı: " + ex.Message, MesajTuru.Hata);
+                return;
             }
 
             if (turler.Count == 0)
