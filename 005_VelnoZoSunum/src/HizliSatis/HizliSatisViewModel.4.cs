@@ -311,6 +311,8 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         // Points used for the previous customer are cleared before totals are recalculated, so one
         // customer's points never reduce another's sale.
         PuanKullanimi = 0;                      // yeni müşteri — önceki kullanım geçersiz
+        _damgaKarti = null;
+        DamgaIndirimi = 0;
         ToplamlariHesapla();
         if (SatisMusterisi is { } m)
             Bildir($"Müşteri: {m.Ad} · puan {Bicim.Para(m.Puan)}" + (m.Notlar != null ? " · Not: " + m.Notlar : ""), MesajTuru.Bilgi);
@@ -321,6 +323,8 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
     {
         SatisMusterisi = null;
         PuanKullanimi = 0;
+        _damgaKarti = null;
+        DamgaIndirimi = 0;
         ToplamlariHesapla();
     }
 
