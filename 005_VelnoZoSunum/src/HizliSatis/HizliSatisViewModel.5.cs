@@ -519,6 +519,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             if (Satirlar.Count > 0 && !await _diyalog.OnaylaAsync("Bekleyen fiş", "Sepetteki ürünler silinip bekleyenlerdeki satışa geçilsin mi?"))
                 return false;
 
+            SepetiSifirla();
             var pos = 0;
             foreach (var satir in liste)
                 Satirlar.Insert(Math.Clamp(pos++, 0, Satirlar.Count), satir);
