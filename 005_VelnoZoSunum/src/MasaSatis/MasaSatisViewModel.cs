@@ -1230,6 +1230,10 @@ public sealed partial class MasaSatisViewModel : ObservableObject
         {
             Bildir(ex.Message, MesajTuru.Hata);
         }
+        catch (Exception ex) when (ex is not OperationCanceledException)
+        {
+            Bildir($"Sipariş durumu güncellenemedi: {ex.Message}", MesajTuru.Hata);
+        }
     }
 
     // ---- İptal ve ikram sebepleri ----
