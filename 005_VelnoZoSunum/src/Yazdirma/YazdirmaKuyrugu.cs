@@ -174,10 +174,10 @@ public sealed partial class YazdirmaKuyrugu
             var aday = await db.YazdirmaIsleri.AsNoTracking()
                 .Where(i => i.Durum == YZ.Bekliyor).OrderBy(i => i.OlusturmaZamani).ToListAsync(ct);
             // The wait check runs in memory on the pending rows, because BeklemeSuresi is a C#
-            // method that cannot become part of the query. A job that has never been tried is due
-            // at once.
-            isler = aday.Where(i => i.SonDenemeZamani is null
-                || i.SonDenemeZamani.Value + BeklemeSuresi(i.Deneme) <= simdi).ToList();
+            // method that cannot become part of the query. A job that has never been tried waits
+            // from its creation time, so the caller that saved it makes the first attempt.
+            isler = aday.Where(i =>
+                (i.SonDenemeZamani ?? i.OlusturmaZamani) + BeklemeSuresi(i.Deneme) <= simdi).ToList();
 
             // Basıldı / elle iptal edilmiş eski kayıtları gereksiz tutma.
             var esik = simdi - SaklamaSuresi;
