@@ -215,6 +215,8 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
             return;
         }
 
+        if (MusteriId != ozet.MusteriId)
+            _tahsilatIstekId = UuidV7.Yeni();
         MusteriYeniMi = false;
         MusteriId = ozet.MusteriId;
         MusteriSurum = ozet.Surum;
@@ -412,8 +414,8 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
             return;
         }
 
-        // Renewed only after a confirmed collection; on failure the old id is kept so a resend
-        // carries the same request id.
+        // Renewed after a confirmed collection or when another card is opened; on failure the old
+        // id is kept so a resend carries the same request id.
         _tahsilatIstekId = UuidV7.Yeni();
         TahsilatTutariMetni = string.Empty;
         await ListeleriYenileAsync();
@@ -435,6 +437,8 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
             return;
         }
 
+        if (TedarikciId != ozet.TedarikciId)
+            _odemeIstekId = UuidV7.Yeni();
         TedarikciYeniMi = false;
         TedarikciId = ozet.TedarikciId;
         TedarikciSurum = ozet.Surum;
@@ -584,8 +588,8 @@ public sealed partial class CariHesaplarViewModel : YonetimBolumu
             return;
         }
 
-        // Renewed only after a confirmed payment, like the collection id; a failed attempt keeps
-        // its id for the retry.
+        // Renewed after a confirmed payment or when another card is opened, like the collection id;
+        // a failed attempt keeps its id for the retry.
         _odemeIstekId = UuidV7.Yeni();
         OdemeTutariMetni = string.Empty;
         OdemeAciklama = string.Empty;
