@@ -83,10 +83,13 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
         var kapsam = FormKapsam;
         Kapsamlar.Clear(); foreach (var k in kapsamlar) Kapsamlar.Add(k);
         // The previous scope is matched by its UrunId/KategoriId pair rather than by reference,
-        // because the option objects are all newly created. It falls back to the first option,
-        // "Tüm ürünler".
-        FormKapsam = Kapsamlar.FirstOrDefault(k => kapsam is not null && k.UrunId == kapsam.UrunId && k.KategoriId == kapsam.KategoriId)
-            ?? Kapsamlar.FirstOrDefault()!;
+        // because the option objects are all newly created. A product or category scope missing
+        // from the new options (an inactive product, say) is added back, so a save does not widen
+        // it; otherwise it falls back to the first option, "Tüm ürünler".
+        var eslesen = Kapsamlar.FirstOrDefault(k => kapsam is not null && k.UrunId == kapsam.UrunId && k.KategoriId == kapsam.KategoriId);
+        if (eslesen is null && kapsam is { UrunId: not null } or { KategoriId: not null })
+            Kapsamlar.Add(eslesen = kapsam);
+        FormKapsam = eslesen ?? Kapsamlar.FirstOrDefault()!;
 
         Kampanyalar.Clear();
         foreach (var k in liste) Kampanyalar.Add(k);
@@ -118,7 +121,13 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
         FormBitisSaat = k.BitisDakika is { } c ? KampanyaMotoru.Saat(c) : string.Empty;
         FormBaslangicTarihi = k.GecerlilikBaslangic?.ToDateTime(TimeOnly.MinValue);
         FormBitisTarihi = k.GecerlilikBitis?.ToDateTime(TimeOnly.MinValue);
-        FormKapsam = Kapsamlar.FirstOrDefault(x => x.UrunId == k.UrunId && x.KategoriId == k.KategoriId) ?? Kapsamlar.FirstOrDefault()!;
+        var kapsam = Kapsamlar.FirstOrDefault(x => x.UrunId == k.UrunId && x.KategoriId == k.KategoriId);
+        if (kapsam is null && (k.UrunId is not null || k.KategoriId is not null))
+        {
+            kapsam = new KampanyaKapsamSecenegi(value.KapsamAdi!, k.UrunId, k.KategoriId);
+            Kapsamlar.Add(kapsam);
+        }
+        FormKapsam = kapsam ?? Kapsamlar.FirstOrDefault()!;
         FormOncelik = k.Oncelik.ToString(Bicim.Tr);
         FormAktif = k.Aktif;
         foreach (var g in Gunler)
