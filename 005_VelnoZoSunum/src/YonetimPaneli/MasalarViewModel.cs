@@ -199,14 +199,15 @@ public sealed partial class MasalarViewModel : YonetimBolumu
             return;
         }
 
+        object? silindi = null;
         if (!await CalistirAsync(async () =>
-            await MasaYetkiyleAsync<object>(async onaylayan =>
+            silindi = await MasaYetkiyleAsync<object>(async onaylayan =>
             {
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 var servis = new MasaSatisServisi(db, Baglam.Zaman);
                 await servis.MasaSilAsync(masa.MasaId, Baglam.PersonelId, onaylayan);
                 return new object();
-            })))
+            })) || silindi is null)
         {
             return;
         }
@@ -254,11 +255,12 @@ public sealed partial class MasalarViewModel : YonetimBolumu
         // The bulk add reuses the single-table form's Bolum field; whitespace becomes null.
         var bolum = string.IsNullOrWhiteSpace(FormBolum) ? null : FormBolum;
         var eklenen = 0;
+        object? sonuc = null;
         // Reload runs whether or not the action finished, so tables saved before a failure or a
         // refused approval still appear in the list.
         var tamam = await CalistirAsync(async () =>
         {
-            await MasaYetkiyleAsync<object>(async onaylayan =>
+            sonuc = await MasaYetkiyleAsync<object>(async onaylayan =>
             {
                 // The hedefAlan check keeps the area from being created twice when the action is
                 // retried after approval: the first run may have created it before a later table
@@ -309,7 +311,7 @@ public sealed partial class MasalarViewModel : YonetimBolumu
         // Yarım kalsa da eklenen bölümü göster.
         await YukleAsync();
 
-        if (!tamam)
+        if (!tamam || sonuc is null)
         {
             return;
         }
@@ -394,14 +396,15 @@ public sealed partial class MasalarViewModel : YonetimBolumu
             return;
         }
 
+        object? silindi = null;
         if (!await CalistirAsync(async () =>
-            await MasaYetkiyleAsync<object>(async onaylayan =>
+            silindi = await MasaYetkiyleAsync<object>(async onaylayan =>
             {
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 var servis = new MasaSatisServisi(db, Baglam.Zaman);
                 await servis.AlanSilAsync(alan.AlanId, Baglam.PersonelId, onaylayan);
                 return new object();
-            })))
+            })) || silindi is null)
         {
             return;
         }
@@ -436,7 +439,7 @@ public sealed partial class MasalarViewModel : YonetimBolumu
             {
                 Bildir("İşlem yapılmadı: yönetici onayı alınamadı.", MesajTuru.Uyari);
                 // Returns null when approval is refused, so callers must treat a null result as
-                // "not done"; KaydetAsync and AlanKaydetAsync check sonuc is null for this reason.
+                // "not done"; every caller checks its result for null for this reason.
                 return null!;
             }
 
@@ -475,7 +478,17 @@ public sealed partial class MasalarViewModel : YonetimBolumu
         FormNoMetni = value.No.ToString(Bicim.Tr);
         FormAd = value.Ad;
         FormBolum = value.Masa.Bolum ?? string.Empty;
-        FormAlan = AlanSecenekleri.FirstOrDefault(a => a.AlanId == value.Masa.AlanId)
+        var secenek = AlanSecenekleri.FirstOrDefault(a => a.AlanId == value.Masa.AlanId);
+        var pasifAlan = secenek is null && value.Masa.AlanId is not null
+            ? Alanlar.FirstOrDefault(a => a.AlanId == value.Masa.AlanId)
+            : null;
+        if (pasifAlan is not null)
+        {
+            secenek = new AlanSecenegi(pasifAlan.AlanId, pasifAlan.Ad);
+            AlanSecenekleri.Add(secenek);
+        }
+
+        FormAlan = secenek
                    ?? AlanSecenekleri.FirstOrDefault()!;
         FormAktif = value.Masa.Aktif;
     }
