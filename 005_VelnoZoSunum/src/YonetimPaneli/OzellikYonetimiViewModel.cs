@@ -447,6 +447,8 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
         }
 
         if (SeciliUrun is not { } urun) { Bildir("Soldan bir ürün seçin.", MesajTuru.Uyari); return; }
+        var urunGruplari = Duzenleyici.OkuGruplar();
+        if (urunGruplari is null) { Bildir(Duzenleyici.Hata, MesajTuru.Uyari); return; }
         UrunOzellikleri? sonuc = null;
         if (!await CalistirAsync(async () => sonuc = await YetkiyleCalistirAsync(async onaylayan =>
             {
@@ -457,7 +459,7 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
                     AktifMi = Duzenleyici.AktifMi,
                     ZorunluMu = Duzenleyici.ZorunluMu,
                     Ozellikler = liste,
-                    Gruplar = Duzenleyici.OkuGruplar(),
+                    Gruplar = urunGruplari,
                     PersonelId = personel,
                     OnaylayanPersonelId = onaylayan
                 });
@@ -550,9 +552,13 @@ public sealed partial class OzellikYonetimiViewModel : YonetimBolumu
         // Şablon oluşturma seçili ürün formunu değiştirmemeli — kullanıcı kaydedilmemiş
         // değişiklikleriyle çalışmaya devam edebilmeli.
         bool degisti = Duzenleyici.Degisti;
+        var seciliSatir = SeciliUrun;
+        SeciliUrun = null;
         await YukleAsync();
-        // `YukleAsync` can reopen the selected product and reload the editor. The flag captured
-        // before the reload is put back afterwards.
+        // The selection is cleared before `YukleAsync` so it does not reopen the product and reload
+        // the editor. The same product row is selected again afterwards, and the flag captured
+        // before the reload is put back.
+        SeciliUrun = Urunler.FirstOrDefault(u => u.UrunId == seciliSatir?.UrunId) ?? seciliSatir;
         Duzenleyici.Degisti = degisti;
         Bildir($"'{kayit.Ad}' şablonu oluşturuldu; diğer ürünlere tek tıkla eklenebilir.", MesajTuru.Basari);
     }
