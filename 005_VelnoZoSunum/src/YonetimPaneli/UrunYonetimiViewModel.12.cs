@@ -11,9 +11,9 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
     public async Task<(byte[]? Icerik, int Sayi)> CatalogExportAsync(IReadOnlyList<Guid> idler, bool pdf)
     {
         await using var db = await Baglam.Fabrika.CreateDbContextAsync();
-        // Only two or more ids narrow the export; an empty list or a single id passes null and
+        // One or more ids narrow the export; an empty list passes null and
         // exports every product.
-        var rows = await new UrunAktarimServisi(db, Baglam.Zaman).SatirlariGetirAsync(idler.Count > 1 ? idler : null);
+        var rows = await new UrunAktarimServisi(db, Baglam.Zaman).SatirlariGetirAsync(idler.Count > 0 ? idler : null);
         // The PDF's print time is the injected clock converted to this machine's local time zone.
         var icerik = pdf
             ? UrunAktarimServisi.PdfOlustur(rows, Baglam.FisAyarlari.IsletmeAdi, TimeZoneInfo.ConvertTime(Baglam.Zaman.GetUtcNow(), TimeZoneInfo.Local).DateTime)
