@@ -56,8 +56,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                 },
                 Yetki.UrunYonetimi)
             ;
-        // A null product name means nothing was removed, so the panel is not refreshed.
-        if (sonuc.UrunAdi is null)
+        // A null result or product name means nothing was removed, so the panel is not refreshed.
+        if (sonuc?.UrunAdi is null)
             return;
         // Only the role that grants supervisor approval triggers the panel refresh with the
         // removal event.
@@ -89,6 +89,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             ;
         // Rows and errors are attached after the import so the caller sees what was read, and
         // empty lists stand in when either is null.
+        if (sonuc is null)
+            return 0;
         sonuc!.Satirlar = satirlar ?? [];
         sonuc.Hatalar = hatalar ?? [];
         return sonuc.Sayi;
