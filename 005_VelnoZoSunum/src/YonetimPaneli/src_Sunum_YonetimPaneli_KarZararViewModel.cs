@@ -69,6 +69,11 @@ public sealed partial class KarZararViewModel : YonetimBolumu
     [ObservableProperty] private DateTime _bitisTarihi;
     [ObservableProperty] private KarZararDonemSecenegi _secilenDonem;
 
+    // Aralık ya da dönem değişince önceki hesap artık bu seçime ait değildir.
+    partial void OnBaslangicTarihiChanged(DateTime value) => _rapor = null;
+    partial void OnBitisTarihiChanged(DateTime value) => _rapor = null;
+    partial void OnSecilenDonemChanged(KarZararDonemSecenegi value) => _rapor = null;
+
     [ObservableProperty] private string _netSatisMetni = Bicim.Para(0);
     [ObservableProperty] private string _maliyetMetni = Bicim.Para(0);
     [ObservableProperty] private string _brutKarMetni = Bicim.Para(0);
