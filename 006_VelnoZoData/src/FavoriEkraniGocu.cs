@@ -138,9 +138,9 @@ public static class FavoriEkraniGocu
             while (kalan.Count > 0)
             {
                 var sekmeAdi = kisim == 0 ? ad : $"{ad} ({kisim + 1})";
-                // The suffix is added after the name was cut to 40 characters. It is cut again
-                // here, so a long name can lose its suffix and match the first tab again.
-                if (sekmeAdi.Length > AzamiSekmeAdi) sekmeAdi = sekmeAdi[..AzamiSekmeAdi];
+                // The suffix is added after the name was cut to 40 characters. If the result is too
+                // long, the name is shortened further so the suffix is kept.
+                if (sekmeAdi.Length > AzamiSekmeAdi) { var ek = $" ({kisim + 1})"; sekmeAdi = ad[..(AzamiSekmeAdi - ek.Length)] + ek; }
                 kisim++;
 
                 // The lookup runs against the in-memory list, which also holds tabs created
