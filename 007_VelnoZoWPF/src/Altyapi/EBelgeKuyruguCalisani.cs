@@ -49,7 +49,7 @@ internal sealed class EBelgeKuyruguCalisani : BackgroundService
                 // At most 50 documents per pass; the rest wait for later ticks.
                 await servis.IsleAsync(50, stoppingToken);
             }
-            catch (OperationCanceledException) { return; }
+            catch (OperationCanceledException) when (stoppingToken.IsCancellationRequested) { return; }
             catch (Exception ex)
             {
                 _log.LogWarning(ex, "e-Belge kuyruğu işlenemedi");
