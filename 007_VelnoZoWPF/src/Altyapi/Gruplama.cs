@@ -27,6 +27,12 @@ public static class Gruplama
     private static readonly DependencyPropertyDescriptor KaynakTanimi =
         DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(ItemsControl));
 
+    // Tek ortak işleyici; gönderen liste üzerinden çalışır, böylece kaldırılabilir.
+    private static readonly EventHandler KaynakDegisti = (s, _) =>
+    {
+        if (s is ItemsControl l) Uygula(l);
+    };
+
     public static string? GetAlan(DependencyObject d) => (string?)d.GetValue(AlanProperty);
     public static void SetAlan(DependencyObject d, string? deger) => d.SetValue(AlanProperty, deger);
 
@@ -40,9 +46,29 @@ public static class Gruplama
         // The ItemsSource watcher is added only when Alan goes from null to a value, so it is not
         // stacked on later changes.
         if (e.Property == AlanProperty && e.OldValue == null)
-            KaynakTanimi.AddValueChanged(liste, (_, _) => Uygula(liste));
+        {
+            KaynakTanimi.AddValueChanged(liste, KaynakDegisti);
+            liste.Loaded -= Yuklendi;
+            liste.Loaded += Yuklendi;
+            liste.Unloaded -= Kaldirildi;
+            liste.Unloaded += Kaldirildi;
+        }
 
         Uygula(liste);
+    }
+
+    private static void Yuklendi(object sender, RoutedEventArgs e)
+    {
+        if (sender is not ItemsControl liste) return;
+        KaynakTanimi.RemoveValueChanged(liste, KaynakDegisti);
+        KaynakTanimi.AddValueChanged(liste, KaynakDegisti);
+        Uygula(liste);
+    }
+
+    private static void Kaldirildi(object sender, RoutedEventArgs e)
+    {
+        if (sender is ItemsControl liste)
+            KaynakTanimi.RemoveValueChanged(liste, KaynakDegisti);
     }
 
     private static void Uygula(ItemsControl liste)
