@@ -135,6 +135,9 @@ public partial class App : System.Windows.Application
             return;
         }
         DispatcherUnhandledException += BeklenmeyenHata;
+        // Closing windows does not end the process, not even the dialogs shown before the main
+        // menu. Only an explicit Shutdown does.
+        ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
         try
         {
@@ -241,9 +244,6 @@ public partial class App : System.Windows.Application
                         "VelnoZo — veriler sıfırlandı", mesaj,
                         MesajTuru.Uyari, MessageBoxImage.Warning));
 
-            // From here on, closing windows no longer ends the process. Only an explicit Shutdown
-            // does. Until this line, the earlier dialogs ran under the default shutdown mode.
-            ShutdownMode = ShutdownMode.OnExplicitShutdown;
             await _host.Services.GetRequiredService<IGezinmeServisi>()
                 .GitAsync(Ekran.Giris);
         }
