@@ -80,6 +80,6 @@ public static class DokunmatikKaydirma
             (false, false) => PanningMode.None,
             (true, false) => PanningMode.VerticalOnly,
             (false, true) => PanningMode.HorizontalOnly,
-            _ => PanningMode.HorizontalFirst,
+            _ => PanningMode.Both,
         };
 }
