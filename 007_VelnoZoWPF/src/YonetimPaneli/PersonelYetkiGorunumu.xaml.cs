@@ -24,6 +24,8 @@ public partial class PersonelYetkiGorunumu : UserControl
         DataContextChanged += (_, e) => BagliVmDegisti(e.NewValue as PersonelYetkiViewModel);
         // Unloading detaches from the ViewModel so it no longer holds a handler into this view.
         Unloaded += (_, _) => BagliVmDegisti(null);
+        // Loading again reattaches to the current ViewModel, since DataContextChanged does not fire then.
+        Loaded += (_, _) => { if (_vm is null) BagliVmDegisti(DataContext as PersonelYetkiViewModel); };
     }
 
     private void BagliVmDegisti(PersonelYetkiViewModel? yeni)
