@@ -87,7 +87,9 @@ public sealed class EBelgeServisi
                 satis.Musteri?.VknTckn), ct);
         }
         catch (Exception ex) when (ex is HttpRequestException or TimeoutException
-                                    or IOException or InvalidOperationException)
+                                    or IOException or InvalidOperationException
+                                    or FormatException or System.Text.Json.JsonException
+                                    || (ex is OperationCanceledException && !ct.IsCancellationRequested))
         {
             // Hata kuyrukta tutulur, süreç düşmez.
             sonuc = new EBelgeSonucu(false, ex.Message);
