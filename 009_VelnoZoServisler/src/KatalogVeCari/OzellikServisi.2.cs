@@ -854,12 +854,14 @@ public sealed class OzellikServisi
         // Henüz kaydedilmemiş ürünün veritabanında satırı olmaz; bağlamdaki satırlara bakılır.
         bool yeniUrun = _db.Entry(urun).State == EntityState.Added;
 
-        var mevcut = yeniUrun
-            ? _db.ChangeTracker.Entries<UrunOzelligi>()
+        if (!yeniUrun)
+        {
+            await _db.UrunOzellikleri.Where(o => o.UrunId == urun.Id).LoadAsync(ct);
+        }
+        var mevcut = _db.ChangeTracker.Entries<UrunOzelligi>()
                 .Where(e => e.Entity.UrunId == urun.Id && e.State != EntityState.Deleted)
                 .Select(e => e.Entity)
-                .ToList()
-            : await _db.UrunOzellikleri.Where(o => o.UrunId == urun.Id).ToListAsync(ct);
+                .ToList();
 
         var anahtarlar = mevcut.Select(m => Anahtar(m.GrupAdi, m.Ad)).ToHashSet();
         // New rows continue after the highest existing sort number. For example, existing 1, 2, 5
@@ -889,9 +891,14 @@ public sealed class OzellikServisi
 
         if (kurallar.Count > 0)
         {
-            var gruplar = yeniUrun
-                ? new List<UrunOzellikGrubu>()
-                : await _db.UrunOzellikGruplari.Where(g => g.UrunId == urun.Id).ToListAsync(ct);
+            if (!yeniUrun)
+            {
+                await _db.UrunOzellikGruplari.Where(g => g.UrunId == urun.Id).LoadAsync(ct);
+            }
+            var gruplar = _db.ChangeTracker.Entries<UrunOzellikGrubu>()
+                .Where(e => e.Entity.UrunId == urun.Id && e.State != EntityState.Deleted)
+                .Select(e => e.Entity)
+                .ToList();
             foreach (var k in kurallar)
             {
                 var g = gruplar.FirstOrDefault(m => OzellikKurallari.GrupEsit(m.GrupAdi, k.GrupAdi));
