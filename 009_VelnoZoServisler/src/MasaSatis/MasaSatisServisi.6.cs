@@ -35,8 +35,7 @@ public sealed partial class MasaSatisServisi
         var sozluk = acikAdisyonlar.ToDictionary(a => a.MasaId);
 
         var alanlar = await AlanAdlariAsync(ct);
-        // Reservations are keyed by area id, not table id, so every table in an area shows that
-        // area's reservation.
+        // Reservations are keyed by table id, so each table shows its own reservation.
         var rezervasyonlar = await MasaRezervasyonlariAsync(ct);
 
         // Tables without an open bill get a null bill id and zero totals. The amount owed is total
@@ -53,7 +52,7 @@ public sealed partial class MasaSatisServisi
             acik?.HesapIstendiZamani,
             acik?.MusteriTakmaAdi,
             alanlar.GetValueOrDefault(m.Id),
-            rezervasyonlar.GetValueOrDefault(m.MasaAlaniId))).ToList();
+            rezervasyonlar.GetValueOrDefault(m.Id))).ToList();
     }
 
     #endregion
