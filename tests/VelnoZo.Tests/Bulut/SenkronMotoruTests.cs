@@ -73,6 +73,35 @@ public sealed class SenkronMotoruTests
     }
 
     [Fact]
+    public async Task Ayni_zamanli_fisler_sayfa_sinirinda_kaybolmaz()
+    {
+        await using var sunucu = await BulutSunucusu.BaslatAsync();
+        await using var tv = await TestVeritabani.SqliteAsync();
+        var kasa = new Kasa(tv, sunucu.Ayarlar);
+        await UrunEkleAsync(tv, "Çay", 1500);
+        await using (var db = tv.Ac())
+        {
+            var k = await db.Kasalar.FirstAsync();
+            var p = await db.Personeller.FirstAsync();
+            var vardiya = new Vardiya { KasaId = k.Id, AcanPersonelId = p.Id, AcilisZamani = DateTime.UtcNow, AcilisNakdi = 10000 };
+            // One save stamps every receipt with the same time; one more than a page of 200.
+            for (var i = 1; i <= 201; i++)
+                db.Satislar.Add(new Satis
+                {
+                    FisNo = $"{k.KasaKodu}-{i:000000}", Tarih = DateTime.UtcNow, Durum = SatisDurumu.Tamamlandi,
+                    KasaId = k.Id, Vardiya = vardiya, PersonelId = p.Id, AraToplam = 1500, KdvToplam = 250, GenelToplam = 1500,
+                });
+            await db.SaveChangesAsync();
+        }
+        await Task.Delay(2500);
+
+        var (fis, _, _) = await kasa.Motor.CalistirAsync(Kimlik.K, Kimlik.H, default);
+
+        var gonderilen = (await sunucu.OkuAsync("gonderilenler")).Sum(p => p!["fisler"]!.AsArray().Count);
+        Assert.Equal((201, 201), (fis, gonderilen));
+    }
+
+    [Fact]
     public async Task Akistaki_urun_degisikligi_yerele_uygulanir_garson_siparisi_bildirilir()
     {
         await using var sunucu = await BulutSunucusu.BaslatAsync();
