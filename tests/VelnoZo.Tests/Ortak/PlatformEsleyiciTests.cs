@@ -38,6 +38,26 @@ public sealed class PlatformEsleyiciTests
         Assert.Equal(["Ekstra:Limon:500", "Çıkarılacak:Soğan:0"], kalem.Secenekler.Select(o => $"{o.Grup}:{o.Ad}:{o.EkFiyat}"));
     }
 
+    [Fact]
+    public void Trendyol_tum_ogeleri_iptal_edilmis_satir_siparise_girmez()
+    {
+        const string json = """
+            {
+              "id": "TY-999", "totalPrice": 90,
+              "lines": [
+                { "productId": "P1", "name": "Lahmacun", "price": 90, "items": [ { "isCancelled": false } ] },
+                { "productId": "P2", "name": "Ayran", "price": 20, "quantity": 2,
+                  "items": [ { "isCancelled": true }, { "isCancelled": true } ] }
+              ]
+            }
+            """;
+
+        var s = PlatformEsleyicileri.SiparisCoz("trendyolyemek", json);
+
+        var kalem = Assert.Single(s.Kalemler);
+        Assert.Equal(("Lahmacun", 1000L), (kalem.Ad, kalem.Miktar));
+    }
+
     public static TheoryData<string> Platformlar => new(PlatformKodlari.Tumu);
 
     [Theory]
