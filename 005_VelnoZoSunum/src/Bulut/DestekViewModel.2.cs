@@ -272,6 +272,10 @@ public sealed partial class DestekViewModel : ObservableObject
         }
         catch (Exception ex) when (ex is BulutErisimHatasi or BulutIstekHatasi or BulutLisansReddi)
         {
+            if (!ReferenceEquals(SeciliTalep, satir))
+            {
+                return; // Önceki seçimin hatası yeni seçilen talebin detayını silmesin.
+            }
             // Mesaj geçmişi alınamadı; yalnızca talep başlığı gösterilir.
             Mesajlar.Clear();
             // The fallback title uses the row's own fields, since no DTO could be fetched.
