@@ -102,6 +102,41 @@ public class HizliSatisTests
         Assert.True(await vm.BekleyenFisGeriAlAsync(id));
         Assert.Equal(2000, vm.Satirlar.Single().Miktar);
         Assert.Equal(6500, vm.GenelToplam);
+
+        // Dolu sepete bekleyenlerden alınan fiş, onayla sepetin yerini alır.
+        k.Diyalog.Metinler.Enqueue("Mavi montlu");
+        await vm.SepetiBekletAsync();
+        await vm.BarkodIsleAsync(await BarkodAsync(k.Tv, "Ekmek 250 g"));
+        await using (var db = k.Tv.Ac()) id = await db.BekleyenFisler.Select(f => f.Id).SingleAsync();
+        Assert.True(await vm.BekleyenFisiAlAsync(id));
+        Assert.Equal(2000, vm.Satirlar.Single().Miktar);
+        Assert.Equal(6500, vm.GenelToplam);
+    }
+
+    [Fact]
+    public async Task Musteri_kaldirilinca_damga_karti_bedava_hakki_sepetten_duser()
+    {
+        var k = await KurAsync("900", "9000");
+        await using var _ = k.Tv;
+        var vm = k.Vm;
+        Guid musteriId;
+        await using (var db = k.Tv.Ac())
+        {
+            musteriId = await db.Musteriler.Select(m => m.Id).SingleAsync();
+            var kart = new DamgaKarti { Ad = "Süt kartı", UrunId = await db.Urunler.Where(u => u.Ad == "Süt 1 L").Select(u => u.Id).SingleAsync(), GerekenDamga = 2 };
+            db.DamgaKartlari.Add(kart);
+            db.DamgaHareketleri.Add(new DamgaHareketi { DamgaKartiId = kart.Id, MusteriId = musteriId, Adet = 2, Zaman = DateTime.UtcNow });
+            await db.SaveChangesAsync();
+        }
+        await vm.BarkodIsleAsync(await BarkodAsync(k.Tv, "Süt 1 L"));
+        await vm.BarkodIsleAsync(await BarkodAsync(k.Tv, "Ekmek 250 g"));
+        await vm.MusteriAtaAsync(musteriId);
+        await vm.DamgaKullanAsync();
+        Assert.Equal(1000, vm.GenelToplam);
+
+        vm.MusteriKaldir();
+        Assert.Equal(4250, vm.GenelToplam);
+        Assert.True(await vm.NakitTamamlaAsync(null));
     }
 
     /// <summary>Kasada tanımsız barkod okununca açılan hızlı ürün ekleme penceresi (007'de HizliUrunEklePenceresi).</summary>
