@@ -72,11 +72,18 @@ public sealed partial class KuponlarViewModel : YonetimBolumu
                     kategori.Id));
             }
 
-            // Product choices are limited to the first 500 active products by name, so a stamp
-            // card saved for a product outside that set falls back to the first option when
-            // selected again.
+            // Product choices are limited to the first 500 active products by name; a product that
+            // a stamp card is saved for is added after them when it is outside that set, so
+            // selecting the card again keeps its scope.
             foreach (var urun in await db.Urunler.AsNoTracking().Where(u => u.Aktif).OrderBy(u => u.Ad)
                          .Select(u => new { u.Id, u.Ad }).Take(500).ToListAsync())
+            {
+                Kapsamlar.Add(new KampanyaKapsamSecenegi("Ürün: " + urun.Ad, urun.Id, null));
+            }
+            var eksik = DamgaKartlari.Where(d => d.UrunId is { } id && !Kapsamlar.Any(k => k.UrunId == id))
+                .Select(d => d.UrunId!.Value).ToList();
+            foreach (var urun in await db.Urunler.AsNoTracking().Where(u => eksik.Contains(u.Id))
+                         .Select(u => new { u.Id, u.Ad }).ToListAsync())
             {
                 Kapsamlar.Add(new KampanyaKapsamSecenegi("Ürün: " + urun.Ad, urun.Id, null));
             }
