@@ -314,6 +314,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         // A null result means the rows could not be read. `Ozellik.Hata` then holds the reason.
         var satirlar = Ozellik.Oku();
         if (satirlar == null) { Bildir(Ozellik.Hata, MesajTuru.Uyari); return false; }
+        if (Ozellik.OkuGruplar() == null) { Bildir(Ozellik.Hata, MesajTuru.Uyari); return false; }
         if (satirlar.Any(s => string.IsNullOrWhiteSpace(s.Ad)))
         {
             Bildir("Adı boş özellik satırı var; doldurun ya da silin.", MesajTuru.Uyari);
