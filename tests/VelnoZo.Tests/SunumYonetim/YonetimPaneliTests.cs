@@ -212,6 +212,38 @@ public class YonetimPaneliTests
     }
 
     [Fact]
+    public async Task Pasif_alandaki_masa_duzenlenip_kaydedilince_alaninda_kalir()
+    {
+        await using var o = await KurAsync();
+        var m = o.Panel.Masalar;
+        await o.Panel.BolumSecAsync(m);
+        m.YeniAlan();
+        m.AlanFormAd = "Bahçe";
+        await m.AlanKaydetAsync();
+        m.YeniMasa();
+        m.FormNoMetni = "42";
+        m.FormAlan = m.AlanSecenekleri.First(a => a.Ad == "Bahçe");
+        await m.KaydetAsync();
+        await using (var db = o.Tv.Ac())
+        {
+            (await db.MasaAlanlari.SingleAsync(a => a.Ad == "Bahçe")).Aktif = false;
+            await db.SaveChangesAsync();
+        }
+
+        m.YeniAlan();
+        m.YeniMasa();
+        await m.YukleAsync();
+        m.SeciliMasa = m.Masalar.Single(x => x.No == 42);
+        m.FormAd = "Köşe";
+        await m.KaydetAsync();
+        Assert.True(m.MesajTuru == MesajTuru.Basari, m.Mesaj);
+        await using var db2 = o.Tv.Ac();
+        var masa = await db2.Masalar.SingleAsync(x => x.No == 42);
+        Assert.Equal("Köşe", masa.Ad);
+        Assert.Equal((await db2.MasaAlanlari.SingleAsync(a => a.Ad == "Bahçe")).Id, masa.AlanId);
+    }
+
+    [Fact]
     public async Task Ayar_degistirilip_kaydedilir()
     {
         await using var o = await KurAsync();
@@ -296,6 +328,42 @@ public class YonetimPaneliTests
         c.KuponDeger = "10";
         await c.KuponKaydetAsync();
         Assert.True(c.MesajTuru == MesajTuru.Basari, c.Mesaj);
+    }
+
+    [Fact]
+    public async Task Pasif_urune_kurulu_kampanya_kaydedilince_kapsami_korunur()
+    {
+        await using var o = await KurAsync();
+        var k = o.Panel.Kampanyalar;
+        await o.Panel.BolumSecAsync(k);
+        k.YeniKampanya();
+        k.FormAd = "Çay saati";
+        k.FormDeger = "10";
+        k.FormKapsam = k.Kapsamlar.First(x => x.UrunId is not null);
+        var urunId = k.FormKapsam.UrunId;
+        await k.KaydetAsync();
+        await using (var db = o.Tv.Ac())
+        {
+            (await db.Urunler.SingleAsync(u => u.Id == urunId)).Aktif = false;
+            await db.SaveChangesAsync();
+        }
+
+        k.YeniKampanya();
+        await k.YukleAsync();
+        k.SeciliKampanya = k.Kampanyalar.Single();
+        k.FormAd = "Çay saati 2";
+        await k.KaydetAsync();
+        Assert.True(k.MesajTuru == MesajTuru.Basari, k.Mesaj);
+        await using (var db = o.Tv.Ac())
+            Assert.Equal(urunId, (await db.Kampanyalar.SingleAsync()).UrunId);
+
+        // Bölüm yeniden açılınca seçili kampanyanın kapsamı formda kalır.
+        await o.Panel.BolumSecAsync(o.Panel.Kuponlar);
+        await o.Panel.BolumSecAsync(k);
+        await k.KaydetAsync();
+        Assert.True(k.MesajTuru == MesajTuru.Basari, k.Mesaj);
+        await using (var db = o.Tv.Ac())
+            Assert.Equal(urunId, (await db.Kampanyalar.SingleAsync()).UrunId);
     }
 
     [Fact]
@@ -502,6 +570,24 @@ public class YonetimPaneliTests
         var genel = await db.Urunler.Where(u => u.Kategori!.Ad == "Genel").Select(u => u.Id).ToListAsync();
         Assert.All(genel, id => Assert.True(db.UrunOzellikleri.Any(x => x.UrunId == id && x.Ad == "Şekersiz")));
         Assert.True(await db.OzellikSablonAtamalari.AnyAsync(x => x.KategoriId != null));
+    }
+
+    [Fact]
+    public async Task Sablon_olarak_kaydetmek_urunun_kaydedilmemis_degisikliklerini_korur()
+    {
+        await using var o = await KurAsync();
+        var oz = o.Panel.Ozellikler;
+        await o.Panel.BolumSecAsync(oz);
+        await oz.UrunSecAsync(oz.Urunler.First(u => u.Ad == "Su 0,5 L"));
+        oz.Duzenleyici.YeniGrup = "Şeker";
+        oz.Duzenleyici.YeniAd = "Şekersiz";
+        oz.Duzenleyici.SatirEkle();
+        o.Diyalog.Metinler.Enqueue("Şeker");
+        await oz.SablonOlarakKaydetAsync();
+        Assert.True(oz.MesajTuru == MesajTuru.Basari, oz.Mesaj);
+        Assert.DoesNotContain("Kaydedilmemiş değişiklik", o.Diyalog.Kayit);
+        Assert.Contains(oz.Duzenleyici.Satirlar, x => x.Ad == "Şekersiz");
+        Assert.True(oz.Duzenleyici.Degisti);
     }
 
     [Fact]
