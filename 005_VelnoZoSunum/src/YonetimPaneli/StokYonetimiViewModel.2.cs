@@ -27,6 +27,10 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
     /// <summary>Son üretilen fire zararı raporu; FireZararPdfAsync aynı dönemin PDF'ini üretir.</summary>
     public FireZararRaporuSonucu? SonFireRaporu { get; private set; }
 
+    // A changed range makes the last report belong to other dates, so the PDF builds it again.
+    partial void OnFireRaporBaslangicChanged(DateTime value) => SonFireRaporu = null;
+    partial void OnFireRaporBitisChanged(DateTime value) => SonFireRaporu = null;
+
     [RelayCommand]
     public async Task FireZararRaporuAsync()
     {
@@ -62,9 +66,8 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
     public async Task FireZararPdfAsync()
     {
         if (Baglam.Dosya is null) return;
-        // The PDF always reflects the last generated report. If the date range was changed without
-        // re-running the report, the older range's data is saved under file names built from the
-        // new dates.
+        // The PDF reflects the last generated report; a changed date range clears it, so the
+        // report is generated again for the dates in the file name.
         if (SonFireRaporu is null) await FireZararRaporuAsync(); // henüz bakılmadıysa üretilir
         if (SonFireRaporu is null) return;
         IReadOnlyList<string> satirlar = FireZararRaporuServisi.Metin(SonFireRaporu,
