@@ -116,6 +116,35 @@ public sealed class VeriKatmaniTests
     }
 
     [Fact]
+    public async Task Favori_gocu_uzun_adli_dolu_kategoriyi_numarali_sekmeye_tasir()
+    {
+        await using var tv = await TestVeritabani.SqliteAsync();
+        var uzunAd = new string('K', 40);
+        await using (var db = tv.Ac())
+        {
+            await BaslangicVerileri.YukleAsync(db);
+            var genel = await db.Kategoriler.SingleAsync(k => k.Ad == "Genel");
+            genel.Ad = uzunAd;
+            var ornek = await db.Urunler.FirstAsync(u => u.KategoriId == genel.Id);
+            for (var i = 0; i < FavoriEkraniGocu.AzamiDoseme; i++)
+                db.Urunler.Add(new Urun { Ad = $"Ürün {i}", KategoriId = genel.Id, BirimId = ornek.BirimId, KdvOraniId = ornek.KdvOraniId, SatisFiyati = 100 });
+            await db.SaveChangesAsync();
+        }
+
+        await using (var db = tv.Ac())
+            // A full first tab moves the rest to a second tab that keeps its number.
+            await Task.Run(() => FavoriEkraniGocu.UygulaAsync(db)).WaitAsync(TimeSpan.FromMinutes(1));
+
+        await using (var db = tv.Ac())
+        {
+            var sekmeler = await db.FavoriSekmeleri.Include(s => s.Dosemeler)
+                .Where(s => s.Ad.StartsWith("KKK")).OrderBy(s => s.SiraNo).ToListAsync();
+            Assert.Equal([uzunAd, uzunAd[..36] + " (2)"], sekmeler.Select(s => s.Ad));
+            Assert.Equal([FavoriEkraniGocu.AzamiDoseme, 4], sekmeler.Select(s => s.Dosemeler.Count));
+        }
+    }
+
+    [Fact]
     public async Task Degismez_kayit_ve_kapanmis_satis_degistirilemez_silme_isaretlenir()
     {
         await using var tv = await TestVeritabani.SqliteAsync();

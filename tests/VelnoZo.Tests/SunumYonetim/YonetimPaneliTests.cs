@@ -155,6 +155,19 @@ public class YonetimPaneliTests
     }
 
     [Fact]
+    public async Task Tek_secili_urun_aktarilinca_yalniz_o_urun_yazilir()
+    {
+        await using var o = await KurAsync();
+        var u = o.Panel.Urunler;
+        await o.Panel.BolumSecAsync(u);
+
+        await u.ExcelAktarAsync(u.Urunler.Take(1).ToList<object>());
+        await using var akis = File.OpenRead(Assert.Single(o.Dosya.Kaydedilen));
+        var satir = Assert.Single(VelnoZo.Servisler.KatalogVeCari.UrunAktarimServisi.ExcelOku(akis).StSatirlar);
+        Assert.Equal(u.Urunler[0].Ad, satir.Ad);
+    }
+
+    [Fact]
     public async Task Mal_kabul_ve_elle_duzeltme_stoga_yazilir()
     {
         await using var o = await KurAsync();
@@ -527,6 +540,23 @@ public class YonetimPaneliTests
         await o.Panel.BolumSecAsync(k);
         await k.HesaplaAsync();
         Assert.NotEqual(Bicim.Para(0), k.NetSatisMetni);
+    }
+
+    [Fact]
+    public async Task Kar_zarar_tarih_degisince_excel_yeni_araligi_hesaplar()
+    {
+        await using var o = await KurAsync();
+        await IkiSatisAsync(o);
+        var k = o.Panel.KarZarar;
+        await o.Panel.BolumSecAsync(k);
+        Assert.NotEqual(Bicim.Para(0), k.NetSatisMetni);
+
+        // Satışsız bir güne geçilip yeniden hesaplamadan aktarılır.
+        k.BaslangicTarihi = k.BitisTarihi = new DateTime(2020, 1, 1);
+        await k.ExcelAktarAsync();
+        using var kitap = new ClosedXML.Excel.XLWorkbook(Assert.Single(o.Dosya.Kaydedilen));
+        var toplam = kitap.Worksheet("Kâr-Zarar").Column(1).CellsUsed().Single(c => c.GetString() == "Toplam");
+        Assert.Equal(0m, toplam.CellRight().GetValue<decimal>());
     }
 
     [Fact]
