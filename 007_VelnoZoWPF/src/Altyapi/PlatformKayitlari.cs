@@ -152,6 +152,6 @@ internal sealed class PlatformOtomasyonIscisi : BackgroundService
             // personel may still be null when nobody is logged in and no shift staff is found.
             await otomasyon.TurAsync(oturum.KasaId, personel, null, ct);
         }
-        catch (Exception ex) when (ex is not OperationCanceledException) { /* tur sessiz; sonraki turda yeniden denenir */ }
+        catch (Exception ex) when (ex is not OperationCanceledException || !ct.IsCancellationRequested) { /* tur sessiz; sonraki turda yeniden denenir */ }
     }
 }
