@@ -60,6 +60,35 @@ public class BarkodVeEBelgeTestleri
         Assert.Equal(GibDurumu.Gonderildi, (await db.Satislar.AsNoTracking().SingleAsync()).GibDurumu);
     }
 
+    /// <summary>Verilen satışta HttpClient zaman aşımı gibi TaskCanceledException atar, ötekileri kabul eder.</summary>
+    private sealed class ZamanAsimliEntegrator(Guid asilanSatisId) : IEBelgeEntegratoru
+    {
+        public string Ad => "Zaman aşımı";
+
+        public Task<EBelgeSonucu> GonderAsync(EBelgeIstegi istek, CancellationToken ct = default) =>
+            istek.SatisId == asilanSatisId
+                ? throw new TaskCanceledException("The request was canceled due to the configured HttpClient.Timeout.")
+                : Task.FromResult(new EBelgeSonucu(true, "OK-" + istek.FisNo));
+    }
+
+    [Fact]
+    public async Task EBelgeZamanAsimiHataOlarakKalirDigerleriGonderilir()
+    {
+        await using var tv = await Veri.KuruluAsync();
+        await using var db = tv.Ac();
+        var asilan = await Veri.SatisAsync(db, DateTime.UtcNow, SatisTuru.Satis, OdemeTuru.Nakit, ("Süt 1 L", 1000));
+        var diger = await Veri.SatisAsync(db, DateTime.UtcNow, SatisTuru.Satis, OdemeTuru.Nakit, ("Su 0,5 L", 1000));
+        db.EBelgeKuyrugu.Add(new EBelgeKuyrugu { SatisId = asilan.Id, BelgeTuru = EBelgeTuru.EArsiv });
+        db.EBelgeKuyrugu.Add(new EBelgeKuyrugu { SatisId = diger.Id, BelgeTuru = EBelgeTuru.EArsiv });
+        await db.SaveChangesAsync();
+
+        // The timed-out record stays queued as failed with its counter raised; the batch goes on.
+        Assert.Equal(1, await new EBelgeServisi(db, new ZamanAsimliEntegrator(asilan.Id)).IsleAsync());
+        var kayitlar = await db.EBelgeKuyrugu.AsNoTracking().ToDictionaryAsync(k => k.SatisId);
+        Assert.Equal((GibDurumu.Hata, 1), (kayitlar[asilan.Id].Durum, kayitlar[asilan.Id].Deneme));
+        Assert.Equal(GibDurumu.Gonderildi, kayitlar[diger.Id].Durum);
+    }
+
     [Fact]
     public async Task EBelgeBesHatadanSonraOtomatikDenenmezElleGonderilir()
     {

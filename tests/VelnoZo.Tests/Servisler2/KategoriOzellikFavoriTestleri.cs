@@ -46,6 +46,44 @@ public class KategoriOzellikFavoriTestleri
     }
 
     [Fact]
+    public async Task AyniGrubuPaylasanIkiKategoriSablonuYeniUruneBirlikteUygulanir()
+    {
+        await using var tv = await Veri.KuruluAsync();
+        await using var db = tv.Ac();
+        var yonetici = await Veri.YoneticiAsync(db);
+        var kategori = await new KategoriServisi(db).KaydetAsync(new KategoriKaydetIstegi
+        {
+            IstekId = Guid.NewGuid(), Ad = "Kahveler", Renk = "#6D4C41", PersonelId = yonetici
+        });
+        var sut = await db.Urunler.FirstAsync(u => u.Ad == "Süt 1 L");
+
+        // Two templates linked to the category both carry a rule for the "Boy" group.
+        var ozellik = new OzellikServisi(db);
+        foreach (var (ad, secenek) in new[] { ("Boy", "Küçük"), ("Büyük boy", "Büyük") })
+        {
+            var sablon = await ozellik.SablonKaydetAsync(new SablonKaydetIstegi
+            {
+                IstekId = Guid.NewGuid(), Ad = ad, PersonelId = yonetici,
+                Ozellikler = [new OzellikSatiri(null, "Boy", secenek, 0)],
+                Gruplar = [new OzellikGrubuKurali("Boy", 1, 1)]
+            });
+            await ozellik.SablonUygulaAsync(new SablonUygulaIstegi
+            {
+                SablonId = sablon!.Id, KategoriIdleri = [kategori.KategoriId], KategoriyeBagla = true, PersonelId = yonetici
+            });
+        }
+
+        var yeni = await new UrunServisi(db).UrunTanimlaAsync(new UrunTanimlaIstegi
+        {
+            IstekId = Guid.NewGuid(), PersonelId = yonetici, Ad = "Latte", KategoriId = kategori.KategoriId,
+            BirimId = sut.BirimId, KdvOraniId = sut.KdvOraniId, SatisFiyati = 6000
+        });
+        var latte = await ozellik.UrunGetirAsync(yeni.UrunId);
+        Assert.Equal(["Büyük", "Küçük"], latte.Ozellikler.Select(o => o.Ad).Order());
+        Assert.Equal("Boy", Assert.Single(latte.Gruplar).GrupAdi);
+    }
+
+    [Fact]
     public async Task FavoriEkraniKaydedilipYuklenir()
     {
         await using var tv = await Veri.KuruluAsync();
