@@ -362,9 +362,9 @@ public sealed class HttpBulutApi : IBulutApi
     private static async Task<T> CihazYanitiAsync<T>(HttpResponseMessage yanit, CancellationToken ct)
     {
         // Only 402 and 403 are turned into a licence refusal here; every other non-success code,
-        // 4xx included, becomes an access error with the status code in the message. A reader who
-        // is not a JSON body is not caught, so only a JsonException falls back to the default
-        // text.
+        // 4xx included, becomes an access error with the status code in the message. A body the
+        // reader cannot handle (NotSupportedException) is not caught, so only a JsonException
+        // falls back to the default text.
         if (yanit.StatusCode is System.Net.HttpStatusCode.PaymentRequired
             or System.Net.HttpStatusCode.Forbidden)
         {

@@ -7,5 +7,5 @@ public sealed record OnbellekliSonuc<T>(
     /// <summary>Veri önbellekten geldiyse true.</summary>
     bool Cevrimdisi,
 
-    /// <summary>Önbellek zamanı; bulut yanıtlarında null.</summary>
+    /// <summary>Verinin alındığı zaman; önbellekte kayıt yoksa null.</summary>
     DateTime? ZamanUtc);
