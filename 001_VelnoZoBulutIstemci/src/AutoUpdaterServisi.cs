@@ -288,16 +288,16 @@ public sealed class AutoUpdaterServisi
         var dosyalar = Directory.EnumerateFiles(kurulumKlasoru, "VelnoZo.Guncelleyici.*")
             .ToList();
 
-        bool exeOrtak = dosyalar.Any(d => d.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
-        bool dllOrtak = dosyalar.Any(d => d.EndsWith(".dll", StringComparison.OrdinalIgnoreCase));
-        if (!exeOrtak && !dllOrtak)
+        bool exeVar = dosyalar.Any(d => d.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
+        bool dllVar = dosyalar.Any(d => d.EndsWith(".dll", StringComparison.OrdinalIgnoreCase));
+        if (!exeVar && !dllVar)
         {
             throw new GuncellemeHatasi("Güncelleyici bulunamadı. Lütfen VelnoZo'u son kurulum dosyasıyla yeniden kurun.");
         }
 
         // With hostfxr.dll present, this is a self-contained install, and an updater dll alongside
         // it cannot be run through a separate dotnet host.
-        if (File.Exists(Path.Combine(kurulumKlasoru, "hostfxr.dll")) && dllOrtak)
+        if (File.Exists(Path.Combine(kurulumKlasoru, "hostfxr.dll")) && dllVar)
         {
             throw new GuncellemeHatasi(
                 "Bu kurulumdaki güncelleyici eski biçimde ve kendi kendine çalışamıyor. Lütfen VelnoZo'u son kurulum dosyasıyla yeniden kurun.");

@@ -9,7 +9,7 @@ public sealed class KasaDestekServisi : IKasaDestek
     public const string TaleplerOnbellekAnahtari = "Bulut.DestekTalepleri";
     public const string GirisPaneliOnbellekAnahtari = "Bulut.GirisPaneli";
     private readonly IBulutApi _api;
-    private readonly Func<CancellationToken, Task<(string Kod, string Anahtar)?>> _kimlik;
+    private readonly Func<CancellationToken, Task<(string CihazAnahtari, string Hwid)?>> _kimlik;
     private readonly BulutAyarDeposu _depo;
     private readonly TimeProvider _zaman;
     private readonly SemaphoreSlim _kilit = new(1, 1);
@@ -20,7 +20,7 @@ public sealed class KasaDestekServisi : IKasaDestek
 
     public KasaDestekServisi(
         IBulutApi api,
-        Func<CancellationToken, Task<(string Kod, string Anahtar)?>> kimlik,
+        Func<CancellationToken, Task<(string CihazAnahtari, string Hwid)?>> kimlik,
         BulutAyarDeposu depo,
         TimeProvider zaman)
     {
@@ -42,7 +42,7 @@ public sealed class KasaDestekServisi : IKasaDestek
     /// Turns a missing identity into a 403 request error carrying the user-facing hint to use the
     /// web panel.
     /// </summary>
-    private async Task<(string Kod, string Anahtar)> KimlikAsync(CancellationToken ct) =>
+    private async Task<(string CihazAnahtari, string Hwid)> KimlikAsync(CancellationToken ct) =>
         (await _kimlik(ct)) ?? throw new BulutIstekHatasi(TanimsizMesaji, 403);
 
     public async Task<DestekGonderimSonucu> TalepGonderAsync(DestekTalebiIstegi istek, CancellationToken ct = default)
@@ -55,7 +55,7 @@ public sealed class KasaDestekServisi : IKasaDestek
 
         try
         {
-            var talep = await _api.DestekGonderAsync(istek, k.Kod, k.Anahtar, ct);
+            var talep = await _api.DestekGonderAsync(istek, k.CihazAnahtari, k.Hwid, ct);
             return new DestekGonderimSonucu(true, false, talep,
                 $"Destek talebiniz alındı (#{talep.Ozet.No}). Yanıt geldiğinde burada ve giriş ekranında görünür.");
         }
@@ -74,7 +74,7 @@ public sealed class KasaDestekServisi : IKasaDestek
     {
         ArgumentNullException.ThrowIfNull(istek);
         var mesaj = DestekKurallari.Temizle(istek.Mesaj);
-        // Replies are checked only for 1..MesajMax after cleaning; new tickets use MesajMin
+        // Replies are checked only for 1..MesajEnUzun after cleaning; new tickets use MesajEnKisa
         // instead, in Dogrula.
         if (mesaj.Length is < 1 or > DestekKurallari.MesajEnUzun)
         {
@@ -87,7 +87,7 @@ public sealed class KasaDestekServisi : IKasaDestek
         {
             // The cleaned text replaces the original both when sent and when queued, so the queue
             // never holds text that would fail this check.
-            var talep = await _api.DestekYanitAsync(talepId, istek with { Mesaj = mesaj }, k.Kod, k.Anahtar, ct);
+            var talep = await _api.DestekYanitAsync(talepId, istek with { Mesaj = mesaj }, k.CihazAnahtari, k.Hwid, ct);
             return new DestekGonderimSonucu(true, false, talep, "Mesajınız gönderildi.");
         }
         catch (BulutErisimHatasi)
@@ -105,7 +105,7 @@ public sealed class KasaDestekServisi : IKasaDestek
         var k = await KimlikAsync(ct);
         try
         {
-            var liste = await _api.DestekTalepleriAsync(k.Kod, k.Anahtar, ct);
+            var liste = await _api.DestekTalepleriAsync(k.CihazAnahtari, k.Hwid, ct);
             // The cache is written only after a successful fetch, stamped with the same clock used
             // for the returned time.
             await _depo.YazAsync(TaleplerOnbellekAnahtari,
@@ -124,7 +124,7 @@ public sealed class KasaDestekServisi : IKasaDestek
     public async Task<DestekTalebiDto> TalepGetirAsync(Guid talepId, CancellationToken ct = default)
     {
         var k = await KimlikAsync(ct);
-        return await _api.DestekTalebiAsync(talepId, k.Kod, k.Anahtar, ct);
+        return await _api.DestekTalebiAsync(talepId, k.CihazAnahtari, k.Hwid, ct);
     }
 
     public async Task<int> BekleyenSayisiAsync(CancellationToken ct = default) =>
@@ -165,11 +165,11 @@ public sealed class KasaDestekServisi : IKasaDestek
                 {
                     if (o.Talep is { } talep)
                     {
-                        await _api.DestekGonderAsync(talep, k.Value.Kod, k.Value.Anahtar, ct);
+                        await _api.DestekGonderAsync(talep, k.Value.CihazAnahtari, k.Value.Hwid, ct);
                     }
                     else if (o.TalepId is { } id && o.Yanit is { } yanit)
                     {
-                        await _api.DestekYanitAsync(id, yanit, k.Value.Kod, k.Value.Anahtar, ct);
+                        await _api.DestekYanitAsync(id, yanit, k.Value.CihazAnahtari, k.Value.Hwid, ct);
                     }
                     gonderilen++;
                     kalan.Remove(o);
@@ -186,7 +186,7 @@ public sealed class KasaDestekServisi : IKasaDestek
                 }
                 catch (BulutLisansReddi)
                 {
-                    break; // 401/423: deneme anlamsız — lisans akışı ele alsın.
+                    break; // 403: deneme anlamsız — lisans akışı ele alsın.
                 }
             }
 
@@ -217,7 +217,7 @@ public sealed class KasaDestekServisi : IKasaDestek
 
         try
         {
-            var panel = await _api.GirisPaneliAsync(kimlik.Value.Kod, kimlik.Value.Anahtar, ct);
+            var panel = await _api.GirisPaneliAsync(kimlik.Value.CihazAnahtari, kimlik.Value.Hwid, ct);
             await _depo.YazAsync(GirisPaneliOnbellekAnahtari,
                 JsonSerializer.Serialize(new Onbellek<GirisPaneliDto>(panel, Simdi), Json), ct);
             return new OnbellekliSonuc<GirisPaneliDto>(panel, false, Simdi);
@@ -234,7 +234,7 @@ public sealed class KasaDestekServisi : IKasaDestek
     public async Task<IReadOnlyList<FaturaDto>> FaturalarAsync(CancellationToken ct = default)
     {
         var k = await KimlikAsync(ct);
-        return await _api.FaturalarAsync(k.Kod, k.Anahtar, ct);
+        return await _api.FaturalarAsync(k.CihazAnahtari, k.Hwid, ct);
     }
 
     /// <summary>

@@ -142,7 +142,7 @@ public sealed class KasaKoduAtamasi
         kasa.KasaKodu = yeni;
 
         // Kasa adı varsayılan biçimdeyse ("Kasa N") yeni numarayla güncellenir.
-        if (KasaKodlari.Numara(mevcut) is { } bosluk && kasa.Ad == $"Kasa {bosluk}"
+        if (KasaKodlari.Numara(mevcut) is { } eskiSira && kasa.Ad == $"Kasa {eskiSira}"
             && KasaKodlari.Numara(yeni) is { } sira)
         {
             // A name the user has customised is kept. For example, "Kasa 1" with K1→K3 becomes

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text.Json;
 using VelnoZo.Data;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Ortak.Sozlesmeler;
 using VelnoZo.Servisler;
@@ -83,7 +84,7 @@ public sealed partial class SenkronMotoru
         {
             // A multiplier of zero or below falls back to 1000, both for existing and new
             // barcodes.
-            if (istenen.Remove(b.Barkod, out var gr)) { b.Carpan = gr.Carpan > 0 ? gr.Carpan : 1000; b.OzelFiyat = gr.OzelFiyat; }
+            if (istenen.Remove(b.Barkod, out var gr)) { b.Carpan = gr.Carpan > 0 ? gr.Carpan : Olcekler.Miktar; b.OzelFiyat = gr.OzelFiyat; }
             else b.Silindi = true;
         }
         if (istenen.Count > 0)
@@ -91,10 +92,10 @@ public sealed partial class SenkronMotoru
             var kodlar = istenen.Keys.ToList();
             // A barcode moves to this product by soft-deleting its row on any other product,
             // keeping each active code on one product.
-            foreach (var bsv in await db.UrunBarkodlari.Where(b => kodlar.Contains(b.Barkod) && b.UrunId != u.Id).ToListAsync(ct))
-                bsv.Silindi = true;
+            foreach (var baskaBarkod in await db.UrunBarkodlari.Where(b => kodlar.Contains(b.Barkod) && b.UrunId != u.Id).ToListAsync(ct))
+                baskaBarkod.Silindi = true;
             foreach (var (Kod, gr) in istenen)
-                u.Barkodlar.Add(new UrunBarkodu { Barkod = Kod, Carpan = gr.Carpan > 0 ? gr.Carpan : 1000, OzelFiyat = gr.OzelFiyat });
+                u.Barkodlar.Add(new UrunBarkodu { Barkod = Kod, Carpan = gr.Carpan > 0 ? gr.Carpan : Olcekler.Miktar, OzelFiyat = gr.OzelFiyat });
         }
 
         await KategoriBaglaAsync(db, u, g, ct);

@@ -3,6 +3,7 @@ using System.Text;
 using System.Text.Json;
 using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Ortak;
 using VelnoZo.Ortak.Sozlesmeler;
@@ -34,7 +35,7 @@ public sealed partial class SenkronMotoru
             Yayinla(new GarsonBildirimi(GarsonBildirimTuru.PlatformSiparisi,
                 PlatformKatalogu.Ad(s.Platform), 0,
                 PlatformKatalogu.Ad(s.Platform) + " #" + (s.KisaKod ?? s.DisSiparisNo), null, s.Not,
-                s.Kalemler.Select(k => new GarsonBildirimKalemi(Guid.Empty, k.Ad, k.Miktar, k.Miktar % 1000 != 0,
+                s.Kalemler.Select(k => new GarsonBildirimKalemi(Guid.Empty, k.Ad, k.Miktar, k.Miktar % Olcekler.Miktar != 0,
                     [.. k.Secenekler.Select(o => o.Ad)], k.Not, null)).ToList(), s.ZamanUtc)
             { KaynakId = akis.SiparisId, Kaynak = BildirimKaynaklari.Platform(s.Platform), Tutar = s.Toplam });
             // Subscriber exceptions are swallowed so that a failing handler cannot interrupt
@@ -97,10 +98,10 @@ public sealed partial class SenkronMotoru
         {
             try
             {
-                var doneceginiz = await _api.PlatformBaglantiYukleAsync(yukleme, cihazAnahtari, hwid, ct);
+                var kayit = await _api.PlatformBaglantiYukleAsync(yukleme, cihazAnahtari, hwid, ct);
                 // Each upload is marked as sent only after the API call returns. A failed item
                 // keeps its pending state.
-                await bs.BulutaGonderildiAsync(doneceginiz, ct);
+                await bs.BulutaGonderildiAsync(kayit, ct);
             }
             catch (Exception ex) when (ex is NotSupportedException or BulutIstekHatasi)
             {

@@ -45,7 +45,7 @@ public sealed class SignalRKasaBildirimBaglantisi : IKasaBildirimBaglantisi, IAs
         // handlers stop firing.
         await KapatAsync().ConfigureAwait(false);
 
-        var bina = new HubConnectionBuilder().WithUrl(_adres, o =>
+        var olusturucu = new HubConnectionBuilder().WithUrl(_adres, o =>
         {
             o.Headers["X-VelnoZo-Cihaz"] = k.Damga;
             o.Headers["X-VelnoZo-Hwid"] = k.Hwid;
@@ -58,24 +58,24 @@ public sealed class SignalRKasaBildirimBaglantisi : IKasaBildirimBaglantisi, IAs
                 o.Transports = t;
             }
         });
-        var baglanti = bina.Build();
+        var baglanti = olusturucu.Build();
 
         baglanti.On<KasaBildirimi>("YeniIs", async x =>
         {
             // The delegate is copied once so a concurrent unsubscribe cannot null it between the
             // check and the call.
-            var yol = YeniIs;
-            if (yol is not null)
+            var abone = YeniIs;
+            if (abone is not null)
             {
-                await yol(x).ConfigureAwait(false);
+                await abone(x).ConfigureAwait(false);
             }
         });
         baglanti.Closed += async x =>
         {
-            var yol = Kapandi;
-            if (yol is not null)
+            var abone = Kapandi;
+            if (abone is not null)
             {
-                await yol(x).ConfigureAwait(false);
+                await abone(x).ConfigureAwait(false);
             }
         };
 

@@ -30,8 +30,7 @@ internal static class WebKomutUygulayici
         PosDbContext db, WebKomutuDto k, TimeProvider zaman, FisBasligi? baslik, CancellationToken ct)
     {
         // Daha önce işlendi mi (denetim kaydındaki sonuç ile)?
-        var bakis = zaman.GetUtcNow();
-        var simdi = bakis.UtcDateTime;
+        var simdi = zaman.GetUtcNow().UtcDateTime;
         // The audit row written below is also the idempotency record: its VarlikId is the command
         // id, so any repeat of the same command is answered here and the services never run twice.
         var oncekiJson = await db.DenetimKayitlari.AsNoTracking()
@@ -247,15 +246,14 @@ internal static class WebKomutUygulayici
         Guid? kasaId, Guid personelId, TimeProvider zaman, CancellationToken ct)
     {
         var servis = new MasaSatisServisi(db, zaman);
-        var bakis = zaman.GetUtcNow();
-        var simdi = bakis.UtcDateTime;
+        var simdi = zaman.GetUtcNow().UtcDateTime;
 
         var masa = await servis.MasaBulAsync(v.MasaNo, ct) ?? throw new WebKomutReddi($"Masa {v.MasaNo} kasada bulunamadı.");
         Guid AcikAdisyon() => masa.AcikAdisyonId ?? throw new WebKomutReddi($"{masa.Ad} için açık adisyon yok.");
         if (kasaId is null) throw new WebKomutReddi("Kasa tanımlı değil.");
         var kasa = kasaId.Value;
         var onaylayan = await YetkiliPersonelAsync(db, ct);
-        var ons = onaylayan == Guid.Empty ? (Guid?)null : onaylayan;
+        var onay = onaylayan == Guid.Empty ? (Guid?)null : onaylayan;
         // Every command except a new order is refused when the bill the panel saw is no longer the
         // open one; the order case checks this itself below.
         if (v.AdisyonId is { } gorulen && masa.AcikAdisyonId is { } guncel && gorulen != guncel
@@ -304,7 +302,7 @@ internal static class WebKomutUygulayici
                     BeklenenSurum = mevcutAdisyon?.Surum,
                     KasaId = kasa,
                     PersonelId = personelId,
-                    OnaylayanPersonelId = ons,
+                    OnaylayanPersonelId = onay,
                     Kalemler = [.. (mevcutAdisyon?.Kalemler ?? Array.Empty<AdisyonKalemiDetayi>()).Select(x => new KalemGirdisi
                     {
                         KalemId = x.KalemId, UrunId = x.UrunId, Miktar = x.Miktar,
@@ -369,22 +367,21 @@ internal static class WebKomutUygulayici
                 break;
 
             case "KalemTasi":
-                var kaynagi = await HedefAsync(servis, v, ct);
+                var hedefMasa = await HedefAsync(servis, v, ct);
                 // Seçilen kalemler hedef masaya taşınır; yeni adisyon gerekirse kimliği komut kimliğidir.
                 await servis.KalemTasiAsync(new KalemTasimaIstegi
                 {
-                    KaynakAdisyonId = AcikAdisyon(), HedefMasaId = kaynagi.MasaId,
+                    KaynakAdisyonId = AcikAdisyon(), HedefMasaId = hedefMasa.MasaId,
                     YeniAdisyonId = k.Id, KasaId = kasa, PersonelId = personelId,
                     Kalemler = [.. v.SecilenKalemler.Select(x => new KalemOdemesi(x.KalemId, x.Miktar))]
                 }, ct);
-                ozet = $"{masa.Ad} → {kaynagi.Ad} · {v.SecilenKalemler.Count} ürün taşındı";
+                ozet = $"{masa.Ad} → {hedefMasa.Ad} · {v.SecilenKalemler.Count} ürün taşındı";
                 break;
 
             case "KalemIkram":
             case "KalemIptal":
-                var ham = await servis.AdisyonGetirAsync(AcikAdisyon(), ct)
+                var acik = await servis.AdisyonGetirAsync(AcikAdisyon(), ct)
                     ?? throw new WebKomutReddi("Adisyon bulunamadı.");
-                var acik = ham; // lambda yakalaması için tek kez atama
                 // Duplicate picks of one line are summed, e.g. two picks of 1 and 2 for the same
                 // line count as 3.
                 var secim = v.SecilenKalemler.GroupBy(x => x.KalemId)
@@ -430,7 +427,7 @@ internal static class WebKomutUygulayici
                 var sonucR = await servis.SiparisKaydetAsync(new SiparisKaydetIstegi
                 {
                     MasaId = masa.MasaId, AdisyonId = acik.AdisyonId, BeklenenSurum = acik.Surum,
-                    KasaId = kasa, PersonelId = personelId, OnaylayanPersonelId = ons, Kalemler = revize,
+                    KasaId = kasa, PersonelId = personelId, OnaylayanPersonelId = onay, Kalemler = revize,
                     // İkramın nedeni kalemde, iptalin nedeni istekte taşınır.
                     IptalSebebi = ikram ? null : v.Sebep
                 }, ct);
@@ -471,7 +468,7 @@ internal static class WebKomutUygulayici
                         kapat = await servis.HesapKapatAsync(new HesapKapatIstegi
                         {
                             AdisyonId = AcikAdisyon(), KasaId = kasa,
-                            PersonelId = personelId, OnaylayanPersonelId = ons
+                            PersonelId = personelId, OnaylayanPersonelId = onay
                         }, ct);
                         kapandi = true;
                     }
@@ -498,7 +495,7 @@ internal static class WebKomutUygulayici
                 var kapatSonucu = await servis.HesapKapatAsync(new HesapKapatIstegi
                 {
                     AdisyonId = AcikAdisyon(), KasaId = kasa, PersonelId = personelId,
-                    OnaylayanPersonelId = ons,
+                    OnaylayanPersonelId = onay,
                     KuponKodu = v.KuponKodu, DamgaKartiId = v.DamgaKartiId, MusteriId = v.MusteriId,
                     SonOdemeTuru = v.Odeme is null ? null : MasaOdemeTuru(v.Odeme.Tur),
                     SonOdemeIstekId = k.Id,
@@ -542,7 +539,7 @@ internal static class WebKomutUygulayici
             ?? throw new WebKomutReddi("Komut içeriği okunamadı.");
         var servis = new MasaSatisServisi(db, zaman);
         var onaylayan = await YetkiliPersonelAsync(db, ct);
-        Guid? ons = onaylayan == Guid.Empty ? null : onaylayan;
+        Guid? onay = onaylayan == Guid.Empty ? null : onaylayan;
         var simdi = zaman.GetUtcNow().UtcDateTime;
         var sonuc = new WebKomutSonucuDto(k.Id, true, null, simdi);
 
@@ -552,7 +549,7 @@ internal static class WebKomutUygulayici
                 // Aralıkla toplu masa ekleme (en fazla 200 masa); tanımlı numaralar atlanır,
                 // alan adı verildiyse bulunur ya da oluşturulur.
                 if (v.Baslangic is not { } bas || v.Bitis is not { } bit || bas < 1 || bit < bas || bit > 9999
-                    || bit - bas >= 200)
+                    || bit - bas >= MasaTanimIslemleri.AzamiToplu)
                     throw new WebKomutReddi("Geçerli bir aralık girin (ör. 1 – 10, en fazla 200 masa).");
                 // All existing numbers count, including virtual tables, so such numbers are
                 // skipped too.
@@ -565,11 +562,11 @@ internal static class WebKomutUygulayici
                     sonuc = sonuc with { Mesaj = "Bu aralıktaki masalar zaten tanımlı." };
                     return (sonuc, $"Masa {bas}–{bit}: zaten tanımlı");
                 }
-                var (alan, alanKat) = await AlanBulVeyaOlusturAsync(servis, v.Alan, personelId, ons, ct);
+                var (alan, alanKat) = await AlanBulVeyaOlusturAsync(servis, v.Alan, personelId, onay, ct);
                 foreach (var no in eklenecek)
                     await servis.MasaKaydetAsync(new MasaKaydetIstegi
                         { No = no, Bolum = v.Bolum, AlanId = alan?.AlanId, Aktif = true,
-                            PersonelId = personelId, OnaylayanPersonelId = ons }, ct);
+                            PersonelId = personelId, OnaylayanPersonelId = onay }, ct);
                 var alanMetni = alan is null ? "alansız" : alan.Ad + (alanKat ? " (yeni kat / alan)" : "");
                 var ozetToplu = $"{eklenecek.Count} masa eklendi: {alanMetni}.";
                 return (sonuc with { Mesaj = ozetToplu }, $"Masa {bas}–{bit} toplu ekleme · {ozetToplu}");
@@ -580,11 +577,11 @@ internal static class WebKomutUygulayici
                 // Only non-virtual tables are matched; when none exists a new table is created
                 // with this number.
                 var kayitliMasa = await db.Masalar.AsNoTracking().FirstOrDefaultAsync(m => m.No == no2 && !m.Sanal, ct);
-                var (alan2, alanKat2) = await AlanBulVeyaOlusturAsync(servis, v.Alan, personelId, ons, ct);
+                var (alan2, alanKat2) = await AlanBulVeyaOlusturAsync(servis, v.Alan, personelId, onay, ct);
                 var kaydedilen = await servis.MasaKaydetAsync(new MasaKaydetIstegi
                 {
                     MasaId = kayitliMasa?.Id, No = no2, Ad = v.Ad, Bolum = v.Bolum, AlanId = alan2?.AlanId,
-                    Aktif = true, PersonelId = personelId, OnaylayanPersonelId = ons
+                    Aktif = true, PersonelId = personelId, OnaylayanPersonelId = onay
                 }, ct);
                 var ozet = kaydedilen.Ad + " " + (kayitliMasa is null ? "eklendi" : "güncellendi")
                     + (alan2 is null ? " (alansız)." : " · " + alan2.Ad + (alanKat2 ? " (yeni kat / alan)" : "") + ".");
@@ -594,7 +591,7 @@ internal static class WebKomutUygulayici
                 if (v.MasaNo is not { } no3) throw new WebKomutReddi("Masa numarası yok.");
                 var silinenMasa = await db.Masalar.AsNoTracking().FirstOrDefaultAsync(m => m.No == no3 && !m.Sanal, ct)
                     ?? throw new WebKomutReddi($"Masa {no3} kasada bulunamadı.");
-                await servis.MasaSilAsync(silinenMasa.Id, personelId, ons, ct);
+                await servis.MasaSilAsync(silinenMasa.Id, personelId, onay, ct);
                 var ad3 = string.IsNullOrWhiteSpace(silinenMasa.Ad) ? "Masa " + no3 : silinenMasa.Ad;
                 return (sonuc with { Mesaj = ad3 + " silindi." }, ad3 + " silindi");
 
@@ -611,21 +608,21 @@ internal static class WebKomutUygulayici
                         ?? throw new WebKomutReddi($"'{v.EskiAlan.Trim()}' kat / alanı kasada bulunamadı.");
                     var rename = await servis.AlanKaydetAsync(new MasaAlaniKaydetIstegi
                         { AlanId = hedef.AlanId, Ad = v.Alan, Aktif = true,
-                            PersonelId = personelId, OnaylayanPersonelId = ons }, ct);
+                            PersonelId = personelId, OnaylayanPersonelId = onay }, ct);
                     return (sonuc with { Mesaj = $"Kat / alan yeniden adlandırıldı: {hedef.Ad} → {rename.Ad}." },
                         $"Kat / alan: {hedef.Ad} → {rename.Ad}");
                 }
-                var (alan4, alanKat4) = await AlanBulVeyaOlusturAsync(servis, v.Alan, personelId, ons, ct);
+                var (alan4, alanKat4) = await AlanBulVeyaOlusturAsync(servis, v.Alan, personelId, onay, ct);
                 // The helper cannot return null here because the name was checked above.
-                var almek = alanKat4 ? $"Kat / alan eklendi: {alan4!.Ad}." : $"'{alan4!.Ad}' kat / alanı zaten var.";
-                return (sonuc with { Mesaj = almek }, almek);
+                var alanMesaji = alanKat4 ? $"Kat / alan eklendi: {alan4!.Ad}." : $"'{alan4!.Ad}' kat / alanı zaten var.";
+                return (sonuc with { Mesaj = alanMesaji }, alanMesaji);
 
             case "AlanSil":
                 // Silinen alanın masaları alansız kalır.
                 var alanlar2 = await servis.AlanlariGetirAsync(true, ct);
                 var silinecek = alanlar2.FirstOrDefault(a => MasaTanimIslemleri.AdEsit(a.Ad, v.Alan))
                     ?? throw new WebKomutReddi($"'{v.Alan?.Trim()}' kat / alanı kasada bulunamadı.");
-                await servis.AlanSilAsync(silinecek.AlanId, personelId, ons, ct);
+                await servis.AlanSilAsync(silinecek.AlanId, personelId, onay, ct);
                 var mesaj = $"{silinecek.Ad} silindi; {silinecek.MasaSayisi} masa alansız kaldı.";
                 return (sonuc with { Mesaj = mesaj }, "Kat / alan silindi: " + silinecek.Ad);
 
