@@ -85,10 +85,10 @@ internal static class GuncelleyiciGirisi
     internal static string BaslatilacakExe(string hedef, string istenen)
     {
         string yeni = Path.Combine(hedef, YeniExeAdi);
-        string istenene = Path.Combine(hedef, istenen);
+        string istenenYol = Path.Combine(hedef, istenen);
         // Example: if "Eski.exe" was requested but only VelnoZo.exe exists in the folder,
         // VelnoZo.exe is returned.
-        return !File.Exists(istenene) && File.Exists(yeni) ? yeni : istenene;
+        return !File.Exists(istenenYol) && File.Exists(yeni) ? yeni : istenenYol;
     }
 
     /// <summary>
