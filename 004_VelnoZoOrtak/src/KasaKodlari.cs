@@ -56,22 +56,22 @@ public static class KasaKodlari
     /// </summary>
     public static string Siradaki(IEnumerable<string?> digerCihazKodlari)
     {
-        var en = 0;
-        var saklamak = 0;
+        var enBuyuk = 0;
+        var kodsuz = 0;
         foreach (var kod in digerCihazKodlari)
         {
             // Devices without a code each reserve a slot. For example, with codes K1 and K3 and
             // two null codes the result is K4; with K1 and three null codes it is also K4.
             if (kod is null)
             {
-                saklamak++;
+                kodsuz++;
             }
-            else if (Numara(kod) is { } n && n > en)
+            else if (Numara(kod) is { } n && n > enBuyuk)
             {
-                en = n;
+                enBuyuk = n;
             }
         }
 
-        return Uret(Math.Max(en, saklamak) + 1);
+        return Uret(Math.Max(enBuyuk, kodsuz) + 1);
     }
 }

@@ -166,7 +166,7 @@ public static class YapilanDonusturucu
                                                : $"{(d.EskiDeger ?? "—")} → {(d.YeniDeger ?? "—")}")
             : null;
 
-        var kayit = new YapilanKaydi
+        return new YapilanKaydi
         {
             Id = d.Id, ZamanUtc = d.ZamanUtc, Kaynak = YapilanKaynagi.Denetim, Tur = tur,
             PersonelAdi = string.IsNullOrWhiteSpace(d.PersonelAdi) ? "—" : d.PersonelAdi,
@@ -177,7 +177,6 @@ public static class YapilanDonusturucu
             SatisId = d.VarlikTuru == "Satis" ? d.VarlikId : null,
             AdisyonId = d.VarlikTuru == "Adisyon" ? d.VarlikId : null,
         };
-        return kayit;
     }
 
     /// <summary>Bir satış/iade fişini ortak görünüme dönüştürür (<b>özet/net ciro</b>).</summary>

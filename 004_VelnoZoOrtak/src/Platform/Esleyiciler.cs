@@ -129,7 +129,7 @@ internal sealed class YemeksepetiEsleyici : IPlatformEsleyici
     {
         // The order number must exist under one of these keys, or mapping throws
         // PlatformEslemeHatasi.
-        var prefix = J.Zorunlu(J.Metin(y, "token", "code", "id"), "token");
+        var siparisNo = J.Zorunlu(J.Metin(y, "token", "code", "id"), "token");
         // Only "pickup" in any case means pickup. When the type is missing it is treated as
         // delivery, and courier choice then depends on vendorDelivery being exactly true.
         var teslimat = (J.Metin(y, "expeditionType") ?? "delivery").ToLowerInvariant() == "pickup"
@@ -157,7 +157,7 @@ internal sealed class YemeksepetiEsleyici : IPlatformEsleyici
         var teslimattaki = J.Dizi(y, "price.deliveryFees").Sum(f => J.Kurus(J.Ondalik(f, "value")));
 
         return J.Tamamla(new PlatformSiparisDto(
-            Platform, prefix, J.Zaman(y, "createdAt") ?? DateTime.UtcNow,
+            Platform, siparisNo, J.Zaman(y, "createdAt") ?? DateTime.UtcNow,
             J.Birlestir(" ", J.Metin(y, "customer.firstName"), J.Metin(y, "customer.lastName")),
             J.Metin(y, "customer.mobilePhone"),
             J.Birlestir(", ",
@@ -220,7 +220,7 @@ internal sealed class GetirYemekEsleyici : IPlatformEsleyici
 
     public PlatformSiparisDto Siparis(JsonElement y)
     {
-        var prefix = J.Zorunlu(J.Metin(y, "id", "foodOrderId"), "id");
+        var siparisNo = J.Zorunlu(J.Metin(y, "id", "foodOrderId"), "id");
         var odemeMetin = (J.Metin(y, "paymentMethodText") ?? "").ToLower(CultureInfo.GetCultureInfo("tr-TR"));
         var odemeKod = (int)(J.Ondalik(y, "paymentMethod") ?? 1);
         // The free-text method is checked first, lowercased with Turkish culture so that "KAPIDA"
@@ -255,7 +255,7 @@ internal sealed class GetirYemekEsleyici : IPlatformEsleyici
             J.Mantik(y, "dropOffAtDoor") == true ? "Kapıya bırakın" : null);
 
         return J.Tamamla(new PlatformSiparisDto(
-            Platform, prefix,
+            Platform, siparisNo,
             J.Zaman(y, "checkoutDate", "createdAt") ?? DateTime.UtcNow,
             J.Metin(y, "client.name"),
             J.Metin(y, "client.contactPhoneNumber", "client.clientPhoneNumber"),

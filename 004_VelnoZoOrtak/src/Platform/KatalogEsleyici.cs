@@ -17,10 +17,10 @@ namespace VelnoZo.Ortak.Platform
             // A missing payment field counts as online. Matching is by substring on the
             // upper-cased text, and cash is tested first, so a value such as "CASH_ON_DELIVERY"
             // maps to KapidaNakit, not KapidaKart.
-            var str = (J.Metin(y, sema.Odeme) ?? "ONLINE").ToUpperInvariant();
-            var odeme = str.Contains("CASH", StringComparison.Ordinal) || str.Contains("NAKIT", StringComparison.Ordinal)
+            var odemeMetni = (J.Metin(y, sema.Odeme) ?? "ONLINE").ToUpperInvariant();
+            var odeme = odemeMetni.Contains("CASH", StringComparison.Ordinal) || odemeMetni.Contains("NAKIT", StringComparison.Ordinal)
                 ? PlatformOdemeTuru.KapidaNakit
-                : str.Contains("DELIVERY", StringComparison.Ordinal) || str.Contains("KAPIDA", StringComparison.Ordinal)
+                : odemeMetni.Contains("DELIVERY", StringComparison.Ordinal) || odemeMetni.Contains("KAPIDA", StringComparison.Ordinal)
                     ? PlatformOdemeTuru.KapidaKart : PlatformOdemeTuru.Online;
             // A missing delivery field means the platform's own courier. "VENDOR" must match
             // exactly, while the other words match as substrings.

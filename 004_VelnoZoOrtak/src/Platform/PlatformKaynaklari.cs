@@ -46,7 +46,7 @@ public sealed record TerminalYonlendirmeDto(
     IReadOnlyList<string> Kaynaklar,
     IReadOnlyList<string> SiparisSahibiPlatformlar)
 {
-    /// <summary>Terminalin bildirim kabul edip edemeyecegi; varsayilan true.</summary>
+    /// <summary>Terminalin, siparis sahibi olmadigi platformun siparisini kabul edip edemeyecegi; varsayilan true.</summary>
     public bool KabulEdebilir { get; init; } = true;
 }
 

@@ -48,7 +48,7 @@ public static class PlatformTestSiparisleri
         string tel = "0532" + rastgele.Next(1_000_000, 9_999_999).ToString(CultureInfo.InvariantCulture);
         string sokak = Sokaklar[rastgele.Next(Sokaklar.Length)];
         string ilce = Ilceler[rastgele.Next(Ilceler.Length)];
-        string? not_ = rastgele.Next(3) == 0 ? Notlar[rastgele.Next(Notlar.Length)] : null;
+        string? siparisNotu = rastgele.Next(3) == 0 ? Notlar[rastgele.Next(Notlar.Length)] : null;
         // Next(1, 4) gives 1 to 3, so only enum values 1 to 3 are produced. The ternaries below
         // treat every value that is not matched explicitly as the last case.
         var odeme = (PlatformOdemeTuru)rastgele.Next(1, 4);
@@ -98,7 +98,7 @@ public static class PlatformTestSiparisleri
                         ["grandTotal"] = Tutar(toplam).ToString(CultureInfo.InvariantCulture), ["commission"] = Tutar(komisyon).ToString(CultureInfo.InvariantCulture),
                         ["deliveryFees"] = new JsonArray(new JsonObject { ["name"] = "Teslimat", ["value"] = Tutar(teslimatUcreti) }),
                     },
-                    ["comments"] = new JsonObject { ["customerComment"] = not_ },
+                    ["comments"] = new JsonObject { ["customerComment"] = siparisNotu },
                     ["products"] = new JsonArray(secimler.Select(s => (JsonNode)new JsonObject
                     {
                         // This platform's shape carries quantity and prices as strings, whereas
@@ -116,7 +116,7 @@ public static class PlatformTestSiparisleri
                 {
                     ["id"] = "64" + no + "ab", ["confirmationId"] = kod, ["checkoutDate"] = zaman.ToString("O", CultureInfo.InvariantCulture),
                     ["client"] = new JsonObject { ["name"] = ad, ["contactPhoneNumber"] = tel, ["deliveryAddress"] = new JsonObject { ["address"] = sokak, ["doorNo"] = kapiNo, ["floor"] = kat, ["district"] = ilce, ["city"] = "Ankara", ["description"] = "Market karşısı" } },
-                    ["clientNote"] = not_, ["doNotKnock"] = rastgele.Next(2) == 0,
+                    ["clientNote"] = siparisNotu, ["doNotKnock"] = rastgele.Next(2) == 0,
                     ["paymentMethod"] = odeme == PlatformOdemeTuru.KapidaNakit ? 3 : odeme == PlatformOdemeTuru.KapidaKart ? 4 : 1,
                     ["paymentMethodText"] = new JsonObject { ["tr"] = odeme == PlatformOdemeTuru.KapidaNakit ? "Kapıda Nakit" : odeme == PlatformOdemeTuru.KapidaKart ? "Kapıda Kredi Kartı" : "Online Kredi/Banka Kartı" },
                     ["deliveryType"] = teslimat == PlatformTeslimatTuru.RestoranKuryesi ? 2 : teslimat == PlatformTeslimatTuru.GelAl ? 3 : 1,
@@ -136,7 +136,7 @@ public static class PlatformTestSiparisleri
                     ["id"] = "pkg-" + no, ["orderNumber"] = kod, ["packageCreationDate"] = new DateTimeOffset(zaman).ToUnixTimeMilliseconds(),
                     ["customer"] = new JsonObject { ["firstName"] = ad.Split(' ')[0], ["lastName"] = ad.Split(' ')[1] },
                     ["address"] = new JsonObject { ["address1"] = sokak, ["doorNumber"] = kapiNo, ["floor"] = kat, ["district"] = ilce, ["city"] = "İzmir", ["phone"] = tel, ["addressDescription"] = "Mavi kapı" },
-                    ["customerNote"] = not_,
+                    ["customerNote"] = siparisNotu,
                     ["payment"] = new JsonObject { ["paymentType"] = odeme == PlatformOdemeTuru.KapidaNakit ? "PAY_WITH_ON_DELIVERY_CASH" : odeme == PlatformOdemeTuru.KapidaKart ? "PAY_WITH_ON_DELIVERY_CARD" : "PAY_WITH_CARD" },
                     ["deliveryType"] = teslimat == PlatformTeslimatTuru.RestoranKuryesi ? "STORE" : teslimat == PlatformTeslimatTuru.GelAl ? "PICKUP" : "GO",
                     ["grossAmount"] = Tutar(ara), ["totalDiscount"] = Tutar(indirim), ["deliveryFee"] = Tutar(teslimatUcreti), ["totalPrice"] = Tutar(toplam), ["commission"] = Tutar(komisyon),
@@ -156,7 +156,7 @@ public static class PlatformTestSiparisleri
             case "VelnoZoKurye":
                 return JsonSerializer.SerializeToNode(new PlatformSiparisDto(
                     "VelnoZoKurye", "BBK-" + no, zaman, ad, tel,
-                    $"{sokak} No:{kapiNo} Kat:{kat}, {ilce}", "Site içi B blok", not_, odeme, teslimat, ara, indirim, teslimatUcreti, toplam, null,
+                    $"{sokak} No:{kapiNo} Kat:{kat}, {ilce}", "Site içi B blok", siparisNotu, odeme, teslimat, ara, indirim, teslimatUcreti, toplam, null,
                     secimler.Select(s => new PlatformKalemDto(s.Oge.Kod, s.Oge.Ad, s.Adet * 1000L, s.Oge.Fiyat, s.Secenekler, s.Not)).ToList()) { KisaKod = kod },
                     new JsonSerializerOptions(JsonSerializerDefaults.Web))!.ToJsonString();
             default: throw new PlatformEslemeHatasi("Platform tanınmadı.");
@@ -171,7 +171,7 @@ public static class PlatformTestSiparisleri
                 [s.Id[0]] = "T" + no, [s.Kod[0]] = kod, [s.Zaman[0]] = zaman.ToString("O", CultureInfo.InvariantCulture),
                 [s.Odeme[0]] = odeme == PlatformOdemeTuru.KapidaNakit ? "CASH" : odeme == PlatformOdemeTuru.KapidaKart ? "CARD_ON_DELIVERY" : "ONLINE",
                 [s.Teslimat[0]] = teslimat == PlatformTeslimatTuru.RestoranKuryesi ? "RESTAURANT" : teslimat == PlatformTeslimatTuru.GelAl ? "PICKUP" : "PLATFORM",
-                [s.Ara[0]] = Tutar(ara), [s.Indirim[0]] = Tutar(indirim), [s.TeslimatUcreti[0]] = Tutar(teslimatUcreti), [s.Toplam[0]] = Tutar(toplam), [s.Komisyon[0]] = Tutar(komisyon), [s.Not[0]] = not_,
+                [s.Ara[0]] = Tutar(ara), [s.Indirim[0]] = Tutar(indirim), [s.TeslimatUcreti[0]] = Tutar(teslimatUcreti), [s.Toplam[0]] = Tutar(toplam), [s.Komisyon[0]] = Tutar(komisyon), [s.Not[0]] = siparisNotu,
                 [s.Kalemler[0]] = new JsonArray(secimler.Select(x => (JsonNode)new JsonObject
                 {
                     [s.KalemId[0]] = x.Oge.Kod, [s.KalemAd[0]] = x.Oge.Ad, [s.KalemAdet[0]] = x.Adet, [s.KalemFiyat[0]] = Tutar(x.Oge.Fiyat), [s.KalemNot[0]] = x.Not,

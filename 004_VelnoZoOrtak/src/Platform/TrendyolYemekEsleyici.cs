@@ -17,7 +17,7 @@ internal sealed class TrendyolYemekEsleyici : IPlatformEsleyici
 
     public PlatformSiparisDto Siparis(JsonElement y)
     {
-        string oNumber = Zorunlu(Metin(y, "id", "packageId"), "id");
+        string siparisNo = Zorunlu(Metin(y, "id", "packageId"), "id");
         string paymentRaw = (Metin(y, "payment.paymentType", "paymentType") ?? "PAY_WITH_CARD").ToUpperInvariant();
         // CASH is tested before ON_DELIVERY, so any type containing CASH maps to cash; anything
         // unmatched, including a missing type, is treated as online.
@@ -60,7 +60,7 @@ internal sealed class TrendyolYemekEsleyici : IPlatformEsleyici
                 adet * 1000L, Kurus(Ondalik(l, "price")), secenekler, Metin(l, "note")));
         }
 
-        return Tamamla(new PlatformSiparisDto(Platform, oNumber,
+        return Tamamla(new PlatformSiparisDto(Platform, siparisNo,
             Zaman(y, "packageCreationDate", "orderDate") ?? DateTime.UtcNow,
             Birlestir(" ", Metin(y, "customer.firstName"), Metin(y, "customer.lastName")),
             Metin(y, "address.phone", "customer.phone"),

@@ -83,20 +83,20 @@ public static class SepetHesabi
         }
 
         // Damga — kullanılamıyorsa indirim 0, sebebi tutanağa yazılır.
-        string? damgaKartiAdi = null;
+        string? damgaHatasi = null;
         long damgaKartiIndirimi = 0;
         if (damgaKartiId is { } dkId)
         {
             var dk = katalog.DamgaKartlari.FirstOrDefault(x => x.Id == dkId);
             if (dk is null)
-                damgaKartiAdi = "Damga kartı bulunamadı ya da pasif.";
+                damgaHatasi = "Damga kartı bulunamadı ya da pasif.";
             else if (musteriId is not { } mId)
-                damgaKartiAdi = "Damga kullanmak için müşteri seçilmelidir.";
+                damgaHatasi = "Damga kullanmak için müşteri seçilmelidir.";
             else
             {
                 var bakiye = katalog.MusteriDamgalari.Where(x => x.MusteriId == mId && x.DamgaKartiId == dk.Id).Sum(x => x.Bakiye);
                 if (bakiye < dk.GerekenDamga)
-                    damgaKartiAdi = $"'{dk.Ad}' için yeterli damga yok ({bakiye}/{dk.GerekenDamga}).";
+                    damgaHatasi = $"'{dk.Ad}' için yeterli damga yok ({bakiye}/{dk.GerekenDamga}).";
                 else
                 {
                     // The stamp reward is the cheapest unit price among valid in-scope lines of at
@@ -108,14 +108,14 @@ public static class SepetHesabi
                         .DefaultIfEmpty(0)
                         .Min();
                     if (damgaKartiIndirimi <= 0)
-                        damgaKartiAdi = $"Sepette '{dk.Ad}' kapsamında ürün yok.";
+                        damgaHatasi = $"Sepette '{dk.Ad}' kapsamında ürün yok.";
                 }
             }
-            // Any failure message voids the stamp discount, and the message also serves as the
-            // card-name field of the result.
-            if (damgaKartiAdi is not null)
+            // Any failure message voids the stamp discount and is returned as the result's
+            // DamgaHatasi.
+            if (damgaHatasi is not null)
             {
-                tutanaklar.Add(damgaKartiAdi);
+                tutanaklar.Add(damgaHatasi);
                 damgaKartiIndirimi = 0;
             }
         }
@@ -132,7 +132,7 @@ public static class SepetHesabi
             tutanaklar.Add("Fiş tutarı sıfır olamaz.");
 
         return new SepetSonucu(satirlar, brut, kampanyaIndirimi, satirIndirimi, fisIndirimi,
-            kod, kuponIndirimi, red, damgaKartiId, damgaKartiIndirimi, damgaKartiAdi,
+            kod, kuponIndirimi, red, damgaKartiId, damgaKartiIndirimi, damgaHatasi,
             net, fisTutari, tutanaklar.Distinct().ToList());
     }
 
@@ -257,13 +257,13 @@ public static class SepetHesabi
     public static long KuponIndirimi(int tur, long deger, long azami, long sepetNet)
     {
         if (sepetNet <= 0) return 0;
-        var hom = tur == 1
+        var indirim = tur == 1
             ? (long)Math.Round((decimal)sepetNet * deger / 10000, MidpointRounding.AwayFromZero)
             : deger;
-        if (tur == 1 && azami > 0) hom = Math.Min(hom, azami);
+        if (tur == 1 && azami > 0) indirim = Math.Min(indirim, azami);
         // The result is capped at net minus one, so a coupon never brings the basket to zero. For
         // example, net 500 with a 1000 fixed coupon gives 499.
-        return Math.Clamp(hom, 0, sepetNet - 1);
+        return Math.Clamp(indirim, 0, sepetNet - 1);
     }
 
     private static bool DamgaKapsaminda(DamgaKartiOzetDto k, UrunDto u)
@@ -275,7 +275,7 @@ public static class SepetHesabi
         IEnumerable<KampanyaOzetDto> kurallar, Guid urunId, string kategoriAdi,
         long miktar, long birimFiyat, bool ondalikli, DateTime yerel)
     {
-        (KampanyaOzetDto Kampanya, long Indirim)? en = null;
+        (KampanyaOzetDto Kampanya, long Indirim)? enIyi = null;
         foreach (var k in kurallar)
         {
             if (!k.Aktif || !KapsamUygun(k, urunId, kategoriAdi) || !ZamanUygun(k, yerel)) continue;
@@ -283,10 +283,10 @@ public static class SepetHesabi
             if (indirim <= 0) continue;
             // On equal discount, higher priority wins, then the ordinal-smaller name, then the
             // smaller Guid, so the choice does not depend on list order.
-            if (en is null || indirim > en.Value.Indirim || (indirim == en.Value.Indirim && Oncelikli(k, en.Value.Kampanya)))
-                en = (k, indirim);
+            if (enIyi is null || indirim > enIyi.Value.Indirim || (indirim == enIyi.Value.Indirim && Oncelikli(k, enIyi.Value.Kampanya)))
+                enIyi = (k, indirim);
         }
-        return en;
+        return enIyi;
     }
 
     private static bool Oncelikli(KampanyaOzetDto a, KampanyaOzetDto b)
