@@ -14,8 +14,8 @@ public static class EtiketSablonu
         // The height is estimated at 28 dots per line, plus 220 for a QR code and 40 of margin,
         // then divided by 8 dots per mm. For example, 5 lines with no QR give 180/8 + 4 = 26,
         // which the 30 mm minimum raises to 30 mm.
-        var toplamMetin = satirlar.Count * 28 + (qr == null ? 0 : 220) + 40;
-        var yukseklik = Math.Max(30, toplamMetin / 8 + 4);
+        var toplamNokta = satirlar.Count * 28 + (qr == null ? 0 : 220) + 40;
+        var yukseklik = Math.Max(30, toplamNokta / 8 + 4);
         var sb = new StringBuilder();
         sb.Append(CultureInfo.InvariantCulture,
             $"SIZE {genislikMm} mm,{yukseklik} mm\r\nGAP 2 mm,0 mm\r\nCODEPAGE UTF-8\r\nDIRECTION 1\r\nCLS\r\n");

@@ -9,17 +9,17 @@ public sealed class EtiketYazici : IFisYazici
 {
     readonly IYaziciBaglantisi _baglanti;
     readonly YaziciDili _dil;
-    readonly FisSablonSecenekleri _s;
+    readonly FisSablonSecenekleri _secenekler;
     /// <summary>
     /// Any paper size other than Mm58 is treated as 80 mm.
     /// </summary>
-    int GenislikMm => _s.KagitGenisligi == KagitGenisligi.Mm58 ? 58 : 80;
+    int GenislikMm => _secenekler.KagitGenisligi == KagitGenisligi.Mm58 ? 58 : 80;
 
     public EtiketYazici(IYaziciBaglantisi baglanti, YaziciDili dil, FisSablonSecenekleri? secenekler = null)
     {
         this._baglanti = baglanti;
         this._dil = dil;
-        _s = secenekler ?? new FisSablonSecenekleri();
+        _secenekler = secenekler ?? new FisSablonSecenekleri();
     }
 
     /// <summary>
@@ -42,7 +42,7 @@ public sealed class EtiketYazici : IFisYazici
     }
 
     public Task YazdirAsync(FisVerisi fis, CancellationToken ct = default)
-        => Gonder(Uret(EscPosFisSablonu.MetinOlustur(fis, _s)), "Fiş etiket yazıcısına basılamadı.", ct);
+        => Gonder(Uret(EscPosFisSablonu.MetinOlustur(fis, _secenekler)), "Fiş etiket yazıcısına basılamadı.", ct);
 
     /// <summary>
     /// Returns a faulted task rather than throwing, so callers see the error only when they await.
@@ -57,5 +57,5 @@ public sealed class EtiketYazici : IFisYazici
         => Gonder(Uret([baslik, .. satirlar], adres), "QR etiketi basılamadı.", ct);
 
     public Task HazirlikFisiYazdirAsync(HazirlikFisi fis, CancellationToken ct = default)
-        => Gonder(Uret(EscPosFisSablonu.HazirlikMetniOlustur(fis, _s)), "Hazırlık fişi basılamadı.", ct);
+        => Gonder(Uret(EscPosFisSablonu.HazirlikMetniOlustur(fis, _secenekler)), "Hazırlık fişi basılamadı.", ct);
 }

@@ -7,18 +7,18 @@ namespace VelnoZo.Donanim;
 public sealed class SeriPortYaziciBaglantisi : IYaziciBaglantisi
 {
     private readonly string _portAdi;
-    private readonly Func<ISeriPort> _portAc;
+    private readonly Func<ISeriPort> _portFabrikasi;
 
     public SeriPortYaziciBaglantisi(string portAdi)
         : this(portAdi, () => new SerialPortAdaptoru(new SeriPortAyari(
             portAdi, 9600, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.One))) { }
 
-    internal SeriPortYaziciBaglantisi(string portAdi, Func<ISeriPort> portAc)
+    internal SeriPortYaziciBaglantisi(string portAdi, Func<ISeriPort> portFabrikasi)
     {
         if (string.IsNullOrWhiteSpace(portAdi))
             throw new ArgumentException("Seri port adı boş olamaz.", nameof(portAdi));
         _portAdi = portAdi;
-        _portAc = portAc;
+        _portFabrikasi = portFabrikasi;
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ public sealed class SeriPortYaziciBaglantisi : IYaziciBaglantisi
         {
             try
             {
-                using var port = _portAc();
+                using var port = _portFabrikasi();
                 port.Ac();
                 port.Yaz(veri);
                 port.Kapat();

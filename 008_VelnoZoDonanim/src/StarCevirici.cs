@@ -47,10 +47,10 @@ public static class StarCevirici
                         // The style byte is split into separate commands: bit 8 sets bold, bit 16
                         // sets double height and bit 32 sets double width. For example, 0x18 turns
                         // on bold and double height and turns off double width.
-                        var nb = Al(2);
-                        cikti.AddRange(new byte[] { 0x1B, (byte)((nb & 8) != 0 ? 0x45 : 0x46) });
-                        cikti.AddRange(new byte[] { 0x1B, 0x68, (byte)((nb & 16) != 0 ? 1 : 0) });
-                        cikti.AddRange(new byte[] { 0x1B, 0x57, (byte)((nb & 32) != 0 ? 1 : 0) });
+                        var stil = Al(2);
+                        cikti.AddRange(new byte[] { 0x1B, (byte)((stil & 8) != 0 ? 0x45 : 0x46) });
+                        cikti.AddRange(new byte[] { 0x1B, 0x68, (byte)((stil & 16) != 0 ? 1 : 0) });
+                        cikti.AddRange(new byte[] { 0x1B, 0x57, (byte)((stil & 32) != 0 ? 1 : 0) });
                         i += 3;
                         continue;
                     case 0x64: // satır besleme (n satır) — Star ESC a n

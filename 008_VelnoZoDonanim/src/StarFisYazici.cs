@@ -4,12 +4,12 @@ namespace VelnoZo.Donanim;
 public sealed class StarFisYazici : IFisYazici
 {
     readonly IYaziciBaglantisi _baglanti;
-    readonly FisSablonSecenekleri _s;
+    readonly FisSablonSecenekleri _secenekler;
 
     public StarFisYazici(IYaziciBaglantisi baglanti, FisSablonSecenekleri? secenekler = null)
     {
         _baglanti = baglanti;
-        _s = secenekler ?? new FisSablonSecenekleri();
+        _secenekler = secenekler ?? new FisSablonSecenekleri();
     }
 
     /// <summary>
@@ -25,13 +25,13 @@ public sealed class StarFisYazici : IFisYazici
     }
 
     public Task YazdirAsync(FisVerisi fis, CancellationToken ct = default)
-        => Gonder(EscPosFisSablonu.Olustur(fis, _s), "Fiş yazdırılamadı (Star).", ct);
+        => Gonder(EscPosFisSablonu.Olustur(fis, _secenekler), "Fiş yazdırılamadı (Star).", ct);
     public Task CekmeceAcAsync(CancellationToken ct = default)
-        => Gonder(EscPosFisSablonu.CekmeceAcmaKomutu(_s.CekmecePini), "Çekmece açılamadı (Star).", ct);
+        => Gonder(EscPosFisSablonu.CekmeceAcmaKomutu(_secenekler.CekmecePini), "Çekmece açılamadı (Star).", ct);
     public Task RaporYazdirAsync(string baslik, IReadOnlyList<string> satirlar, CancellationToken ct = default)
-        => Gonder(EscPosFisSablonu.RaporOlustur(baslik, satirlar, _s), "Rapor yazdırılamadı (Star).", ct);
+        => Gonder(EscPosFisSablonu.RaporOlustur(baslik, satirlar, _secenekler), "Rapor yazdırılamadı (Star).", ct);
     public Task QrEtiketiYazdirAsync(string baslik, string adres, IReadOnlyList<string> satirlar, CancellationToken ct = default)
-        => Gonder(EscPosFisSablonu.QrEtiketiOlustur(baslik, adres, satirlar, _s), "QR etiketi yazdırılamadı (Star).", ct);
+        => Gonder(EscPosFisSablonu.QrEtiketiOlustur(baslik, adres, satirlar, _secenekler), "QR etiketi yazdırılamadı (Star).", ct);
     public Task HazirlikFisiYazdirAsync(HazirlikFisi fis, CancellationToken ct = default)
-        => Gonder(EscPosFisSablonu.HazirlikOlustur(fis, _s), "Hazırlık fişi yazdırılamadı (Star).", ct);
+        => Gonder(EscPosFisSablonu.HazirlikOlustur(fis, _secenekler), "Hazırlık fişi yazdırılamadı (Star).", ct);
 }

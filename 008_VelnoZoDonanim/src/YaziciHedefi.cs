@@ -33,11 +33,11 @@ public static partial class YaziciHedefi
         int port = 9100;
         // Only the part after the last colon is tried as a port. If it is not a number from 1 to
         // 65535, the whole string is kept as the address and the port stays 9100.
-        var sonIki = h.LastIndexOf(':');
-        if (sonIki > 0 && int.TryParse(h[(sonIki + 1)..], NumberStyles.None, CultureInfo.InvariantCulture, out var p)
+        var sonIkiNokta = h.LastIndexOf(':');
+        if (sonIkiNokta > 0 && int.TryParse(h[(sonIkiNokta + 1)..], NumberStyles.None, CultureInfo.InvariantCulture, out var p)
             && p is > 0 and < 65536)
         {
-            adres = h[..sonIki];
+            adres = h[..sonIkiNokta];
             port = p;
         }
 
