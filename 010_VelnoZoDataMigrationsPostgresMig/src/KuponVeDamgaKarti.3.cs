@@ -1,8 +1,0 @@
-namespace VelnoZo.Data.Migrations.Postgres.Migrations
-{
-    using Microsoft.EntityFrameworkCore.Migrations;
-
-    public partial class KuponVeDamgaKarti : Migration
-    {
-    }
-}
