@@ -307,7 +307,7 @@ public sealed partial class IadeViewModel : ObservableObject
             }
             catch (IadeIslemException ex) when (ex.Kod == IadeHataKodu.YoneticiOnayiGerekli)
             {
-                // İsteyenin iade yetkisi yok, istekte onaylayan da yok (model §14.3):
+                // İsteyenin iade yetkisi yok, istekte onaylayan da yok:
                 // yönetici şifresi/parmağı aynen burada istenir, sonra iade tekrar denenir.
                 var onayci = await _onay.OnayIsteAsync(ex.Message, Yetki.Iade);
                 if (onayci is null)
@@ -325,7 +325,7 @@ public sealed partial class IadeViewModel : ObservableObject
             // for SonIade.IadeId.
             _sonFis = null;
             // Yeni bir iade fişi artık mümkün; öncekinin istek kimliği tekrar kullanılırsa
-            // IadeKaynakSatirId benzersiz ek indeksi 23505 ile reddeder (Faz 4 dersi).
+            // IadeKaynakSatirId benzersiz ek indeksi 23505 ile reddeder.
             IstekId = UuidV7.Yeni();
 
             var odemeOzeti = string.Join(", ", sonuc.Odemeler.Select(

@@ -11,10 +11,10 @@ using CommunityToolkit.Mvvm.ComponentModel;
 namespace VelnoZo.Sunum.MasaSatis;
 
 /// <summary>
-/// Adisyonun bir satırı — ekranın, repository'ninkinden bağımsız temsili
-/// (KİM Dalı 3 ders 3). Her satır yeni, kayıtlı-dokunulmamış ya da kayıtlı-
+/// Adisyonun bir satırı — ekranın, repository'ninkinden bağımsız temsili.
+/// Her satır yeni, kayıtlı-dokunulmamış ya da kayıtlı-
 /// değiştirilmiş durumdadır; "Kaydet" yalnızca üçüncüyü (<see cref="DegistiMi"/>)
-/// <see cref="AdisyonKalemiEylemi.Duzenle"/> olarak imzalar — Dalı 2'deki
+/// <see cref="AdisyonKalemiEylemi.Duzenle"/> olarak imzalar — kayıtlı satıra
 /// "dokunma" yasağı korunur.
 /// </summary>
 public sealed partial class AdisyonSatiriViewModel : ObservableObject
@@ -182,7 +182,7 @@ public sealed partial class AdisyonSatiriViewModel : ObservableObject
     /// satırlarda kayıttan okunur.</summary>
     public IReadOnlyList<SepetOzelligi> Ozellikler { get; private init; } = [];
 
-    /// <summary>Ekleyen personel — satırın kendi özelliği (Dalı 14).</summary>
+    /// <summary>Ekleyen personel — satırın kendi özelliği.</summary>
     public string EkleyenPersonel { get; private init; } = string.Empty;
 
     /// <summary>
@@ -314,8 +314,7 @@ public sealed partial class AdisyonSatiriViewModel : ObservableObject
     public partial bool Secili { get; set; }
 
     /// <summary>Yeni satırda kaydedilecek özellikler (<see cref="AdisyonKalemiEylemi.Ekle"/>);
-    /// kayıtlı satırda boş gider — tarif ödenmiş tarihçe üzerinden değiştirilmez
-    /// (Dalı 1 ders 5).</summary>
+    /// kayıtlı satırda boş gider — tarif ödenmiş tarihçe üzerinden değiştirilmez.</summary>
     public KalemGirdisi Girdi() => new()
     {
         KalemId = KalemId,

@@ -61,7 +61,7 @@ public sealed class BolumYazdirici
     {
         _saglayici = saglayici ?? throw new ArgumentNullException(nameof(saglayici));
         _ayar = ayarlar ?? throw new ArgumentNullException(nameof(ayarlar));
-        // Hazırlık fişleri ödeme fişleriyle aynı kuyruk ardışıklığına girer (#7); yoksa doğrudan.
+        // Hazırlık fişleri ödeme fişleriyle aynı kuyruk ardışıklığına girer; yoksa doğrudan.
         _kuyruk = kuyruk;
         _ekran = ekran;
     }

@@ -3,8 +3,7 @@ using VelnoZo.Donanim;
 namespace VelnoZo.Sunum.MasaSatis;
 
 /// <summary>
-/// Fiş bölümünden → o bölümün aktif yazıcı sürücüsü (KİM Dalı 17 ders 1
-/// "Tasarım", KİM #1016 — iki ayrı yazıcı).
+/// Fiş bölümünden → o bölümün aktif yazıcı sürücüsü (iki ayrı yazıcı).
 /// </summary>
 public interface IBolumYaziciSaglayici
 {

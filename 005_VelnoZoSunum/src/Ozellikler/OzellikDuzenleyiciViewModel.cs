@@ -7,7 +7,7 @@ using CommunityToolkit.Mvvm.Input;
 namespace VelnoZo.Sunum.Ozellikler;
 
 /// <summary>
-/// Ürün kartı seçim kutucukları editörü (12a).
+/// Ürün kartı seçim kutucukları editörü.
 /// </summary>
 public sealed partial class OzellikDuzenleyiciViewModel : ObservableObject
 {
@@ -15,10 +15,10 @@ public sealed partial class OzellikDuzenleyiciViewModel : ObservableObject
 
     public ObservableCollection<OzellikDuzenSatiri> Satirlar { get; } = new();
 
-    /// <summary>Büfe şablonları (12c/4) — seçilip "şablondan ekle" ile mevcut listeye eklenir.</summary>
+    /// <summary>Büfe şablonları — seçilip "şablondan ekle" ile mevcut listeye eklenir.</summary>
     public ObservableCollection<OzellikSablonKarti> Sablonlar { get; } = new();
 
-    /// <summary>Grup kuralları (12b) — grup başına seçilebilecek en az/en çok.</summary>
+    /// <summary>Grup kuralları — grup başına seçilebilecek en az/en çok.</summary>
     public ObservableCollection<OzellikGrubuDuzenSatiri> GrupKurallari { get; } = new();
 
     [ObservableProperty]
@@ -95,7 +95,7 @@ public sealed partial class OzellikDuzenleyiciViewModel : ObservableObject
     /// <summary>En az bir büfe şablonu var mı (şablon bölümünün açık gösterilmesi için)?</summary>
     public bool SablonVar => Sablonlar.Count > 0;
 
-    /// <summary>12b kapı özeti (Kart Ayarları sekmesi başlığı için): "3 özellik · 1 ücretli · en az bir seçim zorunlu".</summary>
+    /// <summary>Kapı özeti (Kart Ayarları sekmesi başlığı için): "3 özellik · 1 ücretli · en az bir seçim zorunlu".</summary>
     public string OzetMetni
     {
         get
@@ -147,7 +147,7 @@ public sealed partial class OzellikDuzenleyiciViewModel : ObservableObject
         OnPropertyChanged(nameof(OzetMetni));
     }
 
-    /// <summary>Büfe şablonu editöre yüklenir (4): şablonun özellik satırları ve grup kuralları.</summary>
+    /// <summary>Büfe şablonu editöre yüklenir: şablonun özellik satırları ve grup kuralları.</summary>
     public void SablonYukle(OzellikSablonKarti sablon)
     {
         // A template is loaded like a product with an empty id and active set to true. Yukle then
@@ -159,7 +159,7 @@ public sealed partial class OzellikDuzenleyiciViewModel : ObservableObject
     /// <summary>Son yüklemede karttan gelen satırların kimlikleri.</summary>
     public IReadOnlySet<Guid> YuklenenIdler => _yuklenenIdler;
 
-    /// <summary>Büfe şablonları (12c/4) — seçili şablonu korur.</summary>
+    /// <summary>Büfe şablonları — seçili şablonu korur.</summary>
     public void SablonlariAyarla(IEnumerable<OzellikSablonKarti> sablonlar)
     {
         var secili = SeciliSablon?.Id;
@@ -311,7 +311,7 @@ public sealed partial class OzellikDuzenleyiciViewModel : ObservableObject
         return sonuc;
     }
 
-    /// <summary>Grup kurallarının güncel hâli (12b); geçersiz sayıda null + Hata.</summary>
+    /// <summary>Grup kurallarının güncel hâli; geçersiz sayıda null + Hata.</summary>
     public IReadOnlyList<OzellikGrubuKurali>? OkuGruplar()
     {
         // The rules are refreshed first, so the list returned always matches the groups currently
