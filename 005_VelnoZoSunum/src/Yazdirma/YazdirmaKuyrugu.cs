@@ -5,7 +5,6 @@ using Microsoft.EntityFrameworkCore;
 using VelnoZo.Sunum.MasaSatis;
 
 using System.Text.Json;
-using YZ = VelnoZo.Data.Varliklar.YazdirmaDurumu;
 
 namespace VelnoZo.Sunum.Yazdirma;
 
@@ -98,7 +97,7 @@ public sealed partial class YazdirmaKuyrugu
         is_.SonDenemeZamani = simdi;
         if (hata is null)
         {
-            is_.Durum = YZ.Basildi;
+            is_.Durum = YazdirmaDurumu.Basildi;
             is_.BasilmaZamani = simdi;
             is_.SonHata = null;
         }
@@ -106,7 +105,7 @@ public sealed partial class YazdirmaKuyrugu
         {
             is_.SonHata = Kisalt(hata, 500);
             // Hazırlık işi AzamiDeneme'ye kadar yeniden denenir; fiş hemen başarısız sayılır.
-            is_.Durum = is_.Tur == YazdirmaTuru.Hazirlik && is_.Deneme < AzamiDeneme ? YZ.Bekliyor : YZ.Basarisiz;
+            is_.Durum = is_.Tur == YazdirmaTuru.Hazirlik && is_.Deneme < AzamiDeneme ? YazdirmaDurumu.Bekliyor : YazdirmaDurumu.Basarisiz;
         }
         await KaydetAsync(is_, ct);
         await DurumuYenileAsync(ct);
@@ -172,7 +171,7 @@ public sealed partial class YazdirmaKuyrugu
         await using (var db = await _fabrika.CreateDbContextAsync(ct))
         {
             var aday = await db.YazdirmaIsleri.AsNoTracking()
-                .Where(i => i.Durum == YZ.Bekliyor).OrderBy(i => i.OlusturmaZamani).ToListAsync(ct);
+                .Where(i => i.Durum == YazdirmaDurumu.Bekliyor).OrderBy(i => i.OlusturmaZamani).ToListAsync(ct);
             // The wait check runs in memory on the pending rows, because BeklemeSuresi is a C#
             // method that cannot become part of the query. A job that has never been tried waits
             // from its creation time, so the caller that saved it makes the first attempt.
@@ -185,7 +184,7 @@ public sealed partial class YazdirmaKuyrugu
             // measured from OlusturmaZamani, not from the print time, so a job created 8 days ago
             // and printed today is still removed.
             await db.YazdirmaIsleri.Where(i =>
-                (i.Durum == YZ.Basildi || i.Durum == YZ.Iptal) && i.OlusturmaZamani < esik
+                (i.Durum == YazdirmaDurumu.Basildi || i.Durum == YazdirmaDurumu.Iptal) && i.OlusturmaZamani < esik
             ).ExecuteDeleteAsync(ct);
         }
 
@@ -220,9 +219,9 @@ public sealed partial class YazdirmaKuyrugu
 
         var hata = await DeneAsync(is_, ct);
         // Elle yeniden basılmak istenen fiş arka planda otomatik olarak bir kez daha basılmasın.
-        if (hata is not null && is_.Durum == YZ.Bekliyor && is_.Tur == YazdirmaTuru.Fis)
+        if (hata is not null && is_.Durum == YazdirmaDurumu.Bekliyor && is_.Tur == YazdirmaTuru.Fis)
         {
-            is_.Durum = YZ.Basarisiz;
+            is_.Durum = YazdirmaDurumu.Basarisiz;
             await KaydetAsync(is_, ct);
         }
         return hata;
@@ -240,8 +239,8 @@ public sealed partial class YazdirmaKuyrugu
             var is_ = await db.YazdirmaIsleri.FirstOrDefaultAsync(i => i.Id == isId, ct);
             // An unknown id is ignored without error. Only printed jobs are kept as they are;
             // pending and failed jobs can both be cancelled.
-            if (is_ is null || is_.Durum == YZ.Basildi) return;
-            is_.Durum = YZ.Iptal;
+            if (is_ is null || is_.Durum == YazdirmaDurumu.Basildi) return;
+            is_.Durum = YazdirmaDurumu.Iptal;
             await db.SaveChangesAsync(ct);
         }
         await DurumuYenileAsync(ct);
@@ -253,7 +252,7 @@ public sealed partial class YazdirmaKuyrugu
     {
         await using var db = await _fabrika.CreateDbContextAsync(ct);
         IQueryable<YazdirmaIsi> q = db.YazdirmaIsleri.AsNoTracking();
-        if (yalnizSorunlu) q = q.Where(i => i.Durum == YZ.Bekliyor || i.Durum == YZ.Basarisiz);
+        if (yalnizSorunlu) q = q.Where(i => i.Durum == YazdirmaDurumu.Bekliyor || i.Durum == YazdirmaDurumu.Basarisiz);
         // Sorting comes before Take, so the result holds the newest azami jobs. The Select leaves
         // out Yuk so payloads are not loaded.
         return await q.OrderByDescending(i => i.OlusturmaZamani).Take(azami)
@@ -266,16 +265,16 @@ public sealed partial class YazdirmaKuyrugu
     {
         await using var db = await _fabrika.CreateDbContextAsync(ct);
         var gruplar = await db.YazdirmaIsleri.AsNoTracking()
-            .Where(i => i.Durum == YZ.Bekliyor || i.Durum == YZ.Basarisiz)
+            .Where(i => i.Durum == YazdirmaDurumu.Bekliyor || i.Durum == YazdirmaDurumu.Basarisiz)
             .GroupBy(i => i.Durum).Select(g => new { Durum = g.Key, Adet = g.Count() }).ToListAsync(ct);
         // A status with no rows has no group, which gives a count of 0.
-        Durum.Bekleyen = gruplar.FirstOrDefault(x => x.Durum == YZ.Bekliyor)?.Adet ?? 0;
-        Durum.Basarisiz = gruplar.FirstOrDefault(x => x.Durum == YZ.Basarisiz)?.Adet ?? 0;
+        Durum.Bekleyen = gruplar.FirstOrDefault(x => x.Durum == YazdirmaDurumu.Bekliyor)?.Adet ?? 0;
+        Durum.Basarisiz = gruplar.FirstOrDefault(x => x.Durum == YazdirmaDurumu.Basarisiz)?.Adet ?? 0;
         // The latest error is looked up only while there is a pending or failed job. Otherwise it
         // is cleared.
         Durum.SonHata = Durum.Sorunlu
             ? await db.YazdirmaIsleri.AsNoTracking()
-                .Where(i => i.SonHata != null && (i.Durum == YZ.Bekliyor || i.Durum == YZ.Basarisiz))
+                .Where(i => i.SonHata != null && (i.Durum == YazdirmaDurumu.Bekliyor || i.Durum == YazdirmaDurumu.Basarisiz))
                 .OrderByDescending(i => i.SonDenemeZamani).Select(i => i.SonHata).FirstOrDefaultAsync(ct)
             : null;
     }
