@@ -188,9 +188,9 @@ public static class KilavuzUretici
         nasil.Format.Borders.DistanceFromLeft = Unit.FromPoint(8);
         nasil.Format.LeftIndent = Unit.FromPoint(8);
 
-        var surumP = s.AddParagraph($"Sürüm {surum} · {tarih:dd.MM.yyyy}");
-        surumP.Format.Font.Color = Soluk;
-        surumP.Format.SpaceBefore = Unit.FromCentimeter(5.5);
+        var surumSatiri = s.AddParagraph($"Sürüm {surum} · {tarih:dd.MM.yyyy}");
+        surumSatiri.Format.Font.Color = Soluk;
+        surumSatiri.Format.SpaceBefore = Unit.FromCentimeter(5.5);
 
         var not_ = s.AddParagraph("Görsellerdeki işletme, kişi, ürün ve tutarlar kurgudur (örnek \"Demo Kafe\" verisi).");
         not_.Format.Font.Color = Soluk;
@@ -203,11 +203,11 @@ public static class KilavuzUretici
         var s = belge.AddSection();
         Kenarlar(s);
         AltBilgi(s, kitle);
-        var g = s.AddParagraph("İçindekiler");
-        g.Format.Font.Size = 22;
-        g.Format.Font.Bold = true;
-        g.Format.Font.Color = Vurgu;
-        g.Format.SpaceAfter = Unit.FromPoint(14);
+        var baslik = s.AddParagraph("İçindekiler");
+        baslik.Format.Font.Size = 22;
+        baslik.Format.Font.Bold = true;
+        baslik.Format.Font.Color = Vurgu;
+        baslik.Format.SpaceAfter = Unit.FromPoint(14);
 
         // The right-aligned dotted tab at the full body width puts the page numbers flush against
         // the right margin.
@@ -281,15 +281,15 @@ public static class KilavuzUretici
 
         if (bolum.Ipucu is { } ip)
         {
-            var ps = s.AddParagraph();
-            ps.AddFormattedText("İpucu: ").Bold = true;
-            ps.AddText(ip);
-            ps.Format.Shading.Color = new Color(236, 254, 255);
-            ps.Format.Borders.Left.Width = 2.5;
-            ps.Format.Borders.Left.Color = Vurgu;
-            ps.Format.Borders.DistanceFromLeft = Unit.FromPoint(6);
-            ps.Format.LeftIndent = Unit.FromPoint(6);
-            ps.Format.SpaceBefore = Unit.FromPoint(8);
+            var ipucuKutusu = s.AddParagraph();
+            ipucuKutusu.AddFormattedText("İpucu: ").Bold = true;
+            ipucuKutusu.AddText(ip);
+            ipucuKutusu.Format.Shading.Color = new Color(236, 254, 255);
+            ipucuKutusu.Format.Borders.Left.Width = 2.5;
+            ipucuKutusu.Format.Borders.Left.Color = Vurgu;
+            ipucuKutusu.Format.Borders.DistanceFromLeft = Unit.FromPoint(6);
+            ipucuKutusu.Format.LeftIndent = Unit.FromPoint(6);
+            ipucuKutusu.Format.SpaceBefore = Unit.FromPoint(8);
         }
 
         if (bolum.Ilgili.Count > 0)
@@ -351,8 +351,8 @@ public static class KilavuzUretici
             t.Borders.Visible = false;
             t.AddColumn(Unit.FromCentimeter(6.6));
             t.AddColumn(Unit.FromCentimeter(IcerikGenisligiCm - 6.6));
-            var gs = t.AddRow();
-            gs.VerticalAlignment = VerticalAlignment.Top;
+            var satir = t.AddRow();
+            satir.VerticalAlignment = VerticalAlignment.Top;
             var (dg, dy) = boyut.Value;
             // The image is 6.2 cm wide in the 6.6 cm column. Example: 600×1800 would be 18.6 cm
             // tall, which is under the cap, so it keeps 6.2 cm; past 20.5 cm the width is shrunk
@@ -360,7 +360,7 @@ public static class KilavuzUretici
             var en = 6.2;
             var yuk = en * dy / dg;
             if (yuk > AzamiGorselYuksekligiCm) { yuk = AzamiGorselYuksekligiCm; en = yuk * dg / dy; }
-            var dik = gs.Cells[0].AddParagraph();
+            var dik = satir.Cells[0].AddParagraph();
             dik.Format.LineSpacingRule = LineSpacingRule.Single;
             var dikImg = dik.AddImage(MigraGorsel.Kaynak(yol!));
             dikImg.Width = Unit.FromCentimeter(en);
@@ -368,14 +368,14 @@ public static class KilavuzUretici
             dikImg.LockAspectRatio = true;
             dikImg.LineFormat.Color = Cizgi;
             dikImg.LineFormat.Width = 0.6;
-            var dAlt = gs.Cells[1].AddParagraph(g.Altyazi);
-            dAlt.Format.Font.Italic = true;
-            dAlt.Format.Font.Color = Soluk;
-            dAlt.Format.SpaceAfter = Unit.FromPoint(6);
-            dAlt.Format.LeftIndent = Unit.FromPoint(8);
+            var altyazi = satir.Cells[1].AddParagraph(g.Altyazi);
+            altyazi.Format.Font.Italic = true;
+            altyazi.Format.Font.Color = Soluk;
+            altyazi.Format.SpaceAfter = Unit.FromPoint(6);
+            altyazi.Format.LeftIndent = Unit.FromPoint(8);
             // The legend sits in the right column; 0.3 cm is taken off its width to allow for the
             // cell padding.
-            Lejant(gs.Cells[1].Elements.AddTable(), g.Isaretler, IcerikGenisligiCm - 6.6 - 0.3);
+            Lejant(satir.Cells[1].Elements.AddTable(), g.Isaretler, IcerikGenisligiCm - 6.6 - 0.3);
             // Görselden sonra metnin devamı.
             s.AddParagraph().Format.SpaceAfter = Unit.FromPoint(6);
             return;

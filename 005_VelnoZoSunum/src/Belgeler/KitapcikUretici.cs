@@ -91,27 +91,27 @@ public static class KitapcikUretici
         var kapak = belge.AddSection();
         // The cover gets margins but no footer, so it carries no page number text.
         Kenarlar(kapak);
-        var ilgi = kapak.AddParagraph();
-        ilgi.Format.SpaceBefore = Unit.FromCentimeter(6);
-        var logo = ilgi.AddImage(MigraGorsel.Kaynak(MarkaGorseli.MigraDocKaynagi));
+        var logoSatiri = kapak.AddParagraph();
+        logoSatiri.Format.SpaceBefore = Unit.FromCentimeter(6);
+        var logo = logoSatiri.AddImage(MigraGorsel.Kaynak(MarkaGorseli.MigraDocKaynagi));
         logo.Width = Unit.FromCentimeter(9);
         logo.LockAspectRatio = true;
         var baslik = kapak.AddParagraph(kitle == YardimKitlesi.Isletme ? "İşletme Kullanım Kitapçığı" : "Kurucu Yönetim Kitapçığı");
         baslik.Format.Font.Size = 22;
-        var bas = kapak.AddParagraph(kitle == YardimKitlesi.Isletme
+        var altBaslik = kapak.AddParagraph(kitle == YardimKitlesi.Isletme
             ? "Kasa programı (hızlı satış, masa, kafe), yönetim paneli, web paneli, QR menü ve garson ekranı için adım adım rehber."
             : "Kurucu paneli: müşteri ve lisans yönetimi, sürüm yayınlama, duyurular, güvenlik, bakım ve yasal ayarlar.");
-        bas.Format.Font.Color = Soluk;
-        bas.Format.SpaceBefore = Unit.FromPoint(12);
-        var bit = kapak.AddParagraph($"Sürüm {surum} · {tarih:dd.MM.yyyy}");
-        bit.Format.Font.Color = Soluk;
-        bit.Format.SpaceBefore = Unit.FromCentimeter(8);
+        altBaslik.Format.Font.Color = Soluk;
+        altBaslik.Format.SpaceBefore = Unit.FromPoint(12);
+        var surumSatiri = kapak.AddParagraph($"Sürüm {surum} · {tarih:dd.MM.yyyy}");
+        surumSatiri.Format.Font.Color = Soluk;
+        surumSatiri.Format.SpaceBefore = Unit.FromCentimeter(8);
 
         // 2) İçindekiler.
-        var icSection = belge.AddSection();
-        Kenarlar(icSection);
-        AltBilgi(icSection, kitle);
-        var icBaslik = icSection.AddParagraph("İçindekiler");
+        var icindekiler = belge.AddSection();
+        Kenarlar(icindekiler);
+        AltBilgi(icindekiler, kitle);
+        var icBaslik = icindekiler.AddParagraph("İçindekiler");
         icBaslik.Format.Font.Size = 20;
         icBaslik.Format.Font.Bold = true;
         icBaslik.Format.Font.Color = Vurgu;
@@ -121,19 +121,19 @@ public static class KitapcikUretici
         var n = 1;
         foreach (var kat in kategoriler)
         {
-            var kp = icSection.AddParagraph($"{n++}. {kat}");
-            kp.Format.Font.Bold = true;
-            kp.Format.SpaceBefore = Unit.FromPoint(6);
+            var kategoriSatiri = icindekiler.AddParagraph($"{n++}. {kat}");
+            kategoriSatiri.Format.Font.Bold = true;
+            kategoriSatiri.Format.SpaceBefore = Unit.FromPoint(6);
             foreach (var m in makaleler.Where(m => m.Kategori == kat))
-                icSection.AddParagraph("    • " + m.Baslik).Format.Font.Color = Soluk;
+                icindekiler.AddParagraph("    • " + m.Baslik).Format.Font.Color = Soluk;
         }
         if (kitle == YardimKitlesi.Isletme)
         {
             // n was already advanced past the last category, so this is the chapter after it, e.g.
             // with 4 categories it becomes "5.".
-            var kpYasal = icSection.AddParagraph($"{n}. Klavye kısayolları ve yasal bilgiler");
-            kpYasal.Format.Font.Bold = true;
-            kpYasal.Format.SpaceBefore = Unit.FromPoint(6);
+            var yasalSatiri = icindekiler.AddParagraph($"{n}. Klavye kısayolları ve yasal bilgiler");
+            yasalSatiri.Format.Font.Bold = true;
+            yasalSatiri.Format.SpaceBefore = Unit.FromPoint(6);
         }
 
         // 3) İçerik — her kategori yeni sayfa; her makale: başlık, özet, numaralı adımlar, varsa ipucu.

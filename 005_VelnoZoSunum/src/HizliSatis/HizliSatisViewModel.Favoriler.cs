@@ -72,13 +72,13 @@ public sealed partial class HizliSatisViewModel
             if (miktar is null) return; // iptal
             // The quantity string is parsed with the second argument true, in the weighed-goods
             // branch; a null result rejects the entry.
-            if (Bicim.MiktarCoz(miktar, true) is not { } mile)
+            if (Bicim.MiktarCoz(miktar, true) is not { } binde)
             {
                 Bildir("Geçerli bir miktar girin (ör. 0,750 ya da 1,25).", MesajTuru.Hata);
                 return;
             }
 
-            await FavoriUrunuEkleAsync(favori.UrunId, mile, null);
+            await FavoriUrunuEkleAsync(favori.UrunId, binde, null);
             return;
         }
 

@@ -12,12 +12,12 @@ public sealed partial class HizliSatisViewModel
 
     private async Task FisAnahtariniYukleAsync(PosDbContext db)
     {
-        var kayit = await db.Ayarlar.AsNoTracking()
+        var deger = await db.Ayarlar.AsNoTracking()
             .Where(a => a.Anahtar == "Satis.FisAnahtari")
             .Select(a => a.Deger)
             .FirstOrDefaultAsync();
         // Kayıt yoksa ya da değer "false" değilse açık kabul edilir.
-        FisYazdirAcik = kayit is null || !string.Equals(kayit, "false", StringComparison.OrdinalIgnoreCase);
+        FisYazdirAcik = deger is null || !string.Equals(deger, "false", StringComparison.OrdinalIgnoreCase);
         // This flag records that the setting has been read from the database.
         _fisAnahtariYuklendi = true;
     }
@@ -29,9 +29,9 @@ public sealed partial class HizliSatisViewModel
             await using var db = await _fabrika.CreateDbContextAsync();
             // The row is loaded tracked, because the update path relies on change tracking to
             // persist the new value.
-            var ad = await db.Ayarlar.FirstOrDefaultAsync(a => a.Anahtar == "Satis.FisAnahtari");
+            var kayit = await db.Ayarlar.FirstOrDefaultAsync(a => a.Anahtar == "Satis.FisAnahtari");
             var deger = acik ? "true" : "false";
-            if (ad is null)
+            if (kayit is null)
             {
                 db.Ayarlar.Add(new Ayar
                 {
@@ -40,7 +40,7 @@ public sealed partial class HizliSatisViewModel
                     Aciklama = "Satış ekranı fiş anahtarı (otomatik)",
                 });
             }
-            else ad.Deger = deger;
+            else kayit.Deger = deger;
 
             // Cancellation is rethrown; every other failure becomes a warning and the in-memory
             // toggle is not rolled back.

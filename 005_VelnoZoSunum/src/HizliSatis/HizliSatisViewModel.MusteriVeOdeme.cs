@@ -67,14 +67,14 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         }
         // The stamp discount is recalculated from non-treat lines only; a result of zero drops the
         // card instead of keeping a right with no effect.
-        var barkotlama = _damgaKarti;
-        if (barkotlama != null)
+        var damgaKarti = _damgaKarti;
+        if (damgaKarti != null)
         {
-            DamgaIndirimi = DamgaServisi.BedavaIndirimi(barkotlama, DamgaSatirlari);
+            DamgaIndirimi = DamgaServisi.BedavaIndirimi(damgaKarti, DamgaSatirlari);
             if (DamgaIndirimi == 0)
             {
                 _damgaKarti = null;   // uygun ürün kalmadı — hak sepette tutulmaz
-                Bildir($"Sepette '{barkotlama.Ad}' kapsamında ürün kalmadı; bedava hakkı kaldırıldı.", MesajTuru.Uyari);
+                Bildir($"Sepette '{damgaKarti.Ad}' kapsamında ürün kalmadı; bedava hakkı kaldırıldı.", MesajTuru.Uyari);
             }
         }
     }

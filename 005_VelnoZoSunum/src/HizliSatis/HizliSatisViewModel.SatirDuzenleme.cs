@@ -505,7 +505,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             }
             // Unreadable JSON returns before anything changes; the stored record is left
             // untouched.
-            if (ParkOku(kayit.SepetJson) is not (var liste, var park))
+            if (ParkOku(kayit.SepetJson) is not (var liste, var fisIndirimi))
             {
                 Bildir("Bekleyen fişin içeriği denetlenemedi — kayıt korundu (bozuk kalem).", MesajTuru.Uyari);
                 return false;
@@ -523,7 +523,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             var pos = 0;
             foreach (var satir in liste)
                 Satirlar.Insert(Math.Clamp(pos++, 0, Satirlar.Count), satir);
-            FisIndirimi = park;
+            FisIndirimi = fisIndirimi;
             _sonSilinen = null;
             GeriAlGorunur = false;
             SeciliSatir = liste[0];

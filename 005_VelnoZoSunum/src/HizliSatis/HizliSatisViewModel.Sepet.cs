@@ -140,10 +140,10 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
 
             // Stock is compared with the total of every line of this product, not just the line
             // just changed, so split lines cannot hide a shortage.
-            var toplamMiktar2 = Satirlar.Where(s => s.UrunId == c.UrunId).Sum(s => s.Miktar);
+            var urunMiktari = Satirlar.Where(s => s.UrunId == c.UrunId).Sum(s => s.Miktar);
             // The sale is not blocked on low stock; the line is flagged and stock is allowed to go
             // negative.
-            if (!c.StokYeterli || toplamMiktar2 > c.MevcutStok)
+            if (!c.StokYeterli || urunMiktari > c.MevcutStok)
             {
                 mevcut.StokUyarisi = true;
                 Bildir(

@@ -56,10 +56,10 @@ namespace VelnoZo.Sunum.HizliSatis
                     return false;
                 }
 
-                var spGiris = SatisKilidi?.SatisEngeli;
-                if (spGiris != null)
+                var engel = SatisKilidi?.SatisEngeli;
+                if (engel != null)
                 {
-                    await HataBildirAsync(spGiris);
+                    await HataBildirAsync(engel);
                     return false;
                 }
 
@@ -368,13 +368,13 @@ namespace VelnoZo.Sunum.HizliSatis
             {
                 // The search is given 50 as its second argument.
                 var arama = new UrunAramaViewModel(_fabrika, 50);
-                var onaltilik = (BarkodGirdisi ?? string.Empty).Trim();
+                var aranan = (BarkodGirdisi ?? string.Empty).Trim();
                 // Input shorter than two characters, or containing '*', is not used as search text
                 // and stays in the box; otherwise the box is cleared and the search runs before
                 // the dialog opens.
-                if (onaltilik.Length >= 2 && !onaltilik.Contains('*'))
+                if (aranan.Length >= 2 && !aranan.Contains('*'))
                 {
-                    arama.AramaMetni = onaltilik;
+                    arama.AramaMetni = aranan;
                     BarkodGirdisi = string.Empty;
                     await arama.AraAsync();
                 }

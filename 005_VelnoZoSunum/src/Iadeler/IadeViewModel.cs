@@ -168,15 +168,15 @@ public sealed partial class IadeViewModel : ObservableObject
             .FirstOrDefaultAsync(s => s.FisNo == fisNo && !s.Silindi);
         if (satis is null)
         {
-            return Bul($"'{fisNo}' numaralı fiş bulunamadı.");
+            return Gecersiz($"'{fisNo}' numaralı fiş bulunamadı.");
         }
         if (satis.Tur == SatisTuru.Iade)
         {
-            return Bul($"'{fisNo}' bir iade fişidir; iade fişi tekrar iade edilemez.");
+            return Gecersiz($"'{fisNo}' bir iade fişidir; iade fişi tekrar iade edilemez.");
         }
         if (satis.Durum != SatisDurumu.Tamamlandi)
         {
-            return Bul($"'{fisNo}' tamamlanmış bir satış değil; yalnızca tamamlanmış satışlar iade edilir.");
+            return Gecersiz($"'{fisNo}' tamamlanmış bir satış değil; yalnızca tamamlanmış satışlar iade edilir.");
         }
         // Satışın kendi satırlarına yapılmış iadeler + bu satışa bağlı diğer iade fişlerindeki satırlar.
         var satirIdleri = satis.Satirlar.Select(s => s.Id).ToList();
@@ -205,18 +205,18 @@ public sealed partial class IadeViewModel : ObservableObject
         // Tarih is treated as UTC and shown in the machine's local time.
         KaynakBilgi = $"{satis.FisNo} · {DateTime.SpecifyKind(satis.Tarih, DateTimeKind.Utc).ToLocalTime():dd.MM.yyyy HH:mm} · {Bicim.Para(satis.GenelToplam)}";
         Satirlar.Clear();
-        foreach (var kom in satis.Satirlar.OrderBy(s => s.SiraNo))
+        foreach (var satir in satis.Satirlar.OrderBy(s => s.SiraNo))
         {
             Satirlar.Add(new IadeSatiriViewModel(
-                kom.Id,
-                kom.SiraNo,
-                kom.UrunAdi,
-                kom.Miktar,
-                iadeHaritasi.TryGetValue(kom.Id, out var iadesi) ? iadesi : 0,
-                kom.Urun.Birim.KisaAd,
-                kom.Urun.Birim.OndalikliMi,
-                kom.BirimFiyat,
-                kom.SatirToplami));
+                satir.Id,
+                satir.SiraNo,
+                satir.UrunAdi,
+                satir.Miktar,
+                iadeHaritasi.TryGetValue(satir.Id, out var iadesi) ? iadesi : 0,
+                satir.Urun.Birim.KisaAd,
+                satir.Urun.Birim.OndalikliMi,
+                satir.BirimFiyat,
+                satir.SatirToplami));
         }
         // Focuses the first line that still has something left to return. If every line is fully
         // returned, it focuses the first line.
@@ -224,7 +224,7 @@ public sealed partial class IadeViewModel : ObservableObject
         return true;
 
         // Bulunamama/geçersizlik durumunda listeyi temizleyip hata mesajını gösterir; hep false döner.
-        bool Bul(string mesaj)
+        bool Gecersiz(string mesaj)
         {
             Satirlar.Clear();
             KaynakSatisId = null;

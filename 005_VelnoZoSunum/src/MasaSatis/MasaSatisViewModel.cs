@@ -551,10 +551,10 @@ public sealed partial class MasaSatisViewModel : ObservableObject
                 Bildir($"'{cozum.UrunAdi}' satışta değil (pasif).", MesajTuru.Uyari);
                 return;
             }
-            var ozOto = await OzellikSecAsync(cozum.UrunId, cozum.OzellikAktifMi && !cozum.OndalikliMi, cozum.BirimFiyat);
-            if (ozOto is null)
+            var ozellikler = await OzellikSecAsync(cozum.UrunId, cozum.OzellikAktifMi && !cozum.OndalikliMi, cozum.BirimFiyat);
+            if (ozellikler is null)
                 return;
-            Ekle(cozum.UrunId, cozum.UrunAdi, cozum.BirimKisaAd, cozum.OndalikliMi, cozum.BirimFiyat, cozum.Miktar, ozOto);
+            Ekle(cozum.UrunId, cozum.UrunAdi, cozum.BirimKisaAd, cozum.OndalikliMi, cozum.BirimFiyat, cozum.Miktar, ozellikler);
             AramaMetni = string.Empty;
             return;
         }
@@ -942,11 +942,11 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             await using var db = await _fabrika.CreateDbContextAsync();
             var hedefler = await SiparisYonlendirici.BolumleriIsleAsync(db, kalemler);
             var garson = _oturum.Aktif?.AdSoyad;
-            var yayinlanan = await yazdirici.YazdirAsync(hedefler, garson is null ? masaAdi : $"{masaAdi} · {garson}",
+            var hatalar = await yazdirici.YazdirAsync(hedefler, garson is null ? masaAdi : $"{masaAdi} · {garson}",
                 _zaman.GetUtcNow().UtcDateTime, adisyonId: _adisyon?.AdisyonId, personelAdi: garson,
                 ekranBasligi: _adisyon?.MasaAdi ?? masaAdi);
-            if (yayinlanan.Count > 0)
-                _yazdirmaUyarisi = string.Join(" ", yayinlanan);
+            if (hatalar.Count > 0)
+                _yazdirmaUyarisi = string.Join(" ", hatalar);
         }
         catch (Exception ex) when (ex is not OperationCanceledException)
         {

@@ -272,12 +272,12 @@ public sealed class PlatformOtomasyonu
                 // The count is raised as soon as acceptance succeeds, so a kitchen-ticket failure
                 // does not undo it; printing problems come back as text, not exceptions.
                 sayac++;
-                IReadOnlyList<string> hatalar2 = MutfagaGonder is not null
+                IReadOnlyList<string> fisHatalari = MutfagaGonder is not null
                     ? await MutfagaGonder(sonuc, platform)
                     : Array.Empty<string>();
                 try
                 {
-                    OtomatikKabulEdildi?.Invoke(this, sonuc.Baslik + (hatalar2.Count > 0 ? " · " + string.Join(" ", hatalar2) : string.Empty));
+                    OtomatikKabulEdildi?.Invoke(this, sonuc.Baslik + (fisHatalari.Count > 0 ? " · " + string.Join(" ", fisHatalari) : string.Empty));
                 }
                 catch
                 {
