@@ -140,11 +140,10 @@ public sealed partial class HizliSatisViewModel
         // The cached receipt is cleared so it cannot be shown against a different sale id.
         SonFis = null;
         // FirstAsync throws if the sale row is gone; the caller turns that into an error message.
-        var fisNo = await db.Satislar.AsNoTracking()
+        SonFisNo = await db.Satislar.AsNoTracking()
             .Where(s => s.Id == id)
             .Select(s => s.FisNo)
             .FirstAsync();
-        SonFisNo = fisNo;
         return true;
     }
 }

@@ -106,10 +106,9 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             long net = Satirlar.Sum(s => s.Brut - s.SatirIndirimi);
             await using var db = await _fabrika.CreateDbContextAsync();
             var servis = new KuponServisi(db, _zaman);
-            var sonuc = await servis.DogrulaAsync(kod, net, SatisMusterisi?.MusteriId);
             // The coupon is stored before the totals are recalculated, so ToplamlariHesapla
             // computes KuponIndirimi, which the message then shows.
-            _kupon = sonuc;
+            _kupon = await servis.DogrulaAsync(kod, net, SatisMusterisi?.MusteriId);
             ToplamlariHesapla();
             Bildir($"'{_kupon.Kod}' kuponu uygulandı: −{Bicim.Para(KuponIndirimi)}.", MesajTuru.Basari);
             return true;
@@ -444,15 +443,13 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         }
         // Kart ödemelerinin toplamı POS ile onaylanır.
         if (!await PosIleOnaylaAsync(panel.KartToplami)) return false;
-        var secilen = odemeler;
         // The parts function ignores its argument and always returns the panel's payments
         // unchanged.
-        Func<long, IReadOnlyList<VelnoZo.Servisler.Satislar.OdemeGirdisi>> parcalar = _ => secilen;
+        Func<long, IReadOnlyList<VelnoZo.Servisler.Satislar.OdemeGirdisi>> parcalar = _ => odemeler;
         // A customer is passed only when a credit payment exists, so a customer picked in the
         // panel does not attach to a cash or card sale.
-        if (!secilen.Any(o => o.Tur == OdemeTuru.Veresiye)) return await TamamlaAsync(parcalar, null);
-        var musteri = panel.Musteri;
-        return await TamamlaAsync(parcalar, musteri);
+        if (!odemeler.Any(o => o.Tur == OdemeTuru.Veresiye)) return await TamamlaAsync(parcalar, null);
+        return await TamamlaAsync(parcalar, panel.Musteri);
     }
 
     /// <summary>Veresiye için müşteri seçtirir; vade uyarısı onaylanmazsa seçim iptal sayılır.</summary>

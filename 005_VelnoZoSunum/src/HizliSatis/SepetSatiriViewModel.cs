@@ -100,7 +100,7 @@ public sealed partial class SepetSatiriViewModel : ObservableObject
     {
         // The package price is passed only when no option surcharge applies, so a line with paid
         // options is always priced per unit from BirimFiyat.
-        get { long m = Miktar; return SepetHesabi.SatirBrutu(m, BirimFiyat, Carpan, OzellikEkFiyati > 0 ? null : PaketFiyati); }
+        get { return SepetHesabi.SatirBrutu(Miktar, BirimFiyat, Carpan, OzellikEkFiyati > 0 ? null : PaketFiyati); }
     }
 
     public string MiktarMetni => $"{Bicim.Miktar(Miktar, OndalikliMi)} {BirimKisaAd}";

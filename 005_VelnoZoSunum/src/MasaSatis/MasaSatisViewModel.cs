@@ -1864,8 +1864,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         _paketMusteriAdi = _paketMusteriTelefon = _paketTeslimatAdresi = null;
         _paketMusteriId = null;
-        var başlik = _adisyon.MasaAdi;
-        AktifMasa = new MasaOzeti(_adisyon.MasaId, _adisyon.MasaNo, başlik, null, true, _adisyon.AdisyonId, _adisyon.Toplam, _adisyon.Kalan, _adisyon.AcilisZamani, null, null);
+        AktifMasa = new MasaOzeti(_adisyon.MasaId, _adisyon.MasaNo, _adisyon.MasaAdi, null, true, _adisyon.AdisyonId, _adisyon.Toplam, _adisyon.Kalan, _adisyon.AcilisZamani, null, null);
     }
 
     /// <summary>Açık adisyonda hesap istendi mi (saklanan zamandan okunur).</summary>
@@ -1900,8 +1899,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             // The new flag is the inverse of the current state read from _adisyon, and the bill is
             // reloaded so that the button text follows the stored value.
             await servis.HesapIstendiAyarlaAsync(adisyon.AdisyonId, !AktifHesapIstendi);
-            var guncel = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
-            _adisyon = guncel;
+            _adisyon = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
             OnPropertyChanged(nameof(AktifHesapIstendi));
             OnPropertyChanged(nameof(HesapIstendiDugmeMetni));
             Bildir(AktifHesapIstendi ? $"{AktifMasa?.Ad}: hesap istendi olarak işaretlendi." : $"{AktifMasa?.Ad}: hesap isteği kaldırıldı.");
@@ -1929,8 +1927,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             await using var db = await _fabrika.CreateDbContextAsync();
             var servis = new MasaSatisServisi(db, _zaman);
             await servis.TakmaAdAyarlaAsync(adisyon.AdisyonId, metin);
-            var guncel = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
-            _adisyon = guncel;
+            _adisyon = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
             Bildir(string.IsNullOrWhiteSpace(metin) ? "Müşteri adı kaldırıldı." : $"{AktifMasa?.Ad}: {metin.Trim()}");
         }
         catch (Exception ex) when (ex is not OperationCanceledException)

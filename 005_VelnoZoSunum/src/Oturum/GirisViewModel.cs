@@ -252,8 +252,7 @@ public sealed partial class GirisViewModel : ObservableObject
             if (sonuc.Kullanici.PinDegistirilmeli && !await VarsayilanPiniDegistirAsync(sonuc.Kullanici, pin))
                 return;
 
-            AktifKullanici aktif = GirisBilgisiDonusumu.AktifKullaniciya(sonuc.Kullanici);
-            _oturum.GirisYap(aktif);
+            _oturum.GirisYap(GirisBilgisiDonusumu.AktifKullaniciya(sonuc.Kullanici));
             await _gezinme.GitAsync(Ekran.EkranSecimi);
         }
         catch (Exception ex) { Hata = "Giriş sırasında hata: " + ex.Message; }
