@@ -88,7 +88,7 @@ public sealed partial class DestekViewModel : ObservableObject
         // The field is set directly instead of through the property, so no change notification is
         // raised during construction. Text over 1000 characters is cut, so 1500 characters become
         // 1000.
-        _ekranDetayi = detay.Length > 1000 ? detay[..1000] : detay;
+        _ekranDetayi = detay.Length > DestekKurallari.EkranDetayiEnUzun ? detay[..DestekKurallari.EkranDetayiEnUzun] : detay;
         // Index 1 is the second DestekOnceligi value as returned by Enum.GetValues; this needs at
         // least two enum members, or the constructor throws.
         _seciliOncelik = Oncelikler[1];

@@ -86,8 +86,8 @@ public sealed partial class FavoriEkraniDuzenleyiciViewModel : ObservableObject
     public bool SeciliSekmeBos => SeciliSekme?.Dosemeler.Count == 0;
     public bool DosemeSecili => SeciliDoseme is not null;
     public bool ResimSecilebilir => _gorselSecici is not null;
-    public int AzamiEtiketUzunlugu => 30;
-    public int AzamiSekmeAdiUzunlugu => 40;
+    public int AzamiEtiketUzunlugu => FavoriEkraniServisi.AzamiEtiket;
+    public int AzamiSekmeAdiUzunlugu => FavoriEkraniServisi.AzamiSekmeAdi;
 
     public string SeciliSekmeBasligi => SeciliSekme is { } s ? $"{s.Ad} · {s.Dosemeler.Count} ürün" : "Sekme seçin ya da ekleyin";
 
@@ -299,7 +299,7 @@ public sealed partial class FavoriEkraniDuzenleyiciViewModel : ObservableObject
         {
             // The 500 limit is checked per product, so a batch can be added only in part. The
             // count returned then covers only what fit.
-            if (SeciliSekme.Dosemeler.Count >= 500)
+            if (SeciliSekme.Dosemeler.Count >= FavoriEkraniServisi.AzamiDoseme)
             {
                 Bildir("Bir sekmeye en fazla 500 ürün eklenebilir.", true);
                 break;
@@ -372,7 +372,7 @@ public sealed partial class FavoriEkraniDuzenleyiciViewModel : ObservableObject
     public void SekmeEkle()
     {
         // There is a hard limit of 60 tabs.
-        if (Sekmeler.Count >= 60)
+        if (Sekmeler.Count >= FavoriEkraniServisi.AzamiSekme)
         {
             Bildir("En fazla 60 sekme tanımlanabilir.", true);
             return;
@@ -594,7 +594,7 @@ public sealed partial class FavoriEkraniDuzenleyiciViewModel : ObservableObject
             return;
         }
 
-        if (hedef.Dosemeler.Count >= 500)
+        if (hedef.Dosemeler.Count >= FavoriEkraniServisi.AzamiDoseme)
         {
             Bildir("Bir sekmeye en fazla 500 ürün eklenebilir.", true);
             return;

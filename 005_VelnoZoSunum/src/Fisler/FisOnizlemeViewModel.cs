@@ -106,11 +106,11 @@ public sealed partial class FisOnizlemeViewModel : ObservableObject
         // Title and line lists are set only after a detail is found; on a missing receipt the
         // previous values stay as they were.
         Baslik = $"Fiş {_detay.Ozet.FisNo} · Önizleme";
-        RuloSatirlari = FisBelgeleri.RuloSatirlari(_detay, FisBasligi, Yerel, 42);
+        RuloSatirlari = FisBelgeleri.RuloSatirlari(_detay, FisBasligi, Yerel, FisBelgeleri.RuloGenisligi);
         // The A4 preview reuses the roll layout at width 90 instead of 42; the printed A4 PDF
         // comes from a separate builder, so the preview and the PDF can differ.
         A4Satirlari = FisBelgeleri.RuloSatirlari(_detay, FisBasligi, Yerel, 90);
-        DegisimSatirlari = FisBelgeleri.DegisimFisiSatirlari(_detay, FisBasligi, Yerel, 42);
+        DegisimSatirlari = FisBelgeleri.DegisimFisiSatirlari(_detay, FisBasligi, Yerel, FisBelgeleri.RuloGenisligi);
 
         return true;
     }

@@ -56,7 +56,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
                 // A non-integer product would mean a fraction of a thousandth, which no product
                 // accepts.
                 if (toplamMiktar != decimal.Truncate(toplamMiktar)
-                    || (!c.OndalikliMi && (long)toplamMiktar % 1000 != 0))
+                    || (!c.OndalikliMi && (long)toplamMiktar % Olcekler.Miktar != 0))
                 {
                     Bildir("\'" + c.UrunAdi + "\' yalnızca tam sayı miktarla satılabilir.", MesajTuru.Hata);
                     return;

@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Servisler.Satislar;
 using VelnoZo.Sunum.Ortak;
@@ -69,7 +70,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
             var barkod = miktar.HasValue
                 ? null
                 : urun.Barkodlar
-                    .Where(b => b.Carpan == 1000L && !b.OzelFiyat.HasValue)
+                    .Where(b => b.Carpan == Olcekler.Miktar && !b.OzelFiyat.HasValue)
                     .OrderBy(b => b.OlusturmaZamani)
                     .FirstOrDefault();
             BarkodCozumu? cozum = barkod != null
@@ -83,7 +84,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
 
             // Quantities are in thousandths: 1000 is one unit, so 2500 means 2.5 of a decimal-unit
             // product.
-            long adet = miktar.GetValueOrDefault(1000L);
+            long adet = miktar.GetValueOrDefault(Olcekler.Miktar);
             // Stock at or below zero counts as sold out, at or below the critical level as
             // critical; e.g. stock 3000 with critical 5000 is critical.
             StokDurumu stokDurumu = urun.MevcutStok <= 0L ? StokDurumu.Yok
@@ -99,7 +100,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
                 adet,
                 urun.SatisFiyati,
                 Hesaplama.SatirBrutu(adet, urun.SatisFiyati),
-                1000L,
+                Olcekler.Miktar,
                 null,
                 urun.KdvOrani.Oran,
                 urun.Birim.KisaAd,

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using VelnoZo.Data.Varliklar;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Servisler.Finans;
 using VelnoZo.Servisler.Satislar;
 using VelnoZo.Sunum.Ortak;
@@ -124,7 +125,7 @@ public sealed partial class OdemePaneliViewModel : ObservableObject
     }
 
     private static string YaziyaCevir(long kurus) =>
-        ((decimal)kurus / 100).ToString("0.##", Bicim.Tr);
+        ((decimal)kurus / Olcekler.Para).ToString("0.##", Bicim.Tr);
 
     /// <summary>Kalanı (kuruş, yukarı yuvarlanmış) N eşit paya böler; her seferinde sıradaki payı tutar olarak yazar.</summary>
     [RelayCommand]

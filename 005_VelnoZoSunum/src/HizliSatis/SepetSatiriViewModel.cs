@@ -1,4 +1,5 @@
 using VelnoZo.Servisler.KatalogVeCari;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.ComponentModel;
 
@@ -27,7 +28,7 @@ public sealed partial class SepetSatiriViewModel : ObservableObject
         // A null option list becomes an empty array, so the sums and counts below never see null.
         _ozellikler = ozellikler ?? Array.Empty<Ozellikler.SepetOzelligi>();
         // Carpan 0 = belirsiz → 1.000.
-        Carpan = carpan <= 0 ? 1000 : carpan;
+        Carpan = carpan <= 0 ? Olcekler.Miktar : carpan;
         PaketFiyati = paketFiyati;
         KdvOrani = kdvOrani;
         BirimKisaAd = birimKisaAd;
@@ -143,7 +144,7 @@ public sealed record SepetOzellikCocugu(SepetSatiriViewModel Satir, Ozellikler.S
     /// Miktar 1 ise veya ondalıklı birimse boş bırakılır.
     /// </summary>
     public string MiktarMetni =>
-        Satir.Miktar != 1000 && !Satir.OndalikliMi
+        Satir.Miktar != Olcekler.Miktar && !Satir.OndalikliMi
             ? $"×{Bicim.Miktar(Satir.Miktar, false)}"
             : string.Empty;
     public string KaldirAdi => $"{Satir.UrunAdi}: {Ozellik.Ad} özelliğini kaldır";

@@ -494,7 +494,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         // Quantities are stored in thousandths, so 1000 means one unit. A fractional product
         // replaces it with the scale reading or the value typed into the quantity dialog.
-        long miktar = 1000;
+        long miktar = Olcekler.Miktar;
         if (urun.OndalikliMi)
         {
             if (_tartim is not null)
@@ -635,7 +635,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
     // ---- Sipariş: sipariş listesi ----
 
     /// <summary>Bir artır/bir azalt adımı — ondalıklı kalemde artırma yoktur.</summary>
-    private static long Adim(AdisyonSatiriViewModel s) => s.OndalikliMi ? 0 : 1000;
+    private static long Adim(AdisyonSatiriViewModel s) => s.OndalikliMi ? 0 : Olcekler.Miktar;
 
     [RelayCommand]
     public void Artir(AdisyonSatiriViewModel? satir)
@@ -659,19 +659,19 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         // Pressing minus on a fractional line, or on a line at one unit or less, removes the line.
         // That removal is still refused when part of the line has been paid.
-        if (satir.OndalikliMi || satir.Miktar <= 1000)
+        if (satir.OndalikliMi || satir.Miktar <= Olcekler.Miktar)
         {
             SatirSil(satir);
             return;
         }
         // The quantity may not drop below the paid quantity. For example, with 3000 ordered and
         // 2500 paid, 3000 − 1000 = 2000 is refused.
-        if (satir.Miktar - 1000 < satir.OdenenMiktar)
+        if (satir.Miktar - Olcekler.Miktar < satir.OdenenMiktar)
         {
             Bildir($"'{satir.UrunAdi}' ödenmiş miktarın altına indirilemez.", MesajTuru.Uyari);
             return;
         }
-        satir.Miktar -= 1000;
+        satir.Miktar -= Olcekler.Miktar;
     }
 
     [RelayCommand]
@@ -706,7 +706,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
         }
         var metin = await _diyalog.MetinIsteAsync(
             "İskonto", $"{satir.UrunAdi} — indirim tutarı (₺) ya da yüzde (%10)",
-            satir.Indirim > 0 ? ((decimal)satir.Indirim / 100).ToString("0.##", Bicim.Tr) : "");
+            satir.Indirim > 0 ? ((decimal)satir.Indirim / Olcekler.Para).ToString("0.##", Bicim.Tr) : "");
         if (metin is null)
             return;
 
@@ -1408,7 +1408,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         }
         var miktar = serbest;
-        if (serbest > 1000 || kalem.OndalikliMi)
+        if (serbest > Olcekler.Miktar || kalem.OndalikliMi)
         {
             var metin = await _diyalog.MetinIsteAsync("Ürün taşı",
                 $"{kalem.UrunAdi} — taşınacak miktar ({kalem.BirimKisaAd}, en fazla {Bicim.Miktar(serbest, kalem.OndalikliMi)})",

@@ -31,7 +31,7 @@ public sealed partial class OdemeKalemiViewModel : ObservableObject
     public bool OdenebilirMi => KalanMiktar > 0;
 
     /// <summary>Hızlı buton adımı: ondalıklı miktarda kalanın tamamı, adette 1 birim (1000).</summary>
-    private long Adim => Kalem.OndalikliMi ? Math.Max(KalanMiktar, 1) : 1000;
+    private long Adim => Kalem.OndalikliMi ? Math.Max(KalanMiktar, 1) : Olcekler.Miktar;
 
     public string KalanMetni => Kalem.TamamiOdendi ? "Ödendi"
         : Bicim.Miktar(KalanMiktar, Kalem.OndalikliMi) + " " + Kalem.BirimKisaAd + " kaldı";

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -151,7 +152,7 @@ public sealed partial class EkranKilidiViewModel : ObservableObject
         }
 
         // The PIN is capped at 8 digits; further presses are dropped silently.
-        if (_pin.Length >= 8)
+        if (_pin.Length >= PinOzetleyici.EnUzunPin)
         {
             return;
         }
@@ -203,7 +204,7 @@ public sealed partial class EkranKilidiViewModel : ObservableObject
             return;
         }
 
-        if (_pin.Length < 4)
+        if (_pin.Length < PinOzetleyici.EnKisaPin)
         {
             Hata = "PIN en az 4 haneli olmalıdır.";
             return;

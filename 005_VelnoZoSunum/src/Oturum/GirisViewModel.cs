@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Servisler.Oturum;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -190,7 +191,7 @@ public sealed partial class GirisViewModel : ObservableObject
         if (Mesgul || string.IsNullOrEmpty(rakam) || rakam.Length != 1 || !char.IsAsciiDigit(rakam[0]))
             return;
         // A PIN has at most 8 digits; extra key presses are ignored.
-        if (_pin.Length >= 8) return;
+        if (_pin.Length >= PinOzetleyici.EnUzunPin) return;
         _pin += rakam;
         Hata = null;
         MaskeyiGuncelle();
@@ -227,7 +228,7 @@ public sealed partial class GirisViewModel : ObservableObject
         }
         // The command can run with 1 to 3 digits; this check turns that into a message instead of
         // a service call.
-        if (_pin.Length < 4)
+        if (_pin.Length < PinOzetleyici.EnKisaPin)
         {
             Hata = "PIN en az 4 haneli olmalıdır.";
             return;

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using VelnoZo.Data;
+using VelnoZo.Data.Ortak;
 using VelnoZo.Sunum.Ortak;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -93,7 +94,7 @@ public sealed partial class UrunAramaViewModel : ObservableObject
                 .Select(u => new UrunAramaSatiri(
                     u.Id, u.Ad,
                     u.Barkodlar
-                        .Where(b => b.Carpan == 1000L
+                        .Where(b => b.Carpan == Olcekler.Miktar
                                     && b.OzelFiyat == null)
                         .OrderBy(b => b.OlusturmaZamani)
                         .Select(b => b.Barkod)
