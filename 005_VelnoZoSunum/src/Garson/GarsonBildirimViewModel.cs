@@ -103,7 +103,7 @@ public sealed partial class GarsonBildirimViewModel : ObservableObject
             // Müşteri QR menüden garson ya da hesap istiyor; kalem satırı yok.
             var qrAltBaslik = string.Join(" · ", new[] { "QR menüden", b.MasaBolumu, zaman }
                 .Where(s => !string.IsNullOrWhiteSpace(s)));
-            // Only the two QR kinds reach this point, so any kind other than QrHesapIstegi is a
+            // Only the two QR kinds reach this point, so any kind other than HesapIstegi is a
             // waiter call.
             return b.Tur != GarsonBildirimTuru.HesapIstegi
                 ? new GarsonBildirimViewModel(

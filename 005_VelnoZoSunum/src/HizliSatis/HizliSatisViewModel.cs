@@ -258,7 +258,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
 
     private bool _seriSatisYuklendi;
     /// <summary>
-    /// Holds only the last removed row, its index and the value needed to put it back, so only one
+    /// Holds only the last removed row, its index and the version of its undo offer, so only one
     /// removal can be undone.
     /// </summary>
     private (SepetSatiriViewModel Satir, int Indeks, long Surum)? _sonSilinen;

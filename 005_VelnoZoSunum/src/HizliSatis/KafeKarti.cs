@@ -67,7 +67,7 @@ public sealed record KafeKarti(KafeUrunu Urun)
             var harfler = kelimeler.Length >= 2
                 ? string.Concat(kelimeler.Take(2).Select(x => x[0]))
                 : Etiket.Length >= 2 ? Etiket[..2] : Etiket;
-            // Upper-casing uses the culture passed in, so the letters follow its casing rules;
+            // Upper-casing uses the Turkish culture, so the letters follow its casing rules;
             // "Tk" becomes "TK".
             return harfler.ToUpper(TurkceArama.Turkce);
         }

@@ -80,9 +80,8 @@ public sealed partial class AdisyonSatiriViewModel : ObservableObject
             MarsBekliyor = k.MarsBekliyor,
             KayitliKurs = k.Kurs,
         };
-        // IkramSebebi and Kurs are set after the initializer because they are observable partial
-        // properties with public setters, not init-only members, so they cannot appear in the
-        // object initializer.
+        // IkramSebebi and Kurs are observable properties; like the others below, they are set after
+        // the initializer.
         satir.IkramSebebi = k.IkramSebebi;
         satir.Kurs = k.Kurs;
         // Kampanya kayıtlı indirimin içinde — İndirim alanı yalnızca elle girilen

@@ -32,8 +32,8 @@ public sealed class VeritabaniMutfakKaydedici : IMutfakEkraniKaydedici
         // tracked state is shared between sections or calls.
         await using var db = await _fabrika.CreateDbContextAsync(ct);
         var kanal = SatisKanali.Tezgah;
-        // Without an adisyon id the channel stays Anlik; a missing row yields the enum default,
-        // which the next check maps back to Anlik.
+        // Without an adisyon id the channel stays Tezgah; a missing row yields the enum default,
+        // which the next check maps back to Tezgah.
         if (adisyonId is Guid aid)
             kanal = await db.Adisyonlar.Where(a => a.Id == aid).Select(a => a.Kanal).FirstOrDefaultAsync(ct);
         // Adisyon bulunamadıysa varsayılan kanal.
