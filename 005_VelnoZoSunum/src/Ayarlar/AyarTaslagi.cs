@@ -35,7 +35,7 @@ public sealed class AyarTaslagi : ObservableObject
             var tanim = AyarKatalogu.Bul(anahtar);
             // Bool settings always yield a bool; unparsable or empty text reads as false. Other
             // kinds return the raw text.
-            return tanim?.Tur == AyarTuru.Mantik ? bool.TryParse(metin, out var b) && b : (object?)metin;
+            return tanim?.Tur == AyarTuru.Mantik ? bool.TryParse(metin, out var b) && b : metin;
         }
         set
         {

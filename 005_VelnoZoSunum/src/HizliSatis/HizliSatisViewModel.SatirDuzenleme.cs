@@ -311,7 +311,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
         var vm = new OnKasa.MiktarGirisViewModel($"{c.UrunAdi} miktarı", true, c.BirimKisaAd);
         await hedef.MiktarIsteAsync(vm);
         // A cancelled prompt returns Devam = false, so the caller adds nothing.
-        return vm.Sonuc is null ? (false, (decimal?)null) : (true, vm.Sonuc);
+        return vm.Sonuc is null ? (false, null) : (true, vm.Sonuc);
     }
 
     /// <summary>Satırın miktarını metinden ayarlar.</summary>
