@@ -494,7 +494,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         // Quantities are stored in thousandths, so 1000 means one unit. A fractional product
         // replaces it with the scale reading or the value typed into the quantity dialog.
-        long miktar = 1000;
+        long miktar = Olcekler.Miktar;
         if (urun.OndalikliMi)
         {
             if (_tartim is not null)
@@ -551,10 +551,10 @@ public sealed partial class MasaSatisViewModel : ObservableObject
                 Bildir($"'{cozum.UrunAdi}' satışta değil (pasif).", MesajTuru.Uyari);
                 return;
             }
-            var ozOto = await OzellikSecAsync(cozum.UrunId, cozum.OzellikAktifMi && !cozum.OndalikliMi, cozum.BirimFiyat);
-            if (ozOto is null)
+            var ozellikler = await OzellikSecAsync(cozum.UrunId, cozum.OzellikAktifMi && !cozum.OndalikliMi, cozum.BirimFiyat);
+            if (ozellikler is null)
                 return;
-            Ekle(cozum.UrunId, cozum.UrunAdi, cozum.BirimKisaAd, cozum.OndalikliMi, cozum.BirimFiyat, cozum.Miktar, ozOto);
+            Ekle(cozum.UrunId, cozum.UrunAdi, cozum.BirimKisaAd, cozum.OndalikliMi, cozum.BirimFiyat, cozum.Miktar, ozellikler);
             AramaMetni = string.Empty;
             return;
         }
@@ -635,7 +635,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
     // ---- Sipariş: sipariş listesi ----
 
     /// <summary>Bir artır/bir azalt adımı — ondalıklı kalemde artırma yoktur.</summary>
-    private static long Adim(AdisyonSatiriViewModel s) => s.OndalikliMi ? 0 : 1000;
+    private static long Adim(AdisyonSatiriViewModel s) => s.OndalikliMi ? 0 : Olcekler.Miktar;
 
     [RelayCommand]
     public void Artir(AdisyonSatiriViewModel? satir)
@@ -659,19 +659,19 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         // Pressing minus on a fractional line, or on a line at one unit or less, removes the line.
         // That removal is still refused when part of the line has been paid.
-        if (satir.OndalikliMi || satir.Miktar <= 1000)
+        if (satir.OndalikliMi || satir.Miktar <= Olcekler.Miktar)
         {
             SatirSil(satir);
             return;
         }
         // The quantity may not drop below the paid quantity. For example, with 3000 ordered and
         // 2500 paid, 3000 − 1000 = 2000 is refused.
-        if (satir.Miktar - 1000 < satir.OdenenMiktar)
+        if (satir.Miktar - Olcekler.Miktar < satir.OdenenMiktar)
         {
             Bildir($"'{satir.UrunAdi}' ödenmiş miktarın altına indirilemez.", MesajTuru.Uyari);
             return;
         }
-        satir.Miktar -= 1000;
+        satir.Miktar -= Olcekler.Miktar;
     }
 
     [RelayCommand]
@@ -706,7 +706,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
         }
         var metin = await _diyalog.MetinIsteAsync(
             "İskonto", $"{satir.UrunAdi} — indirim tutarı (₺) ya da yüzde (%10)",
-            satir.Indirim > 0 ? ((decimal)satir.Indirim / 100).ToString("0.##", Bicim.Tr) : "");
+            satir.Indirim > 0 ? ((decimal)satir.Indirim / Olcekler.Para).ToString("0.##", Bicim.Tr) : "");
         if (metin is null)
             return;
 
@@ -942,11 +942,11 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             await using var db = await _fabrika.CreateDbContextAsync();
             var hedefler = await SiparisYonlendirici.BolumleriIsleAsync(db, kalemler);
             var garson = _oturum.Aktif?.AdSoyad;
-            var yayinlanan = await yazdirici.YazdirAsync(hedefler, garson is null ? masaAdi : $"{masaAdi} · {garson}",
+            var hatalar = await yazdirici.YazdirAsync(hedefler, garson is null ? masaAdi : $"{masaAdi} · {garson}",
                 _zaman.GetUtcNow().UtcDateTime, adisyonId: _adisyon?.AdisyonId, personelAdi: garson,
                 ekranBasligi: _adisyon?.MasaAdi ?? masaAdi);
-            if (yayinlanan.Count > 0)
-                _yazdirmaUyarisi = string.Join(" ", yayinlanan);
+            if (hatalar.Count > 0)
+                _yazdirmaUyarisi = string.Join(" ", hatalar);
         }
         catch (Exception ex) when (ex is not OperationCanceledException)
         {
@@ -1408,7 +1408,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         }
         var miktar = serbest;
-        if (serbest > 1000 || kalem.OndalikliMi)
+        if (serbest > Olcekler.Miktar || kalem.OndalikliMi)
         {
             var metin = await _diyalog.MetinIsteAsync("Ürün taşı",
                 $"{kalem.UrunAdi} — taşınacak miktar ({kalem.BirimKisaAd}, en fazla {Bicim.Miktar(serbest, kalem.OndalikliMi)})",
@@ -1864,8 +1864,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             return;
         _paketMusteriAdi = _paketMusteriTelefon = _paketTeslimatAdresi = null;
         _paketMusteriId = null;
-        var başlik = _adisyon.MasaAdi;
-        AktifMasa = new MasaOzeti(_adisyon.MasaId, _adisyon.MasaNo, başlik, null, true, _adisyon.AdisyonId, _adisyon.Toplam, _adisyon.Kalan, _adisyon.AcilisZamani, null, null);
+        AktifMasa = new MasaOzeti(_adisyon.MasaId, _adisyon.MasaNo, _adisyon.MasaAdi, null, true, _adisyon.AdisyonId, _adisyon.Toplam, _adisyon.Kalan, _adisyon.AcilisZamani, null, null);
     }
 
     /// <summary>Açık adisyonda hesap istendi mi (saklanan zamandan okunur).</summary>
@@ -1900,8 +1899,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             // The new flag is the inverse of the current state read from _adisyon, and the bill is
             // reloaded so that the button text follows the stored value.
             await servis.HesapIstendiAyarlaAsync(adisyon.AdisyonId, !AktifHesapIstendi);
-            var guncel = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
-            _adisyon = guncel;
+            _adisyon = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
             OnPropertyChanged(nameof(AktifHesapIstendi));
             OnPropertyChanged(nameof(HesapIstendiDugmeMetni));
             Bildir(AktifHesapIstendi ? $"{AktifMasa?.Ad}: hesap istendi olarak işaretlendi." : $"{AktifMasa?.Ad}: hesap isteği kaldırıldı.");
@@ -1929,8 +1927,7 @@ public sealed partial class MasaSatisViewModel : ObservableObject
             await using var db = await _fabrika.CreateDbContextAsync();
             var servis = new MasaSatisServisi(db, _zaman);
             await servis.TakmaAdAyarlaAsync(adisyon.AdisyonId, metin);
-            var guncel = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
-            _adisyon = guncel;
+            _adisyon = await servis.AdisyonGetirAsync(adisyon.AdisyonId);
             Bildir(string.IsNullOrWhiteSpace(metin) ? "Müşteri adı kaldırıldı." : $"{AktifMasa?.Ad}: {metin.Trim()}");
         }
         catch (Exception ex) when (ex is not OperationCanceledException)

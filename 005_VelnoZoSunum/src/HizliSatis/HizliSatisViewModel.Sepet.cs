@@ -56,7 +56,7 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
                 // A non-integer product would mean a fraction of a thousandth, which no product
                 // accepts.
                 if (toplamMiktar != decimal.Truncate(toplamMiktar)
-                    || (!c.OndalikliMi && (long)toplamMiktar % 1000 != 0))
+                    || (!c.OndalikliMi && (long)toplamMiktar % Olcekler.Miktar != 0))
                 {
                     Bildir("\'" + c.UrunAdi + "\' yalnızca tam sayı miktarla satılabilir.", MesajTuru.Hata);
                     return;
@@ -140,10 +140,10 @@ public sealed partial class HizliSatisViewModel : ObservableObject, IDisposable
 
             // Stock is compared with the total of every line of this product, not just the line
             // just changed, so split lines cannot hide a shortage.
-            var toplamMiktar2 = Satirlar.Where(s => s.UrunId == c.UrunId).Sum(s => s.Miktar);
+            var urunMiktari = Satirlar.Where(s => s.UrunId == c.UrunId).Sum(s => s.Miktar);
             // The sale is not blocked on low stock; the line is flagged and stock is allowed to go
             // negative.
-            if (!c.StokYeterli || toplamMiktar2 > c.MevcutStok)
+            if (!c.StokYeterli || urunMiktari > c.MevcutStok)
             {
                 mevcut.StokUyarisi = true;
                 Bildir(
