@@ -338,10 +338,10 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             return;
         }
 
-        // The first character picks the method and the rest is parsed as an amount; the parsed
-        // value is divided by 100, so "+10" gives 0.10 and "=24,90" gives 0.249. An input with any
-        // other first character, or a rest that does not parse, leaves the value null and is
-        // rejected below.
+        // The first character picks the method and the rest is parsed as an amount in kuruş by
+        // Bicim.TutarCoz, then divided by 100, so "+10" gives 10 (percent) and "=24,90" gives
+        // 24.90 (lira). An input with any other first character, or a rest that does not parse,
+        // leaves the value null and is rejected below.
         var (yontem, sayi) = giris[0] switch
         {
             '+' => (TopluFiyatYontemi.Artir, Bicim.TutarCoz(giris[1..]) is { } p ? p / 100m : (decimal?)null),
@@ -355,8 +355,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             return;
         }
 
-        // The last argument of the lambda is always passed as null by TopluCalistirAsync, so the
-        // service receives null for it.
+        // The last argument of the lambda is the approver's id: null on the first try, and the
+        // approving manager's id when the call is repeated after approval.
         await TopluAsync(secililer, "Toplu fiyat", (s, idler, p, o) => s.TopluFiyatAsync(idler, yontem, deger, p, o));
     }
 
@@ -368,8 +368,9 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             return;
         }
 
-        // The entered percentage must equal an existing option's rate exactly; "10" matches only a
-        // rate stored as 10, not 0.10.
+        // The entered percentage must equal an existing option's rate exactly. Bicim.TutarCoz
+        // returns hundredths, the unit the rates are stored in, so "10" gives 1000 and matches the
+        // 10% rate.
         var kdv = KdvSecenekleri.FirstOrDefault(k => k.Oran == yuzdeYuz);
         if (kdv is null)
         {

@@ -164,8 +164,9 @@ public sealed partial class YonetimPaneliViewModel : ObservableObject
         => "Menu.Kullanim." + personelId.ToString("N");
 
     /// <summary>
-    /// Leaves _kullanim null when there is no active user or the setting is off;
-    /// KullanimKaydetAsync would then throw on its first count.
+    /// Leaves _kullanim as it was (the empty map the constructor sets, as no path makes it null)
+    /// when there is no active user, the setting is off or the stored counts cannot be read;
+    /// KullanimKaydetAsync then counts on from that map.
     /// </summary>
     private async Task KullanimaGoreSiralaAsync()
     {
