@@ -331,8 +331,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
     private async Task StokGuncelleYukleAsync(PosDbContext db)
     {
         UrunServisi urunServisi = new(db, Baglam.Zaman);
-        IReadOnlyList<UrunOzeti> urunlerIlk = await urunServisi.UrunleriListeleAsync();
-        _guncelleUrunleri = urunlerIlk.ToList();
+        _guncelleUrunleri = (await urunServisi.UrunleriListeleAsync()).ToList();
         string stokSecimi = SeciliStokKategorisi();
         string? kritikSecimi = KritikKategoriFiltresi;
         // This flag is raised while the category list is rebuilt, so filter changes triggered

@@ -22,20 +22,18 @@ namespace VelnoZo.Sunum.YonetimPaneli
         {
             // The int count is boxed into object because the permission wrapper is called with
             // object as its result type.
-            object sayi = await YetkiyleCalistirAsync<object>(async onaylayan =>
+            return await YetkiyleCalistirAsync<object>(async onaylayan =>
             {
                 // Each call opens and disposes its own context, so no tracked entities carry over
                 // between operations.
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 return await islem(new UrunAktarimServisi(db, Baglam.Zaman), idler, personel, onaylayan);
             }, Yetki.UrunYonetimi);
-
-            return sayi;
         }
 
         private async Task<KafeUrunAyari> KafeUrunAyariKaydetAsync(Guid urunId, int? sira, Guid personel)
         {
-            KafeUrunAyari sonuc = await YetkiyleCalistirAsync<KafeUrunAyari>(async onaylayan =>
+            return await YetkiyleCalistirAsync<KafeUrunAyari>(async onaylayan =>
             {
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 // A blank or whitespace-only colour is saved as null rather than as an empty
@@ -51,20 +49,16 @@ namespace VelnoZo.Sunum.YonetimPaneli
                     OnaylayanPersonelId = onaylayan
                 }, CancellationToken.None);
             }, Yetki.UrunYonetimi);
-
-            return sonuc;
         }
 
         private async Task<object> KafeyeTopluAktarAsync(List<Guid> idler, Guid personel)
         {
-            object sayi = await YetkiyleCalistirAsync<object>(async onaylayan =>
+            return await YetkiyleCalistirAsync<object>(async onaylayan =>
             {
                 await using var db = await Baglam.Fabrika.CreateDbContextAsync();
                 // The literal true is passed on every bulk add from this screen.
                 return await new KafeServisi(db, Baglam.Zaman).TopluAktarAsync(idler, true, personel, onaylayan, CancellationToken.None);
             }, Yetki.UrunYonetimi);
-
-            return sayi;
         }
     }
 }

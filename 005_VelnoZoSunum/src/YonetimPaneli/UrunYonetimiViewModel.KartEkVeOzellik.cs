@@ -205,7 +205,6 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         var kullanilan = _tumUrunler.Select(u => u.KategoriAdi).Where(k => !string.IsNullOrWhiteSpace(k))!
             .Concat(KategoriSecenekleri.Select(k => k.Ad))
             .Distinct(StringComparer.CurrentCultureIgnoreCase)
-            .Select(k => k)
             .OrderBy(k => k, Sunum.Ortak.TurkceArama.Siralayici)
             .ToList();
         // The "uncategorised" entry is added after sorting so it always stays last, and only when

@@ -10,11 +10,10 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
     private async Task<(IReadOnlyList<string> Engeller, IReadOnlyList<string> Uyarilar)> MukerrerKontrolEtAsync()
     {
         await using var baglam = await Baglam.Fabrika.CreateDbContextAsync();
-        var (engeller, uyarilar) = await new VelnoZo.Servisler.KatalogVeCari.UrunKartiServisi(baglam)
+        return await new VelnoZo.Servisler.KatalogVeCari.UrunKartiServisi(baglam)
             .MukerrerKontrolAsync(FormAd, FormSku,
                 YeniMi ? KayitBarkodlari() : Array.Empty<string>(),
                 DuzenlenenUrunId);
-        return (engeller, uyarilar);
     }
 
     /// <summary>
