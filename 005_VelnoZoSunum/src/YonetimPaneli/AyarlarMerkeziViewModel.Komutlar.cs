@@ -375,10 +375,10 @@ public sealed partial class AyarlarMerkeziViewModel : YonetimBolumu
         {
             // Both counts only include categories shown in café mode; the tab count also skips
             // categories that have no products.
-            int uruns = KafeKategorileri.Where(k => k.Ozet.KafeModundaGoster).Sum(k => k.Ozet.UrunSayisi);
-            int sekmes = KafeKategorileri.Count(k => k.Ozet.KafeModundaGoster && k.Ozet.UrunSayisi > 0);
-            return uruns == 0 ? "Kafe menüsünde henüz ürün yok. Yönetim → Ürün & Barkod'da ürünleri seçip “Seçili Ürünleri Kafe Moduna Aktar” deyin."
-                              : $"{uruns} ürün · {sekmes} menü sekmesi kafe modunda görünüyor.";
+            int urunSayisi = KafeKategorileri.Where(k => k.Ozet.KafeModundaGoster).Sum(k => k.Ozet.UrunSayisi);
+            int sekmeSayisi = KafeKategorileri.Count(k => k.Ozet.KafeModundaGoster && k.Ozet.UrunSayisi > 0);
+            return urunSayisi == 0 ? "Kafe menüsünde henüz ürün yok. Yönetim → Ürün & Barkod'da ürünleri seçip “Seçili Ürünleri Kafe Moduna Aktar” deyin."
+                              : $"{urunSayisi} ürün · {sekmeSayisi} menü sekmesi kafe modunda görünüyor.";
         }
     }
 

@@ -71,9 +71,9 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
             var kat = await db.Kategoriler.AsNoTracking().OrderBy(k => k.Ad)
                 .Select(k => new { k.Id, k.Ad }).ToListAsync();
             kapsamlar.AddRange(kat.Select(k => new KampanyaKapsamSecenegi("Kategori: " + k.Ad, null, k.Id)));
-            var uru = await db.Urunler.AsNoTracking().Where(u => u.Aktif).OrderBy(u => u.Ad)
+            var urunler = await db.Urunler.AsNoTracking().Where(u => u.Aktif).OrderBy(u => u.Ad)
                 .Select(u => new { u.Id, u.Ad }).Take(5000).ToListAsync();
-            kapsamlar.AddRange(uru.Select(u => new KampanyaKapsamSecenegi("Ürün: " + u.Ad, u.Id, null)));
+            kapsamlar.AddRange(urunler.Select(u => new KampanyaKapsamSecenegi("Ürün: " + u.Ad, u.Id, null)));
         })) return;
 
         // The selection and scope are kept before the collections are rebuilt. Clearing the lists

@@ -103,8 +103,8 @@ public sealed partial class ReceteMaliyetViewModel : YonetimBolumu
     /// <summary>Reçete &amp; maliyet sayfasının Excel'i - motorun sayıları, birebir.</summary>
     public static byte[] ExcelUret(IReadOnlyList<MaliyetRaporSatiri> satirlar)
     {
-        using var cevirme = new XLWorkbook();
-        var sayfa = cevirme.Worksheets.Add("Reçete & Maliyet");
+        using var kitap = new XLWorkbook();
+        var sayfa = kitap.Worksheets.Add("Reçete & Maliyet");
 
         string[] baslik =
             ["Ürün", "Kategori", "Satış fiyatı", "Birim maliyet", "Kâr", "Marj %", "Maliyet kaynağı", "Not"];
@@ -137,7 +137,7 @@ public sealed partial class ReceteMaliyetViewModel : YonetimBolumu
         sayfa.Columns().AdjustToContents();
 
         using var ms = new MemoryStream();
-        cevirme.SaveAs(ms);
+        kitap.SaveAs(ms);
         return ms.ToArray();
     }
 }

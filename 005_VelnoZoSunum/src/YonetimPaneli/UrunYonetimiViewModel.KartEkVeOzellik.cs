@@ -50,8 +50,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             HazirlanmaBolumuSecenekleri.Clear();
             // The leading empty entry stands for "no preparation section".
             HazirlanmaBolumuSecenekleri.Add(string.Empty);
-            foreach (var segAd in SiparisBolumleri.Listele(Baglam.Ayarlar.Guncel.Metin("Siparis.Bolumler")))
-                HazirlanmaBolumuSecenekleri.Add(segAd);
+            foreach (var bolum in SiparisBolumleri.Listele(Baglam.Ayarlar.Guncel.Metin("Siparis.Bolumler")))
+                HazirlanmaBolumuSecenekleri.Add(bolum);
             FormHazirlanmaBolumu = urunId is { } huId ? (await s.HazirlanmaBolumuGetirAsync(huId) ?? string.Empty) : string.Empty;
             // A stored value that is no longer in the settings list is still added, so the combo
             // box can show it instead of appearing blank.

@@ -169,10 +169,10 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
 
             // All option lists are filled from one DbContext before the product list, so the
             // form's selections have sources to bind to.
-            KatalogSecenekleri seceneklerL = await servis.KatalogSecenekleriGetirAsync();
-            Doldur(BirimSecenekleri, seceneklerL.Birimler);
-            Doldur(KdvSecenekleri, seceneklerL.KdvOranlari);
-            Doldur(KategoriSecenekleri, seceneklerL.Kategoriler);
+            KatalogSecenekleri secenekler = await servis.KatalogSecenekleriGetirAsync();
+            Doldur(BirimSecenekleri, secenekler.Birimler);
+            Doldur(KdvSecenekleri, secenekler.KdvOranlari);
+            Doldur(KategoriSecenekleri, secenekler.Kategoriler);
 
             // Inactive products are loaded too, so the "show inactive" option can work without a
             // second query.
