@@ -112,8 +112,8 @@ public sealed partial class KampanyalarViewModel : YonetimBolumu
         FormAd = k.Ad;
         FormTur = Turler.First(t => t.Tur == k.Tur);
         FormDeger = k.Tur == KampanyaTuru.SabitFiyat
-            ? ((decimal)k.Deger / 100m).ToString("0.##", Bicim.Tr)
-            : ((decimal)k.Deger / 100m).ToString("0.##", Bicim.Tr);
+            ? (k.Deger / 100m).ToString("0.##", Bicim.Tr)
+            : (k.Deger / 100m).ToString("0.##", Bicim.Tr);
         FormAlAdet = k.AlAdet.ToString(Bicim.Tr);
         FormOdeAdet = k.OdeAdet.ToString(Bicim.Tr);
         FormEsikAdet = k.EsikAdet.ToString(Bicim.Tr);

@@ -49,8 +49,8 @@ public sealed partial class EFaturaKalemSatiri(
     public string TutarMetni => VelnoZo.Sunum.Ortak.Bicim.Para(this.Ozet.Tutar);
 
     /// <summary>
-    /// The decimal cast keeps the division from truncating, so 1850 shows as "%18.5" (culture
+    /// Dividing by 100m keeps the division from truncating, so 1850 shows as "%18.5" (culture
     /// separator) and 2000 as "%20".
     /// </summary>
-    public string KdvMetni => $"%{(decimal)this.Ozet.KdvOrani / 100m:0.##}";
+    public string KdvMetni => $"%{this.Ozet.KdvOrani / 100m:0.##}";
 }

@@ -28,8 +28,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             FormTukendi = ayar?.TukendiMi ?? false;
             // Each option is selected when its bit is set in the stored mask, e.g. mask 5 selects
             // the options with values 1 and 4.
-            foreach (var secenek in AlerjenSecenekleri) secenek.Secili = ((int)(ayar?.Alerjenler ?? 0) & secenek.Deger) != 0;
-            foreach (var secenek in DiyetSecenekleri) secenek.Secili = ((int)(ayar?.Diyetler ?? 0) & secenek.Deger) != 0;
+            foreach (var secenek in AlerjenSecenekleri) secenek.Secili = ((ayar?.Alerjenler ?? 0) & secenek.Deger) != 0;
+            foreach (var secenek in DiyetSecenekleri) secenek.Secili = ((ayar?.Diyetler ?? 0) & secenek.Deger) != 0;
             FormIcindekiler = ayar?.Icindekiler ?? string.Empty;
             FormKaloriMetni = ayar?.Kalori?.ToString(Bicim.Tr) ?? string.Empty;
             // Cleared last because the assignments above may have marked the settings as changed.
