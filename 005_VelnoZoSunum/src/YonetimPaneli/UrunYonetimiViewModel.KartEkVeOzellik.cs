@@ -50,8 +50,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
             HazirlanmaBolumuSecenekleri.Clear();
             // The leading empty entry stands for "no preparation section".
             HazirlanmaBolumuSecenekleri.Add(string.Empty);
-            foreach (var segAd in SiparisBolumleri.Listele(Baglam.Ayarlar.Guncel.Metin("Siparis.Bolumler")))
-                HazirlanmaBolumuSecenekleri.Add(segAd);
+            foreach (var bolum in SiparisBolumleri.Listele(Baglam.Ayarlar.Guncel.Metin("Siparis.Bolumler")))
+                HazirlanmaBolumuSecenekleri.Add(bolum);
             FormHazirlanmaBolumu = urunId is { } huId ? (await s.HazirlanmaBolumuGetirAsync(huId) ?? string.Empty) : string.Empty;
             // A stored value that is no longer in the settings list is still added, so the combo
             // box can show it instead of appearing blank.
@@ -205,7 +205,6 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
         var kullanilan = _tumUrunler.Select(u => u.KategoriAdi).Where(k => !string.IsNullOrWhiteSpace(k))!
             .Concat(KategoriSecenekleri.Select(k => k.Ad))
             .Distinct(StringComparer.CurrentCultureIgnoreCase)
-            .Select(k => k)
             .OrderBy(k => k, Sunum.Ortak.TurkceArama.Siralayici)
             .ToList();
         // The "uncategorised" entry is added after sorting so it always stays last, and only when
