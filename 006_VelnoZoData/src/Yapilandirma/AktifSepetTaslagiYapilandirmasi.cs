@@ -7,7 +7,7 @@ namespace VelnoZo.Data.Yapilandirma;
 // Aktif sepet taslağı konfigürasyonu (v2.3.0). "NOT \"Silindi\"" filtered unique
 // (KasaId üzerinde) — Urun.Barkod/Musteri.Kod/Personel.SifreHash koruma örüntüsü.
 // Özellikle kritik: hiçbir VARLIKTA PostgreSQL'e özel kolon mapping'i yok;
-// yapılandırmalar tek noktadan tüketiliyor. (Faz P1, 19 Mayıs 2026)
+// yapılandırmalar tek noktadan tüketiliyor.
 internal sealed class AktifSepetTaslagiYapilandirmasi : IEntityTypeConfiguration<AktifSepetTaslagi>
 {
 	/// <summary>

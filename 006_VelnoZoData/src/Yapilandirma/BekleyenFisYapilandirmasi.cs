@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 namespace VelnoZo.Data.Yapilandirma;
 
 // Bekleyen fiş konfigürasyonu (v2.1.0). Kayıt anında silinmediği için ek filtered
-// indeks yok. (Faz P4, 16 Mayıs 2026)
+// indeks yok.
 internal sealed class BekleyenFisYapilandirmasi : IEntityTypeConfiguration<BekleyenFis>
 {
 	/// <summary>

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace VelnoZo.Data.Yapilandirma;
 
-//  -- Madde 53: e-Belge Entegrator Kuyruğu ----------------------------------------
+//  -- e-Belge Entegrator Kuyruğu ----------------------------------------
 
 internal sealed class EBelgeKuyruguYapilandirmasi : IEntityTypeConfiguration<EBelgeKuyrugu>
 {

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace VelnoZo.Data.Yapilandirma;
 
-/// <summary>Madde 13b: alınan e-fatura/e-arşiv kaydı.</summary>
+/// <summary>Alınan e-fatura/e-arşiv kaydı.</summary>
 internal sealed class EFaturaYapilandirmasi : IEntityTypeConfiguration<EFatura>
 {
     public void Configure(EntityTypeBuilder<EFatura> b)

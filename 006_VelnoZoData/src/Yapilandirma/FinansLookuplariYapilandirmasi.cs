@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace VelnoZo.Data.Yapilandirma;
 
-/// <summary>Madde 19 — özel ödeme türü (Yemek kartı, BKM vb.).</summary>
+/// <summary>Özel ödeme türü (Yemek kartı, BKM vb.).</summary>
 internal sealed class OzelOdemeTuruYapilandirmasi : IEntityTypeConfiguration<OzelOdemeTuru>
 {
     public void Configure(EntityTypeBuilder<OzelOdemeTuru> b)
@@ -16,7 +16,7 @@ internal sealed class OzelOdemeTuruYapilandirmasi : IEntityTypeConfiguration<Oze
     }
 }
 
-/// <summary>Madde 20 — döviz kuru (para birimi kodu ve kur kaynağı).</summary>
+/// <summary>Döviz kuru (para birimi kodu ve kur kaynağı).</summary>
 internal sealed class DovizKuruYapilandirmasi : IEntityTypeConfiguration<DovizKuru>
 {
     public void Configure(EntityTypeBuilder<DovizKuru> b)
@@ -29,7 +29,7 @@ internal sealed class DovizKuruYapilandirmasi : IEntityTypeConfiguration<DovizKu
     }
 }
 
-/// <summary>Madde 24 — banka/cari mutabakatı için kayıtlı hesaplar.</summary>
+/// <summary>Banka/cari mutabakatı için kayıtlı hesaplar.</summary>
 internal sealed class BankaHesabiYapilandirmasi : IEntityTypeConfiguration<BankaHesabi>
 {
     public void Configure(EntityTypeBuilder<BankaHesabi> b)
@@ -42,7 +42,7 @@ internal sealed class BankaHesabiYapilandirmasi : IEntityTypeConfiguration<Banka
     }
 }
 
-/// <summary>Madde 24 — manuel işletme giderleri (kira/maaş).</summary>
+/// <summary>Manuel işletme giderleri (kira/maaş).</summary>
 internal sealed class IsletmeGideriYapilandirmasi : IEntityTypeConfiguration<IsletmeGideri>
 {
     public void Configure(EntityTypeBuilder<IsletmeGideri> b)

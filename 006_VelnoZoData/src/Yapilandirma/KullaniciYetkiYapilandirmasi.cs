@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace VelnoZo.Data.Yapilandirma;
 
-/// <summary>Madde 35: Rol, rol yetkisi ve personel.</summary>
+/// <summary>Rol, rol yetkisi ve personel.</summary>
 internal sealed class RolYapilandirmasi : IEntityTypeConfiguration<Rol>
 {
     public void Configure(EntityTypeBuilder<Rol> b)
@@ -23,7 +23,7 @@ internal sealed class RolYapilandirmasi : IEntityTypeConfiguration<Rol>
     }
 }
 
-/// <summary>Madde 35: rol bazlı alt-yetki; bir rolde aynı yetki yalnız bir kez yer alır.</summary>
+/// <summary>Rol bazlı alt-yetki; bir rolde aynı yetki yalnız bir kez yer alır.</summary>
 internal sealed class RolYetkisiYapilandirmasi : IEntityTypeConfiguration<RolYetkisi>
 {
     public void Configure(EntityTypeBuilder<RolYetkisi> b)

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace VelnoZo.Data.Yapilandirma;
 
-// Ödeme: bir satışın (bölünmüş) tahsilatlarından biri. (Faz 6c)
+// Ödeme: bir satışın (bölünmüş) tahsilatlarından biri.
 internal sealed class OdemeYapilandirmasi : IEntityTypeConfiguration<Odeme>
 {
 	/// <summary>

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace VelnoZo.Data.Yapilandirma;
 
-/// <summary>Madde 50 & 54: platform siparişleri.</summary>
+/// <summary>Platform siparişleri.</summary>
 internal sealed class PlatformSiparisiYapilandirmasi :
     IEntityTypeConfiguration<PlatformSiparisi>
 {
@@ -35,7 +35,7 @@ internal sealed class PlatformSiparisiYapilandirmasi :
     }
 }
 
-//  -- Madde 57: platform bağlantısı · Madde 58: ürün/seçenek eşlemesi
+//  -- Platform bağlantısı · ürün/seçenek eşlemesi
 
 internal sealed class PlatformBaglantisiYapilandirmasi : IEntityTypeConfiguration<PlatformBaglantisi>
 {

@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 namespace VelnoZo.Data.Yapilandirma;
 
 // Satış satırı: silinmemiş satırlar arasında bir (SatisId, SiraNo) bir kez — aynı
-// SiraNo hem çakışma noktası (Faz 5b) hem iade idempotansı (Faz 5c) için güvence. (Faz 5d)
+// SiraNo hem çakışma noktası hem iade idempotansı için güvence.
 internal sealed class SatisSatiriYapilandirmasi : IEntityTypeConfiguration<SatisSatiri>
 {
 	public void Configure(EntityTypeBuilder<SatisSatiri> b)

@@ -7,7 +7,7 @@ namespace VelnoZo.Data.Yapilandirma;
 // Sayım Satırı konfigürasyonu (v3.3.0).
 //
 // İki kritik karar:
-//   - A6: Fark SATIR KAYDI DEĞİL (veri şişmesi riski). Fark çalışma anında
+//   - Fark SATIR KAYDI DEĞİL (veri şişmesi riski). Fark çalışma anında
 //     hesaplanır; EF mapping konfigürasyonunda yok, Ignore ile görünmez kılındı.
 //   - PostgreSQL'e özel kolon mapping'i YOK (v1.3.1 dersi).
 internal sealed class SayimSatiriYapilandirmasi : IEntityTypeConfiguration<SayimSatiri>

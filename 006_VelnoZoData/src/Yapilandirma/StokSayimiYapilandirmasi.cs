@@ -6,7 +6,7 @@ namespace VelnoZo.Data.Yapilandirma;
 
 // Stok Sayımı konfigürasyonu (v3.3.0).
 //
-// A6: Fark satır kaydı DEĞİL + hesaplanan özellik DB kolonu DEĞİL (PostgreSQL
+// Fark satır kaydı DEĞİL + hesaplanan özellik DB kolonu DEĞİL (PostgreSQL
 // computed column ile EF mapping uyumsuzluğu). Fark = SayilanMiktar - SistemMiktari
 // çalışma anında hesaplanır; SayimSatiri yapılandırmasında yok sayılır.
 internal sealed class StokSayimiYapilandirmasi : IEntityTypeConfiguration<StokSayimi>

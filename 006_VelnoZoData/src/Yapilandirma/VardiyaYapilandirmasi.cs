@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 
 namespace VelnoZo.Data.Yapilandirma;
 
-//  -- Kasa & Vardiya (Faz 4) --
+//  -- Kasa & Vardiya --
 
 internal sealed class KasaYapilandirmasi : IEntityTypeConfiguration<Kasa>
 {
