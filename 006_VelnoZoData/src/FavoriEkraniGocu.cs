@@ -104,7 +104,7 @@ public static class FavoriEkraniGocu
             }
         }
 
-        // İşaret kaydedilirken güncelleme hatası olursa değişiklikler bırakılır ve görev tamamlanmış sayılır.
+        // İşaret kaydedilirken güncelleme hatası olursa değişiklikler bırakılır; işaret yazılmadığından görev sonra yeniden çalışır.
         db.Ayarlar.Add(new Ayar
         {
             Anahtar = Isaret,

@@ -4,7 +4,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum AdisyonDurumu
 {
     /// <summary>
-    /// Values are stored as integers, so keep existing numbers when adding states.
+    /// Values are stored by member name (PosDbContext), so keep existing names when adding states.
     /// </summary>
     Acik = 1,
     Kapandi = 2,

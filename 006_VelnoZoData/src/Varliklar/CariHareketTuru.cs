@@ -4,7 +4,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum CariHareketTuru
 {
     /// <summary>
-    /// Values are persisted as numbers. Do not renumber existing members.
+    /// Values are stored by member name (PosDbContext). Do not rename existing members.
     /// </summary>
     Borc = 1,
     Tahsilat = 2

@@ -2,15 +2,15 @@ using VelnoZo.Data.Ortak;
 
 namespace VelnoZo.Data.Varliklar;
 
-/// <summary>Döviz kuru (milikuruş) — kasa hareketinde kura çevrim referansı.</summary>
+/// <summary>Döviz kuru (on binde bir TL) — kasa hareketinde kura çevrim referansı.</summary>
 public class DovizKuru : BaseEntity
 {
     public string Kod { get; set; } = string.Empty; // USD, EUR, GBP
     /// <summary>
-    /// Kur is stored as an integer number of milikuruş. For example, a rate of 34.5 TL is stored as
-    /// 34500000.
+    /// Kur is stored as an integer in ten-thousandths of a lira. For example, a rate of 34.5 TL is
+    /// stored as 345000.
     /// </summary>
-    public long Kur { get; set; } // 1 döviz = Kur milikuruş (TL karşılığı)
+    public long Kur { get; set; } // 1 döviz = Kur / 10000 TL
     /// <summary>
     /// When ElleSabit is set, the rate is a manual value and is kept as entered.
     /// </summary>
@@ -27,9 +27,9 @@ public class BankaHesabi : BaseEntity
     public string? Iban { get; set; }
     public string ParaBirimi { get; set; } = "TRY";
     /// <summary>
-    /// The opening balance is in milikuruş, the same scale used for the other money fields.
+    /// The opening balance is in kuruş, the same scale used for the other money fields.
     /// </summary>
-    public long AcilisBakiyesi { get; set; } // milikuruş
+    public long AcilisBakiyesi { get; set; } // kuruş
     public bool Aktif { get; set; } = true;
 }
 
@@ -41,7 +41,7 @@ public class IsletmeGideri : BaseEntity
     public DateTime Tarih { get; set; }
     public string Kategori { get; set; } = string.Empty;
     public string Aciklama { get; set; } = string.Empty;
-    /// <summary>Küsuratlı tutar desteği için milikuruş cinsinden tutuluyor.</summary>
+    /// <summary>Küsuratlı tutar desteği için kuruş cinsinden tutuluyor.</summary>
     public long Tutar { get; set; }
     public Guid? BankaHesabiId { get; set; }
     public BankaHesabi? BankaHesabi { get; set; }

@@ -3,7 +3,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum KampanyaTuru
 {
     /// <summary>
-    /// Values are persisted as integers. Adding types must not renumber these.
+    /// Values are stored by member name (PosDbContext). Adding types must not rename these.
     /// </summary>
     YuzdeIndirim = 1,
     SabitFiyat = 2,

@@ -4,7 +4,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum KasaHareketTuru
 {
     /// <summary>
-    /// Values are stored as numbers, so keep existing codes unchanged.
+    /// Values are stored by member name (PosDbContext), so keep existing names unchanged.
     /// </summary>
     ParaGirisi = 1,
     Masraf = 2,

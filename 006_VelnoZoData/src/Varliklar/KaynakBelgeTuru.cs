@@ -4,7 +4,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum KaynakBelgeTuru
 {
     /// <summary>
-    /// Values are persisted with stock movements. Do not renumber them.
+    /// Values are stored by member name with stock movements. Do not rename them.
     /// </summary>
     Satis = 1,
     AlisBelgesi = 2,

@@ -30,7 +30,7 @@ public class Rol : BaseEntity
     public ICollection<RolYetkisi> Yetkiler { get; set; } = new List<RolYetkisi>();
     public ICollection<Personel> Personeller { get; set; } = new List<Personel>();
     /// <summary>
-    /// Bu rol için izinli azami indirim oranı — binde (100 = %10). 0 = iskonto izni yok.
+    /// Bu rol için izinli azami indirim oranı — baz puan (100 = %1). 0 = iskonto izni yok.
     /// </summary>
     public int MaksIndirimOrani { get; set; }
 }

@@ -25,7 +25,7 @@ public class CariHareket : BaseEntity, IDegismezKayit
     public CariHareketTuru Tur { get; set; }
     /// <summary>
     /// The sign of Bakiye depends on Tur, and the amount is stored as a positive value in
-    /// milikuruş.
+    /// kuruş.
     /// </summary>
     public long Tutar { get; set; }
     public Guid? SatisId { get; set; }
@@ -50,9 +50,9 @@ public class Musteri : BaseEntity
     public string? Telefon { get; set; }
     public string? VknTckn { get; set; }
     public string? Adres { get; set; }
-    /// <summary>Müşterinin kredi limiti (milikuruş).</summary>
+    /// <summary>Müşterinin kredi limiti (kuruş).</summary>
     public long VeresiyeLimiti { get; set; }
-    /// <summary>Güncel bakiye (milikuruş).</summary>
+    /// <summary>Güncel bakiye (kuruş).</summary>
     public long Bakiye { get; set; }
     public long Puan { get; set; }
     public string? Notlar { get; set; }

@@ -3,7 +3,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum MutfakFisiDurumu
 {
     /// <summary>
-    /// Values are stored as integers. Keep existing numbers when adding states.
+    /// Values are stored by member name (PosDbContext). Keep existing names when adding states.
     /// </summary>
     Bekliyor = 1,
     Hazir = 2

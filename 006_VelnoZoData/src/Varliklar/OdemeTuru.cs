@@ -6,7 +6,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum OdemeTuru
 {
     /// <summary>
-    /// Payment codes are persisted. New methods need new numbers, not reused ones.
+    /// Payment types are stored by member name. New methods need new names, not reused ones.
     /// </summary>
     Nakit = 1,
     Kart = 2,

@@ -3,7 +3,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum PuanHareketTuru
 {
     /// <summary>
-    /// Values are persisted with point movements, so keep existing numbers.
+    /// Values are stored by member name with point movements, so keep existing names.
     /// </summary>
     Kazanim = 1,
     Harcama = 2,

@@ -6,7 +6,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum SatisKanali
 {
     /// <summary>
-    /// Channel codes are stored with sales, so do not renumber them.
+    /// Channels are stored by member name with sales, so do not rename them.
     /// </summary>
     Tezgah = 1,
     Masa = 2,

@@ -4,7 +4,7 @@ namespace VelnoZo.Data.Varliklar;
 public enum SayimDurumu
 {
     /// <summary>
-    /// Values are persisted as integers. Keep existing numbers when extending.
+    /// Values are stored by member name (PosDbContext). Keep existing names when extending.
     /// </summary>
     Acik = 1,
     Tamamlandi = 2,

@@ -8,7 +8,7 @@ public enum StokHareketTuru
     /// <summary>Kasa satışının çıkışı.</summary>
     Satis = 1,
     /// <summary>
-    /// Codes are persisted with movements. Insert new types only with new numbers, keeping these.
+    /// Types are stored by member name with movements. Insert new types only with new names, keeping these.
     /// </summary>
     SatisIade = 2,
     /// <summary>Mal alış girişi.</summary>

@@ -1,8 +1,8 @@
 namespace VelnoZo.Data.Varliklar;
 
 /// <summary>
-/// Values are explicit and not in declaration order; VeresiyeSatis is 13, so renumbering would
-/// change stored permissions.
+/// Values are explicit and not in declaration order; VeresiyeSatis is 13. Permissions are stored
+/// by member name (PosDbContext), so renaming one would change stored permissions.
 /// </summary>
 public enum Yetki
 {
