@@ -135,10 +135,10 @@ public static class BaslangicVerileri
         if (await db.Ayarlar.IgnoreQueryFilters().AnyAsync(a => a.Anahtar == VarsayilanMasalarIsareti, ct))
             return 0;
 
-        var varYok = await db.Masalar.IgnoreQueryFilters().AnyAsync(ct);
+        var masaVar = await db.Masalar.IgnoreQueryFilters().AnyAsync(ct);
         // If any table exists, even a soft-deleted one, no sample tables are added. The marker is
         // still written, so a later run never adds them after all tables are removed.
-        var eklenecek = varYok ? 0 : VarsayilanMasaSayisi;
+        var eklenecek = masaVar ? 0 : VarsayilanMasaSayisi;
         for (var i = 1; i <= eklenecek; i++)
         {
             db.Masalar.Add(new Masa { No = i, Ad = $"Masa {i}" });

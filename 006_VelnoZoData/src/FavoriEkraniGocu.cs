@@ -78,7 +78,7 @@ public static class FavoriEkraniGocu
                 .Select(m => new { m.KategoriId, m.UrunId })
                 .ToListAsync(ct);
 
-            var oge = await db.Urunler.AsNoTracking()
+            var kategoriUrunleri = await db.Urunler.AsNoTracking()
                 .Where(u => u.Aktif && u.KategoriId != null && kategoriIdleri.Contains(u.KategoriId.Value))
                 .Select(u => new { u.Id, u.KategoriId, u.HizliTusEtiketi, u.KisaAd, u.Ad })
                 .ToListAsync(ct);
@@ -95,7 +95,7 @@ public static class FavoriEkraniGocu
                 {
                     // Seçilen Ürünler modunda olmayan kategorilerde, listede olmayan aktif ürünler de
                     // etiketlerine göre sıralanıp eklenir.
-                    liste.AddRange(oge
+                    liste.AddRange(kategoriUrunleri
                         .Where(u => u.KategoriId == k.Id && !liste.Contains(u.Id))
                         .OrderBy(u => Etiket(u.HizliTusEtiketi, u.KisaAd, u.Ad), Tr)
                         .Select(u => u.Id));

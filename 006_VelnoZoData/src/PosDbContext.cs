@@ -252,11 +252,11 @@ public class PosDbContext : DbContext
     private static void ZamanVeSurumGuncelle(EntityEntry<BaseEntity> giris, DateTime simdi)
     {
         giris.Property(x => x.GuncellemeZamani).CurrentValue = simdi;
-        var suruma = giris.Property(x => x.Surum);
+        var surum = giris.Property(x => x.Surum);
         // The new value comes from OriginalValue, not CurrentValue, so a caller cannot move the
         // version; for example, 4 becomes 5. The original value is still the concurrency check, so
         // a stale copy fails.
-        suruma.CurrentValue = suruma.OriginalValue + 1;
+        surum.CurrentValue = surum.OriginalValue + 1;
         var olusturmaZamani = giris.Property(x => x.OlusturmaZamani);
         // OlusturmaZamani is put back and left out of the UPDATE, so the creation time never
         // changes after insert.
