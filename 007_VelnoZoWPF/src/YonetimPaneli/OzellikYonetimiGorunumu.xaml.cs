@@ -7,7 +7,7 @@ using VelnoZo.Servisler.KatalogVeCari;
 namespace VelnoZo.WPF.YonetimPaneli;
 
 /// <summary>
-/// Ürün Özellikleri & Ek Ücretler — Setup sekmesinin içeriği (Faz 12.C).
+/// Ürün Özellikleri & Ek Ücretler — Setup sekmesinin içeriği.
 /// </summary>
 public partial class OzellikYonetimiGorunumu : UserControl
 {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace VelnoZo.WPF.YonetimPaneli;
 
 /// <summary>
-/// Faz 14.A — Stoklar sayfasındaki özet kart.
+/// Stoklar sayfasındaki özet kart.
 /// </summary>
 public partial class StokPaneliKarti : UserControl
 {

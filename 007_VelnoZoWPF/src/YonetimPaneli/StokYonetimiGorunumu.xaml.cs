@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace VelnoZo.WPF.YonetimPaneli;
 
 /// <summary>
-/// Stok & Depo sekmesi (Faz 13.B).
+/// Stok & Depo sekmesi.
 /// </summary>
 public partial class StokYonetimiGorunumu : UserControl
 {

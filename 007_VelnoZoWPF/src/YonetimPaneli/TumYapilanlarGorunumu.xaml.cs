@@ -6,7 +6,7 @@ using VelnoZo.Sunum.YonetimPaneli;
 namespace VelnoZo.WPF.YonetimPaneli;
 
 /// <summary>
-/// Faz 15.E — "Tüm Yapılanlar" sekmesinin görünümü. Görünüme özel olan tek şey
+/// "Tüm Yapılanlar" sekmesinin görünümü. Görünüme özel olan tek şey
 /// koda dökülür: çift tıklama ya da Enter ile seçili kaydın ayrıntısını açmak.
 /// Liste iş mantığı <see cref="TumYapilanlarViewModel"/> içinde.
 /// </summary>
