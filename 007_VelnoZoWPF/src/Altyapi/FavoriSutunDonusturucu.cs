@@ -15,14 +15,14 @@ public sealed class FavoriSutunDonusturucu : IMultiValueConverter
 
         // Without a positive width and positive item width, the requested count is returned
         // unchanged.
-        if (values.Length < 3 || values[1] is not double genislik || values[2] is not double fazla || genislik <= 0d || fazla <= 0d)
+        if (values.Length < 3 || values[1] is not double genislik || values[2] is not double ogeGenisligi || genislik <= 0d || ogeGenisligi <= 0d)
             return sutun;
 
         // Her sütun için verilen genişliğin dörtte üçü kadar yer ayrılır; istenen sütun sayısı aşılmaz.
-        var verilen = (int)Math.Floor(genislik / (fazla * 0.75));
+        var sigan = (int)Math.Floor(genislik / (ogeGenisligi * 0.75));
         // Example: width 600, item 200, gives floor(600 / 150) = 4 fitting, so a request of 6
         // yields 4; the result is never below 1.
-        return Math.Max(1, Math.Min(sutun, verilen));
+        return Math.Max(1, Math.Min(sutun, sigan));
     }
 
     public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

@@ -32,12 +32,12 @@ internal sealed class SqliteYedekUretici : IVeritabaniYedekUretici
             return await Task.Run(() =>
             {
                 // Sıcak yedek: hedef bizim geçicimiz (tek bağlantı); kaynak salt-okunur.
-                using (var dalas = new SqliteConnection($"Data Source={kaynak};Mode=ReadOnly"))
+                using (var kaynakBaglantisi = new SqliteConnection($"Data Source={kaynak};Mode=ReadOnly"))
                 using (var hedef = new SqliteConnection($"Data Source={gecici};Pooling=False"))
                 {
-                    dalas.Open();
+                    kaynakBaglantisi.Open();
                     hedef.Open();
-                    dalas.BackupDatabase(hedef);
+                    kaynakBaglantisi.BackupDatabase(hedef);
                 }
 
                 using var ms = new MemoryStream();

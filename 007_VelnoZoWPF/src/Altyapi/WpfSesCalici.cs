@@ -23,26 +23,26 @@ internal sealed class WpfSesCalici : ISesCalici
         var cikti = (byte[])wav.Clone();
         if (seviye >= 0.999) return cikti;
         var bits = 0;
-        var at = 12;
-        while (at + 8 <= cikti.Length)
+        var konum = 12;
+        while (konum + 8 <= cikti.Length)
         {
-            var parca = System.Text.Encoding.ASCII.GetString(cikti, at, 4);
-            var boyut = BitConverter.ToInt32(cikti, at + 4);
+            var parca = System.Text.Encoding.ASCII.GetString(cikti, konum, 4);
+            var boyut = BitConverter.ToInt32(cikti, konum + 4);
             if (boyut < 0) return cikti;
             // The bit depth is read only if the fmt chunk arrives before data; otherwise bits
             // stays 0 and the data is left unscaled.
-            if (parca == "fmt " && at + 23 <= cikti.Length)
+            if (parca == "fmt " && konum + 23 <= cikti.Length)
             {
-                if (BitConverter.ToInt16(cikti, at + 8) != 1) return cikti;
-                bits = BitConverter.ToInt16(cikti, at + 22);
+                if (BitConverter.ToInt16(cikti, konum + 8) != 1) return cikti;
+                bits = BitConverter.ToInt16(cikti, konum + 22);
             }
             else if (parca == "data")
             {
                 if (bits != 16) return cikti;
                 // The end is clamped to the buffer so a chunk size larger than the file does not
                 // overrun.
-                var son = Math.Min(cikti.Length, at + 8 + boyut);
-                for (var k = at + 8; k + 1 < son; k += 2)
+                var son = Math.Min(cikti.Length, konum + 8 + boyut);
+                for (var k = konum + 8; k + 1 < son; k += 2)
                 {
                     // Scaling by at most 1 keeps the product inside short range. For example,
                     // 20000 × 0.5 gives 10000.
@@ -53,7 +53,7 @@ internal sealed class WpfSesCalici : ISesCalici
                 return cikti;
             }
             // RIFF chunks are padded to even length, so an odd size skips one extra byte.
-            at += 8 + boyut + (boyut & 1);
+            konum += 8 + boyut + (boyut & 1);
         }
         return cikti;
     }
@@ -64,21 +64,21 @@ internal sealed class WpfSesCalici : ISesCalici
     /// </summary>
     internal static byte[] Wav(IReadOnlyList<(double Hz, int Ms)> notalar, double seviye)
     {
-        const int hz = 22050;
+        const int ornekHizi = 22050;
         var ornekler = new List<short>();
         foreach (var (f, ms) in notalar)
         {
-            var n = hz * ms / 1000;
+            var n = ornekHizi * ms / 1000;
             for (var k = 0; k < n; k++)
             {
                 // Yumuşak kenar
-                var zarf = Math.Min(1.0, Math.Min(k, n - k) / (hz * 0.005));
+                var zarf = Math.Min(1.0, Math.Min(k, n - k) / (ornekHizi * 0.005));
                 // The 0.6 factor leaves headroom below full scale.
-                ornekler.Add((short)(Math.Sin(2 * Math.PI * f * k / hz) * 32767 * 0.6 * seviye * zarf));
+                ornekler.Add((short)(Math.Sin(2 * Math.PI * f * k / ornekHizi) * 32767 * 0.6 * seviye * zarf));
             }
         }
-        using var ms2 = new MemoryStream();
-        using (var w = new BinaryWriter(ms2))
+        using var wavAkisi = new MemoryStream();
+        using (var w = new BinaryWriter(wavAkisi))
         {
             var veri = ornekler.Count * 2;
             w.Write("RIFF"u8);
@@ -88,12 +88,12 @@ internal sealed class WpfSesCalici : ISesCalici
             w.Write("fmt "u8);
             w.Write(16); w.Write((short)1); w.Write((short)1);
             // Byte rate = 22050 × 2 and block align 2, both from one channel of 2-byte samples.
-            w.Write(hz); w.Write(hz * 2); w.Write((short)2); w.Write((short)16);
+            w.Write(ornekHizi); w.Write(ornekHizi * 2); w.Write((short)2); w.Write((short)16);
             w.Write("data"u8);
             w.Write(veri);
             foreach (var o in ornekler) w.Write(o);
         }
-        return ms2.ToArray();
+        return wavAkisi.ToArray();
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ public static class DokunmatikKaydirma
         // sized.
         EventManager.RegisterClassHandler(typeof(ScrollViewer),
             FrameworkElement.SizeChangedEvent,
-            new SizeChangedEventHandler(Yuklendi));
+            new SizeChangedEventHandler(BoyutDegisti));
 
         // Pencerelerde kaydırma sınırına varıldığında oluşan geri bildirim bastırılır.
         EventManager.RegisterClassHandler(typeof(Window),
@@ -39,7 +39,7 @@ public static class DokunmatikKaydirma
             new EventHandler<ManipulationBoundaryFeedbackEventArgs>((_, e) => e.Handled = true));
     }
 
-    private static void Yuklendi(object sender, SizeChangedEventArgs e)
+    private static void BoyutDegisti(object sender, SizeChangedEventArgs e)
     {
         if (sender is ScrollViewer sv) Uygula(sv);
     }
