@@ -646,7 +646,7 @@ public partial class App : System.Windows.Application
 
         // Registered services, including the host, get at most KapanisSuresi (4 seconds) in total
         // to stop.
-        var rapor = _kapanis.Kapat(KapanisSuresi);
+        _kapanis.Kapat(KapanisSuresi);
 
         try
         {

@@ -36,8 +36,7 @@ internal static class DonanimKayitlari
         {
             if (ayarlar.BarkodOkuyucu.Tur == BarkodKaynakTuru.SeriPort)
             {
-                var yedek = new YedekKlavyeBarkodDinleyici();
-                return yedek;
+                return new YedekKlavyeBarkodDinleyici();
             }
 
             return DonanimFabrikasi.KlavyeBarkodDinleyiciOlustur(ayarlar.BarkodOkuyucu);

@@ -34,8 +34,7 @@ internal sealed class WpfGorselSecici : IGorselSecici
 
         // File reading and shrinking run synchronously on the calling thread; the returned task is
         // already completed.
-        var byteDizisi = Hazirla(File.ReadAllBytes(diyalog.FileName));
-        return Task.FromResult(byteDizisi);
+        return Task.FromResult(Hazirla(File.ReadAllBytes(diyalog.FileName)));
     }
 
     internal static byte[]? Hazirla(byte[] kaynak)
