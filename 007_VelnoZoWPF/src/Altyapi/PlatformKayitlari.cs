@@ -83,13 +83,13 @@ internal static class PlatformKayitlari
                 // A fresh context per event, disposed when the handler ends, so no context is
                 // shared across dispatcher callbacks.
                 await using PosDbContext db = await sp.GetRequiredService<IDbContextFactory<PosDbContext>>().CreateDbContextAsync();
-                Servisler.Platform.PlatformSiparisOzeti? s = await new Servisler.Platform.PlatformSiparisServisi(db, null).GetirAsync(x.Item1);
+                Servisler.Platform.PlatformSiparisOzeti? s = await new Servisler.Platform.PlatformSiparisServisi(db, null).GetirAsync(x.Id);
                 // The order may be missing by the time the event is handled; then nothing is
                 // shown.
                 if (s != null)
                     await bildirim.IsleAsync(new GarsonBildirimi(GarsonBildirimTuru.PlatformSiparisi, Ortak.Platform.PlatformKatalogu.Ad(s.Platform), 0,
                         $"{Ortak.Platform.PlatformKatalogu.Ad(s.Platform)} #{s.KisaKod ?? s.DisSiparisNo}", null, s.Not,
-                        s.Kalemler.Select(k => new BulutIstemci.GarsonBildirimKalemi(Guid.Empty, k.Ad, k.Miktar, k.Miktar % 1000 != 0,
+                        s.Kalemler.Select(k => new BulutIstemci.GarsonBildirimKalemi(Guid.Empty, k.Ad, k.Miktar, k.Miktar % Data.Ortak.Olcekler.Miktar != 0,
                             k.Secenekler.Select(o => o.Ad).ToList(), k.Not, null)).ToList(), s.GelisZamani)
                     {
                         // KaynakId and Kaynak tie the notification to the platform order and its

@@ -74,7 +74,7 @@ internal sealed class WpfSesCalici : ISesCalici
                 // Yumuşak kenar
                 var zarf = Math.Min(1.0, Math.Min(k, n - k) / (ornekHizi * 0.005));
                 // The 0.6 factor leaves headroom below full scale.
-                ornekler.Add((short)(Math.Sin(2 * Math.PI * f * k / ornekHizi) * 32767 * 0.6 * seviye * zarf));
+                ornekler.Add((short)(Math.Sin(2 * Math.PI * f * k / ornekHizi) * short.MaxValue * 0.6 * seviye * zarf));
             }
         }
         using var wavAkisi = new MemoryStream();

@@ -13,7 +13,7 @@ internal static class VeritabaniKlasoru
     {
         // EF Core sarmalar; gerçek tür iç istisnalarda olabilir. Tüm zincirde tara.
         for (Exception? e = ex; e != null; e = e.InnerException)
-            if (e is SqliteException { SqliteErrorCode: 8 }) return true;
+            if (e is SqliteException { SqliteErrorCode: SQLitePCL.raw.SQLITE_READONLY }) return true;
         return false;
     }
 
@@ -61,7 +61,7 @@ internal static class VeritabaniKlasoru
         }
         catch (Exception ex) when (ex is UnauthorizedAccessException or IOException)
         {
-            throw new SqliteException(SaltOkunurMesaji(klasor), 8);
+            throw new SqliteException(SaltOkunurMesaji(klasor), SQLitePCL.raw.SQLITE_READONLY);
         }
     }
 
