@@ -27,7 +27,7 @@ internal static class OnKasaKayitlari
 
         EkranKayitlari.EkranKaydet(services, Ekran.HizliSatis, sp =>
         {
-            // Hesap ekranı: kabuk oturum açmadan pencere üretmez (EkranKilidi), dolayısıyla
+            // Hesap ekranı: kabuk oturum açmadan pencere üretmez (WpfGezinmeServisi), dolayısıyla
             // burada oturum tamamdır ve `KasaOturumu()` güvenlidir.
             var oturum = sp.GetRequiredService<IOturumServisi>().KasaOturumu();
             var vm = ActivatorUtilities.CreateInstance<HizliSatisViewModel>(sp, oturum);
