@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 namespace VelnoZo.Data.Yapilandirma;
 
 // Aktif sepet taslağı konfigürasyonu (v2.3.0). "NOT \"Silindi\"" filtered unique
-// (KasaId üzerinde) — Urun.Barkod/Musteri.Kod/Personel.SifreHash koruma örüntüsü.
+// (KasaId üzerinde) — UrunBarkodu.Barkod/Personel.KullaniciKodu koruma örüntüsü.
 // Özellikle kritik: hiçbir VARLIKTA PostgreSQL'e özel kolon mapping'i yok;
 // yapılandırmalar tek noktadan tüketiliyor.
 internal sealed class AktifSepetTaslagiYapilandirmasi : IEntityTypeConfiguration<AktifSepetTaslagi>
