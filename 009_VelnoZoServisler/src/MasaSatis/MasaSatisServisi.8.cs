@@ -1,5 +1,0 @@
-namespace VelnoZo.Servisler.MasaSatis;
-
-public sealed partial class MasaSatisServisi
-{
-}
