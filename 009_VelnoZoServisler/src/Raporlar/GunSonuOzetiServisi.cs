@@ -15,7 +15,7 @@ namespace VelnoZo.Servisler.Raporlar;
 /// Yalnızca okur — durum değişikliği hiçbir koşulda yok. Satış/ödeme/iade DEĞİŞMEZ.
 ///
 ///   - satışlar  : o gün içindeki Tamamlandı satış/iade kayıtları + satışların kanal dökümü
-///   - indirim   : Tamamlandı satışlardaki SatisSatiri.SatirIndirimi toplamı
+///   - ikram     : Tamamlandı satışlardaki ikram satırları (SatirToplami 0, SatirIndirimi > 0): adet ve SatirIndirimi toplamı
 ///   - denetim   : denetim kütüğü — satış iptali vs düzeltme iadesi
 ///   - vardiya   : o gün kapanan vardiyaların Vardiya.Fark toplamı
 ///   - stok      : kritik altı aktif ürün sayısı
@@ -63,8 +63,8 @@ public sealed class GunSonuOzetiServisi
             .Select(g => new GunSonuKanalDto(KanalAdlari.Ad(g.Key), g.Count(), g.Sum(f => f.GenelToplam)))
             .ToList();
 
-        // ---- İndirim toplamı ---- (Tamamlandı satış, satır indirimi)
-        var indirimler = await _db.SatisSatirlari.AsNoTracking()
+        // ---- İkram satırları ---- (Tamamlandı satış, satır toplamı 0, indirimi ikram edilen tutar)
+        var ikramlar = await _db.SatisSatirlari.AsNoTracking()
             .Where(x => x.Satis.Durum == SatisDurumu.Tamamlandi
                      && x.Satis.Tur == SatisTuru.Satis
                      && x.Satis.Tarih >= bas && x.Satis.Tarih < bit
@@ -120,8 +120,8 @@ public sealed class GunSonuOzetiServisi
             kanalDokumu,
             iptaller,
             duzeltmeIadeleri,
-            indirimler.Count,
-            indirimler.Sum(),
+            ikramlar.Count,
+            ikramlar.Sum(),
             vardiyaFarklari.Count,
             vardiyaFarklari.Sum(f => f ?? 0),
             kritikAltiUrun,
