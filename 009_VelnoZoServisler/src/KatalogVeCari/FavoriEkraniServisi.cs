@@ -498,10 +498,9 @@ public sealed class FavoriEkraniServisi
         var hedef = new List<(FavoriSekmesi Sekme, IReadOnlyList<FavoriEkraniDosemeDto> Dosemeler)>();
         var ad = new HashSet<string>(Tr);
         var kullanilan = new HashSet<Guid>();
-        var wirelerSekmeler = girdiSekmeler;
-        for (var si = 0; si < wirelerSekmeler.Count; si++)
+        for (var si = 0; si < girdiSekmeler.Count; si++)
         {
-            var s = wirelerSekmeler[si];
+            var s = girdiSekmeler[si];
             var sadi = (s.Ad ?? string.Empty).Trim();
             // Here, unlike in Dogrula, bad input is cut down or skipped instead of rejected. A
             // name that clashes with an earlier tab after trimming and truncation drops the whole
@@ -511,45 +510,45 @@ public sealed class FavoriEkraniServisi
             var renk = string.IsNullOrWhiteSpace(s.Renk) || !RenkDeseni.IsMatch(s.Renk.Trim()) ? null : s.Renk.Trim().ToUpperInvariant();
             // Gelen id önce aranır (silinmiş satırlar dahil); bulunamazsa yeni satır
             // mümkünse gelen id ile açılır.
-            FavoriSekmesi? ksl = s.Id != Guid.Empty && !kullanilan.Contains(s.Id)
+            FavoriSekmesi? yerelSekme = s.Id != Guid.Empty && !kullanilan.Contains(s.Id)
                 ? tumSekmeler.FirstOrDefault(x => x.Id == s.Id)
                 : null;
-            if (ksl is null)
+            if (yerelSekme is null)
             {
-                ksl = new FavoriSekmesi();
+                yerelSekme = new FavoriSekmesi();
                 // The incoming id is given to a new tab only when no row has it, deleted ones
                 // included, so the insert cannot collide with a soft-deleted row.
                 if (s.Id != Guid.Empty && !kullanilan.Contains(s.Id)
                     && tumSekmeler.All(x => x.Id != s.Id))
                 {
-                    ksl.Id = s.Id;
+                    yerelSekme.Id = s.Id;
                 }
-                db.FavoriSekmeleri.Add(ksl);
+                db.FavoriSekmeleri.Add(yerelSekme);
             }
-            else if (ksl.Silindi)
+            else if (yerelSekme.Silindi)
             {
                 // A tab that was deleted and comes back with the same id is revived instead of
                 // being inserted again.
-                ksl.Silindi = false;
+                yerelSekme.Silindi = false;
             }
 
-            kullanilan.Add(ksl.Id);
+            kullanilan.Add(yerelSekme.Id);
             var sira = hedef.Count + 1;
-            if (ksl.Ad != sadi) ksl.Ad = sadi;
-            if (ksl.Renk != renk) ksl.Renk = renk;
-            if (ksl.SiraNo != sira) ksl.SiraNo = sira;
+            if (yerelSekme.Ad != sadi) yerelSekme.Ad = sadi;
+            if (yerelSekme.Renk != renk) yerelSekme.Renk = renk;
+            if (yerelSekme.SiraNo != sira) yerelSekme.SiraNo = sira;
 
-            hedef.Add((ksl, (s.Dosemeler ?? []).Where(d => d is not null).ToList()));
+            hedef.Add((yerelSekme, (s.Dosemeler ?? []).Where(d => d is not null).ToList()));
         }
 
         var kalan = new HashSet<Guid>();
         var eklenecekler = new List<FavoriDosemesi>();
         var genelSira = new List<Guid>();
-        foreach (var (sekme, wirelerDosemeler) in hedef)
+        foreach (var (sekme, girdiDosemeler) in hedef)
         {
             var sekmeUrunleri = new HashSet<Guid>();
             var sekmeSira = 0;
-            foreach (var d in wirelerDosemeler)
+            foreach (var d in girdiDosemeler)
             {
                 // Unknown products and repeats within a tab are dropped before the 500 cap is
                 // counted. Only tiles that are kept use up a slot.
