@@ -456,7 +456,7 @@ public sealed class UrunServisi
       // A rate given on the line overrides the product's own VAT rate for this document only.
       var oran = satir.KdvOrani ?? urun.KdvOrani.Oran;
       var brut = Hesaplama.SatirBrutu(satir.Miktar, satir.BirimFiyat);
-      var kdv = Hesaplama.Oransal(brut, oran, 10_000);
+      var kdv = Hesaplama.Oransal(brut, oran, YuzdeYuz);
 
       belge.Satirlar.Add(new AlisBelgeSatiri
       {
@@ -488,7 +488,7 @@ public sealed class UrunServisi
 
       // Kabul maliyeti KDV dahil birim fiyattır; ortalama, aynı belgede bu ürüne daha önce
       // eklenen miktar da stoğa sayılarak ağırlıklı güncellenir.
-      var kabulFiyati = checked(satir.BirimFiyat + Hesaplama.Oransal(satir.BirimFiyat, oran, 10_000));
+      var kabulFiyati = checked(satir.BirimFiyat + Hesaplama.Oransal(satir.BirimFiyat, oran, YuzdeYuz));
       // When a product appears on several lines, the last line's acceptance price wins; that is
       // the value written to AlisFiyati if updating is requested.
       kabulFiyatlari[urun.Id] = kabulFiyati;
