@@ -211,11 +211,11 @@ public sealed class OzellikServisi
             var urun = await _db.Urunler.FirstOrDefaultAsync(u => u.Id == urunId, c)
                 ?? throw Hata(KatalogHataKodu.UrunBulunamadi, "Ürün bulunamadı.");
 
-            var eklenececkSatirlar = sablon.Ozellikler
+            var eklenecekSatirlar = sablon.Ozellikler
                 .Where(o => !o.Silindi)
                 .OrderBy(o => o.SiraNo)
                 .ToList();
-            int eklenen = await SonunaEkleAsync(urun, eklenececkSatirlar, c);
+            int eklenen = await SonunaEkleAsync(urun, eklenecekSatirlar, c);
 
             Denetim(personel.Id, onaylayanId, urun.Id, null,
                 $"{eklenen} özellik",

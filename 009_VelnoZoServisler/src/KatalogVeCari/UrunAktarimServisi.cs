@@ -347,11 +347,11 @@ public sealed class UrunAktarimServisi
             }
         }
 
-        MigraDocCore.Rendering.PdfDocumentRenderer oluturucu = new(true) { Document = doc };
-        oluturucu.RenderDocument();
+        MigraDocCore.Rendering.PdfDocumentRenderer olusturucu = new(true) { Document = doc };
+        olusturucu.RenderDocument();
         using MemoryStream akis = new();
         // closeStream is false so the stream is still open for ToArray.
-        oluturucu.PdfDocument.Save(akis, closeStream: false);
+        olusturucu.PdfDocument.Save(akis, closeStream: false);
         return akis.ToArray();
     }
 
