@@ -147,14 +147,14 @@ public sealed partial class MasaSatisServisi
         var marsKurallari = MarsKurallari.Oku(ayarlar);
         // These are the course codes of lines still held by MARS, used to decide whether new or
         // re-coursed lines must also wait.
-        var sebepKodlari = adisyon.Kalemler
+        var bekleyenKurslar = adisyon.Kalemler
             .Where(k => k.Silindi == false && k.MarsBekliyor).Select(k => k.Kurs)
             .ToHashSet(MarsKurallari.Karsilastirici);
 
         var iptalSebebi = Kirp(istek.IptalSebebi, 200);
         // The cancel reason is appended to every delete and reduce audit note; with no reason the
         // suffix stays empty.
-        var izTutanak = iptalSebebi == null ? "" : $" — sebep: {iptalSebebi}";
+        var sebepEki = iptalSebebi == null ? "" : $" — sebep: {iptalSebebi}";
         var silinen = 0; var guncellenen = 0; var yazilan = 0;
 
         // Kampanya kuralları yalnız yeni kalem ya da kampanyalı mevcut kalem
@@ -180,7 +180,7 @@ public sealed partial class MasaSatisServisi
             silinecek.IptalSebebi = iptalSebebi;
             izinSil = true;
             denetim.Add(Denetim(DenetimIslemi.SatirSilme, "AdisyonKalemi", silinecek.Id,
-                silinecek.Miktar.ToString(), "0", $"{etiket}: kalem silindi — {silinecek.UrunAdi}{izTutanak}"));
+                silinecek.Miktar.ToString(), "0", $"{etiket}: kalem silindi — {silinecek.UrunAdi}{sebepEki}"));
             silinen++;
         }
 
@@ -239,7 +239,7 @@ public sealed partial class MasaSatisServisi
                     && !MarsKurallari.Karsilastirici.Equals(istenenKurs ?? string.Empty, kalem.Kurs ?? string.Empty))
                 {
                     kalem.Kurs = istenenKurs;
-                    kalem.MarsBekliyor = marsKurallari.Bekletilir(istenenKurs, sebepKodlari);
+                    kalem.MarsBekliyor = marsKurallari.Bekletilir(istenenKurs, bekleyenKurslar);
                     guncellenen++;
                     if (g.Miktar == kalem.Miktar && gonderilen == kalem.Indirim
                         && g.Ikram == kalem.Ikram && g.Not == kalem.Not)
@@ -271,7 +271,7 @@ public sealed partial class MasaSatisServisi
                     izinSil = true;
                     kalem.IptalSebebi = iptalSebebi;
                     denetim.Add(Denetim(DenetimIslemi.SatirSilme, "AdisyonKalemi", kalem.Id,
-                        kalem.Miktar.ToString(), g.Miktar.ToString(), $"{etiket}: kalem azaltıldı — {kalem.UrunAdi}{izTutanak}"));
+                        kalem.Miktar.ToString(), g.Miktar.ToString(), $"{etiket}: kalem azaltıldı — {kalem.UrunAdi}{sebepEki}"));
                 }
 
                 if (gonderilenInd != mevcutInd || g.Ikram != kalem.Ikram)
@@ -378,7 +378,7 @@ public sealed partial class MasaSatisServisi
                 var eklenen = adisyon.Kalemler.Last();
                 eklenen.Kurs = marsKurallari.Acik
                     ? MarsKurallari.Normallestir(g.Kurs ?? urun.Kurs, marsKurallari) : null;
-                eklenen.MarsBekliyor = marsKurallari.Bekletilir(eklenen.Kurs, sebepKodlari);
+                eklenen.MarsBekliyor = marsKurallari.Bekletilir(eklenen.Kurs, bekleyenKurslar);
                 // A line whose course is not held is marked as fired at the save time.
                 if (eklenen.Kurs != null && !eklenen.MarsBekliyor) eklenen.MarsZamani = simdi;
                 if (kid != null)
@@ -441,7 +441,7 @@ public sealed partial class MasaSatisServisi
                 OnaylayanPersonelId = izinVerenPersonelId,
                 KasaId = istek.KasaId == Guid.Empty ? null : istek.KasaId,
                 VarlikTuru = "Adisyon", VarlikId = adisyon.Id,
-                Aciklama = $"{etiket}: adisyon boşaltıldı ve iptal edildi{izTutanak}",
+                Aciklama = $"{etiket}: adisyon boşaltıldı ve iptal edildi{sebepEki}",
             });
         }
 
