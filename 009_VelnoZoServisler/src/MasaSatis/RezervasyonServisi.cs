@@ -8,12 +8,12 @@ namespace VelnoZo.Servisler.MasaSatis;
 /// <remarks>Rezervasyon tarih/saat + kişi + müşteri üzerinden çalışır; masa isteğe bağlıdır.</remarks>
 public sealed class RezervasyonServisi
 {
-	private readonly PosDbContext _localDb;
+	private readonly PosDbContext _db;
 	private readonly TimeProvider _zaman;
 
 	public RezervasyonServisi(PosDbContext db, TimeProvider? zaman = null)
 	{
-		_localDb = db;
+		_db = db;
 		_zaman = zaman ?? TimeProvider.System;
 	}
 
@@ -33,7 +33,7 @@ public sealed class RezervasyonServisi
 		// Only an active, non-virtual table can be booked; a null MasaId leaves the reservation
 		// without a table.
 		if (istek.MasaId is { } mid)
-			if (!await _localDb.Masalar.AnyAsync(m => m.Id == mid && m.Aktif && !m.Sanal, ct))
+			if (!await _db.Masalar.AnyAsync(m => m.Id == mid && m.Aktif && !m.Sanal, ct))
 				throw new MasaIslemException(MasaHataKodu.MasaBulunamadi, "Rezervasyon masası bulunamadı.");
 
 		Rezervasyon r;
@@ -41,13 +41,13 @@ public sealed class RezervasyonServisi
 		// a new one is added.
 		if (istek.RezervasyonId is { } id)
 		{
-			r = await _localDb.Rezervasyonlar.FirstOrDefaultAsync(x => x.Id == id, ct)
+			r = await _db.Rezervasyonlar.FirstOrDefaultAsync(x => x.Id == id, ct)
 				?? throw new MasaIslemException(MasaHataKodu.RezervasyonBulunamadi, "Rezervasyon bulunamadı.");
 		}
 		else
 		{
 			r = new Rezervasyon();
-			_localDb.Rezervasyonlar.Add(r);
+			_db.Rezervasyonlar.Add(r);
 		}
 
 		r.MusteriAdi = ad;
@@ -59,7 +59,7 @@ public sealed class RezervasyonServisi
 		r.Zaman = DateTime.SpecifyKind(istek.ZamanUtc, DateTimeKind.Utc);
 		r.MasaId = istek.MasaId;
 		// Durum burada değiştirilmez — geldi/iptal ayrı aksiyon.
-		await _localDb.SaveChangesAsync(ct);
+		await _db.SaveChangesAsync(ct);
 		// The summary is reread after saving so the table number and name come from the joined
 		// Masa row, not from the request.
 		return await GetirAsync(r.Id, ct);
@@ -68,10 +68,10 @@ public sealed class RezervasyonServisi
 	/// <summary>Rezervasyonun durumunu ayarlar (geldi / iptal).</summary>
 	public async Task DurumAyarlaAsync(Guid rezervasyonId, RezervasyonDurumu durum, CancellationToken ct = default)
 	{
-		var r = await _localDb.Rezervasyonlar.FirstOrDefaultAsync(x => x.Id == rezervasyonId, ct)
+		var r = await _db.Rezervasyonlar.FirstOrDefaultAsync(x => x.Id == rezervasyonId, ct)
 			?? throw new MasaIslemException(MasaHataKodu.RezervasyonBulunamadi, "Rezervasyon bulunamadı.");
 		r.Durum = durum;
-		await _localDb.SaveChangesAsync(ct);
+		await _db.SaveChangesAsync(ct);
 	}
 
 	/// <summary>Masa planı uyarısı için yaklaşan (henüz gelmemiş) rezervasyonlar.</summary>
@@ -83,14 +83,14 @@ public sealed class RezervasyonServisi
 		// shows on the plan until staff mark it arrived or cancelled.
 		var alt = simdi - MasaPlani.GecikmeToleransi; // kaçırılmış ama henüz "geldi" işaretlenmemiş de kalsın
 		var ust = simdi.AddHours(saat);
-		return await Ozet(_localDb.Rezervasyonlar.AsNoTracking()
+		return await Ozet(_db.Rezervasyonlar.AsNoTracking()
 				.Where(r => r.Durum == RezervasyonDurumu.Bekliyor && r.Zaman >= alt && r.Zaman <= ust)
 				.OrderBy(r => r.Zaman))
 			.ToListAsync(ct);
 	}
 
 	public Task<RezervasyonOzeti?> GetirAsync(Guid id, CancellationToken ct = default)
-		=> Ozet(_localDb.Rezervasyonlar.AsNoTracking().Where(r => r.Id == id)).FirstOrDefaultAsync(ct);
+		=> Ozet(_db.Rezervasyonlar.AsNoTracking().Where(r => r.Id == id)).FirstOrDefaultAsync(ct);
 
 	/// <summary>
 	/// Kept as IQueryable so the projection runs in the database for both single and list reads.
