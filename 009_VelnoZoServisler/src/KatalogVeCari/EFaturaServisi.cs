@@ -287,10 +287,10 @@ public sealed class EFaturaServisi
         // re-reading the invoice afterwards avoids saving over entities it left tracked, so the
         // status update starts from a fresh row.
         db.ChangeTracker.Clear();
-        var iz = await db.EFaturalar.FirstAsync(x => x.Id == faturaId, ct);
-        iz.Durum = EFaturaDurumu.StogaIslendi;
-        iz.AlisBelgesiId = sonuc.BelgeId;
-        iz.IslemeZamani = (zaman ?? TimeProvider.System).GetUtcNow().UtcDateTime;
+        var fatura = await db.EFaturalar.FirstAsync(x => x.Id == faturaId, ct);
+        fatura.Durum = EFaturaDurumu.StogaIslendi;
+        fatura.AlisBelgesiId = sonuc.BelgeId;
+        fatura.IslemeZamani = (zaman ?? TimeProvider.System).GetUtcNow().UtcDateTime;
         await db.SaveChangesAsync(ct);
 
         return sonuc;

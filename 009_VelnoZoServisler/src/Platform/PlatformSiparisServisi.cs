@@ -291,29 +291,29 @@ public sealed partial class PlatformSiparisServisi
         foreach (var (k, u) in eslesen)
         {
             var platformSecenekleri = esleyici.Secenekler(p.Platform, k);
-            var ktuOzellikleri = new List<Guid>();
+            var eslenenOzellikler = new List<Guid>();
             var eslenmedi = new List<string>();
             foreach (var s in k.Secenekler)
             {
                 // An option counts only if three things hold: the mapping exists, the feature is
                 // active, and the feature belongs to this same product. Any other option goes into
                 // the line note instead.
-                if (platformSecenekleri.TryGetValue(PlatformSiparisServisi.SecenekAnahtari(s), out var ktuId)
-                    && ozellikler.TryGetValue(ktuId, out var kt) && kt.UrunId == u!.Id)
-                    ktuOzellikleri.Add(ktuId);
+                if (platformSecenekleri.TryGetValue(PlatformSiparisServisi.SecenekAnahtari(s), out var ozellikId)
+                    && ozellikler.TryGetValue(ozellikId, out var ozellik) && ozellik.UrunId == u!.Id)
+                    eslenenOzellikler.Add(ozellikId);
                 else
                     eslenmedi.Add(s.EkFiyat == 0 || s.Grup.Contains("Çıkar", StringComparison.OrdinalIgnoreCase) ? s.Ad : "+" + s.Ad);
             }
             // The item's own note comes first, followed by the unmatched options, joined with " ·
             // ". Blanks are dropped and the result is capped at 200 characters. If nothing is
             // left, Not becomes null rather than an empty string.
-            var ktuNot = PlatformSiparisServisi.Kisalt(string.Join(" · ",
+            var satirNotu = PlatformSiparisServisi.Kisalt(string.Join(" · ",
                 ((IEnumerable<string>)[k.Not, .. eslenmedi]).Where(x => !string.IsNullOrWhiteSpace(x))), 200);
-            var adlari = ktuOzellikleri.Select(x => ozellikler[x].Ad).Concat(eslenmedi).ToList();
+            var adlari = eslenenOzellikler.Select(x => ozellikler[x].Ad).Concat(eslenmedi).ToList();
             girdiler.Add((new KalemGirdisi
             {
                 KalemId = UuidV7.Yeni(), UrunId = u!.Id, Miktar = k.Miktar,
-                Not = string.IsNullOrEmpty(ktuNot) ? null : ktuNot, OzellikIdleri = ktuOzellikleri.Distinct().ToList()
+                Not = string.IsNullOrEmpty(satirNotu) ? null : satirNotu, OzellikIdleri = eslenenOzellikler.Distinct().ToList()
             }, u, k, adlari));
         }
         var baslik = Baslik(p);

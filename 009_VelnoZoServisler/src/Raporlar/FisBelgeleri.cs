@@ -226,11 +226,11 @@ public static class FisBelgeleri
         var bilgi = s.AddParagraph("Bilgi amaçlı belgedir; e-Fatura / e-Arşiv yerine geçmez.");
         bilgi.Format.Font.Size = 8;
         bilgi.Format.SpaceBefore = Unit.FromPoint(12);
-        var r2 = new PdfDocumentRenderer(true) { Document = doc };
-        r2.RenderDocument();
+        var renderer = new PdfDocumentRenderer(true) { Document = doc };
+        renderer.RenderDocument();
         using var ms = new MemoryStream();
         // The false argument leaves the MemoryStream open so that ToArray can still read it.
-        r2.PdfDocument.Save(ms, false);
+        renderer.PdfDocument.Save(ms, false);
         return ms.ToArray();
     }
 }

@@ -150,11 +150,11 @@ public sealed class SatisOzetiServisi
         var odemeler = await OdemelerAsync(idler, ct);
         var adisyonlar = await AdisyonlarAsync(idler, ct);
         var kalemler = kalemSayilari.ToLookup(r => r.SatisId);
-        var odemeler2 = odemeler.ToLookup(o => o.SatisId);
+        var satisOdemeleri = odemeler.ToLookup(o => o.SatisId);
 
         // Indexing a lookup with a missing key yields an empty sequence, so receipts with no
         // payments or no lines need no special handling.
-        return basliklar.Select(f => Ozet(f, odemeler2[f.Id].ToList(),
+        return basliklar.Select(f => Ozet(f, satisOdemeleri[f.Id].ToList(),
             adisyonlar.GetValueOrDefault(f.Id), kalemler[f.Id].Count(), kalemler[f.Id].Sum(k => k.Miktar)))
             .ToList();
     }

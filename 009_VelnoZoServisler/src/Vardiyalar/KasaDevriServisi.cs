@@ -67,15 +67,15 @@ public sealed class KasaDevriServisi
             throw Hata(VardiyaHataKodu.VardiyaKapali,
                 "Bu vardiya zaten kapatılmış; devredilecek açık vardiya yok.");
 
-        var kasagiden = istek.SayilanNakit - istek.DevredilenNakit;
-        var aciklama = $"Kasa devri · devredilen {Para(istek.DevredilenNakit)}, kasadan alınan {Para(kasagiden)}"
+        var kasadanAlinan = istek.SayilanNakit - istek.DevredilenNakit;
+        var aciklama = $"Kasa devri · devredilen {Para(istek.DevredilenNakit)}, kasadan alınan {Para(kasadanAlinan)}"
             + (string.IsNullOrWhiteSpace(istek.Aciklama) ? "" : $" · {istek.Aciklama.Trim()}");
 
         // Aynı tx: kapanış → açılış.
-        var vserv = new VardiyaServisi(_db, _zaman);
+        var vardiyaServisi = new VardiyaServisi(_db, _zaman);
         // The shift must be closed before the new one is opened on the same till. The close result
         // also supplies the difference written into the opening note.
-        var kapatma = await vserv.KapatAsync(new VardiyaKapatIstegi
+        var kapatma = await vardiyaServisi.KapatAsync(new VardiyaKapatIstegi
         {
             VardiyaId = istek.VardiyaId,
             PersonelId = istek.PersonelId,
@@ -84,7 +84,7 @@ public sealed class KasaDevriServisi
             Aciklama = aciklama,
         }, ct, aciklama);
 
-        var acma = await vserv.AcAsync(new VardiyaAcIstegi
+        var acma = await vardiyaServisi.AcAsync(new VardiyaAcIstegi
         {
             IstekId = istek.IstekId,
             KasaId = kapanan.KasaId,
@@ -95,7 +95,7 @@ public sealed class KasaDevriServisi
         }, ct);
 
         return new KasaDevriSonucu(kapatma.Rapor, acma.VardiyaId,
-            istek.DevredilenNakit, kasagiden, false);
+            istek.DevredilenNakit, kasadanAlinan, false);
     }
 
     /// <summary>

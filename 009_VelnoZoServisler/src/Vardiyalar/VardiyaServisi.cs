@@ -366,7 +366,7 @@ public sealed class VardiyaServisi
             .ToListAsync(ct);
 
         var tamamlanan = satislar.Where(s => s.Tur == SatisTuru.Satis && s.Durum == SatisDurumu.Tamamlandi).ToList();
-        var iades = satislar.Where(s => s.Tur == SatisTuru.Iade && s.Durum == SatisDurumu.Tamamlandi).ToList();
+        var iadeler = satislar.Where(s => s.Tur == SatisTuru.Iade && s.Durum == SatisDurumu.Tamamlandi).ToList();
 
         var satisOzeti = new ZSatisOzeti(
             tamamlanan.Count,
@@ -375,23 +375,23 @@ public sealed class VardiyaServisi
             tamamlanan.Sum(s => s.GenelToplam),
             satislar.Count(s => s.Durum == SatisDurumu.Iptal));
 
-        var iadeOzeti = new ZIadeOzeti(iades.Count, iades.Sum(s => s.GenelToplam));
+        var iadeOzeti = new ZIadeOzeti(iadeler.Count, iadeler.Sum(s => s.GenelToplam));
         var net = satisOzeti.Toplam - iadeOzeti.Toplam;
 
         // Sales payments count as received and refund payments as paid out, grouped by payment
         // type. The net column is received minus paid out.
-        var odemeler = tamamlanan.SelectMany(s => s.Odemeler).Select(o => (o.Tur, Alinan: o.Tutar, Up: 0L))
-            .Concat(iades.SelectMany(s => s.Odemeler).Select(o => (o.Tur, Alinan: 0L, Up: o.Tutar)))
+        var odemeler = tamamlanan.SelectMany(s => s.Odemeler).Select(o => (o.Tur, Alinan: o.Tutar, Iade: 0L))
+            .Concat(iadeler.SelectMany(s => s.Odemeler).Select(o => (o.Tur, Alinan: 0L, Iade: o.Tutar)))
             .GroupBy(x => x.Tur)
             .OrderBy(g => g.Key)
-            .Select(g => new ZOdemeSatiri(g.Key, g.Sum(x => x.Alinan), g.Sum(x => x.Up), g.Sum(x => x.Alinan - x.Up)))
+            .Select(g => new ZOdemeSatiri(g.Key, g.Sum(x => x.Alinan), g.Sum(x => x.Iade), g.Sum(x => x.Alinan - x.Iade)))
             .ToList();
 
         // Refund lines enter with negated amounts, so each VAT rate nets sales against refunds.
         // The gross is the line total; the base is gross minus VAT. Example: 11800 gross with 1800
         // VAT gives a base of 10000.
         var kdvSatirlari = tamamlanan.SelectMany(s => s.Satirlar).Select(r => (r.KdvOrani, r.SatirToplami, r.KdvTutari))
-            .Concat(iades.SelectMany(s => s.Satirlar).Select(r => (r.KdvOrani, SatirToplami: -r.SatirToplami, KdvTutari: -r.KdvTutari)))
+            .Concat(iadeler.SelectMany(s => s.Satirlar).Select(r => (r.KdvOrani, SatirToplami: -r.SatirToplami, KdvTutari: -r.KdvTutari)))
             .GroupBy(x => x.KdvOrani)
             .OrderBy(g => g.Key)
             .Select(g =>
@@ -470,7 +470,7 @@ public sealed class VardiyaServisi
             nakitOzeti)
         {
             KanalDagilimi = RaporServisi.KanalDagilimi(tamamlanan.Select(s => (s.Kanal, s.GenelToplam)),
-                            iades.Select(s => (s.Kanal, s.GenelToplam))),
+                            iadeler.Select(s => (s.Kanal, s.GenelToplam))),
             SayimDokumu = Kupurler.Oku(vardiya.SayimDokumu)
         };
     }
