@@ -8,16 +8,16 @@ public sealed class AyarDegerleri
     /// <summary>
     /// The dictionary is held by reference, not copied.
     /// </summary>
-    private readonly IReadOnlyDictionary<string, string> _d;
-    public AyarDegerleri(IReadOnlyDictionary<string, string> degerler) { _d = degerler; }
+    private readonly IReadOnlyDictionary<string, string> _degerler;
+    public AyarDegerleri(IReadOnlyDictionary<string, string> degerler) { _degerler = degerler; }
 
-    public IReadOnlyDictionary<string, string> Sozluk => _d;
+    public IReadOnlyDictionary<string, string> Sozluk => _degerler;
 
     /// <summary>
     /// A stored value wins even when empty; only an absent key falls back to the catalogue default,
     /// and an unknown key yields an empty string.
     /// </summary>
-    public string Metin(string anahtar) => _d.TryGetValue(anahtar, out var v) ? v : AyarKatalogu.Bul(anahtar)?.Varsayilan ?? string.Empty;
+    public string Metin(string anahtar) => _degerler.TryGetValue(anahtar, out var v) ? v : AyarKatalogu.Bul(anahtar)?.Varsayilan ?? string.Empty;
     public bool Mantik(string anahtar) => bool.TryParse(Metin(anahtar), out var b) && b;
     /// <summary>
     /// Unparseable or missing numbers read as 0, so callers cannot tell zero from bad input.
