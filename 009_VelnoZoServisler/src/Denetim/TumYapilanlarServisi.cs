@@ -8,7 +8,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace VelnoZo.Servisler.Denetim;
 
-/// <summary>Sayfanın üç kaynağını tek akışa getirir (v3) — sırayla, AsNoTracking ile.</summary>
+/// <summary>Sayfanın üç kaynağını tek akışa getirir — sırayla, AsNoTracking ile.</summary>
 public sealed class TumYapilanlarServisi
 {
     private readonly PosDbContext _db;
@@ -32,7 +32,7 @@ public sealed class TumYapilanlarServisi
     {
         ArgumentNullException.ThrowIfNull(sorgu);
         var (bas, bit) = (sorgu.BaslangicUtc, sorgu.BitisUtc);
-        var azami = sorgu.AzamiKayit;       // hepsi-bir-arada sayfalama (v3.9): her kaynak en çok bu kadar,
+        var azami = sorgu.AzamiKayit;       // hepsi-bir-arada sayfalama: her kaynak en çok bu kadar,
                                             // yani akış en çok 3×azami — sınırsız belleğe karşı sigorta
         _db.ChangeTracker.Clear();      // kaynaklar arasında kimlik-haritası temizliği
 
