@@ -57,8 +57,7 @@ public sealed class SadakatServisi
         }
         akis.Reverse();
         // Take keeps the newest rows; a zero or negative limit returns an empty list.
-        var sonuc = akis.Take(azami).ToList();
-        return sonuc;
+        return akis.Take(azami).ToList();
     }
 
     /// <summary>
