@@ -45,7 +45,7 @@ public sealed class MusteriGuncelleIstegi
     public Guid? OnaylayanPersonelId { get; init; }
 }
 
-/// <summary>Listede bakiyesiyle birlikte dönen özet (§8.9).</summary>
+/// <summary>Listede bakiyesiyle birlikte dönen özet.</summary>
 public sealed record MusteriOzeti(
     Guid MusteriId,
     long Surum,

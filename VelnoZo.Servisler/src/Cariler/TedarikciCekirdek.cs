@@ -42,7 +42,7 @@ public sealed class TedarikciGuncelleIstegi
     public Guid? OnaylayanPersonelId { get; init; }
 }
 
-/// <summary>Listede bakiyesiyle birlikte dönen özet (§8.9).</summary>
+/// <summary>Listede bakiyesiyle birlikte dönen özet.</summary>
 public sealed record TedarikciOzeti(
     Guid TedarikciId,
     long Surum,

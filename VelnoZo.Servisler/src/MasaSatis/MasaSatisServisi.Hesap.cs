@@ -117,7 +117,7 @@ public sealed partial class MasaSatisServisi
             // to the same single receipt.
             fisSonucu = await satisServisi.SatisiTamamlaAsync(new SatisTamamlaIstegi
             {
-                IstekId = adisyon.Id, // §9: aynı adisyondan tek fiş
+                IstekId = adisyon.Id, // aynı adisyondan tek fiş
                 KasaId = istek.KasaId,
                 PersonelId = istek.PersonelId,
                 OnaylayanPersonelId = istek.OnaylayanPersonelId,

@@ -117,7 +117,7 @@ public sealed partial class MasaSatisServisi
     private static string Etiket(Masa m, Adisyon a) =>
         m.Sanal && a is not null ? SiparisBasligi(a.Kanal, a.SiparisNo, a.MusteriAdi) : MasaAdi(m);
 
-    // ---------------------------------------------------------------- paket sipariş (Faz 10)
+    // ---------------------------------------------------------------- paket sipariş
 
     /// <summary>
     /// POS'a gelip bekleyen paket siparişleri.

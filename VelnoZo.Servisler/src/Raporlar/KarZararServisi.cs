@@ -6,7 +6,7 @@ using Microsoft.EntityFrameworkCore;
 namespace VelnoZo.Servisler.Raporlar;
 
 /// <summary>
-/// Faz 31 — Dönemsel kâr / zarar ve nakit akışı. Bu bir temel-defter (muhasebe) raporu değil:
+/// Dönemsel kâr / zarar ve nakit akışı. Bu bir temel-defter (muhasebe) raporu değil:
 /// stok maliyeti girilerek yönetmenin önüne konan bir tablodur ve buna göre okunur.
 ///
 /// • *Brüt satış*/*brüt kâr* değil, İNDİRİMLER SONRASI NET satış üzerinden hesaplanır — aksi

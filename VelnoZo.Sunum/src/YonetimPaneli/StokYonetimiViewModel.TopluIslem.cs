@@ -11,7 +11,7 @@ namespace VelnoZo.Sunum.YonetimPaneli;
 
 /// <summary>
 /// YÖNETİM > STOK: seçili ürünün stoğunu elle düzeltme (azalt/artır/ayarla,
-/// her değişiklik bir StokHareket kaydı ve denetim kaydıyla — §II).
+/// her değişiklik bir StokHareket kaydı ve denetim kaydıyla).
 /// </summary>
 public sealed partial class StokYonetimiViewModel : YonetimBolumu
 {
