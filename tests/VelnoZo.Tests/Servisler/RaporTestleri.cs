@@ -3,7 +3,7 @@ using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Raporlar;
 using Xunit;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 public class RaporTestleri
 {

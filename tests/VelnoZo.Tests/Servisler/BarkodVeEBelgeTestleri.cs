@@ -4,7 +4,7 @@ using VelnoZo.Servisler.EBelge;
 using VelnoZo.Servisler.KatalogVeCari;
 using Xunit;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 public class BarkodVeEBelgeTestleri
 {

@@ -5,7 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 internal sealed class PlatformSunucusu : IDisposable
 {

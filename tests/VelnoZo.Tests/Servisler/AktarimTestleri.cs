@@ -7,7 +7,7 @@ using VelnoZo.Ortak.Aktarim;
 using VelnoZo.Servisler.KatalogVeCari;
 using Xunit;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 public class AktarimTestleri
 {

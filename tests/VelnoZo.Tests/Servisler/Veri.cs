@@ -3,7 +3,7 @@ using VelnoZo.Data;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Satislar;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 /// <summary>Testlerin ortak hazırlığı: programın ilk kurulum verileri ve doğrudan yazılmış tamamlanmış satışlar.</summary>
 internal static class Veri

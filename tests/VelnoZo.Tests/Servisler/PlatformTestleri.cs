@@ -4,7 +4,7 @@ using VelnoZo.Ortak.Platform;
 using VelnoZo.Servisler.Platform;
 using Xunit;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 public class PlatformTestleri
 {

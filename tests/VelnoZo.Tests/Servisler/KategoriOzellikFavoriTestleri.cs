@@ -2,7 +2,7 @@ using Microsoft.EntityFrameworkCore;
 using VelnoZo.Servisler.KatalogVeCari;
 using Xunit;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 public class KategoriOzellikFavoriTestleri
 {

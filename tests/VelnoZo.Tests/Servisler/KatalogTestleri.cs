@@ -4,7 +4,7 @@ using VelnoZo.Servisler.KatalogVeCari;
 using VelnoZo.Servisler.Raporlar;
 using Xunit;
 
-namespace VelnoZo.Tests.Servisler2;
+namespace VelnoZo.Tests.Servisler;
 
 public class KatalogTestleri
 {
