@@ -24,7 +24,7 @@ public sealed class AutoUpdaterServisi
     private readonly IBulutApi _api;
     private readonly string _kurulumKlasoru;
     private readonly string _calismaKlasoru;
-    private readonly Func<CancellationToken, Task<(string? CihazId, string? Anahtar)?>>? _cihazKimligi;
+    private readonly Func<CancellationToken, Task<(string? CihazAnahtari, string? Hwid)?>>? _cihazKimligi;
     private readonly AnahtarHalkasi? _surumAnahtarlari;
     private readonly ILogger? _gunluk;
 
@@ -33,7 +33,7 @@ public sealed class AutoUpdaterServisi
         string? mevcutSurum = null,
         string? kurulumKlasoru = null,
         string? calismaKlasoru = null,
-        Func<CancellationToken, Task<(string? CihazId, string? Anahtar)?>>? cihazKimligi = null,
+        Func<CancellationToken, Task<(string? CihazAnahtari, string? Hwid)?>>? cihazKimligi = null,
         AnahtarHalkasi? surumAnahtarlari = null,
         ILogger? gunluk = null)
     {
@@ -62,7 +62,7 @@ public sealed class AutoUpdaterServisi
         try
         {
             var cihaz = _cihazKimligi is null ? null : await _cihazKimligi(ct);
-            var sonuc = await _api.GuncellemeKontrolAsync(MevcutSurum, cihaz?.CihazId, cihaz?.Anahtar, ct);
+            var sonuc = await _api.GuncellemeKontrolAsync(MevcutSurum, cihaz?.CihazAnahtari, cihaz?.Hwid, ct);
 
             // In rollback mode any package whose version differs from the current one is
             // applicable, even an older one; otherwise the package must be strictly newer.
