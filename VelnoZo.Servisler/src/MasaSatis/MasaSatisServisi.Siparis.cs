@@ -401,14 +401,14 @@ public sealed partial class MasaSatisServisi
             throw Hata(MasaHataKodu.SebepGerekli,
                 "Kayıtlı ürünü silmek / azaltmak için iptal sebebi seçin.");
 
-        // Permissions are checked in the order delete, discount, price; the first approver id
-        // returned is the one recorded on every audit entry.
+        // Every needed permission is checked, in the order delete, discount, price; the approver's
+        // id, when any of them needed it, is recorded on every audit entry.
         var izinVerenPersonelId = YetkiDenetle(personel, onaylayan, izinSil, Yetki.SatirSilme,
             "Kayıtlı ürünü silmek / azaltmak için yetkiniz yok. Yönetici onayı gerekli.");
-        izinVerenPersonelId ??= YetkiDenetle(personel, onaylayan, izinSatirIkram, Yetki.Indirim,
-            "İkram / indirim yetkiniz yok. Yönetici onayı gerekli.");
-        izinVerenPersonelId ??= YetkiDenetle(personel, onaylayan, izinFiyat, Yetki.FiyatDegistirme,
-            "Fiyat değiştirme yetkiniz yok. Yönetici onayı gerekli.");
+        izinVerenPersonelId = YetkiDenetle(personel, onaylayan, izinSatirIkram, Yetki.Indirim,
+            "İkram / indirim yetkiniz yok. Yönetici onayı gerekli.") ?? izinVerenPersonelId;
+        izinVerenPersonelId = YetkiDenetle(personel, onaylayan, izinFiyat, Yetki.FiyatDegistirme,
+            "Fiyat değiştirme yetkiniz yok. Yönetici onayı gerekli.") ?? izinVerenPersonelId;
 
         foreach (var d in denetim)
         {

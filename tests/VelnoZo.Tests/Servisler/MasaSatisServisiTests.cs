@@ -56,4 +56,36 @@ public sealed class MasaSatisServisiTests
         Assert.Equal([OdemeTuru.Nakit, OdemeTuru.Kart], satis.Odemeler.Select(x => x.Tur).Order());
         Assert.Equal(AdisyonDurumu.Kapandi, (await db.Adisyonlar.AsNoTracking().SingleAsync()).Durum);
     }
+
+    [Fact]
+    public async Task Silme_onayi_fiyat_degistirme_yetkisinin_yerine_gecmez()
+    {
+        await using var tv = await TestVeritabani.SqliteAsync();
+        await using var db = tv.Ac();
+        var o = await ServislerOrtami.KurAsync(db);
+        await BaslangicVerileri.VarsayilanMasalariEkleAsync(db);
+        var masa = await db.Masalar.AsNoTracking().OrderBy(m => m.No).FirstAsync();
+        var cikolata = await ServislerOrtami.UrunAsync(db, "Çikolata 80 g");
+        var ekmek = await ServislerOrtami.UrunAsync(db, "Ekmek 250 g");
+        var sef = new Personel { AdSoyad = "Şef", KullaniciKodu = "300", PinHash = "-", Rol = new Rol { Ad = "Şef" } };
+        sef.Rol.Yetkiler.Add(new RolYetkisi { Yetki = Yetki.SatirSilme });
+        db.Personeller.Add(sef);
+        await db.SaveChangesAsync();
+        var servis = new MasaSatisServisi(db);
+        var adisyonId = Guid.NewGuid();
+        var ilk = await servis.SiparisKaydetAsync(new SiparisKaydetIstegi
+        {
+            MasaId = masa.Id, AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId,
+            Kalemler = [new KalemGirdisi { KalemId = Guid.NewGuid(), UrunId = cikolata.Id, Miktar = 1000 }],
+        });
+
+        var hata = await Assert.ThrowsAsync<MasaIslemException>(() => servis.SiparisKaydetAsync(new SiparisKaydetIstegi
+        {
+            MasaId = masa.Id, AdisyonId = adisyonId, BeklenenSurum = ilk.Adisyon!.Surum, KasaId = o.KasaId,
+            PersonelId = o.KasiyerId, OnaylayanPersonelId = sef.Id, IptalSebebi = "Vazgeçti",
+            Kalemler = [new KalemGirdisi { KalemId = Guid.NewGuid(), UrunId = ekmek.Id, Miktar = 1000, BirimFiyat = ekmek.SatisFiyati + 100 }],
+        }));
+
+        Assert.Equal((MasaHataKodu.YetkiYok, (Yetki?)Yetki.FiyatDegistirme), (hata.Kod, hata.GerekenYetki));
+    }
 }
