@@ -25,9 +25,9 @@ public sealed partial class MasaSatisServisi
             throw Hata(MasaHataKodu.GecersizIstek, "Bu ödeme kimliği başka bir adisyonda kullanılmış.");
 
         AdisyonDetayi hesap = await AdisyonGetirAsync(onceki.AdisyonId, ct);
-        // Change is rebuilt from the stored row; with no cash recorded it comes out negative, e.g.
-        // Tutar 5000 and AlinanNakit null gives -5000.
-        return new AdisyonOdemeSonucu(hesap, onceki.Tutar, (onceki.AlinanNakit ?? 0) - onceki.Tutar, ZatenKayitliydi: true);
+        // Change is rebuilt from the stored row; with no cash recorded it is zero, e.g. Tutar 5000
+        // and AlinanNakit null gives 0.
+        return new AdisyonOdemeSonucu(hesap, onceki.Tutar, onceki.AlinanNakit is { } nakit ? nakit - onceki.Tutar : 0, ZatenKayitliydi: true);
     }
 
     /// <summary>
@@ -111,8 +111,8 @@ public sealed partial class MasaSatisServisi
             ozet = aciklama is { Length: > 500 } ? aciklama[..500] : aciklama;
         }
 
-        // Cash is only checked when given; leaving it null is allowed and yields negative change
-        // in the result.
+        // Cash is only checked when given; leaving it null is allowed and yields zero change in the
+        // result.
         if (istek.AlinanNakit is { } alinan && alinan < tutar)
             throw Hata(MasaHataKodu.OdemeGecersiz, "Alınan nakit, ödenen tutardan az olamaz.");
 
@@ -138,7 +138,7 @@ public sealed partial class MasaSatisServisi
         // than from tracked entities.
         _db.ChangeTracker.Clear();
         AdisyonDetayi hesap = await AdisyonGetirAsync(adisyon.Id, ct);
-        return new AdisyonOdemeSonucu(hesap, tutar, (istek.AlinanNakit ?? 0) - tutar, ZatenKayitliydi: false);
+        return new AdisyonOdemeSonucu(hesap, tutar, istek.AlinanNakit is { } nakit ? nakit - tutar : 0, ZatenKayitliydi: false);
     }
     #endregion
 }

@@ -29,14 +29,14 @@ public sealed class MasaSatisServisiTests
         });
         var tasinan = await servis.MasaTasiAsync(new MasaTasimaIstegi
             { AdisyonId = adisyonId, HedefMasaId = masalar[1].Id, KasaId = o.KasaId, PersonelId = o.KasiyerId });
-        await servis.OdemeAlAsync(new AdisyonOdemeIstegi
+        var kart = await servis.OdemeAlAsync(new AdisyonOdemeIstegi
         {
             IstekId = Guid.NewGuid(), AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId,
             Tur = OdemeTuru.Kart, Tutar = 2000, Kalemler = [],
         });
         var kalanVar = await Assert.ThrowsAsync<MasaIslemException>(() => servis.HesapKapatAsync(new HesapKapatIstegi
             { AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId }));
-        await servis.OdemeAlAsync(new AdisyonOdemeIstegi
+        var nakit = await servis.OdemeAlAsync(new AdisyonOdemeIstegi
         {
             IstekId = Guid.NewGuid(), AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId,
             Tur = OdemeTuru.Nakit, Tutar = 4000, AlinanNakit = 5000, Kalemler = [],
@@ -48,6 +48,7 @@ public sealed class MasaSatisServisiTests
 
         Assert.Equal(6000, siparis.Adisyon.Toplam);
         Assert.Equal(masalar[1].Id, tasinan.MasaId);
+        Assert.Equal((0L, 1000L), (kart.ParaUstu, nakit.ParaUstu));
         Assert.Equal(MasaHataKodu.KalanVar, kalanVar.Kod);
         Assert.Equal((6000L, false), (kapanis.GenelToplam, kapanis.ZatenKapaliydi));
         Assert.True(tekrar.ZatenKapaliydi);
