@@ -75,7 +75,6 @@ public sealed class PaketServisi
         var adisyonlar = await _db.Adisyonlar.AsNoTracking()
             .Include(a => a.Kalemler)
             .Where(a => a.Kanal == SatisKanali.Paket
-                        && a.Durum != AdisyonDurumu.Kapandi
                         && a.Durum != AdisyonDurumu.Iptal
                         && (musteri != null && a.MusteriId == musteri.Id
                             || (a.MusteriTelefon != null && a.MusteriTelefon.Contains(son2))))

@@ -89,4 +89,32 @@ public sealed class MasaSatisServisiTests
 
         Assert.Equal((MasaHataKodu.YetkiYok, (Yetki?)Yetki.FiyatDegistirme), (hata.Kod, hata.GerekenYetki));
     }
+
+    [Fact]
+    public async Task Paket_musterisinin_kapanmis_siparisi_gecmiste_ve_adda_gorunur()
+    {
+        await using var tv = await TestVeritabani.SqliteAsync();
+        await using var db = tv.Ac();
+        var o = await ServislerOrtami.KurAsync(db);
+        var ekmek = await ServislerOrtami.UrunAsync(db, "Ekmek 250 g");
+        var servis = new MasaSatisServisi(db);
+        var adisyonId = Guid.NewGuid();
+        var siparis = await servis.SiparisKaydetAsync(new SiparisKaydetIstegi
+        {
+            AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId, Kanal = SatisKanali.Paket,
+            MusteriAdi = "Ayşe", MusteriTelefon = "0532 123 45 67",
+            Kalemler = [new KalemGirdisi { KalemId = Guid.NewGuid(), UrunId = ekmek.Id, Miktar = 1000 }],
+        });
+        await servis.OdemeAlAsync(new AdisyonOdemeIstegi
+        {
+            IstekId = Guid.NewGuid(), AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId,
+            Tur = OdemeTuru.Kart, Tutar = siparis.Adisyon!.Toplam, Kalemler = [],
+        });
+        await servis.HesapKapatAsync(new HesapKapatIstegi { AdisyonId = adisyonId, KasaId = o.KasaId, PersonelId = o.KasiyerId });
+
+        var bilgi = await new PaketServisi(db).MusteriBulAsync("+90 532 123 45 67");
+
+        Assert.Equal("Ayşe", bilgi.Ad);
+        Assert.Equal([adisyonId], bilgi.SonSiparisler.Select(s => s.AdisyonId));
+    }
 }
