@@ -29,7 +29,7 @@ public sealed class SatisOzetiServisi
     /// </summary>
     private IQueryable<SatisSatiri> Satirlar(DateTime basUtc, DateTime bitUtc) =>
         _db.SatisSatirlari.AsNoTracking().IgnoreQueryFilters()
-           .Where(r => !r.Satis.Silindi && r.Satis.Durum == SatisDurumu.Tamamlandi
+           .Where(r => !r.Silindi && !r.Satis.Silindi && r.Satis.Durum == SatisDurumu.Tamamlandi
                        && r.Satis.Tarih >= basUtc && r.Satis.Tarih < bitUtc);
 
     /// <summary>Belirtilen UTC dönemi için özet; ürün adı, boş değilse ürünün <i>güncel</i> adından okunur.</summary>

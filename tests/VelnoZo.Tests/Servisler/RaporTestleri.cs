@@ -1,4 +1,5 @@
 using ClosedXML.Excel;
+using Microsoft.EntityFrameworkCore;
 using VelnoZo.Data.Varliklar;
 using VelnoZo.Servisler.Raporlar;
 using Xunit;
@@ -33,6 +34,21 @@ public class RaporTestleri
         var sut = Assert.Single(ozet.Urunler, u => u.UrunAdi == "Süt 1 L");
         Assert.Equal((2000L, 1000L, 6500L, 3250L), (sut.SatilanMiktar, sut.IadeMiktar, sut.SatisTutari, sut.IadeTutari));
         Assert.Equal(2, ozet.Urunler.Count);
+    }
+
+    [Fact]
+    public async Task SatisOzetiSilinmisSatiriSaymaz()
+    {
+        await using var tv = await GunAsync();
+        await using var db = tv.Ac();
+        await db.SatisSatirlari.Where(r => r.UrunAdi == "Çikolata 80 g").ExecuteUpdateAsync(u => u.SetProperty(r => r.Silindi, true));
+        var servis = new SatisOzetiServisi(db);
+
+        var ozet = await servis.OzetGetirAsync(Gun, Gun.AddDays(1));
+        var hareketler = await servis.HareketleriGetirAsync(Gun, Gun.AddDays(1));
+
+        Assert.DoesNotContain(ozet.Urunler, u => u.UrunAdi == "Çikolata 80 g");
+        Assert.DoesNotContain(hareketler, h => h.UrunAdi == "Çikolata 80 g");
     }
 
     [Fact]
