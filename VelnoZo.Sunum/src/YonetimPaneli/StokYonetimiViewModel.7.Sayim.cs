@@ -69,6 +69,7 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
                     OnaylayanPersonelId = onaylayan,
                     Tur = istek.Tur,
                     Miktar = istek.Miktar,
+                    HedefStok = istek.HedefStok,
                     Aciklama = istek.Aciklama
                 });
                 // The name is recorded only after the write returns. A product whose write throws
