@@ -11,9 +11,6 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
     /// </summary>
     public async Task StokSayisiniKaydetAsync(IEnumerable<UrunYazmaTablosuSatiri> satirlar)
     {
-        // One request id is shared by every correction in this save, so the whole batch is one
-        // request.
-        var istekId = StokDuzeltmeIstekIdOlustur();
         var personel = OturumuAl().PersonelId;
         var istekler = new List<(UrunOzeti Urun, StokDuzeltmeIstegi Istek)>();
         foreach (var satir in satirlar)
@@ -33,7 +30,9 @@ public sealed partial class StokYonetimiViewModel : YonetimBolumu
             }
             istekler.Add((urun, new StokDuzeltmeIstegi
             {
-                IstekId = istekId,
+                // One id per correction: the service stores it as the movement's id and refuses an
+                // id reused for another product.
+                IstekId = StokDuzeltmeIstekIdOlustur(),
                 UrunId = urun.UrunId,
                 PersonelId = personel,
                 Tur = StokHareketTuru.Duzeltme,
