@@ -717,8 +717,8 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
     {
         if (SeciliReceteMalzemesi is null) return;
         // The same material is never added twice; Contains uses the item's own equality.
-        if (ReceteMalzemeleri.Contains(SeciliReceteMalzemesi)) return;
-        ReceteMalzemeleri.Add(SeciliReceteMalzemesi);
+        if (ReceteMalzemeListesi.Contains(SeciliReceteMalzemesi)) return;
+        ReceteMalzemeListesi.Add(SeciliReceteMalzemesi);
         ReceteDegisti = true;
         Durum = $"Reçeteye eklendi: {SeciliReceteMalzemesi.Ad}";
     }
