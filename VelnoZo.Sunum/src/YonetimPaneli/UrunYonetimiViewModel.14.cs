@@ -27,7 +27,7 @@ public sealed partial class UrunYonetimiViewModel : YonetimBolumu
                         Barkod = new BarkodGirdisi
                         {
                             Barkod = barkod,
-                            Carpan = carpan!.Value,
+                            Carpan = carpan ?? 1000,
                             OzelFiyat = ozel
                         }
                     });
