@@ -27,7 +27,7 @@ public sealed partial class MasaSatisServisi
         AdisyonDetayi hesap = await AdisyonGetirAsync(onceki.AdisyonId, ct);
         // Change is rebuilt from the stored row; with no cash recorded it is zero, e.g. Tutar 5000
         // and AlinanNakit null gives 0.
-        return new AdisyonOdemeSonucu(hesap, onceki.Tutar, onceki.AlinanNakit is { } nakit ? nakit - onceki.Tutar : 0, ZatenKayitliydi: true);
+        return new AdisyonOdemeSonucu(hesap, onceki.Tutar, (onceki.AlinanNakit ?? onceki.Tutar) - onceki.Tutar, ZatenKayitliydi: true);
     }
 
     /// <summary>
@@ -138,7 +138,7 @@ public sealed partial class MasaSatisServisi
         // than from tracked entities.
         _db.ChangeTracker.Clear();
         AdisyonDetayi hesap = await AdisyonGetirAsync(adisyon.Id, ct);
-        return new AdisyonOdemeSonucu(hesap, tutar, istek.AlinanNakit is { } nakit ? nakit - tutar : 0, ZatenKayitliydi: false);
+        return new AdisyonOdemeSonucu(hesap, tutar, (istek.AlinanNakit ?? tutar) - tutar, ZatenKayitliydi: false);
     }
     #endregion
 }
