@@ -175,7 +175,8 @@ public sealed class SenkronMotoruTests
         await BekleAsync(async () => { await using var db = tv.Ac(); return await db.Urunler.AnyAsync(u => u.Id == yeniId); });
 
         Assert.Equal(KasaBildirimDurumu.Bagli, istemci.Durum);
-        Assert.True(istemci.CekmeSayisi >= 2);
+        // The pull counts itself only after its rows are saved, so the count is awaited too.
+        await BekleAsync(() => Task.FromResult(istemci.CekmeSayisi >= 2));
         // Stopping ends the wait on an open connection.
         await istemci.StopAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10));
     }
